@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MyScripts.GameCore
+{
+    public class GameConstants
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using TMPro;
+using UnityEngine;
+
+namespace MyScripts.GameDesign.Ui
+{
+    public class UiStatsOption : MonoBehaviour
+    {
+        [SerializeField]
+        private TextMeshProUGUI _uiStatsText;
+        
+        [SerializeField]
+        private TextMeshProUGUI _uiStatsValue;
+        
+        public void SetStatsText(string txt)
+        {
+            _uiStatsText.text = txt;
+        }
+
+        public void SetStatsValue(string txt)
+        {
+            _uiStatsValue.text = txt;
+        }
+    }
+}

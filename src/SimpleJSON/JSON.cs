@@ -1,0 +1,8 @@
+namespace SimpleJSON {
+	public static class  JSON {
+
+		public static JSONNode Parse(string aJSON) {
+			return JSONNode.Parse(aJSON);
+		}
+	}
+}
