@@ -44,6 +44,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Reload();
+            Photon.Pun.PhotonNetwork.Reset();
             QuitRequested = false;
         }
 

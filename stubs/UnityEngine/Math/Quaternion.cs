@@ -74,29 +74,30 @@ namespace UnityEngine
         {
             get
             {
-                // Entries of the rotation matrix R = Ry * Rx * Rz that the angles are read from.
-                float m02 = 2f * (x * z + w * y);
-                float m00 = 1f - 2f * (y * y + z * z);
-                float m10 = 2f * (x * y + w * z);
-                float m11 = 1f - 2f * (x * x + z * z);
-                float m12 = 2f * (y * z - w * x);
-                float m20 = 2f * (x * z - w * y);
-                float m22 = 1f - 2f * (x * x + y * y);
-                float ex, ey, ez;
-                float sx = Mathf.Clamp(-m12, -1f, 1f);
-                ex = (float)Math.Asin(sx);
-                if (Math.Abs(sx) < 0.9999f)
+                // Entries of the rotation matrix R = Ry * Rx * Rz that the angles are read from (in double for precision near +-90).
+                double qx = x, qy = y, qz = z, qw = w;
+                double m00 = 1.0 - 2.0 * (qy * qy + qz * qz);
+                double m02 = 2.0 * (qx * qz + qw * qy);
+                double m10 = 2.0 * (qx * qy + qw * qz);
+                double m11 = 1.0 - 2.0 * (qx * qx + qz * qz);
+                double m12 = 2.0 * (qy * qz - qw * qx);
+                double m20 = 2.0 * (qx * qz - qw * qy);
+                double m22 = 1.0 - 2.0 * (qx * qx + qy * qy);
+                double cosX = Math.Sqrt(m10 * m10 + m11 * m11);
+                double ex = Math.Atan2(-m12, cosX), ey, ez;
+                if (cosX > 1e-3)
                 {
-                    ey = (float)Math.Atan2(m02, m22);
-                    ez = (float)Math.Atan2(m10, m11);
+                    ey = Math.Atan2(m02, m22);
+                    ez = Math.Atan2(m10, m11);
                 }
                 else
                 {
-                    // Gimbal lock: x is +-90 degrees and only y - z (or y + z) is defined, so z is taken as 0.
-                    ey = (float)Math.Atan2(-m20, m00);
-                    ez = 0f;
+                    // Gimbal lock: x is (within float noise of) +-90 degrees and only y - z or y + z is defined, so z is taken as 0.
+                    ey = Math.Atan2(-m20, m00);
+                    ez = 0.0;
                 }
-                return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
+                const double toDeg = 180.0 / Math.PI;
+                return new Vector3(WrapDegrees((float)(ex * toDeg)), WrapDegrees((float)(ey * toDeg)), WrapDegrees((float)(ez * toDeg)));
             }
             set => this = Euler(value);
         }

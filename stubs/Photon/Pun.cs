@@ -1,0 +1,451 @@
+// Stand-in for Photon PUN (no Photon server here): the client never reaches a server; RPCs run only on this client when it is a target.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Photon.Realtime;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace Photon.Pun
+{
+    public enum RpcTarget { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class PunRPC : Attribute { }
+
+    public interface IPunObservable
+    {
+        void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info);
+    }
+
+    public interface IPunInstantiateMagicCallback
+    {
+        void OnPhotonInstantiate(PhotonMessageInfo info);
+    }
+
+    public struct PhotonMessageInfo
+    {
+        private readonly int m_Timestamp;
+
+        public PhotonMessageInfo(Player player, int timestamp, PhotonView view)
+        {
+            Sender = player;
+            m_Timestamp = timestamp;
+            photonView = view;
+        }
+
+        public Player Sender { get; }
+        public PhotonView photonView { get; }
+        public int SentServerTimestamp => m_Timestamp;
+        public double SentServerTime => (uint)m_Timestamp / 1000.0;
+
+        public override string ToString() => "[PhotonMessageInfo: Sender='" + Sender + "' Timestamp=" + SentServerTime + "]";
+    }
+
+    /// <summary>The values an IPunObservable writes or reads, in order.</summary>
+    public class PhotonStream
+    {
+        private readonly List<object> m_Data;
+        private int m_ReadIndex;
+
+        public PhotonStream(bool write, object[] incomingData)
+        {
+            IsWriting = write;
+            m_Data = incomingData == null ? new List<object>() : new List<object>(incomingData);
+        }
+
+        public bool IsWriting { get; }
+        public bool IsReading => !IsWriting;
+        public int Count => m_Data.Count;
+
+        public void SendNext(object obj)
+        {
+            if (!IsWriting)
+            {
+                Debug.LogError("Error: you cannot write/send to this stream as it is reading.");
+                return;
+            }
+            m_Data.Add(obj);
+        }
+
+        public object ReceiveNext()
+        {
+            if (IsWriting)
+            {
+                Debug.LogError("Error: you cannot read this stream as it is writing.");
+                return null;
+            }
+            return m_Data[m_ReadIndex++];
+        }
+
+        public object[] ToArray() => m_Data.ToArray();
+    }
+
+    public class PhotonView : MonoBehaviour
+    {
+        [SerializeField] private int viewIdField;
+        [NonSerialized] internal Player m_Owner;
+        [NonSerialized] private object[] m_InstantiationData;
+
+        public int ViewID
+        {
+            get => viewIdField;
+            set => viewIdField = value;
+        }
+
+        public object[] InstantiationData
+        {
+            get => m_InstantiationData;
+            set => m_InstantiationData = value;
+        }
+
+        /// <summary>The creator of an instantiated object; a scene object belongs to the master client.</summary>
+        public Player Owner => m_Owner ?? PhotonNetwork.MasterClient;
+
+        /// <summary>With no other client, everything this client created or (out of a room, or as master) every scene object is its own.</summary>
+        public bool IsMine => m_Owner != null ? m_Owner.IsLocal : !PhotonNetwork.InRoom || PhotonNetwork.IsMasterClient;
+
+        public static PhotonView Find(int viewID) => Object.FindObjectsOfType<PhotonView>(true).FirstOrDefault(v => v.ViewID == viewID);
+
+        public void RPC(string methodName, RpcTarget target, params object[] parameters)
+        {
+            bool reachesMe = target != RpcTarget.Others && target != RpcTarget.OthersBuffered
+                && (target != RpcTarget.MasterClient || PhotonNetwork.IsMasterClient);
+            if (reachesMe) PhotonNetwork.ExecuteRpc(this, methodName, parameters);
+        }
+
+        public void RPC(string methodName, Player targetPlayer, params object[] parameters)
+        {
+            if (targetPlayer != null && targetPlayer.IsLocal) PhotonNetwork.ExecuteRpc(this, methodName, parameters);
+        }
+    }
+
+    public class MonoBehaviourPun : MonoBehaviour
+    {
+        [NonSerialized] private PhotonView m_PhotonView;
+
+        public PhotonView photonView
+        {
+            get
+            {
+                if (m_PhotonView == null) m_PhotonView = GetComponent<PhotonView>();
+                return m_PhotonView;
+            }
+        }
+    }
+
+    public class MonoBehaviourPunCallbacks : MonoBehaviourPun, IConnectionCallbacks, ILobbyCallbacks, IMatchmakingCallbacks, IInRoomCallbacks
+    {
+        public virtual void OnEnable() => PhotonNetwork.AddCallbackTarget(this);
+        public virtual void OnDisable() => PhotonNetwork.RemoveCallbackTarget(this);
+
+        public virtual void OnConnected() { }
+        public virtual void OnConnectedToMaster() { }
+        public virtual void OnDisconnected(DisconnectCause cause) { }
+        public virtual void OnJoinedLobby() { }
+        public virtual void OnLeftLobby() { }
+        public virtual void OnRoomListUpdate(List<RoomInfo> roomList) { }
+        public virtual void OnCreatedRoom() { }
+        public virtual void OnCreateRoomFailed(short returnCode, string message) { }
+        public virtual void OnJoinedRoom() { }
+        public virtual void OnJoinRoomFailed(short returnCode, string message) { }
+        public virtual void OnJoinRandomFailed(short returnCode, string message) { }
+        public virtual void OnLeftRoom() { }
+        public virtual void OnPlayerEnteredRoom(Player newPlayer) { }
+        public virtual void OnPlayerLeftRoom(Player otherPlayer) { }
+        public virtual void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged) { }
+        public virtual void OnPlayerPropertiesUpdate(Player targetPlayer, Hashtable changedProps) { }
+        public virtual void OnMasterClientSwitched(Player newMasterClient) { }
+    }
+
+    /// <summary>
+    /// No server can be reached: a connect attempt ends in OnDisconnected on the next frame. Offline mode works as
+    /// documented: a local room with this client as master, where RPCs and Instantiate stay local.
+    /// </summary>
+    public static class PhotonNetwork
+    {
+        private const string OfflineRoomName = "offline room";
+        private const int MaxViewIds = 1000;
+        private static readonly Player s_LocalPlayer = new Player("", -1, true);
+        private static readonly List<Action> s_Pending = new List<Action>();
+        private static ClientState s_State = ClientState.PeerCreated;
+        private static bool s_OfflineMode;
+        private static Room s_Room;
+        private static int s_LastViewId;
+        private static int s_ConnectAttempt;
+        private static PhotonHandler s_Handler;
+
+        public static string GameVersion { get; set; }
+        public static bool AutomaticallySyncScene { get; set; }
+        public static int SendRate { get; set; } = 30;
+        public static int SerializationRate { get; set; } = 10;
+        public static bool RunRpcCoroutines { get; set; } = true;
+        public static string CloudRegion => null;
+        public static ClientState NetworkClientState => s_State;
+        public static bool IsConnected => s_OfflineMode;
+        public static bool IsConnectedAndReady => s_OfflineMode;
+        public static bool InLobby => false;
+        public static bool InRoom => s_Room != null;
+        public static Room CurrentRoom => s_Room;
+        public static Player LocalPlayer => s_LocalPlayer;
+        public static Player MasterClient => s_Room?.GetPlayer(s_Room.MasterClientId);
+        public static bool IsMasterClient => s_OfflineMode || s_LocalPlayer.IsMasterClient;
+        public static Player[] PlayerList => s_Room == null ? new Player[0] : s_Room.Players.Values.OrderBy(p => p.ActorNumber).ToArray();
+        public static Player[] PlayerListOthers => PlayerList.Where(p => !p.IsLocal).ToArray();
+        public static int ServerTimestamp => (int)(UnityEngine.Time.realtimeSinceStartupAsDouble * 1000.0);
+        public static double Time => (uint)ServerTimestamp / 1000.0;
+
+        public static string NickName
+        {
+            get => s_LocalPlayer.NickName;
+            set => s_LocalPlayer.NickName = value;
+        }
+
+        public static bool OfflineMode
+        {
+            get => s_OfflineMode;
+            set
+            {
+                if (value == s_OfflineMode) return;
+                if (value && s_State == ClientState.ConnectingToNameServer)
+                {
+                    Debug.LogError("Can't start OFFLINE mode while connecting. Disconnect first.");
+                    return;
+                }
+                s_OfflineMode = value;
+                if (value)
+                {
+                    s_State = ClientState.ConnectedToMasterServer;
+                    Callbacks.Raise<IConnectionCallbacks>(c => c.OnConnectedToMaster());
+                }
+                else
+                {
+                    LeaveOfflineRoom();
+                    s_State = ClientState.Disconnected;
+                }
+            }
+        }
+
+        public static void AddCallbackTarget(object target) => Callbacks.Add(target);
+
+        public static void RemoveCallbackTarget(object target) => Callbacks.Remove(target);
+
+        /// <summary>Starts a connection attempt; with no server to reach it fails with OnDisconnected on the next frame.</summary>
+        public static bool ConnectUsingSettings()
+        {
+            if (s_OfflineMode)
+            {
+                Debug.LogWarning("ConnectUsingSettings() called while in offline mode; nothing to connect to.");
+                return false;
+            }
+            if (s_State == ClientState.ConnectingToNameServer) return false;
+            s_State = ClientState.ConnectingToNameServer;
+            int attempt = ++s_ConnectAttempt;
+            Queue(() =>
+            {
+                if (attempt != s_ConnectAttempt || s_State != ClientState.ConnectingToNameServer) return;
+                s_State = ClientState.Disconnected;
+                Callbacks.Raise<IConnectionCallbacks>(c => c.OnDisconnected(DisconnectCause.DnsExceptionOnConnect));
+            });
+            return true;
+        }
+
+        public static void Disconnect()
+        {
+            if (!s_OfflineMode && s_State != ClientState.ConnectingToNameServer) return;
+            LeaveOfflineRoom();
+            s_OfflineMode = false;
+            s_ConnectAttempt++;
+            s_State = ClientState.Disconnected;
+            Queue(() => Callbacks.Raise<IConnectionCallbacks>(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic)));
+        }
+
+        public static bool JoinLobby()
+        {
+            Debug.LogError(s_OfflineMode ? "JoinLobby() is not available in offline mode." : "JoinLobby() failed: the client is not connected to the Master Server.");
+            return false;
+        }
+
+        public static bool CreateRoom(string roomName, RoomOptions roomOptions = null, TypedLobby typedLobby = null, string[] expectedUsers = null)
+            => CanMatchmake("CreateRoom") && EnterOfflineRoom(roomName, roomOptions, true);
+
+        public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null)
+            => CanMatchmake("JoinOrCreateRoom") && EnterOfflineRoom(roomName, roomOptions, true);
+
+        public static bool JoinRoom(string roomName, string[] expectedUsers = null)
+            => CanMatchmake("JoinRoom") && EnterOfflineRoom(roomName, null, false);
+
+        public static bool JoinRandomRoom() => CanMatchmake("JoinRandomRoom") && EnterOfflineRoom(null, null, false);
+
+        public static bool LeaveRoom(bool becomeInactive = true)
+        {
+            if (s_Room == null)
+            {
+                Debug.LogWarning("LeaveRoom() called while not in a room.");
+                return false;
+            }
+            LeaveOfflineRoom();
+            s_State = ClientState.ConnectedToMasterServer;
+            Callbacks.Raise<IMatchmakingCallbacks>(c => c.OnLeftRoom());
+            return true;
+        }
+
+        public static void LoadLevel(string levelName) => SceneManager.LoadScene(levelName);
+
+        public static void LoadLevel(int levelNumber) => SceneManager.LoadScene(levelNumber);
+
+        /// <summary>In a room, clones the Resources prefab with fresh view ids owned by this client.</summary>
+        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0, object[] data = null)
+        {
+            if (s_Room == null)
+            {
+                Debug.LogError("PhotonNetwork.Instantiate() can only instantiate objects when the client is in a room. Client state: " + s_State);
+                return null;
+            }
+            var prefab = Resources.Load<GameObject>(prefabName);
+            if (prefab == null)
+            {
+                Debug.LogError("PhotonNetwork.Instantiate() failed: no prefab '" + prefabName + "' in Resources.");
+                return null;
+            }
+            GameObject go = Object.Instantiate(prefab, position, rotation);
+            foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
+            {
+                view.ViewID = s_LocalPlayer.ActorNumber * MaxViewIds + ++s_LastViewId;
+                view.m_Owner = s_LocalPlayer;
+                view.InstantiationData = data;
+            }
+            var info = new PhotonMessageInfo(s_LocalPlayer, ServerTimestamp, go.GetComponent<PhotonView>());
+            foreach (IPunInstantiateMagicCallback callback in go.GetComponents<IPunInstantiateMagicCallback>()) callback.OnPhotonInstantiate(info);
+            return go;
+        }
+
+        public static void Destroy(GameObject targetGo)
+        {
+            if (targetGo != null) Object.Destroy(targetGo);
+        }
+
+        public static void Destroy(PhotonView targetView)
+        {
+            if (targetView != null) Object.Destroy(targetView.gameObject);
+        }
+
+        /// <summary>Stand-in only: clears the client state (for Host.Reset).</summary>
+        internal static void Reset()
+        {
+            LeaveOfflineRoom();
+            s_OfflineMode = false;
+            s_State = ClientState.PeerCreated;
+            s_ConnectAttempt++;
+            s_Pending.Clear();
+            Callbacks.Clear();
+            s_LocalPlayer.NickName = "";
+            s_LocalPlayer.CustomProperties.Clear();
+        }
+
+        private static bool CanMatchmake(string operation)
+        {
+            if (s_OfflineMode && s_Room == null) return true;
+            Debug.LogError(operation + "() failed: " + (s_Room != null ? "the client is already in a room." : "the client is not connected to the Master Server."));
+            return false;
+        }
+
+        private static bool EnterOfflineRoom(string roomName, RoomOptions options, bool created)
+        {
+            s_Room = new Room(string.IsNullOrEmpty(roomName) ? OfflineRoomName : roomName, options);
+            s_LocalPlayer.ActorNumber = 1;
+            s_Room.AddPlayer(s_LocalPlayer);
+            s_State = ClientState.Joined;
+            if (created) Callbacks.Raise<IMatchmakingCallbacks>(c => c.OnCreatedRoom());
+            Callbacks.Raise<IMatchmakingCallbacks>(c => c.OnJoinedRoom());
+            return true;
+        }
+
+        private static void LeaveOfflineRoom()
+        {
+            s_Room?.RemoveAll();
+            s_Room = null;
+            s_LocalPlayer.ActorNumber = -1;
+            s_LastViewId = 0;
+        }
+
+        private static void Queue(Action callback)
+        {
+            s_Pending.Add(callback);
+            if (s_Handler != null) return;
+            var go = new GameObject("PhotonMono") { hideFlags = HideFlags.HideInHierarchy };
+            Object.DontDestroyOnLoad(go);
+            s_Handler = go.AddComponent<PhotonHandler>();
+        }
+
+        internal static void DispatchPending()
+        {
+            Action[] due = s_Pending.ToArray();
+            s_Pending.Clear();
+            foreach (Action callback in due) callback();
+        }
+
+        /// <summary>Runs the [PunRPC] method of that name on each component of the view's GameObject, as a local call.</summary>
+        internal static void ExecuteRpc(PhotonView view, string methodName, object[] parameters)
+        {
+            object[] args = parameters ?? new object[0];
+            var info = new PhotonMessageInfo(s_LocalPlayer, ServerTimestamp, view);
+            int found = 0;
+            foreach (MonoBehaviour behaviour in view.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo method = FindRpc(behaviour.GetType(), methodName, args, out bool takesInfo);
+                if (method == null) continue;
+                found++;
+                try
+                {
+                    object result = method.Invoke(behaviour, takesInfo ? args.Concat(new object[] { info }).ToArray() : args);
+                    if (result is IEnumerator routine && RunRpcCoroutines) behaviour.StartCoroutine(routine);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException ?? e);
+                }
+            }
+            if (found == 0)
+            {
+                Debug.LogError("PhotonView with ID " + view.ViewID + " has no method \"" + methodName + "\" marked with [PunRPC] that takes "
+                    + args.Length + " argument(s).");
+            }
+        }
+
+        private static MethodInfo FindRpc(Type type, string name, object[] args, out bool takesInfo)
+        {
+            takesInfo = false;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != name || !m.IsDefined(typeof(PunRPC), true)) continue;
+                    ParameterInfo[] ps = m.GetParameters();
+                    bool withInfo = ps.Length == args.Length + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo);
+                    if (ps.Length != args.Length && !withInfo) continue;
+                    bool fits = true;
+                    for (int i = 0; i < args.Length && fits; i++)
+                    {
+                        Type p = ps[i].ParameterType;
+                        fits = args[i] == null ? !p.IsValueType || Nullable.GetUnderlyingType(p) != null : p.IsInstanceOfType(args[i]);
+                    }
+                    if (!fits) continue;
+                    takesInfo = withInfo;
+                    return m;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>Stand-in only: delivers the queued connection callbacks once per frame, as PUN's own update object does.</summary>
+    internal sealed class PhotonHandler : MonoBehaviour
+    {
+        private void Update() => PhotonNetwork.DispatchPending();
+    }
+}

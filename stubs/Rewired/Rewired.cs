@@ -1,0 +1,80 @@
+// Stand-in for Rewired (no input devices here): a player's actions read the button and axis state that Host sets through UnityEngine.Input.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rewired
+{
+    public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2, Custom = 20 }
+
+    /// <summary>A player's actions, looked up by action name in the engine's input state.</summary>
+    public class Player
+    {
+        internal Player(int id)
+        {
+            this.id = id;
+            name = "Player" + id;
+        }
+
+        public int id { get; }
+        public string name { get; }
+
+        public bool GetButton(string actionName) => Input.GetButton(actionName);
+        public bool GetButtonDown(string actionName) => Input.GetButtonDown(actionName);
+        public bool GetButtonUp(string actionName) => Input.GetButtonUp(actionName);
+        public float GetAxis(string actionName) => Input.GetAxis(actionName);
+        public float GetAxisRaw(string actionName) => Input.GetAxisRaw(actionName);
+    }
+
+    public static class ReInput
+    {
+        public static bool isReady => true;
+
+        public static PlayerHelper players { get; } = new PlayerHelper();
+
+        public static ControllerHelper controllers { get; } = new ControllerHelper();
+
+        public sealed class PlayerHelper
+        {
+            private readonly Dictionary<int, Player> m_Players = new Dictionary<int, Player>();
+
+            public Player GetPlayer(int playerId)
+            {
+                if (!m_Players.TryGetValue(playerId, out Player player))
+                {
+                    player = new Player(playerId);
+                    m_Players[playerId] = player;
+                }
+                return player;
+            }
+        }
+
+        /// <summary>Only the keyboard and mouse exist here; no joystick is ever connected.</summary>
+        public sealed class ControllerHelper
+        {
+            public int joystickCount => 0;
+
+            public ControllerType GetLastActiveControllerType() => ControllerType.Keyboard;
+        }
+    }
+}
+
+namespace Rewired.ComponentControls
+{
+    /// <summary>An on-screen touch button; no touch input reaches it here.</summary>
+    public class TouchButton : MonoBehaviour { }
+}
+
+namespace Rewired.Integration.UnityUI
+{
+    internal static class NamespaceMarker { }
+}
+
+namespace Rewired.UI.ControlMapper
+{
+    internal static class NamespaceMarker { }
+}
+
+namespace RewiredConsts
+{
+    internal static class NamespaceMarker { }
+}
