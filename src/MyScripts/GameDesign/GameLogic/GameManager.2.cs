@@ -244,17 +244,14 @@ namespace MyScripts.GameDesign.GameLogic
         public WaitForSeconds CoroutineVeryLongWait => _coroutineVeryLongWait;
 
 
-        public delegate void OnQuestPhaseFinished(int nQuestId);
 
         public static event OnQuestPhaseFinished OnQuestPhaseFinish;
 
 
-        public delegate void _OnShopSoldItem(int itemSoldId, int amount, bool fromOnline);
 
         public static event _OnShopSoldItem OnShopSoldItem;
 
 
-        public delegate void _OnWorldMapActive(bool toggle);
 
         public static event _OnWorldMapActive OnWorldMapActive;
 
@@ -263,317 +260,250 @@ namespace MyScripts.GameDesign.GameLogic
 
         #region NetBroadcast
 
-        public delegate void _OnCropWatered(int watererId, int finishedInitialShovelLoading);
 
         public static event _OnCropWatered OnCropWatered;
 
 
-        public delegate void _OnPropHealthChange(int propId, int removeHealth, string healthFeedbackText,
-            int healthFeedbackColor);
 
         public static event _OnPropHealthChange OnPropHealthChange;
 
 
-        public delegate void _OnPropSetInteracted(int propId);
 
         public static event _OnPropSetInteracted OnPropSetInteracted;
 
 
-        public delegate void _OnPropDoorToggle(int propId, int doorAction, float toCreationDistance);
 
         public static event _OnPropDoorToggle OnPropDoorToggle;
 
 
-        public delegate void _OnPropPlantSeeds(int propId, int itemId);
 
         public static event _OnPropPlantSeeds OnPropPlantSeeds;
 
 
-        public delegate void _OnPropFertilized(int propId, int qtyToFertilize, bool ifIsFermenter, bool forwardSync);
 
         public static event _OnPropFertilized OnPropFertilized;
 
 
-        public delegate void _OnPropCropHarvest(int harvesterId, int propId, float setTaskActionAlpha);
 
         public static event _OnPropCropHarvest OnPropCropHarvest;
 
 
-        public delegate void _OnPropIsBusy(int propId, bool isBusy);
 
         public static event _OnPropIsBusy OnPropIsBusy;
 
 
-        public delegate void _OnPropWillRebase(int propId);
 
         public static event _OnPropWillRebase OnPropWillRebase;
 
 
-        public delegate void _OnPropSetNewPosition(int propId, Vector3 newPosition, Vector3 newRotation);
 
         public static event _OnPropSetNewPosition OnPropSetNewPosition;
 
 
-        public delegate void _OnPropStorageChestAddItem(int targetId, int storageItemPos, int itemId, int itemQty);
 
         public static event _OnPropStorageChestAddItem OnPropStorageChestAddItem;
 
 
-        public delegate void _OnPropStorageChestRemoveItem(int targetId, int storageItemPos);
 
         public static event _OnPropStorageChestRemoveItem OnPropStorageChestRemoveItem;
 
 
-        public delegate void _OnPropStorageChestChangeName(int targetId, string newStorageName);
 
         public static event _OnPropStorageChestChangeName OnPropStorageChestChangeName;
 
 
-        public delegate void _OnPropStorageChestUnlock(int targetId);
 
         public static event _OnPropStorageChestUnlock OnPropStorageChestUnlock;
 
 
-        public delegate void _OnPropStorageDeleteAllItems(int targetId);
 
         public static event _OnPropStorageDeleteAllItems OnPropStorageDeleteAllItems;
 
 
-        public delegate void _OnPropShopAddItem(int targetId, int itemPos, int itemId, int itemQty, int itemPrice);
 
         public static event _OnPropShopAddItem OnPropShopAddItem;
 
 
-        public delegate void _OnPropShopRemoveItem(int targetId, int shopItemPos);
 
         public static event _OnPropShopRemoveItem OnPropShopRemoveItem;
 
 
-        public delegate void _OnPropShopOpen(int targetId, int coinsToSet, bool isOpen);
 
         public static event _OnPropShopOpen OnPropShopOpen;
 
 
-        public delegate void _OnPropShopUpdateDetails(int targetId, string[] shopDetails);
 
         public static event _OnPropShopUpdateDetails OnPropShopUpdateDetails;
 
 
-        public delegate void _OnPropShopItemSold(int targetId, int itemPos, int soldQty);
 
         public static event _OnPropShopItemSold OnPropShopItemSold;
 
 
-        public delegate void _OnPropShopChangeCoins(int targetId, int coinsToAdd);
 
         public static event _OnPropShopChangeCoins OnPropShopChangeCoins;
 
 
-        public delegate void _OnPropShopBuilt(int targetId);
 
         public static event _OnPropShopBuilt OnPropShopBuilt;
 
 
-        public delegate void _OnPropCraftingStartItem(int userViewId, int targetId, int itemId);
 
         public static event _OnPropCraftingStartItem OnPropCraftingStartItem;
 
 
-        public delegate void _OnPropCraftingReset(int targetId);
 
         public static event _OnPropCraftingReset OnPropCraftingReset;
 
 
-        public delegate void _OnPropAnimalItemReset(int targetId);
 
         public static event _OnPropAnimalItemReset OnPropAnimalItemReset;
 
 
-        public delegate void _OnPropAnimalAddWater(int targetId, int qtyToAdd);
 
         public static event _OnPropAnimalAddWater OnPropAnimalAddWater;
 
 
-        public delegate void _OnPropAnimalAddFood(int targetId, int qtyToAdd);
 
         public static event _OnPropAnimalAddFood OnPropAnimalAddFood;
 
 
-        public delegate void _OnPropAnimalSyncFoodAndWater(int targetId, int foodLeftToCollect, int waterLeftToCollect,
-            byte foodAlphaFloat, byte waterAlphaFloat);
 
         public static event _OnPropAnimalSyncFoodAndWater OnPropAnimalSyncFoodAndWater;
 
 
-        public delegate void _OnPropGoToMilkStanchion(int pusherId, int pullerId, int propId, int actionComplete);
 
         public static event _OnPropGoToMilkStanchion OnPropGoToMilkStanchion;
 
 
-        public delegate void _OnPropAnimalInMilkStanchion(int propId, int actionComplete);
 
         public static event _OnPropAnimalInMilkStanchion OnPropAnimalInMilkStanchion;
 
 
-        public delegate void _OnPropGetMilk(int sourceId, int propId, int actionComplete);
 
         public static event _OnPropGetMilk OnPropGetMilk;
 
 
-        public delegate void _OnPropAddFuelToPowerGenerator(int replenisherId, int propId, int itemId, int qtyToAdd,
-            int createdWithFuelSouce);
 
         public static event _OnPropAddFuelToPowerGenerator OnPropAddFuelToPowerGenerator;
 
 
-        public delegate void _OnPropWaterPump(int propId);
 
         public static event _OnPropWaterPump OnPropWaterPump;
 
 
-        public delegate void _OnPropItemCraftReset(int propId);
 
         public static event _OnPropItemCraftReset OnPropItemCraftReset;
 
 
-        public delegate void _OnAnimalSetPosition(int animalId, Vector3 position, Vector3 rotation);
 
         public static event _OnAnimalSetPosition OnAnimalSetPosition;
 
 
-        public delegate void _OnAnimalSetSleep(int animalId, bool sleeping);
 
         public static event _OnAnimalSetSleep OnAnimalSetSleep;
 
 
-        public delegate void _OnAnimalGoToMilkStanchion(int pusherId, int pullerId, int animalId, int actionComplete);
 
         public static event _OnAnimalGoToMilkStanchion OnAnimalGoToMilkStanchion;
 
 
-        public delegate void _OnAnimalRemoveFromMilkStanchion(int pusherId, int animalId);
 
         public static event _OnAnimalRemoveFromMilkStanchion OnAnimalRemoveFromMilkStanchion;
 
 
-        public delegate void _OnAnimalIsBusy(int animalId, bool isBusy);
 
         public static event _OnAnimalIsBusy OnAnimalIsBusy;
 
 
-        public delegate void _OnAnimalChangeName(int animalId, string animalNewName);
 
         public static event _OnAnimalChangeName OnAnimalChangeName;
 
 
-        public delegate void _OnTouristNpcBehaviour(int touristId);
 
         public static event _OnTouristNpcBehaviour OnTouristNpcBehaviour;
 
 
-        public delegate void _OnTouristNpcGoToBeach(int touristId);
 
         public static event _OnTouristNpcGoToBeach OnTouristNpcGoToBeach;
 
 
-        public delegate void _OnTouristNpcGoToShop(int touristId, int shopId);
 
         public static event _OnTouristNpcGoToShop OnTouristNpcGoToShop;
 
 
-        public delegate void _OnTouristNpcCancelShop(int touristId, bool callBehaviourNetwork);
 
         public static event _OnTouristNpcCancelShop OnTouristNpcCancelShop;
 
 
-        public delegate void _OnTouristNpcInspectItem(int touristId, int shopId, int itemSlotInternal, int itemQty);
 
         public static event _OnTouristNpcInspectItem OnTouristNpcInspectItem;
 
 
-        public delegate void _OnTouristNpcSetRndVisual(int touristId, int rndVisualId);
 
         public static event _OnTouristNpcSetRndVisual OnTouristNpcSetRndVisual;
 
 
-        public delegate void _OnVehicleHealthChanged(int vehicleId, int removeHealth, string healthFeedbackText,
-            int healthFeedbackColor);
 
         public static event _OnVehicleHealthChanged OnVehicleHealthChanged;
 
 
-        public delegate void _OnVehicleRespawn(int vehicleId);
 
         public static event _OnVehicleRespawn OnVehicleRespawn;
 
 
-        public delegate void _OnPedestalReceiveBusy(bool isBusy);
 
         public static event _OnPedestalReceiveBusy OnPedestalReceiveBusy;
 
 
-        public delegate void _OnPedestalSetItem(int respectivePedestalId, int itemId, bool discoverIt);
 
         public static event _OnPedestalSetItem OnPedestalSetItem;
 
 
-        public delegate void _OnTreasureTrySpawnItem(int parentId);
 
         public static event _OnTreasureTrySpawnItem OnTreasureTrySpawnItem;
 
 
-        public delegate void _OnStaffFire(int staffId, bool cameFromQuest);
 
         public static event _OnStaffFire OnStaffFire;
 
 
-        public delegate void _OnStaffFireAll();
 
         public static event _OnStaffFireAll OnStaffFireAll;
 
 
-        public delegate void _OnStaffSetBehaviour(int staffId, int actionType);
 
         public static event _OnStaffSetBehaviour OnStaffSetBehaviour;
 
 
-        public delegate void _OnPetSetPosition(int petId, Vector3 position, Vector3 rotation);
 
         public static event _OnPetSetPosition OnPetSetPosition;
 
 
-        public delegate void _OnPetSetSleep(int petId, bool sleeping);
 
         public static event _OnPetSetSleep OnPetSetSleep;
 
 
-        public delegate void _OnPetIsBusy(int petId, bool isBusy);
 
         public static event _OnPetIsBusy OnPetIsBusy;
 
 
-        public delegate void _OnPetChangeName(int petId, string petNewName);
 
         public static event _OnPetChangeName OnPetChangeName;
 
 
-        public delegate void _OnPetAddHappiness(int petId, float happinessAdd);
 
         public static event _OnPetAddHappiness OnPetAddHappiness;
 
 
-        public delegate void _OnPropPetAddWater(int targetId, int qtyToAdd);
 
         public static event _OnPropPetAddWater OnPropPetAddWater;
 
 
-        public delegate void _OnPropPetAddFood(int targetId, int qtyToAdd, bool callFoodVisual);
 
         public static event _OnPropPetAddFood OnPropPetAddFood;
 
 
-        public delegate void _OnPropPetSyncFoodAndWater(int targetId, int foodLeftToCollect, int waterLeftToCollect,
-            byte foodAlphaFloat, byte waterAlphaFloat);
 
         public static event _OnPropPetSyncFoodAndWater OnPropPetSyncFoodAndWater;
 

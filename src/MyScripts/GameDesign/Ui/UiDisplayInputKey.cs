@@ -3,7 +3,6 @@ using MyScripts.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Platform = MyScripts.Utilities.Platform;
 
 namespace MyScripts.GameDesign.Ui
 {

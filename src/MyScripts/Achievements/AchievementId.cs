@@ -1,0 +1,4 @@
+namespace MyScripts.Achievements
+{
+    public class AchievementId { }
+}

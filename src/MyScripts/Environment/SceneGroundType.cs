@@ -1,0 +1,4 @@
+namespace MyScripts.Environment
+{
+    public class SceneGroundType { }
+}

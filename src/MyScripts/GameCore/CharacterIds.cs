@@ -1,0 +1,4 @@
+namespace MyScripts.GameCore
+{
+    public class CharacterIds { }
+}

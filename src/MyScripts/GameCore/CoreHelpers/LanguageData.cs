@@ -1,0 +1,4 @@
+namespace MyScripts.GameCore.CoreHelpers
+{
+    public class LanguageData { }
+}

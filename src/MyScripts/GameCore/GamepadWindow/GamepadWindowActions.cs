@@ -1,0 +1,4 @@
+namespace MyScripts.GameCore.GamepadWindow
+{
+    public class GamepadWindowActions { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace MyScripts.GameCore
+{
+    public class JokerBehaviour : MonoBehaviour { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.BugReport
+{
+    public class AutoCheckPastBugs { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.CameraSystem
+{
+    public class CameraMiniMap { }
+}

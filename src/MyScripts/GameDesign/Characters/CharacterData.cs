@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Characters
+{
+    public class CharacterData { }
+}

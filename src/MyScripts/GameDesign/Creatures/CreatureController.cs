@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Creatures
+{
+    public class CreatureController { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.DiarySystem
+{
+    public class DiaryData { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.GameEvents
+{
+    public class GameEventsManager { }
+}

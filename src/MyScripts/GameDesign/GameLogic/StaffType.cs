@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.GameLogic
+{
+    public class StaffType { }
+}

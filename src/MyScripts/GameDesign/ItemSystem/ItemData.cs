@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.ItemSystem
+{
+    public class ItemData { }
+}

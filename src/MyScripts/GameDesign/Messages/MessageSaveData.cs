@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Messages
+{
+    public class MessageSaveData { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Park
+{
+    public class ParkAttractionId { }
+}

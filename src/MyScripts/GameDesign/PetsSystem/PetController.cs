@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.PetsSystem
+{
+    public class PetController { }
+}

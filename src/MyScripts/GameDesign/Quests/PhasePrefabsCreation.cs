@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Quests
+{
+    public class PhasePrefabsCreation { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.StaffSystem
+{
+    public class StaffController { }
+}

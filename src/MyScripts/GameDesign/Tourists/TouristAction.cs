@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Tourists
+{
+    public class TouristAction { }
+}

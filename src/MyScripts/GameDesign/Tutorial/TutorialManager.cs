@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Tutorial
+{
+    public class TutorialManager { }
+}

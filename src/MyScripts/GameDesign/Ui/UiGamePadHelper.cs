@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Ui
+{
+    public class UiGamePadHelper { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.VacancySystem
+{
+    public class VacancyHouseManager { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.GameDesign.Vehicles
+{
+    public class VehicleLandController { }
+}

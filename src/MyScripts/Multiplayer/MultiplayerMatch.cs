@@ -1,0 +1,4 @@
+namespace MyScripts.Multiplayer
+{
+    public class MultiplayerMatch { }
+}

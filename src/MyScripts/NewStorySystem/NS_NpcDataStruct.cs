@@ -1,0 +1,4 @@
+namespace MyScripts.NewStorySystem
+{
+    public class NS_NpcDataStruct { }
+}

@@ -1,0 +1,4 @@
+namespace MyScripts.Utilities
+{
+    public class UiHelperMsgWindowData { }
+}
