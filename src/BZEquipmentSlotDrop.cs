@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Ui;
 
 public class BZEquipmentSlotDrop : MonoBehaviour, IDropHandler
 {

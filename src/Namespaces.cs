@@ -110,7 +110,6 @@ namespace MyScripts.GameDesign.Starter_Assets { }
 namespace MyScripts.GameDesign.StaticNpcSystem { }
 namespace MyScripts.GameDesign.TerrainCreation { }
 namespace MyScripts.GameDesign.Trees { }
-namespace MyScripts.GameDesign.TutorialSystem { }
 namespace MyScripts.GameDesign.TutorialTransformer { }
 namespace MyScripts.GameDesign.Tutorials { }
 namespace MyScripts.GameDesign.UI { }
@@ -136,7 +135,6 @@ namespace MyScripts.GameEngine { }
 namespace MyScripts.GamePlay { }
 namespace MyScripts.GameVisual { }
 namespace MyScripts.HEAVY_LOAD { }
-namespace MyScripts.Input.InputSystem { }
 namespace MyScripts.InputSystem { }
 namespace MyScripts.Interface { }
 namespace MyScripts.Interface.GUI.RPG_Menu.Scripts { }

@@ -25,7 +25,7 @@ public class PlayerInventoryManagement : GamepadWindowBehaviour {
         SetSelectedManagementItemSlider(true);
     }
 
-    public void SetSelectedManagementItemSlider(bool selected) {
+    public void SetSelectedManagementItemSlider(bool selected = true) {
         if(!GamepadPlatformSetter.UsingGamepad)selected = true;
         _repairBtn.interactable = selected;
         _equipButton.interactable = selected;

@@ -1,4 +1,11 @@
 namespace MyScripts.Environment
 {
-    public class SceneGroundType { }
+    public enum SceneGroundType
+    {
+        Grass,
+        Dirt,
+        Sand,
+        Stone,
+        Wood
+    }
 }

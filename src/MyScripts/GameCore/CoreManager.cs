@@ -321,13 +321,13 @@ namespace MyScripts.GameCore
             }
             else
             {
-                PlayerPrefs.SetFloat("showXp", _gameSettingsData.ShowXp);
-                PlayerPrefs.SetFloat("AutoItemDrag", _gameSettingsData.AutoItemDrag);
-                PlayerPrefs.SetFloat("HourFormat", _gameSettingsData.HourFormat);
-                PlayerPrefs.SetFloat("OnlineRegion", _gameSettingsData.OnlineRegion);
-                PlayerPrefs.SetFloat("AutoSave", _gameSettingsData.AutoSave);
-                PlayerPrefs.SetFloat("VehicleControlLegacy", _gameSettingsData.VehicleControlLegacy);
-                PlayerPrefs.SetFloat("InvertScroll", _gameSettingsData.InvertScroll);
+                PlayerPrefs.SetInt("showXp", _gameSettingsData.ShowXp);
+                PlayerPrefs.SetInt("AutoItemDrag", _gameSettingsData.AutoItemDrag);
+                PlayerPrefs.SetInt("HourFormat", _gameSettingsData.HourFormat);
+                PlayerPrefs.SetInt("OnlineRegion", _gameSettingsData.OnlineRegion);
+                PlayerPrefs.SetInt("AutoSave", _gameSettingsData.AutoSave);
+                PlayerPrefs.SetInt("VehicleControlLegacy", _gameSettingsData.VehicleControlLegacy);
+                PlayerPrefs.SetInt("InvertScroll", _gameSettingsData.InvertScroll);
             }
             
             if (PlayerPrefs.HasKey("TutorialEnabledMenu"))
@@ -336,7 +336,7 @@ namespace MyScripts.GameCore
             }
             else
             {
-                PlayerPrefs.SetFloat("TutorialEnabledMenu", _gameSettingsData.TutorialEnabled);
+                PlayerPrefs.SetInt("TutorialEnabledMenu", _gameSettingsData.TutorialEnabled);
             }
         }
         

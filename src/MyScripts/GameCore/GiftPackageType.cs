@@ -1,4 +1,12 @@
 namespace MyScripts.GameCore
 {
-    public class GiftPackageType { }
+    public enum GiftPackageType
+    {
+        None,
+        gift_candy,
+        gift_toy,
+        gift_clothes,
+        gift_flowers,
+        notGift
+    }
 }

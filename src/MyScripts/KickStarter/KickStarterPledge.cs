@@ -1,4 +1,11 @@
 namespace MyScripts.KickStarter
 {
-    public class KickStarterPledge { }
+    /// <summary>
+    /// Pledges rise in order (a backer gets the rewards of the pledges up to his own).
+    /// </summary>
+    public enum KickStarterPledge
+    {
+        None,
+        SurveyMultiTool
+    }
 }

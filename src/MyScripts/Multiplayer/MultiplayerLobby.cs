@@ -1,4 +1,117 @@
+using System.Collections;
+using MyScripts.GameCore;
+using MyScripts.Utilities;
+using Photon.Pun;
+using Photon.Realtime;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
 namespace MyScripts.Multiplayer
 {
-    public class MultiplayerLobby { }
+    /// <summary>
+    /// Brings the player from the main menu into a match: connects, joins a random room (or creates one when none
+    /// is open) and, once the room is full, the master client loads the campaign scene for everyone.
+    /// If the server can't be reached the player is told so and taken back to the main menu.
+    /// </summary>
+    public class MultiplayerLobby : MonoBehaviourPunCallbacks
+    {
+        #region Setup
+        [Header("======== SETUP")]
+        [Tooltip("Players needed in the room before the match starts.")]
+        [SerializeField] private int _maxPlayers = 2;
+        [Tooltip("Seconds to wait for the server before giving up.")]
+        [SerializeField] private float _connectionTimeout = 15f;
+        [Tooltip("Seconds the connection error stays on screen before going back to the main menu.")]
+        [SerializeField] private float _errorMessageTime = 3f;
+        [Tooltip("Scene the master client loads for everyone when the room is full.")]
+        [SerializeField] private string _sceneCampaign = "Map-Global";
+        [Tooltip("Scene to go back to when the connection fails.")]
+        [SerializeField] private string _sceneMainMenu = "MainMenu";
+        #endregion
+
+        #region UI
+        [Header("======== UI")]
+        [SerializeField] private GameObject _uiLobbyWindow;
+        [SerializeField] private TextMeshProUGUI _uiLobbyStatus;
+        #endregion
+
+        #region In-Game
+        [Header("======== IN-GAME")]
+        [SerializeField, ReadOnly] private bool _connectionFailed;
+        #endregion
+
+        #region Lobby
+        public IEnumerator PrepareLobby(bool isNewGame, string playerName)
+        {
+            Debug.Log("Online: preparing the lobby for " + (isNewGame ? "a new" : "a saved") + " game, player " + playerName);
+            _connectionFailed = false;
+            _uiLobbyWindow.SetActive(true);
+            SetStatus("Connecting...");
+
+            PhotonNetwork.NickName = playerName;
+            PhotonNetwork.GameVersion = CoreManager.Instance.GameVersionTxt;
+            PhotonNetwork.AutomaticallySyncScene = true;
+            if (!PhotonNetwork.IsConnected)
+            {
+                PhotonNetwork.ConnectUsingSettings();
+            }
+
+            float waited = 0f;
+            while (!PhotonNetwork.IsConnectedAndReady && !_connectionFailed && waited < _connectionTimeout)
+            {
+                waited += Time.unscaledDeltaTime;
+                yield return null;
+            }
+
+            if (!PhotonNetwork.IsConnectedAndReady)
+            {
+                SetStatus("Could not connect to the server.");
+                yield return new WaitForSecondsRealtime(_errorMessageTime);
+                _uiLobbyWindow.SetActive(false);
+                SceneManager.LoadScene(_sceneMainMenu);
+                yield break;
+            }
+
+            SetStatus("Looking for a match...");
+            PhotonNetwork.JoinRandomRoom();
+        }
+
+        private void SetStatus(string msg)
+        {
+            _uiLobbyStatus.text = msg;
+        }
+
+        private void TryStartMatch()
+        {
+            if (!PhotonNetwork.IsMasterClient || PhotonNetwork.CurrentRoom.PlayerCount < _maxPlayers) return;
+
+            PhotonNetwork.CurrentRoom.IsOpen = false;
+            PhotonNetwork.LoadLevel(_sceneCampaign);
+        }
+        #endregion
+
+        #region PUN Callbacks
+        public override void OnDisconnected(DisconnectCause cause)
+        {
+            _connectionFailed = true;
+        }
+
+        public override void OnJoinRandomFailed(short returnCode, string message)
+        {
+            PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = _maxPlayers });
+        }
+
+        public override void OnJoinedRoom()
+        {
+            SetStatus("Waiting for the other players...");
+            TryStartMatch();
+        }
+
+        public override void OnPlayerEnteredRoom(Player newPlayer)
+        {
+            TryStartMatch();
+        }
+        #endregion
+    }
 }

@@ -11,7 +11,6 @@ using Zalbeto.GraphFlow;
 using MyScripts.Multiplayer;
 using MyScripts.GameDesign.QuestSystem;
 using MyScripts.GameEditor;
-using MyScripts.Input.InputSystem;
 using MyScripts.GameDesign.GameEvents;
 
 namespace MyScripts.GameDesign.Characters

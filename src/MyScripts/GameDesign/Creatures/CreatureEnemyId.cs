@@ -1,4 +1,15 @@
 namespace MyScripts.GameDesign.Creatures
 {
-    public class CreatureEnemyId { }
+    public enum CreatureEnemyId
+    {
+        Pirate_A,
+        Pirate_B,
+        Pirate_C,
+        Pirate_D,
+        Pirate_E,
+        Pirate_F,
+        PirateBoss_A,
+        PirateBoss_B,
+        PirateBoss_C
+    }
 }

@@ -1,4 +1,9 @@
 namespace MyScripts.GameDesign.Creatures
 {
-    public class CreatureLevel { }
+    public enum CreatureLevel
+    {
+        Easy,
+        Normal,
+        Hard
+    }
 }

@@ -1,4 +1,12 @@
 namespace MyScripts.GameDesign.GameLogic
 {
-    public class FaceTextureOrder { }
+    /// <summary>
+    /// Index into an NPC's or tourist's face textures; None shows no face.
+    /// </summary>
+    public enum FaceTextureOrder
+    {
+        Normal,
+        Closed,
+        None
+    }
 }

@@ -1,4 +1,15 @@
 namespace MyScripts.GameDesign.GameLogic
 {
-    public class FinanceTransaction { }
+    /// <summary>
+    /// Index into the daily, monthly and yearly finance lists and the finance window rows.
+    /// </summary>
+    public enum FinanceTransaction
+    {
+        IncomeShops,
+        IncomeRents,
+        IncomeMisc,
+        DebitStaff,
+        DebitTaxes,
+        DebitMisc
+    }
 }

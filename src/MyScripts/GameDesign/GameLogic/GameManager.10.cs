@@ -21,7 +21,6 @@ using MyScripts.GameDesign.PhysicsSystem;
 using MyScripts.GameDesign.PlantSystem;
 using MyScripts.GameDesign.PropsPlacement;
 using MyScripts.GameDesign.Quests;
-using MyScripts.GameDesign.TutorialSystem;
 using MyScripts.GameDesign.TutorialTransformer;
 using MyScripts.GameDesign.UI;
 using MyScripts.GameDesign.VehiclesSystem;
@@ -160,7 +159,7 @@ namespace MyScripts.GameDesign.GameLogic
                         else
                         {
                             // Quest with a next phase
-                            questSaveData.ModifyPhaseRunning(questSaveData.GetPhaseRunning + 1);
+                            questSaveData.SetPhaseRunning = questSaveData.GetPhaseRunning + 1;
                             DatabaseManager.Instance.UpdateQuestOnList(questSaveData.GetQuestId, questSaveData);
                         }
                     }

@@ -53,7 +53,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// records it in _listOfAllPropsCreated; castOnline also announces the creation to the
         /// other player.
         /// </summary>
-        GameObject CreateObjectProp(int propOrderId, Vector3 pos, Quaternion rot, int ownedId, bool castOnline)
+        GameObject CreateObjectProp(int propOrderId, Vector3 pos, Quaternion rot, int ownedId, bool castOnline = true)
         {
             // propOrderId indexes the prefab list directly, so it must be a valid index into
             // GetListOfPropsPrefabs.
@@ -76,7 +76,7 @@ namespace MyScripts.GameDesign.GameLogic
         {
             Instantiate(prefab, pos, rot);
         }
-        public void CreateItemInScene(ItemData item, Vector3 position, int quantity, bool stackUp, float resLeft, bool droppedFromPlayer)
+        public void CreateItemInScene(ItemData item, Vector3 position, int quantity, bool stackUp, float resLeft = 0, bool droppedFromPlayer = false)
         {
             // num is how many separate drops are made and amountPerDrop below is the size of each.
             // Example: a stackable item with quantity 5 makes one drop of 5 when stackUp is true
@@ -331,7 +331,7 @@ namespace MyScripts.GameDesign.GameLogic
                 // Fridges, aquariums, insect houses, wormeries and locked treasure chests are
                 // skipped, so food in them never spoils here. An unlocked chest spoils like any
                 // other storage.
-                List<StorageSaveData> allStorages = GetSavedDataWorld.GetListOfStoragesCreated;
+                List<PropSaveData> allStorages = GetSavedDataWorld.GetListOfStoragesCreated;
                 int originalLength2;
                 int numOfItems;
                 int converted;

@@ -16,7 +16,6 @@ using MyScripts.GameDesign.Collectables;
 using MyScripts.GameDesign.Interaction;
 using MyScripts.GameDesign.ProgressionAndMissions;
 using MyScripts.GameDesign.Quests;
-// using MyScripts.GameDesign.ScriptableObject;
 using MyScripts.Interface;
 using MyScripts.Interface.GUI.RPG_Menu.Scripts;
 using MyScripts.Managers;

@@ -77,7 +77,7 @@ namespace MyScripts.GameDesign.GameLogic
             ChatFinish();
         }
         
-        public IEnumerator NS_SetPlayerInQuestMode(bool castOnline)
+        public IEnumerator NS_SetPlayerInQuestMode(bool castOnline = true)
         {
             yield return new WaitForFixedUpdate();
 
@@ -798,7 +798,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// </summary>
         /// <param name="pause"></param>
         /// <param name="itWillSleep"></param>
-        private void Game_ChangeTimeScale(bool pause, bool itWillSleep)
+        private void Game_ChangeTimeScale(bool pause = false, bool itWillSleep = false)
         {
             Time.timeScale = 1f;
 

@@ -63,7 +63,7 @@ namespace MyScripts.GameDesign.GameLogic
                 var position = GetSavedDataWorld.GetListOfPropsCreated[i].GetPosition();
                 var rotation = GetSavedDataWorld.GetListOfPropsCreated[i].GetRotation();
 
-                var propCreated = CreateObjectProp(prefabId, position, rotation, ownedId, autoLoadPaint: false);
+                var propCreated = CreateObjectProp(prefabId, position, rotation, ownedId, castOnline: false);
                 propCreated.transform.localScale = GetSavedDataWorld.GetListOfPropsCreated[i].GetSize();
 
                 var propScript = propCreated.GetComponent<InteractionHandler>();
@@ -127,7 +127,7 @@ namespace MyScripts.GameDesign.GameLogic
                 // Setup vehicles
                 var vsd = GetSavedDataWorld.GetVehiclesLandList[i];
 
-                if (vsd.GetVehicleType != VehicleLandController.VehicleType.None)
+                if (vsd.GetVehicleType != VehicleType.None)
                 {
                     // Object instantiation
                     var listIndex = -1;
@@ -301,7 +301,7 @@ namespace MyScripts.GameDesign.GameLogic
             WorldMapToggle();
         }
 
-        private IEnumerator Game_RunTransitionScene(WorldScenesAndPoints point, int spawnPointId)
+        private IEnumerator Game_RunTransitionScene(WorldScenesAndPoints point, int spawnPointId = 0)
         {
             islandInteriorsLoaded = false;
             var playerWasDead = gameState == GameState.PlayerFainted;
@@ -788,7 +788,7 @@ namespace MyScripts.GameDesign.GameLogic
 
         public ItemSaveData GetItemCopyWithUniqueIdFromId(ItemData refItem, int quantity)
         {
-            float currentPlayerHour = timeWeatherManager.GetCurrentDate;
+            DateData currentPlayerHour = timeWeatherManager.GetCurrentDate;
             return PlayerManager.Instance.ItemCopyFromReference(GetSavedDataWorld.GetUniqueItemIdAndSetNext(), refItem, quantity, currentPlayerHour, refItem.GetBaseResistance);
         }
 

@@ -7,7 +7,6 @@ using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.Messages;
 using MyScripts.GameDesign.VehicleSystem;
 using MyScripts.GameDesign.PetsSystem;
-using MyScripts.GameDesign.TutorialSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.AI;

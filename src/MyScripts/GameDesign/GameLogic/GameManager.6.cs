@@ -688,7 +688,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// castOnline is false the call comes from a received message, so it waits for nothing and
         /// sends nothing back.
         /// </summary>
-        private IEnumerator CreationSpawnLandVehicle(int uniqueId, VehicleData vData, Vector3 pos, int homePropId, bool castOnline)
+        private IEnumerator CreationSpawnLandVehicle(int uniqueId, VehicleData vData, Vector3 pos, int homePropId, bool castOnline = true)
         {
             if (IsMultiplayer && castOnline)
             {

@@ -691,7 +691,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// <summary>
         /// Check NPC interaction
         /// </summary>
-        public NpcInteractionResult NpcCheckInteraction(CharacterIds npcId, bool updateData)
+        public NpcInteractionResult NpcCheckInteraction(CharacterIds npcId, bool updateData = true)
         {
             if (npcId == CharacterIds.Pilot)
             {

@@ -54,7 +54,7 @@ namespace MyScripts.GameDesign.GameLogic
             playerHud.AudioCustomPlay(itemData.GetAudioClip);
 
             int actualQty = sendAll ? itemQuantity : quantity;
-            if (tempStorageInteracted.GetOwnedSaveData.RemoveItemFromStorage(item.GetUniqueSystemId, sendAll, actualQty))
+            if (tempStorageInteracted.GetOwnedSaveData.RemoveItemFromStorage(item.GetUniqueSystemId, sendAll, actualQty) == 1)
             {
                 SetUiFocus();
             }
@@ -276,7 +276,7 @@ namespace MyScripts.GameDesign.GameLogic
             int qty = sendAll ? item.GetQuantity : 1;
             ItemSaveData newReferenceSaved = PlayerManager.Instance.ItemCopyFromReference(GetSavedDataWorld.GetUniqueItemIdAndSetNext(), itemData, qty, timeWeatherManager.GetCurrentDate, item.GetResistanceLeft);
 
-            if (playerCharacterData.RemoveItem(item.GetUniqueSystemId, sendAll, 1))
+            if (playerCharacterData.RemoveItem(item.GetUniqueSystemId, sendAll, 1) == 1)
             {
                 SetUiFocus();
             }
@@ -343,7 +343,7 @@ namespace MyScripts.GameDesign.GameLogic
             // get quantity and create a new reference for this item
             ItemSaveData newReferenceSaved = PlayerManager.Instance.ItemCopyFromReference(GetSavedDataWorld.GetUniqueItemIdAndSetNext(), itemData, qty, timeWeatherManager.GetCurrentDate, item.GetResistanceLeft);
 
-            if (playerCharacterData.RemoveItem(item.GetUniqueSystemId, false, qty))
+            if (playerCharacterData.RemoveItem(item.GetUniqueSystemId, false, qty) == 1)
             {
                 SetUiFocus();
             }
@@ -463,7 +463,7 @@ namespace MyScripts.GameDesign.GameLogic
             PlayerAddOrRemoveCoins(tempShopInteracted.GetOwnedSaveData.GetShopCoinsToCollect, FinanceTransaction.IncomeShops);
             tempShopInteracted.GetOwnedSaveData.SetShopCoinsToCollect(0);
 
-            if (lastWorldScenePoint == WorldScene.Temple)
+            if (lastWorldScenePoint == WorldScenesAndPoints.Temple)
             {
                 playerHud.AudioTradePlay();
             }
@@ -473,7 +473,7 @@ namespace MyScripts.GameDesign.GameLogic
         
         public void ShopSellItem(InteractionHandler shopProp, int minItems, int maxItems)
         {
-            if (lastWorldScenePoint == WorldScene.Temple)
+            if (lastWorldScenePoint == WorldScenesAndPoints.Temple)
             {
                 playerHud.AudioTradePlay();
             }
@@ -628,7 +628,7 @@ namespace MyScripts.GameDesign.GameLogic
             PlayerAddOrRemoveCoins((int) valueToReceive, FinanceTransaction.IncomeMisc);
             InventoryRemoveItemEquipped(item.GetItemType, item.GetUniqueSystemId, itemData.GetCharacterGraphicId);
 
-            if (playerCharacterData.RemoveItem(item.GetUniqueSystemId, false, qty))
+            if (playerCharacterData.RemoveItem(item.GetUniqueSystemId, false, qty) == 1)
             {
                 SetUiFocus();
             }

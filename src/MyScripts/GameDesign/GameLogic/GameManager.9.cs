@@ -210,7 +210,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// 1 means a player level, 2 means a skill level, and 3 means both. Only a player level
         /// restores health.
         /// </summary>
-        public void PlayerAddXpPoints(int xp, SkillType skillRelated)
+        public void PlayerAddXpPoints(int xp, SkillType skillRelated = SkillType.NoSkill)
         {
             int playerLvlUp = playerCharacterData.AddXpPoint(xp, skillRelated);
 
@@ -373,7 +373,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// Stat changes go straight to the player save data, and UpdateMyStats is then called so
         /// the displayed stats stay in step.
         /// </summary>
-        public void PlayerAddNewStats(PlayerStat statId, int amount)
+        public void PlayerAddNewStats(PlayerStat statId, int amount = 1)
         {
             GetSavedDataPlayer.AddNewStats(statId, amount);
 
@@ -713,7 +713,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// Adds an item to the inventory, or turns it into coins, and then updates graphics,
         /// achievements, quests and listeners. resistance sets the new entry's durability.
         /// </summary>
-        public void InventoryAddItem(ItemData originalItem, int qty, float resistance, bool collectedFromGround)
+        public void InventoryAddItem(ItemData originalItem, int qty, float resistance, bool collectedFromGround = true)
         {
             if (originalItem == null)
             {
@@ -1109,7 +1109,7 @@ namespace MyScripts.GameDesign.GameLogic
         /// Removes qty units of an entry without dropping anything in the world. Worn items are
         /// refused. If the removal reports 1, the item is also cleared from the hands.
         /// </summary>
-        public void InventoryDeleteItem(ItemSaveData itemSaved, int qty)
+        public void InventoryDeleteItem(ItemSaveData itemSaved, int qty = 1)
         {
             ItemData tempItemData = ItemManager.Instance.GetItemDataById(itemSaved.GetItemDataId);
 

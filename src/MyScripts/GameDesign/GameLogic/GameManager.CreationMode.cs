@@ -272,7 +272,7 @@ namespace MyScripts.GameDesign.GameLogic
     /// </summary>
     /// <param name="creationDetails">Information of detail selected</param>
     /// <param name="preVizObject">Prop to build viz</param>
-    public void CreationSelectItem(CreationData creationDetails, Transform preVizObject, bool isAnAnimal, bool isVehicle, bool isPet)
+    public void CreationSelectItem(CreationData creationDetails, Transform preVizObject, bool isAnAnimal = false, bool isVehicle = false, bool isPet = false)
     {
       if (IsMultiplayer)
       {
@@ -309,7 +309,7 @@ namespace MyScripts.GameDesign.GameLogic
       if (isVehicle)
       {
         // (Debug) If you dont have a garage prop, cant spawn a vehicle
-        if (debugFreeBuild)
+        if (DebugFreeBuild)
         {
           if (Vehicle_GetAvailableGaragePropId(creationItemSelected.GetVehicleData.GetVehicleType) == -1)
           {
@@ -506,7 +506,7 @@ namespace MyScripts.GameDesign.GameLogic
       }
     }
 
-    private void CreationFinishSpawnProcess(bool wasLocalCall, bool createdBySystem)
+    private void CreationFinishSpawnProcess(bool wasLocalCall, bool createdBySystem = false)
     {
       if (createdBySystem)
         return;

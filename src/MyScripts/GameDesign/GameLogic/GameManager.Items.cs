@@ -50,7 +50,7 @@ namespace MyScripts.GameDesign.GameLogic
             return false;
         }
         
-        public bool InventoryTryDeleteItem(int itemRefId, int qty, bool forceMaxQty)
+        public bool InventoryTryDeleteItem(int itemRefId, int qty, bool forceMaxQty = false)
         {
             ItemData itemRef = ItemManager.Instance.GetItemDataById(itemRefId);
             ItemSaveData _itemSave = playerCharacterData.GetSavedItemByItemId(itemRefId);
@@ -220,8 +220,8 @@ namespace MyScripts.GameDesign.GameLogic
         /// <summary>
         /// For quest that is attached to a chat. Ex: Meet an NPC.
         /// </summary>
-        public void Quest_ActivateQuest(int playerId, int questIdReference, int questPhaseId, int propOwnedId, bool askItemsForQuest, 
-            bool lockNpcToWaitForAction, bool completeWhenTalkToNpc, bool talkNpcAndComplete, bool castOnline)
+        public void Quest_ActivateQuest(int playerId, int questIdReference, int questPhaseId = 0, int propOwnedId = -1, bool askItemsForQuest = false, 
+            bool lockNpcToWaitForAction = false, bool completeWhenTalkToNpc = false, bool talkNpcAndComplete = false, bool castOnline = true)
         {
             // avoid overlap
             if (CoreManager.Instance.IsNewStoryRunning) return;
@@ -695,7 +695,7 @@ namespace MyScripts.GameDesign.GameLogic
             int indPropPos = GetSavedDataWorld.GetOpenQuestsWaitingList.Count;
             GameObject _newPropForQuest = CreateObjectProp(propIdToReference, questLetterSpawnPlaces[indPropPos].position,
                 questLetterSpawnPlaces[indPropPos].rotation, questNewId);
-            var handler = _newPropForQuest.GetComponent<Props.InteractionHandler>();
+            var handler = _newPropForQuest.GetComponent<InteractionHandler>();
             
             // save
             var _save = GetSavedDataWorld.AddNewCreatedProp(questNewId, handler.GetPrefabInstanceId, 
@@ -712,7 +712,7 @@ namespace MyScripts.GameDesign.GameLogic
             }
         }
         
-        public void Quest_CreateSideQuest(QuestData quest, int phaseId, bool sendOnline)
+        public void Quest_CreateSideQuest(QuestData quest, int phaseId = 0, bool sendOnline = true)
         {
             if (CoreManager.Instance.IsNewStoryRunning) return;
                 

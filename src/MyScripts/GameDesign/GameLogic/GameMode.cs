@@ -1,4 +1,11 @@
 namespace MyScripts.GameDesign.GameLogic
 {
-    public class GameMode { }
+    /// <summary>
+    /// In the new-game menu's order (0 to 1).
+    /// </summary>
+    public enum GameMode
+    {
+        normal,
+        easy_explorer
+    }
 }

@@ -1,4 +1,64 @@
 namespace MyScripts.GameDesign.GameLogic
 {
-    public class GameState { }
+    /// <summary>
+    /// Loading is the state until the game is prepared (the default value).
+    /// </summary>
+    public enum GameState
+    {
+        Loading,
+        NotPlaying,
+        Playing,
+        // The player menus, in PlayerHud's top-tab order: tab = (int)state - 3.
+        QuestsMode,
+        StatsMode,
+        InventoryMode,
+        SkillsMode,
+        MessagesMode,
+        MapMode,
+        CalendarMode,
+        DiaryMode,
+        RelationshipMode,
+        FinanceMode,
+        StaffWindowMode,
+        CatalogueWindow,
+        InMainMenu,
+        InWardrobeMode,
+        InGamePaused,
+        InNewTutorial,
+        TutorialVisible,
+        DebugMode,
+        RunningAction,
+        RunningQuest,
+        RunningPropChat,
+        RunningNpcChat,
+        ChatTrade,
+        TradingItems,
+        TradingVehicles,
+        CraftingMode,
+        CreationMode,
+        CreationBuild,
+        CheckingStorage,
+        CheckingShop,
+        CheckingCamp,
+        CheckingParkAttraction,
+        AnimalOptions,
+        PetOptions,
+        PedestalWindow,
+        BankingWindow,
+        HouseUpgradeWindow,
+        WeddingCalendarWindow,
+        WeddingCheckWindow,
+        SleepMode,
+        SailingMenu,
+        PlayerSailing,
+        PlayerFainted,
+        GoingInsideOrOutside,
+        LoadingSubMaps,
+        GameEventPrepare,
+        GameEventFinishing,
+        Online_PreparingGame,
+        Online_WaitingQuestFeedback,
+        Online_WaitingTreasureFeedback,
+        EndGame
+    }
 }

@@ -601,7 +601,7 @@ namespace MyScripts.GameDesign.GameLogic
 			return serializedItem;
 		}
 
-		public void QuestAddOrUpdate(QuestData questToCheck, int phaseToCheck, bool openQuestFailed)
+		public void QuestAddOrUpdate(QuestData questToCheck, int phaseToCheck, bool openQuestFailed = false)
 		{ Debug.Log("PlayerManager: quest added or updated: " + questToCheck.GetQuestId);
 			
 			for (int i = 0; i < savedDataWorld.GetQuestsList.Count; i++)

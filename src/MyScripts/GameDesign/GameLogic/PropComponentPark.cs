@@ -344,7 +344,7 @@ namespace MyScripts.GameDesign.GameLogic
             }
         }
         
-        public void SetAttractionFixed(bool castOnline)
+        public void SetAttractionFixed(bool castOnline = true)
         {
             _maintenanceLevel = 0f;
             UiBrokenImgToggle(false);
@@ -381,7 +381,7 @@ namespace MyScripts.GameDesign.GameLogic
             }
         }
         
-        public void PartAttractionOpenToggle(bool setValue, bool castOnline)
+        public void PartAttractionOpenToggle(bool setValue, bool castOnline = true)
         {
             propScript.GetOwnedSaveData.SetAttractionIsOpen(setValue);
             _graphicsWhenClosed.SetActive(!setValue);

@@ -1,4 +1,11 @@
 namespace MyScripts.GameDesign.GameLogic
 {
-    public class StaffType { }
+    /// <summary>
+    /// In the staff window's job dropdown order.
+    /// </summary>
+    public enum StaffType
+    {
+        Farmer,
+        ShopWorker
+    }
 }

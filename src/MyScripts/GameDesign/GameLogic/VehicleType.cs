@@ -1,4 +1,11 @@
 namespace MyScripts.GameDesign.GameLogic
 {
-    public class VehicleType { }
+    public enum VehicleType
+    {
+        None,
+        Boat,
+        Bicycle,
+        Scooter,
+        Quadricycle
+    }
 }

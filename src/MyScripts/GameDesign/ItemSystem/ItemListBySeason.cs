@@ -1,4 +1,15 @@
+using System;
+using UnityEngine;
+
 namespace MyScripts.GameDesign.ItemSystem
 {
-    public class ItemListBySeason { }
+    /// <summary>
+    /// Items a trader sells in one season (one list per season, in Season order).
+    /// </summary>
+    [Serializable]
+    public class ItemListBySeason
+    {
+        [Tooltip("Items available to trade in this season.")]
+        public ItemData[] ItemList;
+    }
 }

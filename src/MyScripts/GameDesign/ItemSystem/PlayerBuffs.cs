@@ -1,4 +1,18 @@
 namespace MyScripts.GameDesign.ItemSystem
 {
-    public class PlayerBuffs { }
+    /// <summary>
+    /// Index into the character's buffer list (six values) and the HUD buff icons.
+    /// </summary>
+    public enum PlayerBuffs
+    {
+        Poisoned,
+        Hungry,
+        Thirsty,
+        Tired,
+        WellFed,
+        WellRested,
+        Cold = Poisoned,
+        Hunger = Hungry,
+        Hydration = Thirsty
+    }
 }

@@ -1,4 +1,11 @@
 namespace MyScripts.GameDesign.Park
 {
-    public class ParkAttractionId { }
+    /// <summary>
+    /// Index into ParkManager's attraction costs; the ticket booth is the park's shop, the others are rides.
+    /// </summary>
+    public enum ParkAttractionId
+    {
+        TicketBooth,
+        Carousel
+    }
 }

@@ -1,4 +1,10 @@
 namespace MyScripts.GameDesign.PetsSystem
 {
-    public class PetId { }
+    /// <summary>
+    /// Index into PetsManager's pet data list.
+    /// </summary>
+    public enum PetId
+    {
+        Dog
+    }
 }

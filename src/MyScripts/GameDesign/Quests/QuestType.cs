@@ -1,4 +1,8 @@
 namespace MyScripts.GameDesign.Quests
 {
-    public class QuestType { }
+    public enum QuestType
+    {
+        SideQuest,
+        OpenQuest
+    }
 }

@@ -1,4 +1,18 @@
 namespace MyScripts.GameDesign.Tourists
 {
-    public class TouristAction { }
+    public enum TouristAction
+    {
+        WalkingRandomly,
+        GoingToStore,
+        WaitingForSeller,
+        InspectingItem,
+        GoingToDecoration,
+        GoingToRelax,
+        Relaxing,
+        GoingToParkAttraction,
+        WaitingAttractionToStart,
+        InAttraction,
+        EnjoyingEvent,
+        GoingHome
+    }
 }

@@ -747,7 +747,7 @@ namespace MyScripts.GameDesign.Tourists {
         }
         
         // Disable the whole tourist thing and spawn a VFX
-        public void DisableTourist(bool castOnline) {
+        public void DisableTourist(bool castOnline = true) {
             if (_touristForEventsOnly) {
                 return;
             }
@@ -1161,7 +1161,7 @@ namespace MyScripts.GameDesign.Tourists {
         }
 
         // Called by the shop if there is a seller available during this time.
-        public void FinishTheSale(bool castOnline) {
+        public void FinishTheSale(bool castOnline = true) {
             if (IsMultiplayer) {
                     
                 // This version can only be cancelled by the server
@@ -1290,7 +1290,7 @@ namespace MyScripts.GameDesign.Tourists {
         }
 
         #region UI CONTROLS
-        public void UiCanvasToggle(bool toggle) {
+        public void UiCanvasToggle(bool toggle = true) {
             if (toggle) {
                 if (touristAction == TouristAction.InAttraction) {
                     // Cannot show if the tourist is at a ride.

@@ -227,7 +227,7 @@ namespace MyScripts.GameDesign.Ui
 		}
 
 		// A quest is received or completed - succes or fail
-		public void ShowQuestMsgUi(string questName, bool isNewQuest, bool questCompleted)
+		public void ShowQuestMsgUi(string questName, bool isNewQuest = true, bool questCompleted = false)
 		{
 			uiQuestMsgShow.SetActive(true);
 			uiQuestMsgName.text = questName;
@@ -391,6 +391,13 @@ namespace MyScripts.GameDesign.Ui
 			QuestReadPinedIcons();
 		}
 
+		// Rebuilds the quest list with the current completed/active filter, after a quest changes
+		public void Quest_RebuildQuestList()
+		{
+			GameManager.Instance.Quest_ToggleCompletedQuests(uiQuestShowCompletedToggle);
+			QuestReadPinedIcons();
+		}
+
 		private void QuestUpdateTextsToggle()
 		{
 			uiQuestToggleCompleteText.text = (uiQuestShowCompletedToggle) ? Language_GetTextById("hideCompletedQuests") : Language_GetTextById("showCompletedQuests");
@@ -439,7 +446,7 @@ namespace MyScripts.GameDesign.Ui
 		}
 		
 		// CHAT ANSWERS
-		public void ChatAnswersWindowToggle(bool toggle, string[] answers)
+		public void ChatAnswersWindowToggle(bool toggle = false, string[] answers = null)
 		{
 			if (!toggle) {
 				uiChatAnswerWindow.SetActive(false);

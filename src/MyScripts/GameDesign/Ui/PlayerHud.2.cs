@@ -1,3 +1,4 @@
+using GamepadWindow = MyScripts.GameCore.GamepadWindow;
 using MyScripts.GameCore;
 using MyScripts.GameCore.LanguageSystem;
 using MyScripts.GameDesign.GameLogic;

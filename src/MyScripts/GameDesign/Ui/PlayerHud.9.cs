@@ -62,7 +62,7 @@ namespace MyScripts.GameDesign.Ui
         private void InventoryUpdateItemUi(int arrayOrder, ItemSaveData itemSaved, ItemData itemRef)
         {
             uiInventoryItems[arrayOrder].gameObject.SetActive(!itemSaved.IsEquippedInBody);
-            uiItemHandlers[arrayOrder].SetupItemData(itemSaved, itemRef, quantity: itemSaved.GetQuantity);
+            uiItemHandlers[arrayOrder].SetupItemData(itemSaved, itemRef, itemSaved.GetQuantity);
             if (itemSaved.IsEquippedInBody)
             {
                 uiItemDetailsData.EquipButton.SetActive(false);
@@ -121,7 +121,7 @@ namespace MyScripts.GameDesign.Ui
         public void SelectInventoryItem(int uniqueItemId, bool highlightOnly)
         {
             ItemSaveData savedItem = GameManager.Instance.GetPlayerCharacterData.GetSavedItemByUniqueId(uniqueItemId);
-            ReadItemDataAndReturn(uiItemDetailsData, savedItem, highlightOnly: highlightOnly);
+            ReadItemDataAndReturn(uiItemDetailsData, savedItem, 0, highlightOnly);
         }
         
         /// <summary>

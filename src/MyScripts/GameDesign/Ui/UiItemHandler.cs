@@ -85,7 +85,7 @@ namespace MyScripts.GameDesign.Ui
         /*================================+
         | SETUP DATA BUTTONS
         +================================*/
-        public void SetupItemData(ItemSaveData itemSaved, ItemData itemUpdate, int qty, bool storageInv, bool storageChest, bool tradeInvItem, bool tradeChestItem, bool shopInv, bool shopChest)
+        public void SetupItemData(ItemSaveData itemSaved, ItemData itemUpdate, int qty, bool storageInv = false, bool storageChest = false, bool tradeInvItem = false, bool tradeChestItem = false, bool shopInv = false, bool shopChest = false)
         {
             itemData_ = itemUpdate;
             if (itemSaved == null)

@@ -15,6 +15,8 @@ namespace Zalbeto.GraphFlow.DataContainers
     [Serializable]
     public class GraphFlowData
     {
+        public static class TypeState { public const int Active = 1; }
+
         public string id;
 
         [Tooltip("0 = not active, 1 = active, 2 = completed")]
@@ -250,6 +252,8 @@ namespace Zalbeto.GraphFlow.DataContainers
     [Serializable]
     public class TaskStackData
     {
+        public static class TypeState { public const int Active = 1; }
+
         public string id;
 
         [Tooltip("0 = not active, 1 = active, 2 = completed")]

@@ -1,4 +1,0 @@
-namespace MyScripts.Achievements
-{
-    public class AchievementId { }
-}

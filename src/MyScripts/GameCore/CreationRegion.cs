@@ -1,0 +1,10 @@
+namespace MyScripts.GameCore
+{
+    public enum CreationRegion
+    {
+        CantBuild,
+        ExteriorEnabled,
+        InteriorEnabled,
+        BlocksBuild
+    }
+}

@@ -1,0 +1,9 @@
+namespace MyScripts.GameCore
+{
+    public enum SceneAmbientType
+    {
+        Outdoor,
+        IndoorHouse,
+        IndoorCave
+    }
+}

@@ -1,0 +1,10 @@
+namespace MyScripts.GameCore
+{
+    public enum Season
+    {
+        Spring,
+        Summer,
+        Fall,
+        Winter
+    }
+}

@@ -1,4 +1,0 @@
-namespace MyScripts.GameDesign.Creatures
-{
-    public class AnimalIds { }
-}

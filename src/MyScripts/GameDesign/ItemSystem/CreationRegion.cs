@@ -1,4 +1,0 @@
-namespace MyScripts.GameDesign.ItemSystem
-{
-    public class CreationRegion { }
-}
