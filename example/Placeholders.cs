@@ -16,6 +16,9 @@ namespace Example
             return component;
         }
 
+        /// <summary>Fills the null engine and UI references of a [Serializable] data holder, under the given parent.</summary>
+        public static void FillData(object data, Transform parent) => FillObject(data, parent, 0);
+
         private static void FillObject(object target, Transform parent, int depth)
         {
             for (Type t = target.GetType(); t != null && t.Assembly != EngineAssembly; t = t.BaseType)

@@ -159,6 +159,7 @@ namespace UnityEngine
             if (Host.EchoLog)
             {
                 Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+                if (type == LogType.Exception) Console.WriteLine(stackTrace);
             }
             Application.RaiseLog(text, stackTrace ?? "", type);
         }
