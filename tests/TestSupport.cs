@@ -21,6 +21,21 @@ namespace Game.Tests
             Host.Reset();
         }
 
+        /// <summary>Starts the program: loads the first scene and runs its first frames.</summary>
+        protected static void Boot(int frames = 2)
+        {
+            Example.Scenes.RegisterAll();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Example.Scenes.First);
+            Host.Step(frames);
+        }
+
+        /// <summary>A new start of the program: the engine is cleared and the first scene loads again.</summary>
+        protected static void Restart(int frames = 2)
+        {
+            Host.Reset();
+            Boot(frames);
+        }
+
         public void Dispose()
         {
             Host.Reset();
