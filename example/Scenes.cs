@@ -26,6 +26,7 @@ namespace Example
         {
             Host.SetLayerName(8, "Player");
             Host.RegisterScene(First, BuildMainMenu);
+            GameScenes.RegisterAll();
         }
 
         private static void BuildMainMenu()
