@@ -5,14 +5,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Photon.Realtime;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 namespace Photon.Pun
 {
-    public enum RpcTarget { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+    public enum RpcTarget { All, Others, MasterClient, AllBuffered }
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class PunRPC : Attribute { }
@@ -22,89 +21,29 @@ namespace Photon.Pun
         void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info);
     }
 
-    public interface IPunInstantiateMagicCallback
-    {
-        void OnPhotonInstantiate(PhotonMessageInfo info);
-    }
-
     public struct PhotonMessageInfo
     {
-        private readonly int m_Timestamp;
-
-        public PhotonMessageInfo(Player player, int timestamp, PhotonView view)
+        public PhotonMessageInfo(Player player)
         {
             Sender = player;
-            m_Timestamp = timestamp;
-            photonView = view;
         }
 
         public Player Sender { get; }
-        public PhotonView photonView { get; }
-        public int SentServerTimestamp => m_Timestamp;
-        public double SentServerTime => (uint)m_Timestamp / 1000.0;
-
-        public override string ToString() => "[PhotonMessageInfo: Sender='" + Sender + "' Timestamp=" + SentServerTime + "]";
     }
 
-    /// <summary>The values an IPunObservable writes or reads, in order.</summary>
-    public class PhotonStream
-    {
-        private readonly List<object> m_Data;
-        private int m_ReadIndex;
-
-        public PhotonStream(bool write, object[] incomingData)
-        {
-            IsWriting = write;
-            m_Data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-        }
-
-        public bool IsWriting { get; }
-        public bool IsReading => !IsWriting;
-        public int Count => m_Data.Count;
-
-        public void SendNext(object obj)
-        {
-            if (!IsWriting)
-            {
-                Debug.LogError("Error: you cannot write/send to this stream as it is reading.");
-                return;
-            }
-            m_Data.Add(obj);
-        }
-
-        public object ReceiveNext()
-        {
-            if (IsWriting)
-            {
-                Debug.LogError("Error: you cannot read this stream as it is writing.");
-                return null;
-            }
-            return m_Data[m_ReadIndex++];
-        }
-
-        public object[] ToArray() => m_Data.ToArray();
-    }
+    /// <summary>What an IPunObservable would write or read; with no other client nothing is ever sent.</summary>
+    public class PhotonStream { }
 
     public class PhotonView : MonoBehaviour
     {
         [SerializeField] private int viewIdField;
         [NonSerialized] internal Player m_Owner;
-        [NonSerialized] private object[] m_InstantiationData;
 
         public int ViewID
         {
             get => viewIdField;
             set => viewIdField = value;
         }
-
-        public object[] InstantiationData
-        {
-            get => m_InstantiationData;
-            set => m_InstantiationData = value;
-        }
-
-        /// <summary>The creator of an instantiated object; a scene object belongs to the master client.</summary>
-        public Player Owner => m_Owner ?? PhotonNetwork.MasterClient;
 
         /// <summary>With no other client, everything this client created or (out of a room, or as master) every scene object is its own.</summary>
         public bool IsMine => m_Owner != null ? m_Owner.IsLocal : !PhotonNetwork.InRoom || PhotonNetwork.IsMasterClient;
@@ -113,8 +52,7 @@ namespace Photon.Pun
 
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
         {
-            bool reachesMe = target != RpcTarget.Others && target != RpcTarget.OthersBuffered
-                && (target != RpcTarget.MasterClient || PhotonNetwork.IsMasterClient);
+            bool reachesMe = target != RpcTarget.Others && (target != RpcTarget.MasterClient || PhotonNetwork.IsMasterClient);
             if (reachesMe) PhotonNetwork.ExecuteRpc(this, methodName, parameters);
         }
 
@@ -138,27 +76,15 @@ namespace Photon.Pun
         }
     }
 
-    public class MonoBehaviourPunCallbacks : MonoBehaviourPun, IConnectionCallbacks, ILobbyCallbacks, IMatchmakingCallbacks, IInRoomCallbacks
+    public class MonoBehaviourPunCallbacks : MonoBehaviourPun
     {
-        public virtual void OnEnable() => PhotonNetwork.AddCallbackTarget(this);
-        public virtual void OnDisable() => PhotonNetwork.RemoveCallbackTarget(this);
+        public virtual void OnEnable() => Callbacks.Add(this);
+        public virtual void OnDisable() => Callbacks.Remove(this);
 
-        public virtual void OnConnected() { }
-        public virtual void OnConnectedToMaster() { }
         public virtual void OnDisconnected(DisconnectCause cause) { }
-        public virtual void OnJoinedLobby() { }
-        public virtual void OnLeftLobby() { }
-        public virtual void OnRoomListUpdate(List<RoomInfo> roomList) { }
-        public virtual void OnCreatedRoom() { }
-        public virtual void OnCreateRoomFailed(short returnCode, string message) { }
         public virtual void OnJoinedRoom() { }
-        public virtual void OnJoinRoomFailed(short returnCode, string message) { }
         public virtual void OnJoinRandomFailed(short returnCode, string message) { }
-        public virtual void OnLeftRoom() { }
         public virtual void OnPlayerEnteredRoom(Player newPlayer) { }
-        public virtual void OnPlayerLeftRoom(Player otherPlayer) { }
-        public virtual void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged) { }
-        public virtual void OnPlayerPropertiesUpdate(Player targetPlayer, Hashtable changedProps) { }
         public virtual void OnMasterClientSwitched(Player newMasterClient) { }
     }
 
@@ -183,21 +109,16 @@ namespace Photon.Pun
         public static bool AutomaticallySyncScene { get; set; }
         public static int SendRate { get; set; } = 30;
         public static int SerializationRate { get; set; } = 10;
-        public static bool RunRpcCoroutines { get; set; } = true;
-        public static string CloudRegion => null;
         public static ClientState NetworkClientState => s_State;
         public static bool IsConnected => s_OfflineMode;
         public static bool IsConnectedAndReady => s_OfflineMode;
-        public static bool InLobby => false;
         public static bool InRoom => s_Room != null;
         public static Room CurrentRoom => s_Room;
         public static Player LocalPlayer => s_LocalPlayer;
-        public static Player MasterClient => s_Room?.GetPlayer(s_Room.MasterClientId);
         public static bool IsMasterClient => s_OfflineMode || s_LocalPlayer.IsMasterClient;
         public static Player[] PlayerList => s_Room == null ? new Player[0] : s_Room.Players.Values.OrderBy(p => p.ActorNumber).ToArray();
-        public static Player[] PlayerListOthers => PlayerList.Where(p => !p.IsLocal).ToArray();
-        public static int ServerTimestamp => (int)(UnityEngine.Time.realtimeSinceStartupAsDouble * 1000.0);
         public static double Time => (uint)ServerTimestamp / 1000.0;
+        private static int ServerTimestamp => (int)(UnityEngine.Time.realtimeSinceStartupAsDouble * 1000.0);
 
         public static string NickName
         {
@@ -220,19 +141,12 @@ namespace Photon.Pun
                 if (value)
                 {
                     s_State = ClientState.ConnectedToMasterServer;
-                    Callbacks.Raise<IConnectionCallbacks>(c => c.OnConnectedToMaster());
+                    return;
                 }
-                else
-                {
-                    LeaveOfflineRoom();
-                    s_State = ClientState.Disconnected;
-                }
+                LeaveOfflineRoom();
+                s_State = ClientState.Disconnected;
             }
         }
-
-        public static void AddCallbackTarget(object target) => Callbacks.Add(target);
-
-        public static void RemoveCallbackTarget(object target) => Callbacks.Remove(target);
 
         /// <summary>Starts a connection attempt; with no server to reach it fails with OnDisconnected on the next frame.</summary>
         public static bool ConnectUsingSettings()
@@ -249,7 +163,7 @@ namespace Photon.Pun
             {
                 if (attempt != s_ConnectAttempt || s_State != ClientState.ConnectingToNameServer) return;
                 s_State = ClientState.Disconnected;
-                Callbacks.Raise<IConnectionCallbacks>(c => c.OnDisconnected(DisconnectCause.DnsExceptionOnConnect));
+                Callbacks.Raise(c => c.OnDisconnected(DisconnectCause.DnsExceptionOnConnect));
             });
             return true;
         }
@@ -261,45 +175,18 @@ namespace Photon.Pun
             s_OfflineMode = false;
             s_ConnectAttempt++;
             s_State = ClientState.Disconnected;
-            Queue(() => Callbacks.Raise<IConnectionCallbacks>(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic)));
+            Queue(() => Callbacks.Raise(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic)));
         }
 
-        public static bool JoinLobby()
-        {
-            Debug.LogError(s_OfflineMode ? "JoinLobby() is not available in offline mode." : "JoinLobby() failed: the client is not connected to the Master Server.");
-            return false;
-        }
+        public static bool CreateRoom(string roomName, RoomOptions roomOptions = null)
+            => CanMatchmake("CreateRoom") && EnterOfflineRoom(roomName, roomOptions);
 
-        public static bool CreateRoom(string roomName, RoomOptions roomOptions = null, TypedLobby typedLobby = null, string[] expectedUsers = null)
-            => CanMatchmake("CreateRoom") && EnterOfflineRoom(roomName, roomOptions, true);
-
-        public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null)
-            => CanMatchmake("JoinOrCreateRoom") && EnterOfflineRoom(roomName, roomOptions, true);
-
-        public static bool JoinRoom(string roomName, string[] expectedUsers = null)
-            => CanMatchmake("JoinRoom") && EnterOfflineRoom(roomName, null, false);
-
-        public static bool JoinRandomRoom() => CanMatchmake("JoinRandomRoom") && EnterOfflineRoom(null, null, false);
-
-        public static bool LeaveRoom(bool becomeInactive = true)
-        {
-            if (s_Room == null)
-            {
-                Debug.LogWarning("LeaveRoom() called while not in a room.");
-                return false;
-            }
-            LeaveOfflineRoom();
-            s_State = ClientState.ConnectedToMasterServer;
-            Callbacks.Raise<IMatchmakingCallbacks>(c => c.OnLeftRoom());
-            return true;
-        }
+        public static bool JoinRandomRoom() => CanMatchmake("JoinRandomRoom") && EnterOfflineRoom(null, null);
 
         public static void LoadLevel(string levelName) => SceneManager.LoadScene(levelName);
 
-        public static void LoadLevel(int levelNumber) => SceneManager.LoadScene(levelNumber);
-
         /// <summary>In a room, clones the Resources prefab with fresh view ids owned by this client.</summary>
-        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0, object[] data = null)
+        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation)
         {
             if (s_Room == null)
             {
@@ -317,16 +204,8 @@ namespace Photon.Pun
             {
                 view.ViewID = s_LocalPlayer.ActorNumber * MaxViewIds + ++s_LastViewId;
                 view.m_Owner = s_LocalPlayer;
-                view.InstantiationData = data;
             }
-            var info = new PhotonMessageInfo(s_LocalPlayer, ServerTimestamp, go.GetComponent<PhotonView>());
-            foreach (IPunInstantiateMagicCallback callback in go.GetComponents<IPunInstantiateMagicCallback>()) callback.OnPhotonInstantiate(info);
             return go;
-        }
-
-        public static void Destroy(GameObject targetGo)
-        {
-            if (targetGo != null) Object.Destroy(targetGo);
         }
 
         public static void Destroy(PhotonView targetView)
@@ -344,7 +223,6 @@ namespace Photon.Pun
             s_Pending.Clear();
             Callbacks.Clear();
             s_LocalPlayer.NickName = "";
-            s_LocalPlayer.CustomProperties.Clear();
         }
 
         private static bool CanMatchmake(string operation)
@@ -354,14 +232,13 @@ namespace Photon.Pun
             return false;
         }
 
-        private static bool EnterOfflineRoom(string roomName, RoomOptions options, bool created)
+        private static bool EnterOfflineRoom(string roomName, RoomOptions options)
         {
             s_Room = new Room(string.IsNullOrEmpty(roomName) ? OfflineRoomName : roomName, options);
             s_LocalPlayer.ActorNumber = 1;
             s_Room.AddPlayer(s_LocalPlayer);
             s_State = ClientState.Joined;
-            if (created) Callbacks.Raise<IMatchmakingCallbacks>(c => c.OnCreatedRoom());
-            Callbacks.Raise<IMatchmakingCallbacks>(c => c.OnJoinedRoom());
+            Callbacks.Raise(c => c.OnJoinedRoom());
             return true;
         }
 
@@ -393,7 +270,7 @@ namespace Photon.Pun
         internal static void ExecuteRpc(PhotonView view, string methodName, object[] parameters)
         {
             object[] args = parameters ?? new object[0];
-            var info = new PhotonMessageInfo(s_LocalPlayer, ServerTimestamp, view);
+            var info = new PhotonMessageInfo(s_LocalPlayer);
             int found = 0;
             foreach (MonoBehaviour behaviour in view.GetComponents<MonoBehaviour>())
             {
@@ -403,7 +280,7 @@ namespace Photon.Pun
                 try
                 {
                     object result = method.Invoke(behaviour, takesInfo ? args.Concat(new object[] { info }).ToArray() : args);
-                    if (result is IEnumerator routine && RunRpcCoroutines) behaviour.StartCoroutine(routine);
+                    if (result is IEnumerator routine) behaviour.StartCoroutine(routine);
                 }
                 catch (TargetInvocationException e)
                 {
@@ -440,6 +317,37 @@ namespace Photon.Pun
                 }
             }
             return null;
+        }
+    }
+
+    /// <summary>The enabled callback targets and their dispatch.</summary>
+    internal static class Callbacks
+    {
+        private static readonly List<MonoBehaviourPunCallbacks> s_Targets = new List<MonoBehaviourPunCallbacks>();
+
+        internal static void Add(MonoBehaviourPunCallbacks target)
+        {
+            if (!s_Targets.Contains(target)) s_Targets.Add(target);
+        }
+
+        internal static void Remove(MonoBehaviourPunCallbacks target) => s_Targets.Remove(target);
+
+        internal static void Clear() => s_Targets.Clear();
+
+        internal static void Raise(Action<MonoBehaviourPunCallbacks> call)
+        {
+            foreach (MonoBehaviourPunCallbacks target in s_Targets.ToArray())
+            {
+                if (target == null) continue;
+                try
+                {
+                    call(target);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
         }
     }
 

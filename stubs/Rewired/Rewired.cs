@@ -4,25 +4,17 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2, Custom = 20 }
+    public enum ControllerType { Keyboard = 0, Joystick = 2, Custom = 20 }
 
     /// <summary>A player's actions, looked up by action name in the engine's input state.</summary>
     public class Player
     {
-        internal Player(int id)
-        {
-            this.id = id;
-            name = "Player" + id;
-        }
-
-        public int id { get; }
-        public string name { get; }
+        internal Player() { }
 
         public bool GetButton(string actionName) => Input.GetButton(actionName);
         public bool GetButtonDown(string actionName) => Input.GetButtonDown(actionName);
         public bool GetButtonUp(string actionName) => Input.GetButtonUp(actionName);
         public float GetAxis(string actionName) => Input.GetAxis(actionName);
-        public float GetAxisRaw(string actionName) => Input.GetAxisRaw(actionName);
     }
 
     public static class ReInput
@@ -41,7 +33,7 @@ namespace Rewired
             {
                 if (!m_Players.TryGetValue(playerId, out Player player))
                 {
-                    player = new Player(playerId);
+                    player = new Player();
                     m_Players[playerId] = player;
                 }
                 return player;
@@ -51,8 +43,6 @@ namespace Rewired
         /// <summary>Only the keyboard and mouse exist here; no joystick is ever connected.</summary>
         public sealed class ControllerHelper
         {
-            public int joystickCount => 0;
-
             public ControllerType GetLastActiveControllerType() => ControllerType.Keyboard;
         }
     }

@@ -56,8 +56,6 @@ namespace Steamworks.Data
 
         /// <summary>Fails: an achievement can't be set without Steam.</summary>
         public bool Trigger(bool apply = true) => false;
-
-        public override string ToString() => Identifier;
     }
 }
 

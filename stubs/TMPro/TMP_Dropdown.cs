@@ -1,8 +1,7 @@
-// Stand-in for TextMesh Pro's dropdown (TMPro): its options and the chosen index, reported through onValueChanged.
+// Stand-in for TextMesh Pro's dropdown (TMPro): its options and the chosen index.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -21,12 +20,8 @@ namespace TMPro
             }
         }
 
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int> { }
-
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
-        [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public List<OptionData> options
         {
@@ -34,7 +29,7 @@ namespace TMPro
             set => m_Options = value;
         }
 
-        /// <summary>The chosen index, kept within the options; a change is reported through onValueChanged.</summary>
+        /// <summary>The chosen index, kept within the options.</summary>
         public int value
         {
             get => m_Value;
@@ -42,14 +37,7 @@ namespace TMPro
             {
                 if (value == m_Value || m_Options.Count == 0) return;
                 m_Value = Math.Max(0, Math.Min(value, m_Options.Count - 1));
-                m_OnValueChanged.Invoke(m_Value);
             }
-        }
-
-        public DropdownEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
         }
     }
 }

@@ -66,8 +66,6 @@ namespace TMPro
             set => m_OnEndEdit = value;
         }
 
-        public bool isFocused => m_Focused;
-
         public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         private void SetText(string value, bool sendCallback)

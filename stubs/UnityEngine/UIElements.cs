@@ -16,15 +16,10 @@ namespace UnityEngine.UIElements
 
     public class ChangeEvent<T> : EventBase<ChangeEvent<T>>
     {
-        public T previousValue { get; set; }
         public T newValue { get; set; }
     }
 
-    public interface INotifyValueChanged<T>
-    {
-        T value { get; set; }
-        void SetValueWithoutNotify(T newValue);
-    }
+    public interface INotifyValueChanged<T> { }
 
     public static class INotifyValueChangedExtensions
     {
@@ -36,19 +31,10 @@ namespace UnityEngine.UIElements
         }
     }
 
-    public struct Background
-    {
-        public Sprite sprite { get; set; }
-    }
-
+    /// <summary>A background image style; nothing is drawn, so the sprite is not kept.</summary>
     public struct StyleBackground
     {
-        public StyleBackground(Sprite v)
-        {
-            value = new Background { sprite = v };
-        }
-
-        public Background value { get; set; }
+        public StyleBackground(Sprite v) { }
     }
 
     public interface IStyle
@@ -63,26 +49,26 @@ namespace UnityEngine.UIElements
             public StyleBackground backgroundImage { get; set; }
         }
 
+        private VisualElement m_Parent;
         private List<VisualElement> m_Children = new List<VisualElement>();
         private List<KeyValuePair<Type, Action<EventBase>>> m_Callbacks = new List<KeyValuePair<Type, Action<EventBase>>>();
         private InlineStyle m_Style = new InlineStyle();
 
         public string name { get; set; }
-        public VisualElement parent { get; private set; }
         public IStyle style => m_Style;
 
         public IEnumerable<VisualElement> Children() => m_Children.ToArray();
 
         public void Add(VisualElement child)
         {
-            child.parent?.m_Children.Remove(child);
-            child.parent = this;
+            child.m_Parent?.m_Children.Remove(child);
+            child.m_Parent = this;
             m_Children.Add(child);
         }
 
         public void Clear()
         {
-            foreach (VisualElement child in m_Children) child.parent = null;
+            foreach (VisualElement child in m_Children) child.m_Parent = null;
             m_Children.Clear();
         }
 
@@ -107,7 +93,7 @@ namespace UnityEngine.UIElements
         internal VisualElement DeepCopy()
         {
             var copy = (VisualElement)MemberwiseClone();
-            copy.parent = null;
+            copy.m_Parent = null;
             copy.m_Children = new List<VisualElement>();
             copy.m_Callbacks = new List<KeyValuePair<Type, Action<EventBase>>>();
             copy.m_Style = new InlineStyle { backgroundImage = m_Style.backgroundImage };
@@ -122,7 +108,7 @@ namespace UnityEngine.UIElements
     public static class UQueryExtensions
     {
         /// <summary>The first element of type T, the root included, with the given name if one is given.</summary>
-        public static T Q<T>(this VisualElement e, string name = null, string className = null) where T : VisualElement
+        public static T Q<T>(this VisualElement e, string name = null) where T : VisualElement
         {
             if (e is T match && (name == null || e.name == name)) return match;
             foreach (VisualElement child in e.Children())
@@ -169,9 +155,8 @@ namespace UnityEngine.UIElements
             set
             {
                 if (EqualityComparer<TValueType>.Default.Equals(m_Value, value)) return;
-                TValueType previous = m_Value;
                 m_Value = value;
-                SendEvent(new ChangeEvent<TValueType> { previousValue = previous, newValue = value });
+                SendEvent(new ChangeEvent<TValueType> { newValue = value });
             }
         }
 
@@ -210,16 +195,6 @@ namespace UnityEngine.UIElements
     {
         [SerializeField] private VisualTreeAsset m_VisualTreeAsset;
         [NonSerialized] private VisualElement m_Root;
-
-        public VisualTreeAsset visualTreeAsset
-        {
-            get => m_VisualTreeAsset;
-            set
-            {
-                m_VisualTreeAsset = value;
-                m_Root = null;
-            }
-        }
 
         /// <summary>The panel's root, built from the tree asset when first asked for.</summary>
         public VisualElement rootVisualElement
