@@ -1,6 +1,12 @@
 // The few data assets the jobs read, made of the game's own data classes as their asset files would hold them.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
+using MyScripts.GameDesign.Quests;
 using UnityEngine;
 
 namespace Example
@@ -21,6 +27,83 @@ namespace Example
                 Item(3, "axe", ItemType.Tool, 40, false)
             };
             return s_Items;
+        }
+
+        private static CreationData s_PlayerHouse;
+
+        /// <summary>The player's house: the creation linked to the house prop the property starts with.</summary>
+        public static CreationData PlayerHouse()
+        {
+            if (s_PlayerHouse) return s_PlayerHouse;
+            s_PlayerHouse = ScriptableObject.CreateInstance<CreationData>();
+            s_PlayerHouse.name = "playerHouse";
+            Wire.Set(s_PlayerHouse, "creationName", "playerHouse");
+            Wire.Set(s_PlayerHouse, "propIdLinked", 0);
+            return s_PlayerHouse;
+        }
+
+        private static NpcLogicData s_Trader;
+
+        /// <summary>The town's trader: an NPC with a walking character prefab.</summary>
+        public static NpcLogicData Trader()
+        {
+            if (s_Trader) return s_Trader;
+            s_Trader = ScriptableObject.CreateInstance<NpcLogicData>();
+            s_Trader.name = "Trader";
+            Wire.Set(s_Trader, "npcId", CharacterIds.Trader);
+            Wire.Set(s_Trader, "favoriteFood", Items()[1]);
+            Wire.Set(s_Trader, "npcPrefab", Host.Prefab(() =>
+            {
+                var npc = new GameObject("Npc-Trader", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
+                Wire.Set(npc.AddComponent<NpcController>(), "_npcLogicData", s_Trader);
+                return npc;
+            }));
+            return s_Trader;
+        }
+
+        private static QuestData s_FirstQuest;
+
+        /// <summary>A side quest of the trader's, done by talking to him.</summary>
+        public static QuestData FirstQuest()
+        {
+            if (s_FirstQuest) return s_FirstQuest;
+            s_FirstQuest = ScriptableObject.CreateInstance<QuestData>();
+            s_FirstQuest.name = "quest1";
+            Wire.Set(s_FirstQuest, "questId", 1);
+            Wire.Set(s_FirstQuest, "questNameCode", "quest1");
+            Wire.Set(s_FirstQuest, "questType", QuestType.SideQuest);
+            Wire.Set(s_FirstQuest, "_npcId", CharacterIds.Trader);
+            var phase = Serialized<QuestDataPhase>();
+            Wire.Set(phase, "completeWhenTalkToNpc", true);
+            Wire.Set(s_FirstQuest, "questPhases", new[] { phase });
+            return s_FirstQuest;
+        }
+
+        /// <summary>A [Serializable] data object as an asset file holds it: no null strings, arrays, lists or nested data.</summary>
+        private static T Serialized<T>() where T : new() => (T)Defaults(new T(), 0);
+
+        private static object Defaults(object target, int depth)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    Type ft = f.FieldType;
+                    if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == typeof(QuestData).Assembly)
+                    {
+                        f.SetValue(target, Defaults(f.GetValue(target), depth + 1));
+                        continue;
+                    }
+                    if (f.GetValue(target) != null) continue;
+                    if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (depth < 5 && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(target, Defaults(Activator.CreateInstance(ft), depth + 1));
+                }
+            }
+            return target;
         }
 
         private static ItemData Item(int id, string nameId, ItemType type, float worth, bool stackable)

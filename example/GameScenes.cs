@@ -1,12 +1,369 @@
 // The game's scenes after the main menu ("Map-IntroStory", "Map-Global" and its sub-scenes, "Map-EndGame"), built as their scene files would hold them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.BugReport;
+using MyScripts.GameDesign.CameraSystem;
+using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.Creatures;
+using MyScripts.GameDesign.GameEvents;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.ItemSystem;
+using MyScripts.GameDesign.Quests;
+using MyScripts.GameDesign.StartingMaps;
+using MyScripts.GameDesign.Tourists;
+using MyScripts.GameDesign.TreasureSystem;
+using MyScripts.GameDesign.Tutorial;
+using MyScripts.GameDesign.Ui;
+using MyScripts.GameDesign.VacancySystem;
+using MyScripts.Multiplayer;
+using Photon.Pun;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
     public static class GameScenes
     {
+        public const string IntroStory = "Map-IntroStory";
+        public const string Global = "Map-Global";
+        public const string PlayerIslandScene = "Map-PlayerIsland";
+
+        /// <summary>The quick-slot bar's length.</summary>
+        private const int QuickSlots = 8;
+
+        private static GameObject s_LoadingScreen;
+
         public static void RegisterAll()
         {
+            Host.RegisterScene(IntroStory, BuildIntroStory);
+            Host.RegisterScene(Global, BuildGlobal);
+            Host.RegisterScene(PlayerIslandScene, BuildPlayerIsland);
         }
+
+        /// <summary>The loading screen prefab: a faded canvas with the game's LoadingSceneHandler.</summary>
+        public static GameObject LoadingScreen()
+        {
+            if (s_LoadingScreen) return s_LoadingScreen;
+            s_LoadingScreen = Host.Prefab(() =>
+            {
+                var go = new GameObject("LoadingScreen", typeof(CanvasGroup));
+                Wire.Set(go.AddComponent<LoadingSceneHandler>(), "_fadeGroup", go.GetComponent<CanvasGroup>());
+                return go;
+            });
+            return s_LoadingScreen;
+        }
+
+        /// <summary>The main menu's links to the game: the props a new game starts with (none here), under the profiles.</summary>
+        public static void LinkMainMenu()
+        {
+            PlayerManager profiles = UnityEngine.Object.FindObjectOfType<PlayerManager>();
+            foreach (string props in new[] { "_startingPropsForAllPlayers", "_startingPropsForIsland2", "_startingPropsForMultiplayer" })
+            {
+                var parent = new GameObject(props);
+                parent.transform.SetParent(profiles.transform, false);
+                Wire.Set(profiles, props, parent);
+            }
+        }
+
+        /// <summary>The intro story: it plays, then hands on to the global map through the loading screen.</summary>
+        private static void BuildIntroStory()
+        {
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            Wire.Set(new GameObject("IntroStory").AddComponent<IntroStoryEnd>(), "_loadingScreenPrefab", LoadingScreen());
+        }
+
+        /// <summary>Ends the intro story: once the screen that loaded it is gone and the story has played, loads the global map.</summary>
+        public sealed class IntroStoryEnd : MonoBehaviour
+        {
+            [SerializeField] private GameObject _loadingScreenPrefab;
+            [SerializeField] private float _storySeconds = 2f;
+            [SerializeField] private string _nextScene = Global;
+
+            private IEnumerator Start()
+            {
+                while (LoadingSceneHandler.Instance != null) yield return null;
+                yield return new WaitForSeconds(_storySeconds);
+                Instantiate(_loadingScreenPrefab);
+                LoadingSceneHandler.Instance.SetSceneName(_nextScene);
+            }
+        }
+
+        /// <summary>The player's island, loaded into the global map: its interiors, one per spawn point.</summary>
+        private static void BuildPlayerIsland()
+        {
+            new GameObject(WorldScenesAndPoints.PlayerIsland + "Pier");
+            var interior = new GameObject("PlayerHouseInterior");
+            interior.SetActive(false);
+            Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
+        }
+
+        /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
+        public sealed class IslandInteriors : MonoBehaviour
+        {
+            [SerializeField] private GameObject[] _interiors;
+
+            private void Start()
+            {
+                GameManager.Instance.Game_PreLoadInteriors(_interiors);
+            }
+        }
+
+        /// <summary>The global map: the game manager and its managers, the HUD, the camera, the player's prefab and the spawn points.</summary>
+        private static void BuildGlobal()
+        {
+            new GameObject("Main Camera", typeof(Camera), typeof(CameraController)).tag = "MainCamera";
+            Scenes.BuildMenuCanvas();
+            var menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+
+            // The HUD comes before the game manager, so it is set up (Start) before the manager's first state change reaches it.
+            var hud = new GameObject("PlayerHud").AddComponent<PlayerHud>();
+            var managerObject = new GameObject("GameManager");
+            var game = managerObject.AddComponent<GameManager>();
+            Wire.Set(game, "_mainMenu", menu);
+            Wire.Set(game, "_loadingScreenPrefab", LoadingScreen());
+
+            var match = new GameObject("MultiplayerMatch", typeof(PhotonView)).AddComponent<MultiplayerMatch>();
+            Placeholders.Fill(match);
+            Wire.Set(game, "_multiplayerMatch", match);
+
+            Wire.Set(game, "playerHud", hud);
+            Wire.Set(game, "timeWeatherManager", Placeholders.Fill(new GameObject("TimeWeatherManager").AddComponent<TimeWeatherManager>()));
+            Wire.Set(game, "propsManager", Placeholders.Fill(new GameObject("PropsManager").AddComponent<PropsManager>()));
+            var npcs = new GameObject("NpcManager").AddComponent<NpcManager>();
+            Wire.Set(npcs, "npcList", new List<NpcLogicData> { null, Content.Trader() });
+            Wire.Set(npcs, "npcSpawnStart", new[] { Point("NpcSpawn-Player", Vector3.zero), Point("NpcSpawn-Trader", new Vector3(30f, 0f, 5f)) });
+            Wire.Set(npcs, "_multiplayerMatch", match);
+            Wire.Set(game, "npcManager", Placeholders.Fill(npcs));
+            Wire.Set(game, "tutorialManager", Placeholders.Fill(new GameObject("TutorialManager").AddComponent<TutorialManager>()));
+            Wire.Set(game, "creaturesManager", Placeholders.Fill(new GameObject("CreaturesManager").AddComponent<CreaturesManager>()));
+            Wire.Set(game, "_gameEventsManager", Placeholders.Fill(new GameObject("GameEventsManager").AddComponent<GameEventsManager>()));
+            Wire.Set(game, "terrainPainter", Placeholders.Fill(new GameObject("TerrainPainter").AddComponent<TerrainPainter>()));
+            Wire.Set(game, "_autoCheckPastBugs", Placeholders.Fill(new GameObject("AutoCheckPastBugs").AddComponent<AutoCheckPastBugs>()));
+            var treasures = new GameObject("TreasurePlaceManager").AddComponent<TreasurePlaceManager>();
+            Wire.Set(treasures, "_multiplayerMatch", match);
+            Wire.Set(match, "_treasurePlaceManager", treasures);
+            Wire.Set(game, "_treasurePlaceManager", Placeholders.Fill(treasures));
+            Wire.Set(game, "_staffManager", Placeholders.Fill(new GameObject("StaffManager").AddComponent<StaffManager>()));
+            Wire.Set(game, "_vacancyHouseManager", Placeholders.Fill(new GameObject("VacancyHouseManager").AddComponent<VacancyHouseManager>()));
+            Wire.Set(game, "_petsManager", Placeholders.Fill(new GameObject("PetsManager").AddComponent<PetsManager>()));
+            Wire.Set(game, "miniMapCam", Placeholders.Fill(new GameObject("MiniMapCamera", typeof(Camera)).AddComponent<CameraMiniMap>()));
+
+            var quests = Placeholders.Fill(new GameObject("QuestManager").AddComponent<QuestManager>());
+            Wire.Set(quests, "gameManager", game);
+            Wire.Set(quests, "_multiplayerMatch", match);
+            Wire.Set(quests, "questsList", new List<QuestData> { Content.FirstQuest() });
+            Wire.Set(quests, "_startingQuests", new[] { Content.FirstQuest() });
+
+            Transform home = Point("PlayerHomeSpawn", new Vector3(10f, 0f, 20f));
+            var maps = new GameObject("StartingMapsManager").AddComponent<StartingMapsManager>();
+            Wire.Set(maps, "_originalStartingPoints", new[] { home });
+            Wire.Set(maps, "_startingPointIsland1", new[] { Point("Island1Home", home.position) });
+            Wire.Set(maps, "_startingPointIsland2", new[] { Point("Island2Home", new Vector3(-40f, 0f, 20f)) });
+            Wire.Set(maps, "_allPlayerWorldMapsOn", new[] { new GameObject("WorldMapIsland1"), new GameObject("WorldMapIsland2") });
+            Wire.Set(maps, "_allPlayerTerrains", new[] { new GameObject("TerrainIsland1"), new GameObject("TerrainIsland2") });
+            Wire.Set(maps, "_allPlayerScenesNames", new[] { PlayerIslandScene, PlayerIslandScene + "2" });
+            Wire.Set(maps, "_worldBgMapMaterials", new[] { new Material((Shader)null), new Material((Shader)null) });
+            Placeholders.Fill(maps);
+
+            var tourists = new GameObject("TouristManager").AddComponent<TouristManager>();
+            Wire.Set(tourists, "touristsPrefabs", new[] { TouristPrefab("TouristMale"), TouristPrefab("TouristFemale") });
+            Wire.Set(tourists, "_touristsFirstName", new[] { "Ana", "Leo", "Kai" });
+            Wire.Set(tourists, "_touristsSurname", new[] { "Reef", "Sand", "Palm" });
+            Wire.Set(game, "touristManager", Placeholders.Fill(tourists));
+            new GameObject("ParkManager", typeof(MyScripts.GameDesign.Park.ParkManager));
+
+            Wire.Set(game, "playerSpawnList", SpawnList(home));
+            Wire.Set(game, "_houseSpawnPlaces", new[] { home, Point("PlayerHomeSpawn2", new Vector3(12f, 0f, 20f)) });
+            Wire.Set(game, "_multiplayerSpawnPlaces", new[] { Point("PierSpawn", new Vector3(0f, 0f, 0f)), Point("PierSpawn2", new Vector3(2f, 0f, 0f)) });
+            Wire.Set(game, "playerPrefab", PlayerPrefab());
+            Wire.Set(game, "playerBuffLimits", new[] { 85f, 85f, 85f, 85f, 1f, 1f });
+            Wire.Set(game, "_playerHouseCreationData", Content.PlayerHouse());
+            Wire.Set(game, "creationDataObjsList", new[] { Content.PlayerHouse() });
+            Placeholders.Fill(game);
+            BuildHud(hud, menu, game);
+        }
+
+        /// <summary>The HUD canvas: its windows and the button prefabs its lists are made of.</summary>
+        private static void BuildHud(PlayerHud hud, MainMenu menu, GameManager game)
+        {
+            Wire.Set(hud, "_mainMenu", menu);
+            Wire.Set(hud, "_gameEventsManager", Wire.Get(game, "_gameEventsManager"));
+            Wire.Set(hud, "_catalogueItemsAvailable", Repeat(Content.Items(), 32));
+            Wire.Set(hud, "_uiCatalogueBtnPrefab", UiPrefab("CatalogueButton", typeof(UiCatalogueHandler)));
+            Wire.Set(hud, "_uiWeddingBtnPrefab", UiPrefab("WeddingDayButton", typeof(UiCalendarHandler)));
+            Wire.Set(hud, "uiCalendarBtnPrefab", UiPrefab("CalendarDayButton", typeof(UiCalendarHandler)));
+            Wire.Set(hud, "uiItemCollectedPrefab", UiPrefab("ItemCollected", typeof(UiItemHandler)));
+            Wire.Set(hud, "uiMsgToShowPrefab", UiPrefab("MessagePopup"));
+            Wire.Set(hud, "uiMsgPrefab", UiPrefab("MessageButton", typeof(Button), typeof(UiMsgHandler)));
+            Wire.Set(hud, "uiQuestItemPrefab", UiPrefab("QuestButton", typeof(Button), typeof(UiQuestHandler)));
+            Wire.Set(hud, "uiQuestPinedPrefab", UiPrefab("QuestPinned", typeof(UiQuestPined)));
+            foreach (string slot in new[] { "uiInventoryItemPrefab", "uiShopItemPrefab", "uiStorageItemPrefab", "uiTradeItemPrefab" })
+            {
+                Wire.Set(hud, slot, UiPrefab(slot, typeof(Button), typeof(UiButtonAnimator), typeof(UiItemHandler)));
+            }
+            Wire.Set(hud, "uiTradeVehicleBtnPrefab", UiPrefab("VehicleTradeButton", typeof(Button), typeof(UiVehicleTradeHandler)));
+            Wire.Set(hud, "uiCreationButtonPrefab", UiPrefab("CreationButton", typeof(Button), typeof(UiCreationSelectHandler)));
+            Wire.Set(hud, "uiSeasonImgs", Many<GameObject>("Season", 4, hud.transform));
+            int itemTypes = Enum.GetValues(typeof(ItemType)).Length;
+            Wire.Set(hud, "uiInventorySubMenuBtns", Many<Button>("InventoryTab", itemTypes + 1, hud.transform));
+            Wire.Set(hud, "uiInventorySubMenuImgs", Many<Image>("InventoryTab", itemTypes + 1, hud.transform));
+            Wire.Set(hud, "uiItemQuickSlots", Many<Image>("QuickSlot", QuickSlots, hud.transform));
+            Wire.Set(hud, "uiQuickSlotsBorder", Many<Image>("QuickSlotBorder", QuickSlots, hud.transform));
+            Wire.Set(hud, "uiQuickSlotsBg", Many<GameObject>("QuickSlotBg", QuickSlots, hud.transform));
+            Wire.Set(hud, "uiQuickSlotsTxt", Many<TMPro.TextMeshProUGUI>("QuickSlotQty", QuickSlots, hud.transform));
+            Wire.Set(hud, "uiQuickSlotsResBar", Many<GameObject>("QuickSlotResistance", QuickSlots, hud.transform));
+            Wire.Set(hud, "uiQuickSlotsResistance", Many<Image>("QuickSlotResistanceFill", QuickSlots, hud.transform));
+            Wire.Set(hud, "uiSkillsData", SkillsWindow(hud));
+            Wire.Set(hud, "charactersNames", Enum.GetNames(typeof(CharacterIds)));
+            int buffs = PlayerManager.Instance.GetNumberOfBuffers;
+            Wire.Set(hud, "uiBuffersList", Array.ConvertAll(Many<Animator>("Buff", buffs, hud.transform), a => a.gameObject));
+            Wire.Set(hud, "uiBuffersImgToFillList", Many<Image>("BuffFill", buffs, hud.transform));
+            Parts(hud);
+            Wire.Set(hud, "uiCreationDataList", DataList<UiCreationData>(10, ((GameObject)Wire.Get(hud, "uiCreationWindow")).transform));
+            var houseView = new GameObject(Content.PlayerHouse().GetPropIdLinked.ToString());
+            houseView.transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
+        }
+
+        /// <summary>The skills window: one entry per skill, each with its five stars.</summary>
+        private static UiSkillsData SkillsWindow(PlayerHud hud)
+        {
+            int skills = PlayerManager.Instance.GetNumberOfSkills;
+            var data = new UiSkillsData
+            {
+                skillHandlers = Many<UiSkillHandler>("Skill", skills, hud.transform),
+                skillXpBars = Many<Image>("SkillXpBar", skills, hud.transform),
+                skillXpProgress = Many<TMPro.TextMeshProUGUI>("SkillXp", skills, hud.transform)
+            };
+            for (int i = 0; i < skills; i++)
+            {
+                UiSkillHandler skill = data.skillHandlers[i];
+                skill.gameObject.AddComponent<Button>();
+                Wire.Set(skill, "playerHud", hud);
+                Wire.Set(skill, "uiSkillId", i);
+                Wire.Set(skill, "uiSkillStars", Many<Image>("Star", 5, skill.transform));
+                Wire.Set(skill, "uiSkillStarsButton", Many<Button>("StarButton", 5, skill.transform));
+                Placeholders.Fill(skill);
+            }
+            Placeholders.FillData(data, hud.transform);
+            return data;
+        }
+
+        /// <summary>Blank UI objects (or a component on each) for the HUD's lists that the code indexes.</summary>
+        private static T[] Many<T>(string name, int count, Transform parent) where T : class
+        {
+            var result = new T[count];
+            for (int i = 0; i < count; i++)
+            {
+                var go = new GameObject(name + i, typeof(RectTransform));
+                go.transform.SetParent(parent, false);
+                result[i] = typeof(T) == typeof(GameObject) ? go as T : go.AddComponent(typeof(T)) as T;
+            }
+            return result;
+        }
+
+        private static T[] Repeat<T>(T[] items, int count)
+        {
+            var result = new T[count];
+            for (int i = 0; i < count; i++) result[i] = items[i % items.Length];
+            return result;
+        }
+
+        /// <summary>A UI element's prefab: the given components, filled with placeholders, and a text child.</summary>
+        private static GameObject UiPrefab(string name, params Type[] components) => Host.Prefab(() =>
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            new GameObject("Text", typeof(TMPro.TextMeshProUGUI)).transform.SetParent(go.transform, false);
+            foreach (Type type in components)
+            {
+                Component c = go.AddComponent(type);
+                if (type.Assembly != typeof(GameObject).Assembly) Placeholders.Fill(c);
+            }
+            return go;
+        });
+
+        /// <summary>Gives every still-empty reference of a canvas to one of the game's own UI pieces that piece, on a child, filled with placeholders.</summary>
+        private static T Parts<T>(T component) where T : Component
+        {
+            FillParts(component, component.transform);
+            return Placeholders.Fill(component);
+        }
+
+        /// <summary>Data holders of a canvas (its windows, lists), each with its pieces and placeholders.</summary>
+        private static T[] DataList<T>(int count, Transform parent) where T : new()
+        {
+            var result = new T[count];
+            for (int i = 0; i < count; i++)
+            {
+                result[i] = new T();
+                FillParts(result[i], parent);
+                Placeholders.FillData(result[i], parent);
+            }
+            return result;
+        }
+
+        private static void FillParts(object target, Transform parent)
+        {
+            for (Type t = target.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    if (!typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.FieldType.Assembly == typeof(GameObject).Assembly) continue;
+                    var value = f.GetValue(target) as UnityEngine.Object;
+                    if (value) continue;
+                    var go = new GameObject(f.Name, typeof(RectTransform));
+                    go.transform.SetParent(parent, false);
+                    if (typeof(MyScripts.GameCore.GamepadWindow.GamepadWindowBehaviour).IsAssignableFrom(f.FieldType)) go.SetActive(false);
+                    f.SetValue(target, Placeholders.Fill((MonoBehaviour)go.AddComponent(f.FieldType)));
+                }
+            }
+        }
+
+        /// <summary>One spawn entry per world point, in the enum's order; the player's island loads its sub-scene.</summary>
+        private static PlayerSpawnPointData[] SpawnList(Transform home)
+        {
+            string[] names = Enum.GetNames(typeof(WorldScenesAndPoints));
+            var list = new PlayerSpawnPointData[(int)WorldScenesAndPoints.Lobby01 + 1];
+            for (int i = 0; i < list.Length; i++)
+            {
+                list[i] = new PlayerSpawnPointData
+                {
+                    WorldScenePoint = (WorldScenesAndPoints)i, SceneName = i == 0 ? PlayerIslandScene : "Map-" + names[i], PoiName = names[i], BoatToRePosition = names[i] + "Pier",
+                    Terrains = new[] { new GameObject("Terrain-" + names[i]) },
+                    SpawnPointsTransform = new[] { i == 0 ? home : Point("Spawn-" + names[i], new Vector3(100f * i, 0f, 0f)) },
+                    SpawnSceneAmbientType = new[] { SceneAmbientType.Outdoor }
+                };
+            }
+            return list;
+        }
+
+        private static Transform Point(string name, Vector3 position)
+        {
+            var go = new GameObject(name);
+            go.transform.position = position;
+            return go.transform;
+        }
+
+        private static GameObject TouristPrefab(string name) => Host.Prefab(() =>
+        {
+            var tourist = new GameObject(name, typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator));
+            Placeholders.Fill(tourist.AddComponent<TouristController>());
+            return tourist;
+        });
+
+        /// <summary>The player's prefab: the character's handler and controller.</summary>
+        private static GameObject PlayerPrefab() => Host.Prefab(() =>
+        {
+            var player = new GameObject("Player");
+            player.tag = "Player";
+            Placeholders.Fill(player.AddComponent<CharacterHandler>());
+            var controller = player.AddComponent<PlayerController>();
+            Wire.Set(controller, "buffersTempDecreaseSpeed", new[] { -0.5f, 0.02f, 0.03f, 0.01f, -0.05f, -0.05f });
+            Placeholders.Fill(controller);
+            return player;
+        });
     }
 }

@@ -2,14 +2,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using MyScripts.Achievements;
 using MyScripts.GameCore;
 using MyScripts.GameCore.CoreHelpers;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Ui;
+using MyScripts.Multiplayer;
 using MyScripts.Platforms;
 using MyScripts.Platforms.Steam;
+using Zalbeto.GraphFlow.Runtime;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering.Universal;
@@ -37,7 +40,11 @@ namespace Example
             BuildCore();
             BuildProfiles();
             BuildMenu();
+            GameScenes.LinkMainMenu();
         }
+
+        /// <summary>The menu canvas, as the game's scenes hold it too (the in-game options and pause menu).</summary>
+        internal static void BuildMenuCanvas() => BuildMenu();
 
         /// <summary>The main menu's canvas: its windows, the profile slots and the options controls, blank placeholders all.</summary>
         private static void BuildMenu()
@@ -65,13 +72,46 @@ namespace Example
             var renderer = ScriptableObject.CreateInstance<UniversalRendererData>();
             renderer.rendererFeatures.Add(ScriptableObject.CreateInstance<ScreenFeature>());
             Wire.Set(menu, "graphicsRenderer", renderer);
-            var support = Placeholders.Fill(menuObject.AddComponent<MainMenuSupport>());
-            support.characterBody = new GameObject[1];
-            support.characterGender = Blanks<GameObject>("Gender", 2, menuObject);
-            support.characterGenderScript = Blanks<MainMenuCharacter>("Character", 2, menuObject);
-            Wire.Set(menu, "mainMenuSupport", support);
+            Wire.Set(menu, "mainMenuSupport", BuildMenuCharacters(menuObject));
+            Wire.Set(menu, "_graphFlowManager", Blanks<GraphFlowManager>("GraphFlowManager", 1, menuObject)[0]);
+            var saveButton = new GameObject("SaveGameButton", typeof(RectTransform), typeof(Button));
+            saveButton.transform.SetParent(menuObject.transform, false);
+            Placeholders.Fill(saveButton.AddComponent<UiButtonAnimator>());
+            Wire.Set(menu, "_saveGameButton", saveButton.GetComponent<Button>());
+            Wire.Set(menu, "_multiplayerCore", Blanks<MultiplayerCore>("MultiplayerCore", 1, menuObject)[0]);
+            Wire.Set(menu, "_multiplayerLobby", Placeholders.Fill(Blanks<MultiplayerLobby>("MultiplayerLobby", 1, menuObject)[0]));
+            Wire.Set(menu, "loadingScreenPrefab", Host.Prefab(() => Placeholders.Fill(new GameObject("LoadingScreen").AddComponent<LoadingSceneHandler>()).gameObject));
             Placeholders.Fill(menu);
             foreach (MainMenuData window in windows) Placeholders.FillData(window, menuObject.transform);
+            foreach (Slider volume in new[] { windows[5].audioOptions.audioVolumeOverall, windows[5].audioOptions.audioVolumeMusic, windows[5].audioOptions.audioVolumeSfx })
+            {
+                volume.maxValue = 0f;
+            }
+            windows[5].graphicsOptions.fovSlider.onValueChanged.AddListener(_ => menu.GraphicsSetFov());
+            ((Toggle)Wire.Get(menu, "_uiDlcSaveFileToggle")).onValueChanged.AddListener(_ => menu.CheckUseDlcSaveFile());
+        }
+
+        /// <summary>The menu's two characters (body, one hair per type, face) and the marks of the new game choices.</summary>
+        private static MainMenuSupport BuildMenuCharacters(GameObject menuObject)
+        {
+            var support = menuObject.AddComponent<MainMenuSupport>();
+            support.characterBody = Blanks<SkinnedMeshRenderer>("Body", 2, menuObject).Select(r => r.gameObject).ToArray();
+            support.characterHairMale = Blanks<SkinnedMeshRenderer>("HairMale", 3, menuObject).Select(r => r.gameObject).ToArray();
+            support.characterHairFemale = Blanks<SkinnedMeshRenderer>("HairFemale", 3, menuObject).Select(r => r.gameObject).ToArray();
+            support.characterGender = Blanks<GameObject>("Gender", 2, menuObject);
+            support.characterGenderScript = Blanks<MainMenuCharacter>("Character", 2, menuObject);
+            foreach (MainMenuCharacter character in support.characterGenderScript)
+            {
+                Wire.Set(character, "_faceRenderer", character.gameObject.AddComponent<SkinnedMeshRenderer>());
+                Wire.Set(character, "_faceTextures", Enumerable.Range(0, 4).Select(i => new Texture2D(1, 1) { name = "Face" + i }).ToArray<Texture>());
+                Placeholders.Fill(character);
+            }
+            Wire.Set(support, "_genderMarks", Blanks<GameObject>("GenderMark", 2, menuObject));
+            Wire.Set(support, "_hairTypeMarks", Blanks<GameObject>("HairTypeMark", 3, menuObject));
+            Wire.Set(support, "_skinColorMarks", Blanks<GameObject>("SkinColorMark", 4, menuObject));
+            Wire.Set(support, "_hairColorMarks", Blanks<GameObject>("HairColorMark", 9, menuObject));
+            Wire.Set(support, "_faceTypeMarks", Blanks<GameObject>("FaceTypeMark", 4, menuObject));
+            return Placeholders.Fill(support);
         }
 
         private static T[] Blanks<T>(string name, int count, GameObject parent) where T : class
@@ -95,6 +135,7 @@ namespace Example
             var core = Placeholders.Fill(new GameObject("CoreManager").AddComponent<CoreManager>());
             Wire.Set(Wire.Get(core, "languageInfo"), "_localizationFileList", new List<TextAsset> { Localization("English") });
             Wire.Set(core, "gamepadSpriteKeys", ScriptableObject.CreateInstance<GamepadSpriteKeys>());
+            Wire.Set(core, "_isNewStorySetup", true);
 
             GameObject steam = Host.Prefab(() => new GameObject("SteamManager", typeof(SteamManager)));
             Wire.Set(new GameObject("PlatformManager").AddComponent<PlatformManager>(), "_steamPrefab", steam);
@@ -111,6 +152,9 @@ namespace Example
             Wire.Set(profiles, "_normalSaveFiles", SaveFiles(""));
             Wire.Set(profiles, "_dlcSaveFiles", SaveFiles("dlc"));
             Wire.Set(profiles, "startingItems", new[] { Content.Items()[1] });
+            Placeholders.Fill(profiles);
+            Wire.Set(profiles, "colorFullOptions", new[] { Color.white, new Color(0.96f, 0.8f, 0.69f), new Color(0.76f, 0.57f, 0.45f), new Color(0.45f, 0.3f, 0.2f),
+                Color.black, Color.yellow, Color.red, Color.gray, new Color(0.55f, 0.27f, 0.07f) });
         }
 
         private static SaveFileStructure[] SaveFiles(string set)

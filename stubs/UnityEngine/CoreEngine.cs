@@ -576,8 +576,16 @@ namespace UnityEngine
             if (depth > 7 || target.GetType().Assembly == s_StubAssembly) return;
             foreach (FieldInfo f in InstanceFields(target.GetType()))
             {
-                if (!IsSerializedField(f) || f.GetValue(target) != null) continue;
+                if (!IsSerializedField(f)) continue;
                 Type t = f.FieldType;
+                if (t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly != s_StubAssembly && depth < 7)
+                {
+                    object boxed = f.GetValue(target);
+                    InitSerializedDefaults(boxed, depth + 1);
+                    f.SetValue(target, boxed);
+                    continue;
+                }
+                if (f.GetValue(target) != null) continue;
                 object value = null;
                 if (t == typeof(string)) value = "";
                 else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);

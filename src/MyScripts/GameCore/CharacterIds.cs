@@ -1,12 +1,12 @@
 namespace MyScripts.GameCore
 {
     /// <summary>
-    /// Also the index into the NPC lists (NpcManager, PlayerHud names and relationship buttons): 0 is the player.
-    /// The name codes of ids 0 to 17 are replaced in texts.
+    /// Also the index into the NPC lists (NpcManager, PlayerHud names and relationship buttons).
+    /// Every id from 0 to 17 has a name code, as GameManager replaces those codes in texts; the player is outside that range.
     /// </summary>
     public enum CharacterIds
     {
-        Player,
+        PlayerParents,
         Trader,
         Herbalist,
         Witch,
@@ -24,7 +24,7 @@ namespace MyScripts.GameCore
         Artist,
         Pilot,
         PlayerCharacter,
-        PlayerParents,
+        Player,
         Lighthouse,
         Pirate,
         NULL

@@ -56,6 +56,9 @@ namespace MyScripts.GameDesign.Characters
         [SerializeField] private int _itemUniqIdEquippedOnHands = -1;
         #endregion
 
+        /// <summary>Empty, as the serializer leaves a field of this type until a profile's character is set.</summary>
+        public CharacterData() { }
+
         public CharacterData(int numberOfSkills, int numberOfBuffers, int xpCharacterPerLevel, int xpSkillPerLevel)
         {
             _skillListLevel = new int[numberOfSkills];

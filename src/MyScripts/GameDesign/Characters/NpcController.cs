@@ -82,6 +82,12 @@ namespace MyScripts.GameDesign.Characters
             GetReferences();
             _homePosition = transform.position;
         }
+
+        private void Start()
+        {
+            // The town's NPC manager keeps each spawned NPC by its id.
+            NpcManager.Instance.AddControllerToList(this);
+        }
         #endregion
 
         #region Setup
