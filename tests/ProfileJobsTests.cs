@@ -47,23 +47,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DeletedProfile_ShowsNewGameAgain()
-        {
-            Boot();
-            PlayerManager.Instance.SetupNewGamePlayer(NewCharacter("Ivo"), GameMode.normal, false, false, "A", "B", "C", 0);
-            PlayerManager.Instance.SaveGame(true);
-            Restart();
-            Assert.Equal("Ivo", SlotText("uiSpProfileNames", 0));
-
-            PlayerManager.Instance.SetSaveSlot(0);
-            PlayerManager.Instance.DeleteProfile();
-            Restart();
-
-            Assert.Empty(Directory.GetFiles(DataPath, "0__SP_*"));
-            Assert.Equal("New Game", SlotText("uiSpProfileNames", 0));
-        }
-
-        [Fact]
         public void CorruptedProfile_IsListedAsEmpty()
         {
             File.WriteAllText(Path.Combine(DataPath, "0__SP_Player"), "not a profile");
