@@ -182,7 +182,9 @@ namespace Example
             Wire.Set(game, "playerBuffLimits", new[] { 85f, 85f, 85f, 85f, 1f, 1f });
             Wire.Set(game, "_playerHouseCreationData", Content.PlayerHouse());
             Wire.Set(game, "creationDataObjsList", new[] { Content.PlayerHouse() });
+            Wire.Set(game, "uiMapsCovers", Many<GameObject>("MapCover", (int)WorldScenesAndPoints.Lobby01, managerObject.transform));
             Placeholders.Fill(game);
+            Wire.Set(new GameObject("NewStorySystemManager").AddComponent<MyScripts.NewStorySystem.NewStorySystemManager>(), "_graphFlowManager", Wire.Get(menu, "_graphFlowManager"));
             BuildHud(hud, menu, game);
         }
 

@@ -82,6 +82,7 @@ namespace Example
             Wire.Set(menu, "_multiplayerLobby", Placeholders.Fill(Blanks<MultiplayerLobby>("MultiplayerLobby", 1, menuObject)[0]));
             Wire.Set(menu, "loadingScreenPrefab", Host.Prefab(() => Placeholders.Fill(new GameObject("LoadingScreen").AddComponent<LoadingSceneHandler>()).gameObject));
             Placeholders.Fill(menu);
+            foreach (string closed in new[] { "_contentWindowRemap", "_savedGameMsg" }) ((GameObject)Wire.Get(menu, closed)).SetActive(false);
             foreach (MainMenuData window in windows) Placeholders.FillData(window, menuObject.transform);
             foreach (Slider volume in new[] { windows[5].audioOptions.audioVolumeOverall, windows[5].audioOptions.audioVolumeMusic, windows[5].audioOptions.audioVolumeSfx })
             {
