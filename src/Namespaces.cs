@@ -17,7 +17,6 @@ namespace MyScripts.FarmAndCrops { }
 namespace MyScripts.FishSystem { }
 namespace MyScripts.Font { }
 namespace MyScripts.GameCore.LanguageSystem { }
-namespace MyScripts.GameDesign.Airship { }
 namespace MyScripts.GameDesign.Animals { }
 namespace MyScripts.GameDesign.Animation { }
 namespace MyScripts.GameDesign.Assets_Scripts.Data { }
@@ -45,7 +44,6 @@ namespace MyScripts.GameDesign.Factions { }
 namespace MyScripts.GameDesign.FarmingSystem { }
 namespace MyScripts.GameDesign.FishSystem { }
 namespace MyScripts.GameDesign.FishSystem.Scriptables { }
-namespace MyScripts.GameDesign.Fishing { }
 namespace MyScripts.GameDesign.FishingSystem { }
 namespace MyScripts.GameDesign.GameCamera { }
 namespace MyScripts.GameDesign.GameCharacter { }
