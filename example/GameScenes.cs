@@ -30,6 +30,7 @@ namespace Example
         public const string IntroStory = "Map-IntroStory";
         public const string Global = "Map-Global";
         public const string PlayerIslandScene = "Map-PlayerIsland";
+        public const string EndGame = "Map-EndGame";
 
         /// <summary>The quick-slot bar's length.</summary>
         private const int QuickSlots = 8;
@@ -41,6 +42,8 @@ namespace Example
             Host.RegisterScene(IntroStory, BuildIntroStory);
             Host.RegisterScene(Global, BuildGlobal);
             Host.RegisterScene(PlayerIslandScene, BuildPlayerIsland);
+            // The end-game scene's own scripts are not among these files: it holds its camera only.
+            Host.RegisterScene(EndGame, () => new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera");
         }
 
         /// <summary>The loading screen prefab: a faded canvas with the game's LoadingSceneHandler.</summary>
