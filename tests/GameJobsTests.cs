@@ -159,5 +159,22 @@ namespace Game.Tests
             Menu.ExitGameConfirm();
             Assert.True(Host.QuitRequested);
         }
+
+        [Fact]
+        public void Inventory_StacksAddedItemsAndRemovesThemAgain()
+        {
+            StartNewGame();
+            ItemData apple = ItemManager.Instance.GetItemDataById(1);
+            CharacterData character = GameManager.Instance.GetPlayerCharacterData;
+            int before = character.GetSavedItemByItemId(1).GetQuantity;
+
+            GameManager.Instance.InventoryAddItem(apple, 3, apple.GetBaseResistance);
+            Assert.Equal(before + 3, character.GetSavedItemByItemId(1).GetQuantity);
+            Assert.Single(character.GetItemsInventory, item => item.GetItemDataId == 1);
+
+            Assert.True(GameManager.Instance.InventoryTryDeleteItem(1, before + 3));
+            Assert.Null(character.GetSavedItemByItemId(1));
+            Assert.False(GameManager.Instance.InventoryTryDeleteItem(1, 1));
+        }
     }
 }
