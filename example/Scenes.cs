@@ -57,7 +57,7 @@ namespace Example
                 windows[i] = new MainMenuData
                 {
                     audioOptions = new UiAudioOptionsData(), graphicsOptions = new UiGraphicsOptionsData(),
-                    gameplayOptions = new UiGameplayOptionsData(), languageOptions = new UiLanguageOptionsData { languagesToggle = Blanks<Toggle>("Language", 1, menuObject) },
+                    gameplayOptions = new UiGameplayOptionsData(), languageOptions = new UiLanguageOptionsData { languagesToggle = Blanks<Toggle>("Language", 2, menuObject) },
                     subWindows = Blanks<GameObject>("Page", 3, menuObject)
                 };
             }
@@ -89,6 +89,11 @@ namespace Example
                 volume.maxValue = 0f;
             }
             windows[5].graphicsOptions.fovSlider.onValueChanged.AddListener(_ => menu.GraphicsSetFov());
+            foreach (Toggle language in windows[5].languageOptions.languagesToggle)
+            {
+                // one toggle group: turning a language on turns the others off
+                language.onValueChanged.AddListener(on => { foreach (Toggle other in windows[5].languageOptions.languagesToggle) if (on && other != language) other.isOn = false; });
+            }
             ((Toggle)Wire.Get(menu, "_uiDlcSaveFileToggle")).onValueChanged.AddListener(_ => menu.CheckUseDlcSaveFile());
         }
 
@@ -134,7 +139,7 @@ namespace Example
         private static void BuildCore()
         {
             var core = Placeholders.Fill(new GameObject("CoreManager").AddComponent<CoreManager>());
-            Wire.Set(Wire.Get(core, "languageInfo"), "_localizationFileList", new List<TextAsset> { Localization("English") });
+            Wire.Set(Wire.Get(core, "languageInfo"), "_localizationFileList", new List<TextAsset> { Localization("English"), Localization("Portuguese") });
             Wire.Set(core, "gamepadSpriteKeys", ScriptableObject.CreateInstance<GamepadSpriteKeys>());
             Wire.Set(core, "_isNewStorySetup", true);
 

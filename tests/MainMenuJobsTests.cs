@@ -209,16 +209,20 @@ namespace Game.Tests
             Menu.MiscSettingsInvertScroll(1);
             int ao = options.graphicsOptions.aoValue, fps = options.graphicsOptions.fpsLimitValue, hour = options.gameplayOptions.HourFormatValue;
             int region = options.gameplayOptions.OnlineRegionValue, invert = options.gameplayOptions.InvertScrollValue;
-            string aoText = options.graphicsOptions.aoText.text, fpsText = options.graphicsOptions.fpsLimitText.text, hourText = options.gameplayOptions.hourFormat.text;
+            string fpsText = options.graphicsOptions.fpsLimitText.text, hourText = options.gameplayOptions.hourFormat.text;
             Assert.Equal("Very high", options.graphicsOptions.overallText.text);
             Assert.Equal("55", options.graphicsOptions.fovText.text);
             MainMenu before = Menu;
+            options.languageOptions.languagesToggle[1].isOn = true;
+            Assert.False(options.languageOptions.languagesToggle[0].isOn);
 
             Menu.ApplyOptionsChanges();
             Host.Step(2);
 
-            Assert.Same(before, Menu);
-            Assert.Equal(0, PlayerPrefs.GetInt("languageSelected"));
+            Assert.NotSame(before, Menu);
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+            Assert.Equal("Novo Jogo", SlotText("uiSpProfileNames", 0));
+            Assert.Equal(1, PlayerPrefs.GetInt("languageSelected"));
             Assert.Equal(-80f, PlayerPrefs.GetFloat("masterVol"));
             Assert.Equal(-12f, PlayerPrefs.GetFloat("musicVol"));
             Assert.Equal(3, PlayerPrefs.GetInt("PlayerPrefGraphicsOverall2"));
@@ -228,11 +232,13 @@ namespace Game.Tests
             Menu.OpenMenuWindow(5);
             options = Window(5);
 
-            Assert.True(options.languageOptions.languagesToggle[0].isOn);
+            Assert.True(options.languageOptions.languagesToggle[1].isOn);
+            Assert.False(options.languageOptions.languagesToggle[0].isOn);
+            Assert.Equal("Novo Jogo", SlotText("uiSpProfileNames", 0));
             Assert.Equal(3, options.graphicsOptions.overallValue);
-            Assert.Equal("Very high", options.graphicsOptions.overallText.text);
+            Assert.Equal("Muito alto", options.graphicsOptions.overallText.text);
             Assert.Equal(ao, options.graphicsOptions.aoValue);
-            Assert.Equal(aoText, options.graphicsOptions.aoText.text);
+            Assert.Equal("Desligado", options.graphicsOptions.aoText.text);
             Assert.Equal(fps, options.graphicsOptions.fpsLimitValue);
             Assert.Equal(fpsText, options.graphicsOptions.fpsLimitText.text);
             Assert.Equal(55f, options.graphicsOptions.fovSlider.value);
