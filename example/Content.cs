@@ -1,7 +1,4 @@
 // The few data assets the jobs read, made of the game's own data classes as their asset files would hold them.
-using System;
-using System.Collections.Generic;
-using System.Reflection;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
@@ -73,37 +70,10 @@ namespace Example
             Wire.Set(s_FirstQuest, "questNameCode", "quest1");
             Wire.Set(s_FirstQuest, "questType", QuestType.SideQuest);
             Wire.Set(s_FirstQuest, "_npcId", CharacterIds.Trader);
-            var phase = Serialized<QuestDataPhase>();
+            var phase = Host.NewSerialized<QuestDataPhase>();
             Wire.Set(phase, "completeWhenTalkToNpc", true);
             Wire.Set(s_FirstQuest, "questPhases", new[] { phase });
             return s_FirstQuest;
-        }
-
-        /// <summary>A [Serializable] data object as an asset file holds it: no null strings, arrays, lists or nested data.</summary>
-        private static T Serialized<T>() where T : new() => (T)Defaults(new T(), 0);
-
-        private static object Defaults(object target, int depth)
-        {
-            for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-                    Type ft = f.FieldType;
-                    if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == typeof(QuestData).Assembly)
-                    {
-                        f.SetValue(target, Defaults(f.GetValue(target), depth + 1));
-                        continue;
-                    }
-                    if (f.GetValue(target) != null) continue;
-                    if (ft == typeof(string)) f.SetValue(target, "");
-                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
-                    else if (depth < 5 && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(target, Defaults(Activator.CreateInstance(ft), depth + 1));
-                }
-            }
-            return target;
         }
 
         private static ItemData Item(int id, string nameId, ItemType type, float worth, bool stackable)

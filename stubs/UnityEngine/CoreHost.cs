@@ -59,6 +59,14 @@ namespace UnityEngine
             return root;
         }
 
+        /// <summary>A [Serializable] data object as a loaded asset holds it: no null strings, arrays, lists or nested data.</summary>
+        public static T NewSerialized<T>() where T : new()
+        {
+            object data = new T();
+            Engine.InitSerializedDefaults(data, 0);
+            return (T)data;
+        }
+
         public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
 
         /// <summary>Names a layer, as the project's tag and layer settings do.</summary>
