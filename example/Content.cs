@@ -4,6 +4,7 @@ using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Quests;
+using Photon.Pun;
 using UnityEngine;
 
 namespace Example
@@ -12,19 +13,25 @@ namespace Example
     {
         private static ItemData[] s_Items;
 
-        /// <summary>The item database, in id order.</summary>
+        /// <summary>The item database, in id order (ids 1 and 2 as ItemIds names them): coins, resources, food and drink, a tool and its repair kit.</summary>
         public static ItemData[] Items()
         {
             if (s_Items != null && s_Items[0]) return s_Items;
             s_Items = new[]
             {
                 Item(0, "coins", ItemType.Goods, 1, true),
-                Item(1, "apple", ItemType.Food, 5, true),
-                Item(2, "bottleWithWater", ItemType.Drink, 8, true),
-                Item(3, "axe", ItemType.Tool, 40, false)
+                Item(1, "twigs", ItemType.Material, 1, true),
+                Item(2, "fiber", ItemType.Material, 1, true),
+                Consumable(Item(3, "apple", ItemType.Food, 5, true), -40f),
+                Consumable(Item(4, "bottleWithWater", ItemType.Drink, 8, true), -30f),
+                Item(5, "axe", ItemType.Tool, 40, false),
+                Wire.Set(Item(6, "repairKit", ItemType.Material, 15, false), "canRepairTools", true)
             };
             return s_Items;
         }
+
+        /// <summary>The items a new game starts with: two apples, a bottle of water, the axe and its repair kit.</summary>
+        public static ItemData[] StartingItems() => new[] { Items()[3], Items()[3], Items()[4], Items()[5], Items()[6] };
 
         private static CreationData s_PlayerHouse;
 
@@ -48,10 +55,11 @@ namespace Example
             s_Trader = ScriptableObject.CreateInstance<NpcLogicData>();
             s_Trader.name = "Trader";
             Wire.Set(s_Trader, "npcId", CharacterIds.Trader);
-            Wire.Set(s_Trader, "favoriteFood", Items()[1]);
+            Wire.Set(s_Trader, "favoriteFood", Items()[3]);
             Wire.Set(s_Trader, "npcPrefab", Host.Prefab(() =>
             {
                 var npc = new GameObject("Npc-Trader", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
+                npc.layer = GameLayers.Npc;
                 Wire.Set(npc.AddComponent<NpcController>(), "_npcLogicData", s_Trader);
                 return npc;
             }));
@@ -85,8 +93,23 @@ namespace Example
             Wire.Set(item, "itemType", type);
             Wire.Set(item, "worthValue", worth);
             Wire.Set(item, "isStackable", stackable);
-            Wire.Set(item, "prefab", Host.Prefab(() => new GameObject(nameId)));
+            // Lying in the world, the item is a trigger on the Item layer that the player walks into; multiplayer spawns it by name from Resources.
+            GameObject prefab = Host.Prefab(() =>
+            {
+                var go = new GameObject(nameId, typeof(PhotonView), typeof(PropComponentItem), typeof(InteractionHandler));
+                go.layer = GameLayers.Item;
+                go.AddComponent<SphereCollider>().isTrigger = true;
+                return go;
+            });
+            Host.RegisterResource(nameId, prefab);
+            Wire.Set(item, "prefab", prefab);
             return item;
+        }
+
+        private static ItemData Consumable(ItemData item, float power)
+        {
+            Wire.Set(item, "isConsumable", true);
+            return Wire.Set(item, "basePower", power);
         }
     }
 }

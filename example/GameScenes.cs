@@ -8,6 +8,7 @@ using MyScripts.GameDesign.BugReport;
 using MyScripts.GameDesign.CameraSystem;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.Creatures;
+using MyScripts.GameDesign.DiarySystem;
 using MyScripts.GameDesign.GameEvents;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
@@ -21,7 +22,10 @@ using MyScripts.GameDesign.VacancySystem;
 using MyScripts.Multiplayer;
 using Photon.Pun;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Zalbeto.GraphFlow.DataContainers;
+using Zalbeto.GraphFlow.Runtime;
 
 namespace Example
 {
@@ -32,8 +36,11 @@ namespace Example
         public const string PlayerIslandScene = "Map-PlayerIsland";
         public const string EndGame = "Map-EndGame";
 
-        /// <summary>The quick-slot bar's length.</summary>
-        private const int QuickSlots = 8;
+        /// <summary>The quick-slot bar's length: slots are numbered 1 to 9, so the HUD's lists are read at 1..9.</summary>
+        private const int QuickSlots = 10;
+
+        /// <summary>The effects the scripts call by id (0 item collected ... 5 healing).</summary>
+        private const int VfxEffects = 6;
 
         private static GameObject s_LoadingScreen;
 
@@ -98,6 +105,10 @@ namespace Example
         private static void BuildPlayerIsland()
         {
             new GameObject(WorldScenesAndPoints.PlayerIsland + "Pier");
+            // An old axe left on the beach east of the house, worn down to 40 of its 100.
+            var oldAxe = UnityEngine.Object.Instantiate(Content.Items()[5].GetPrefab, new Vector3(16f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
+            oldAxe.SetItemData(Content.Items()[5]);
+            oldAxe.SetResistanceLeft(40f);
             var interior = new GameObject("PlayerHouseInterior");
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
@@ -187,8 +198,25 @@ namespace Example
             Wire.Set(game, "creationDataObjsList", new[] { Content.PlayerHouse() });
             Wire.Set(game, "uiMapsCovers", Many<GameObject>("MapCover", (int)WorldScenesAndPoints.Lobby01, managerObject.transform));
             Placeholders.Fill(game);
-            Wire.Set(new GameObject("NewStorySystemManager").AddComponent<MyScripts.NewStorySystem.NewStorySystemManager>(), "_graphFlowManager", Wire.Get(menu, "_graphFlowManager"));
+            var story = new GameObject("NewStorySystemManager").AddComponent<MyScripts.NewStorySystem.NewStorySystemManager>();
+            Wire.Set(story, "_graphFlowManager", Wire.Get(menu, "_graphFlowManager"));
+            Wire.Set(story, "_mainQuestsList", new List<GraphFlowContainer> { MainQuest(), MainQuest() });
+            Wire.Set(story, "_mainQuestsBasicComponents", new List<GraphFlowBasicComponent>(Many<GraphFlowBasicComponent>("MainQuest", 2, story.transform)));
+            new GameObject("EventSystem", typeof(EventSystem));
+            Placeholders.Fill(new GameObject("UiGamePadHelper").AddComponent<UiGamePadHelper>());
+            var tutorial = Placeholders.Fill(new GameObject("TutorialSystem").AddComponent<TutorialSystem>());
+            ((GameObject)Wire.Get(tutorial, "_tipWindow")).SetActive(false);
+            Wire.Set(new GameObject("VfxSystem").AddComponent<VfxSystem>(), "_vfxPrefabs", Array.ConvertAll(new int[VfxEffects], i => Host.Prefab(() => new GameObject("Vfx"))));
+            new GameObject("DiaryManager", typeof(DiaryManager));
             BuildHud(hud, menu, game);
+        }
+
+        /// <summary>A main quest of the new story, with its three task stacks.</summary>
+        private static GraphFlowContainer MainQuest()
+        {
+            var quest = ScriptableObject.CreateInstance<GraphFlowContainer>();
+            quest.data.taskStackDataList.AddRange(new[] { new TaskStackData(), new TaskStackData(), new TaskStackData() });
+            return quest;
         }
 
         /// <summary>The HUD canvas: its windows and the button prefabs its lists are made of.</summary>
@@ -207,7 +235,9 @@ namespace Example
             Wire.Set(hud, "uiQuestPinedPrefab", UiPrefab("QuestPinned", typeof(UiQuestPined)));
             foreach (string slot in new[] { "uiInventoryItemPrefab", "uiShopItemPrefab", "uiStorageItemPrefab", "uiTradeItemPrefab" })
             {
-                Wire.Set(hud, slot, UiPrefab(slot, typeof(Button), typeof(UiButtonAnimator), typeof(UiItemHandler)));
+                Wire.Set(hud, slot, UiPrefab(slot, typeof(Button), typeof(UiButtonAnimator), typeof(UiItemHandler), typeof(BZDragHandler)));
+                // A prefab holds no scene object: a dragged slot goes up to the canvas root and back on the drag's end.
+                ((GameObject)Wire.Get(hud, slot)).GetComponent<BZDragHandler>().dragParent = null;
             }
             Wire.Set(hud, "uiTradeVehicleBtnPrefab", UiPrefab("VehicleTradeButton", typeof(Button), typeof(UiVehicleTradeHandler)));
             Wire.Set(hud, "uiCreationButtonPrefab", UiPrefab("CreationButton", typeof(Button), typeof(UiCreationSelectHandler)));
@@ -226,10 +256,46 @@ namespace Example
             int buffs = PlayerManager.Instance.GetNumberOfBuffers;
             Wire.Set(hud, "uiBuffersList", Array.ConvertAll(Many<Animator>("Buff", buffs, hud.transform), a => a.gameObject));
             Wire.Set(hud, "uiBuffersImgToFillList", Many<Image>("BuffFill", buffs, hud.transform));
+            Wire.Set(hud, "topMenuButtons", Many<UiButtonAnimator>("TopMenuButton", 12, hud.transform));
+            Wire.Set(hud, "uiQuickSlotButtons", Many<Button>("QuickSlotButton", QuickSlots, hud.transform));
             Parts(hud);
+            Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
+            var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
+            stats._statsBars = Many<Image>("StatsBar", 10, hud.transform);
+            stats.statsList = Many<TMPro.TextMeshProUGUI>("Stat", PlayerManager.Instance.GetNumberOfPlayerStats, hud.transform);
+            new GameObject("Details").transform.SetParent(((GameObject)Wire.Get(hud, "uiItemDetailsWindow")).transform, false);
+            var details = (UiItemDetails)Wire.Get(hud, "uiItemDetailsData");
+            foreach (GameObject button in new[] { details.ButtonUse, details.EquipButton, details.UnequipButton, (GameObject)Wire.Get(hud, "_uiInventoryRepairBtn") })
+            {
+                button.AddComponent<Button>();
+            }
+            DropButtons(hud.transform);
+            QuickSlotsTouch(hud.transform);
             Wire.Set(hud, "uiCreationDataList", DataList<UiCreationData>(10, ((GameObject)Wire.Get(hud, "uiCreationWindow")).transform));
             var houseView = new GameObject(Content.PlayerHouse().GetPropIdLinked.ToString());
             houseView.transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
+        }
+
+        /// <summary>The areas an inventory item is dragged onto: use, delete, drop and repair, with the quantity picker.</summary>
+        private static void DropButtons(Transform hud)
+        {
+            var buttons = new GameObject("DropButtons", typeof(RectTransform)).AddComponent<BZDropButtonsController>();
+            buttons.transform.SetParent(hud, false);
+            Parts(buttons);
+            Wire.Set(Wire.Get(buttons, "_useDropArea"), "dropAreaType", BZDropAreaObject.DropAreaType.USE);
+            Wire.Set(Wire.Get(buttons, "_deleteDropArea"), "dropAreaType", BZDropAreaObject.DropAreaType.DELETE);
+            Wire.Set(Wire.Get(buttons, "_dropItemDropArea"), "dropAreaType", BZDropAreaObject.DropAreaType.DROP);
+            Wire.Set(Wire.Get(buttons, "_repairDropArea"), "dropAreaType", BZDropAreaObject.DropAreaType.REPAIR);
+        }
+
+        /// <summary>The touch quick slots 1-9, each under the drop target of its slot.</summary>
+        private static void QuickSlotsTouch(Transform hud)
+        {
+            var touch = new GameObject("TouchQuickSlots", typeof(RectTransform)).AddComponent<TouchQuickSlotsHandler>();
+            touch.transform.SetParent(hud, false);
+            BZQuickSlotDrop[] drops = Many<BZQuickSlotDrop>("QuickSlotDrop", QuickSlots - 1, touch.transform);
+            for (int i = 0; i < drops.Length; i++) Wire.Set(drops[i], "slotIndex", i + 1);
+            Wire.Set(touch, "QuickSlots", Array.ConvertAll(drops, d => Many<GameObject>("QuickSlot", 1, d.transform)[0]));
         }
 
         /// <summary>The skills window: one entry per skill, each with its five stars.</summary>
@@ -364,9 +430,11 @@ namespace Example
         {
             var player = new GameObject("Player");
             player.tag = "Player";
+            player.layer = GameLayers.Player;
             Placeholders.Fill(player.AddComponent<CharacterHandler>());
             var controller = player.AddComponent<PlayerController>();
             Wire.Set(controller, "buffersTempDecreaseSpeed", new[] { -0.5f, 0.02f, 0.03f, 0.01f, -0.05f, -0.05f });
+            Wire.Set(controller, "_interactionLayers", (LayerMask)(1 << GameLayers.Prop | 1 << GameLayers.Npc | 1 << GameLayers.Animal | 1 << GameLayers.Tourist | 1 << GameLayers.Vehicle));
             Placeholders.Fill(controller);
             return player;
         });

@@ -22,7 +22,7 @@ namespace Example
                 Host.Step();
             }
             Console.WriteLine("Ran " + Time.frameCount + " frames, scene '" + SceneManager.GetActiveScene().name + "', " + errors + " errors.");
-            return 0;
+            return errors == 0 ? 0 : 1;
         }
     }
 }

@@ -27,7 +27,9 @@ namespace Example
 
         public static void RegisterAll()
         {
-            Host.SetLayerName(8, "Player");
+            string[] layers = { "Player", "Npc", "PropGround", "Prop", "PropGrass", "Item", "Map", "QuestTrigger", "WallCollider", "Building", "Terrain",
+                "SceneryProp", "Poi", "BuildConnection", "LightMesh", "EnergyPoint", "BuildBlock", "Animal", "Tourist", "EnvAnimal", "Vehicle", "FishBait" };
+            for (int i = 0; i < layers.Length; i++) Host.SetLayerName(8 + i, layers[i]);
             Host.RegisterScene(First, BuildMainMenu);
             GameScenes.RegisterAll();
         }
@@ -157,7 +159,7 @@ namespace Example
             var profiles = new GameObject("PlayerManager").AddComponent<PlayerManager>();
             Wire.Set(profiles, "_normalSaveFiles", SaveFiles(""));
             Wire.Set(profiles, "_dlcSaveFiles", SaveFiles("dlc"));
-            Wire.Set(profiles, "startingItems", new[] { Content.Items()[1] });
+            Wire.Set(profiles, "startingItems", Content.StartingItems());
             Placeholders.Fill(profiles);
             Wire.Set(profiles, "colorFullOptions", new[] { Color.white, new Color(0.96f, 0.8f, 0.69f), new Color(0.76f, 0.57f, 0.45f), new Color(0.45f, 0.3f, 0.2f),
                 Color.black, Color.yellow, Color.red, Color.gray, new Color(0.55f, 0.27f, 0.07f) });

@@ -16,24 +16,7 @@ namespace Game.Tests
 {
     public class GameJobsTests : EngineTest
     {
-        private static MainMenu Menu => Object.FindObjectOfType<MainMenu>();
-
         private static T MenuField<T>(string field) => (T)Wire.Get(Menu, field);
-
-        private static bool Playing => GameManager.Instance != null && GameManager.Instance.GetGameState == GameState.Playing;
-
-        /// <summary>Starts a new game from the menu, as the player fills in the new game window, and steps until it plays.</summary>
-        private static void StartNewGame()
-        {
-            Boot();
-            var menu = Menu;
-            ((TMP_InputField)Wire.Get(menu, "newGamePlayerName")).text = "Mara";
-            ((TMP_InputField)Wire.Get(menu, "newGamePropertyName")).text = "Farm";
-            ((TMP_InputField)Wire.Get(menu, "newGameTownName")).text = "Town";
-            ((TMP_InputField)Wire.Get(menu, "newGameRegionName")).text = "Region";
-            menu.CampaignStart();
-            Assert.True(Host.StepUntil(() => Playing, 3000));
-        }
 
         /// <summary>Walks the player along the x axis for a second, then opens the pause menu and saves there.</summary>
         private static Vector3 WalkPauseAndSave()
@@ -93,7 +76,7 @@ namespace Game.Tests
             Assert.Equal("Mara", saved.GetCharacterName);
             Assert.Equal(played.GetCoins, saved.GetCoins);
             Assert.Equal(played.GetItemsInventory.Select(i => (i.GetItemDataId, i.GetQuantity)), saved.GetItemsInventory.Select(i => (i.GetItemDataId, i.GetQuantity)));
-            Assert.Contains(saved.GetItemsInventory, i => i.GetItemDataId == Content.Items()[1].GetItemDataId);
+            Assert.Contains(saved.GetItemsInventory, i => i.GetItemDataId == Content.Items()[3].GetItemDataId);
             Assert.Equal(new[] { position.x, position.y, position.z }, (float[])Wire.Get(world, "_playerPosition"));
             Assert.Equal((date.year, date.month, date.day, date.hour), (world.GetCurrentDate.year, world.GetCurrentDate.month, world.GetCurrentDate.day, world.GetCurrentDate.hour));
         }
@@ -164,17 +147,17 @@ namespace Game.Tests
         public void Inventory_StacksAddedItemsAndRemovesThemAgain()
         {
             StartNewGame();
-            ItemData apple = ItemManager.Instance.GetItemDataById(1);
+            ItemData apple = ItemManager.Instance.GetItemDataById(3);
             CharacterData character = GameManager.Instance.GetPlayerCharacterData;
-            int before = character.GetSavedItemByItemId(1).GetQuantity;
+            int before = character.GetSavedItemByItemId(3).GetQuantity;
 
             GameManager.Instance.InventoryAddItem(apple, 3, apple.GetBaseResistance);
-            Assert.Equal(before + 3, character.GetSavedItemByItemId(1).GetQuantity);
-            Assert.Single(character.GetItemsInventory, item => item.GetItemDataId == 1);
+            Assert.Equal(before + 3, character.GetSavedItemByItemId(3).GetQuantity);
+            Assert.Single(character.GetItemsInventory, item => item.GetItemDataId == 3);
 
-            Assert.True(GameManager.Instance.InventoryTryDeleteItem(1, before + 3));
-            Assert.Null(character.GetSavedItemByItemId(1));
-            Assert.False(GameManager.Instance.InventoryTryDeleteItem(1, 1));
+            Assert.True(GameManager.Instance.InventoryTryDeleteItem(3, before + 3));
+            Assert.Null(character.GetSavedItemByItemId(3));
+            Assert.False(GameManager.Instance.InventoryTryDeleteItem(3, 1));
         }
     }
 }

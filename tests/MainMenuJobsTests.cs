@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Example;
 using MyScripts.GameCore;
 using MyScripts.GameCore.CoreHelpers;
@@ -187,7 +188,7 @@ namespace Game.Tests
             Assert.Equal(1, world.GetStartingIslandId);
             Assert.Equal(1, CoreManager.Instance.MiscGetTutorialEnabled);
             Assert.True(Host.StepUntil(() => LoadingSceneHandler.Instance != null, 30));
-            Assert.Single(PlayerManager.Instance.GetSavedDataPlayer.GetCharacterData.GetItemsInventory);
+            Assert.Equal(new[] { 3, 4, 5, 6 }, PlayerManager.Instance.GetSavedDataPlayer.GetCharacterData.GetItemsInventory.Select(i => i.GetItemDataId));
             Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map-IntroStory", 300));
         }
 

@@ -1,6 +1,10 @@
 // Test helpers: a fresh engine and save folder for each test; tests run one at a time, as the engine is one static world.
 using System;
 using System.IO;
+using Example;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.GameLogic;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +31,23 @@ namespace Game.Tests
             Example.Scenes.RegisterAll();
             UnityEngine.SceneManagement.SceneManager.LoadScene(Example.Scenes.First);
             Host.Step(frames);
+        }
+
+        protected static MainMenu Menu => UnityEngine.Object.FindObjectOfType<MainMenu>();
+
+        protected static bool Playing => GameManager.Instance != null && GameManager.Instance.GetGameState == GameState.Playing;
+
+        /// <summary>Starts a new game from the menu, as the player fills in the new game window, and steps until it plays.</summary>
+        protected static void StartNewGame()
+        {
+            Boot();
+            var menu = Menu;
+            ((TMP_InputField)Wire.Get(menu, "newGamePlayerName")).text = "Mara";
+            ((TMP_InputField)Wire.Get(menu, "newGamePropertyName")).text = "Farm";
+            ((TMP_InputField)Wire.Get(menu, "newGameTownName")).text = "Town";
+            ((TMP_InputField)Wire.Get(menu, "newGameRegionName")).text = "Region";
+            menu.CampaignStart();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
         }
 
         /// <summary>A new start of the program: the engine is cleared and the first scene loads again.</summary>

@@ -529,7 +529,18 @@ namespace UnityEngine
                     Finish(c);
                     continue;
                 }
-                if (Ready(c, phase)) Advance(c);
+                bool ready;
+                try
+                {
+                    ready = Ready(c, phase);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    Finish(c);
+                    continue;
+                }
+                if (ready) Advance(c);
             }
         }
 

@@ -1,67 +1,79 @@
-// Stand-in for Unity's physics (UnityEngine): no simulation, queries find nothing; rigidbodies and colliders hold their values.
+// Stand-in for Unity's physics (UnityEngine): no simulation; the queries test colliders by their world bounds; rigidbodies and colliders hold their values.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
-
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
+        // The queries test the enabled colliders of active objects by their world bounds (a box, sphere, capsule or mesh as
+        // its bounding box), keep those on the mask's layers and return hits nearest first. The calls here use the global
+        // trigger setting, which in Unity hits triggers by default, so triggers are found too.
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => NoHit(out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => NoHit(out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => NoHit(out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) => NoHit(out hitInfo);
-        public static bool Raycast(Ray ray) => false;
-        public static bool Raycast(Ray ray, float maxDistance) => false;
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => NoHit(out hitInfo);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => NoHit(out hitInfo);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => NoHit(out hitInfo);
-
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results) => 0;
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance) => 0;
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask) => 0;
-        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask) => 0;
-
-        public static int SphereCastNonAlloc(Vector3 origin, float radius, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask) => 0;
-        public static int SphereCastNonAlloc(Vector3 origin, float radius, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) => 0;
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => new Collider[0];
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results) => 0;
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask) => 0;
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask, QueryTriggerInteraction queryTriggerInteraction) => 0;
-
-        private static bool NoHit(out RaycastHit hitInfo)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default;
-            return false;
+            var hits = new RaycastHit[1];
+            bool hit = Cast(origin, 0f, direction, hits, maxDistance, layerMask) > 0;
+            hitInfo = hits[0];
+            return hit;
+        }
+
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask) =>
+            Cast(ray.origin, 0f, ray.direction, results, maxDistance, layerMask);
+
+        public static int SphereCastNonAlloc(Vector3 origin, float radius, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask) =>
+            Cast(origin, radius, direction, results, maxDistance, layerMask);
+
+        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask)
+        {
+            Collider[] found = Colliders(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius)
+                .OrderBy(c => c.bounds.SqrDistance(position)).Take(results.Length).ToArray();
+            found.CopyTo(results, 0);
+            return found.Length;
+        }
+
+        private static IEnumerable<Collider> Colliders(int layerMask) =>
+            Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
+
+        // A ray (radius 0) or a sphere swept along the direction, against each box grown by the radius. A ray that starts
+        // inside a collider does not hit it; a sphere that overlaps one at the start hits it at distance 0, as in Unity.
+        private static int Cast(Vector3 origin, float radius, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask)
+        {
+            Vector3 dir = direction.normalized;
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Colliders(layerMask))
+            {
+                Bounds b = c.bounds;
+                Vector3 min = b.min - Vector3.one * radius, max = b.max + Vector3.one * radius;
+                float near = float.NegativeInfinity, far = float.PositiveInfinity;
+                int axis = 0;
+                for (int i = 0; i < 3; i++)
+                {
+                    if (Mathf.Abs(dir[i]) < 1e-6f)
+                    {
+                        if (origin[i] < min[i] || origin[i] > max[i]) far = -1f;
+                        continue;
+                    }
+                    float t1 = (min[i] - origin[i]) / dir[i], t2 = (max[i] - origin[i]) / dir[i];
+                    if (Mathf.Min(t1, t2) > near)
+                    {
+                        near = Mathf.Min(t1, t2);
+                        axis = i;
+                    }
+                    far = Mathf.Min(far, Mathf.Max(t1, t2));
+                }
+                if (far < 0f || near > far || near > maxDistance) continue;
+                if (near < 0f && radius <= 0f) continue;
+                var normal = new Vector3();
+                normal[axis] = -Mathf.Sign(dir[axis]);
+                hits.Add(near < 0f
+                    ? new RaycastHit { distance = 0f, point = Vector3.zero, normal = -dir, collider = c }
+                    : new RaycastHit { distance = near, point = origin + dir * near, normal = normal, collider = c });
+            }
+            RaycastHit[] nearest = hits.OrderBy(h => h.distance).Take(results.Length).ToArray();
+            nearest.CopyTo(results, 0);
+            return nearest.Length;
         }
     }
 
@@ -82,10 +94,6 @@ namespace UnityEngine
             get => m_Direction;
             set => m_Direction = value.normalized;
         }
-
-        public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
-
-        public override string ToString() => "Origin: " + origin + ", Dir: " + m_Direction;
     }
 
     public struct RaycastHit
@@ -95,102 +103,21 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-    }
-
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
-        public float separation { get; internal set; }
     }
 
     public class Collision
     {
-        public Collision() : this(null, Vector3.zero, null) { }
-
-        internal Collision(Collider other, Vector3 relativeVelocity, ContactPoint[] contacts)
-        {
-            collider = other;
-            this.relativeVelocity = relativeVelocity;
-            this.contacts = contacts ?? new ContactPoint[0];
-        }
-
-        public Collider collider { get; }
-        public Vector3 relativeVelocity { get; }
-        public ContactPoint[] contacts { get; }
-        public int contactCount => contacts.Length;
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-
-        public ContactPoint GetContact(int index) => contacts[index];
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public RigidbodyConstraints constraints { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        [NonSerialized] private bool m_Sleeping;
-
-        public Vector3 position
-        {
-            get => transform.position;
-            set => transform.position = value;
-        }
-
-        public Quaternion rotation
-        {
-            get => transform.rotation;
-            set => transform.rotation = value;
-        }
-
-        public void MovePosition(Vector3 position) => transform.position = position;
-
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
-
-        // Without a simulation step the change of velocity a force would bring is applied at once.
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-            m_Sleeping = false;
-        }
-
-        public void Sleep()
-        {
-            m_Sleeping = true;
-            velocity = Vector3.zero;
-            angularVelocity = Vector3.zero;
-        }
-
-        public void WakeUp() => m_Sleeping = false;
-
-        public bool IsSleeping() => m_Sleeping;
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>(true);
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
@@ -241,11 +168,11 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         public override Bounds bounds => sharedMesh != null ? WorldBounds(sharedMesh.bounds.center, sharedMesh.bounds.size) : base.bounds;
     }
 
+    [Serializable]
     public struct LayerMask
     {
         // Unity's built-in layers; the other slots are named through Host (SetLayerName).
@@ -266,23 +193,10 @@ namespace UnityEngine
 
         internal static void SetLayerName(int layer, string layerName) => s_Names[layer] = layerName ?? "";
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
             return Array.IndexOf(s_Names, layerName);
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

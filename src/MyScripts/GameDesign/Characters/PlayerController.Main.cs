@@ -196,6 +196,7 @@ namespace MyScripts.GameDesign.Characters
             HandleInteractionsCheck();
             HandleInteractionsInput();
             HandleItemOnHandsInput();
+            HandleQuickSlotsInput();
             HandleUi3dMessage();
         }
 
@@ -341,6 +342,27 @@ namespace MyScripts.GameDesign.Characters
                 SetInteraction(CharacterInteraction.CollectingWater);
             }
         }
+
+        /// <summary>
+        /// Quick slot keys 1-9 put that slot's item in the hands; the mouse wheel moves to the next slot with an item.
+        /// </summary>
+        private void HandleQuickSlotsInput()
+        {
+            if (!isControllable || isDriving || _isFishing) return;
+
+            bool[] quickSlotKeys = { KeyQuickSlot1, KeyQuickSlot2, KeyQuickSlot3, KeyQuickSlot4, KeyQuickSlot5, KeyQuickSlot6, KeyQuickSlot7, KeyQuickSlot8, KeyQuickSlot9 };
+            for (int i = 0; i < quickSlotKeys.Length; i++)
+            {
+                if (!quickSlotKeys[i]) continue;
+                GameManager.Instance.QuickSlotToggle(i + 1);
+                return;
+            }
+
+            if (KeyScrollWheel != 0f)
+            {
+                GameManager.Instance.QuickSlotChangeByAxis(KeyScrollWheel);
+            }
+        }
         #endregion
 
         #region Stamina And Health
@@ -463,6 +485,11 @@ namespace MyScripts.GameDesign.Characters
                 case CharacterInteraction.ShakingTree:
                     // Resource props give their items once and hide for some days
                     timer = gettingItemInteractTimer;
+                    if (action == CharacterInteraction.GettingItem && propScriptTemp.GetComponentItem != null)
+                    {
+                        PropComponentItem item = propScriptTemp.GetComponentItem;
+                        GameManager.Instance.InventoryAddItem(item.GetItemData, item.DropQuantity, item.GetItemData.GetBaseResistance);
+                    }
                     GameManager.Instance.PropAddAsInteracted(propScriptTemp.GetOwnedIdOrSceneryId, propScriptTemp.GetOwnedIdByPlayer);
                     propScriptTemp.gameObject.SetActive(false);
                     break;

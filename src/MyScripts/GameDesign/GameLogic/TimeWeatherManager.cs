@@ -83,8 +83,8 @@ namespace MyScripts.GameDesign.GameLogic
         public int GetHoursPerDay => _hoursPerDay;
         public int GetDaysPerMonth => _daysPerMonth;
         public int GetMonthsPerYear => _monthsPerYear;
-        /// <summary> In-game hours that pass in one real second. </summary>
-        public float GetFullDayTimeScale => _hoursPerDay / _fullDayInSeconds;
+        /// <summary> In-game minutes that pass in one real second: the unit of the game's timers (GameManager.GetGameTimeScale). </summary>
+        public float GetFullDayTimeScale => _hoursPerDay * 60f / _fullDayInSeconds;
         public bool GetIsItNight => _currentTimeOfDay < _dayStartHour || _currentTimeOfDay >= _nightStartHour;
         public bool IsItWinter => _currentDate.season == Season.Winter;
         public bool IsRainingOrSnowing => _isRainingOrSnowing;
@@ -155,7 +155,7 @@ namespace MyScripts.GameDesign.GameLogic
                 return;
             }
 
-            _currentTimeOfDay += Time.deltaTime * GetFullDayTimeScale;
+            _currentTimeOfDay += Time.deltaTime * GetFullDayTimeScale / 60f;
 
             bool isClient = CoreManager.Instance != null && CoreManager.Instance.IsMultiplayer && !CoreManager.Instance.IsMasterClient;
             if (_currentTimeOfDay >= _hoursPerDay)
@@ -177,7 +177,7 @@ namespace MyScripts.GameDesign.GameLogic
 
             if (!isClient)
             {
-                _onlineSyncTimer += Time.deltaTime * GetFullDayTimeScale;
+                _onlineSyncTimer += Time.deltaTime * GetFullDayTimeScale / 60f;
                 if (_onlineSyncTimer >= _onlineSyncEveryHours)
                 {
                     _onlineSyncTimer = 0f;
