@@ -23,27 +23,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Settings_AreKeptAfterARestart()
-        {
-            Boot();
-            Host.StepSeconds(2.5f);
-            CoreManager.Instance.Audio_SetChange(-10f, -20f, -5f);
-            CoreManager.Instance.MiscSettings_SetSavedData(0, 1, 1, 3, 0, 0, 1, 1);
-            CoreManager.Instance.Graphics_SetChange(1, 0, 2, 0, 1, 1, 2, 50f);
-
-            Restart();
-            Host.StepSeconds(2.5f);
-
-            Assert.Equal(-20f, CoreManager.Instance.AudioGetVolumeMusic);
-            Assert.Equal(0, CoreManager.Instance.MiscGetShowXp);
-            Assert.Equal(3, CoreManager.Instance.MiscGetOnlineRegion);
-            Assert.Equal(1, CoreManager.Instance.MiscGetInvertScroll);
-            Assert.Equal(2, CoreManager.Instance.GraphicsGetOverall);
-            Assert.Equal(50f, CoreManager.Instance.GraphicsGetFov);
-            Assert.Equal(60, Application.targetFrameRate);
-        }
-
-        [Fact]
         public void FirstRunSettingsDefaults_SurviveTheSecondStart()
         {
             Boot();

@@ -2,10 +2,5 @@ namespace MyScripts.Environment
 {
     public enum SceneGroundType
     {
-        Grass,
-        Dirt,
-        Sand,
-        Stone,
-        Wood
     }
 }

@@ -97,11 +97,6 @@ namespace MyScripts.Multiplayer
             _connectionFailed = true;
         }
 
-        public override void OnJoinRandomFailed(short returnCode, string message)
-        {
-            PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = _maxPlayers });
-        }
-
         public override void OnJoinedRoom()
         {
             SetStatus("Waiting for the other players...");

@@ -480,6 +480,7 @@ namespace MyScripts.GameDesign.Characters
             }
             else if (propScriptTemp.InteractionType == InteractionType.ResourceTree)
             {
+                propScriptTemp.SetTreeChopped(true);
                 SetInteraction(CharacterInteraction.ShakingTree);
             }
             else if (propScriptTemp.InteractionType == InteractionType.ResourceOrganic)

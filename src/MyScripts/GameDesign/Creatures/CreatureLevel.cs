@@ -2,8 +2,5 @@ namespace MyScripts.GameDesign.Creatures
 {
     public enum CreatureLevel
     {
-        Easy,
-        Normal,
-        Hard
     }
 }

@@ -58,13 +58,11 @@ namespace MyScripts.GameDesign.GameLogic
         [SerializeField] private AudioSource _audioItemInHands;
 
         [Header("======== STATE")]
-        [SerializeField, ReadOnly] private bool _playerControlled;
         [SerializeField, ReadOnly] private bool _isMoving;
         [SerializeField, ReadOnly] private bool _isRunning;
         [SerializeField, ReadOnly] private bool _isTired;
         [SerializeField, ReadOnly] private bool _badMood;
         [SerializeField, ReadOnly] private bool _holdingContainer;
-        [SerializeField, ReadOnly] private bool _isFishing;
         [SerializeField, ReadOnly] private CharacterInteraction _lastInteraction;
         [SerializeField, ReadOnly] private float _interactionTimer;
         [SerializeField, ReadOnly] private int _gender;
@@ -131,7 +129,6 @@ namespace MyScripts.GameDesign.GameLogic
         #region Setup
         public void SetPlayerControlled()
         {
-            _playerControlled = true;
             gameObject.tag = "Player";
         }
 
@@ -270,7 +267,6 @@ namespace MyScripts.GameDesign.GameLogic
 
         public void FishingStart()
         {
-            _isFishing = true;
             if (_fishingLineObj != null) _fishingLineObj.SetActive(true);
             if (_animator != null) _animator.SetBool(AnimFishing, true);
         }
@@ -282,7 +278,6 @@ namespace MyScripts.GameDesign.GameLogic
 
         public void FishingEnds()
         {
-            _isFishing = false;
             if (_fishingLineObj != null) _fishingLineObj.SetActive(false);
             if (_animator != null) _animator.SetBool(AnimFishing, false);
         }

@@ -5,9 +5,6 @@ namespace MyScripts.GameDesign.GameLogic
     /// </summary>
     public enum CreationConnection
     {
-        NoConnection,
-        Road,
-        Fence,
-        Wall
+        NoConnection
     }
 }

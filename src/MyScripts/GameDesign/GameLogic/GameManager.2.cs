@@ -243,15 +243,9 @@ namespace MyScripts.GameDesign.GameLogic
         
         public WaitForSeconds CoroutineVeryLongWait => _coroutineVeryLongWait;
 
-
-
         public static event OnQuestPhaseFinished OnQuestPhaseFinish;
 
-
-
         public static event _OnShopSoldItem OnShopSoldItem;
-
-
 
         public static event _OnWorldMapActive OnWorldMapActive;
 
@@ -260,250 +254,127 @@ namespace MyScripts.GameDesign.GameLogic
 
         #region NetBroadcast
 
-
         public static event _OnCropWatered OnCropWatered;
-
-
 
         public static event _OnPropHealthChange OnPropHealthChange;
 
-
-
         public static event _OnPropSetInteracted OnPropSetInteracted;
-
-
 
         public static event _OnPropDoorToggle OnPropDoorToggle;
 
-
-
         public static event _OnPropPlantSeeds OnPropPlantSeeds;
-
-
 
         public static event _OnPropFertilized OnPropFertilized;
 
-
-
         public static event _OnPropCropHarvest OnPropCropHarvest;
-
-
 
         public static event _OnPropIsBusy OnPropIsBusy;
 
-
-
         public static event _OnPropWillRebase OnPropWillRebase;
-
-
 
         public static event _OnPropSetNewPosition OnPropSetNewPosition;
 
-
-
         public static event _OnPropStorageChestAddItem OnPropStorageChestAddItem;
-
-
 
         public static event _OnPropStorageChestRemoveItem OnPropStorageChestRemoveItem;
 
-
-
         public static event _OnPropStorageChestChangeName OnPropStorageChestChangeName;
-
-
 
         public static event _OnPropStorageChestUnlock OnPropStorageChestUnlock;
 
-
-
         public static event _OnPropStorageDeleteAllItems OnPropStorageDeleteAllItems;
-
-
 
         public static event _OnPropShopAddItem OnPropShopAddItem;
 
-
-
         public static event _OnPropShopRemoveItem OnPropShopRemoveItem;
-
-
 
         public static event _OnPropShopOpen OnPropShopOpen;
 
-
-
         public static event _OnPropShopUpdateDetails OnPropShopUpdateDetails;
-
-
 
         public static event _OnPropShopItemSold OnPropShopItemSold;
 
-
-
         public static event _OnPropShopChangeCoins OnPropShopChangeCoins;
-
-
 
         public static event _OnPropShopBuilt OnPropShopBuilt;
 
-
-
         public static event _OnPropCraftingStartItem OnPropCraftingStartItem;
-
-
 
         public static event _OnPropCraftingReset OnPropCraftingReset;
 
-
-
         public static event _OnPropAnimalItemReset OnPropAnimalItemReset;
-
-
 
         public static event _OnPropAnimalAddWater OnPropAnimalAddWater;
 
-
-
         public static event _OnPropAnimalAddFood OnPropAnimalAddFood;
-
-
 
         public static event _OnPropAnimalSyncFoodAndWater OnPropAnimalSyncFoodAndWater;
 
-
-
         public static event _OnPropGoToMilkStanchion OnPropGoToMilkStanchion;
-
-
 
         public static event _OnPropAnimalInMilkStanchion OnPropAnimalInMilkStanchion;
 
-
-
         public static event _OnPropGetMilk OnPropGetMilk;
-
-
 
         public static event _OnPropAddFuelToPowerGenerator OnPropAddFuelToPowerGenerator;
 
-
-
         public static event _OnPropWaterPump OnPropWaterPump;
-
-
 
         public static event _OnPropItemCraftReset OnPropItemCraftReset;
 
-
-
         public static event _OnAnimalSetPosition OnAnimalSetPosition;
-
-
 
         public static event _OnAnimalSetSleep OnAnimalSetSleep;
 
-
-
         public static event _OnAnimalGoToMilkStanchion OnAnimalGoToMilkStanchion;
-
-
 
         public static event _OnAnimalRemoveFromMilkStanchion OnAnimalRemoveFromMilkStanchion;
 
-
-
         public static event _OnAnimalIsBusy OnAnimalIsBusy;
-
-
 
         public static event _OnAnimalChangeName OnAnimalChangeName;
 
-
-
         public static event _OnTouristNpcBehaviour OnTouristNpcBehaviour;
-
-
 
         public static event _OnTouristNpcGoToBeach OnTouristNpcGoToBeach;
 
-
-
         public static event _OnTouristNpcGoToShop OnTouristNpcGoToShop;
-
-
 
         public static event _OnTouristNpcCancelShop OnTouristNpcCancelShop;
 
-
-
         public static event _OnTouristNpcInspectItem OnTouristNpcInspectItem;
-
-
 
         public static event _OnTouristNpcSetRndVisual OnTouristNpcSetRndVisual;
 
-
-
         public static event _OnVehicleHealthChanged OnVehicleHealthChanged;
-
-
 
         public static event _OnVehicleRespawn OnVehicleRespawn;
 
-
-
         public static event _OnPedestalReceiveBusy OnPedestalReceiveBusy;
-
-
 
         public static event _OnPedestalSetItem OnPedestalSetItem;
 
-
-
         public static event _OnTreasureTrySpawnItem OnTreasureTrySpawnItem;
-
-
 
         public static event _OnStaffFire OnStaffFire;
 
-
-
         public static event _OnStaffFireAll OnStaffFireAll;
-
-
 
         public static event _OnStaffSetBehaviour OnStaffSetBehaviour;
 
-
-
         public static event _OnPetSetPosition OnPetSetPosition;
-
-
 
         public static event _OnPetSetSleep OnPetSetSleep;
 
-
-
         public static event _OnPetIsBusy OnPetIsBusy;
-
-
 
         public static event _OnPetChangeName OnPetChangeName;
 
-
-
         public static event _OnPetAddHappiness OnPetAddHappiness;
-
-
 
         public static event _OnPropPetAddWater OnPropPetAddWater;
 
-
-
         public static event _OnPropPetAddFood OnPropPetAddFood;
-
-
 
         public static event _OnPropPetSyncFoodAndWater OnPropPetSyncFoodAndWater;
 

@@ -46,7 +46,6 @@ namespace MyScripts.GameDesign.GameLogic
         [Header("======== STATE")]
         [SerializeField, ReadOnly] private bool _isPlayerOwned;
         [SerializeField, ReadOnly] private bool _localPlayerUsing;
-        [SerializeField, ReadOnly] private bool _createdByCreationMode;
 
         private PropSaveData _ownedSaveData;
 
@@ -143,7 +142,6 @@ namespace MyScripts.GameDesign.GameLogic
 
         public void PropCreatedByCreationMode()
         {
-            _createdByCreationMode = true;
         }
 
         public void SaveReposition(Vector3 position, Vector3 eulerAngles, bool castOnline)

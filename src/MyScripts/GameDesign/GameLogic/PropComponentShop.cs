@@ -50,11 +50,6 @@ namespace MyScripts.GameDesign.GameLogic
             if (_sellerGraphics != null) _sellerGraphics.SetActive(hasSeller);
         }
 
-        public void SetTouristAsCustomer(int touristId)
-        {
-            if (!_touristsAsCustomers.Contains(touristId)) _touristsAsCustomers.Add(touristId);
-        }
-
         public void ResetTouristAsCustomer(int touristId)
         {
             _touristsAsCustomers.Remove(touristId);

@@ -4,13 +4,14 @@ using UnityEngine;
 namespace MyScripts.GameDesign.GameLogic
 {
     /// <summary>
-    /// A prop that stores items: chests, silos, aquariums, insect houses, wormeries and locked treasure chests.
+    /// A prop that stores items: chests, silos, refrigerators, aquariums, insect houses, wormeries and locked treasure chests.
     /// The items themselves are in the prop's saved data.
     /// </summary>
     public class PropComponentStorage : PropComponentUiCanvas
     {
         #region Attributes
         [Header("======== STORAGE TYPE")]
+        [SerializeField] private bool _isRefrigerator;
         [SerializeField] private bool _isAquarium;
         [SerializeField] private bool _isInsectHouse;
         [SerializeField] private bool _isWormery;
@@ -30,6 +31,7 @@ namespace MyScripts.GameDesign.GameLogic
         private static readonly int AnimOpen = Animator.StringToHash("Open");
         private static readonly int AnimLocked = Animator.StringToHash("Locked");
 
+        public bool IsRefrigerator => _isRefrigerator;
         public bool IsAquarium => _isAquarium;
         public bool IsInsectHouse => _isInsectHouse;
         public bool IsWormery => _isWormery;

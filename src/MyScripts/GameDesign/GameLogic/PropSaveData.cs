@@ -126,6 +126,7 @@ namespace MyScripts.GameDesign.GameLogic
             if (storage != null)
             {
                 _isStorage = true;
+                _isRefrigerator = storage.IsRefrigerator;
                 _isAquarium = storage.IsAquarium;
                 _isInsectHouse = storage.IsInsectHouse;
                 _isWormery = storage.IsWormery;
@@ -248,11 +249,9 @@ namespace MyScripts.GameDesign.GameLogic
 
         #region PARK
         public bool IsParkAttraction => _isParkAttraction;
-        public bool IsParkShop => _isParkShop;
         public bool IsAttractionOpen => _attractionIsOpen;
         public int GetAttractionCoinsToCollect => _attractionCoinsToCollect;
         public int GetAttractionColorId => _attractionColorId;
-        public int GetMaxGuestsForAttraction => _maxGuestsForAttraction;
 
         public void SetIsParkAttraction() => _isParkAttraction = true;
         public void SetIsParkShop() => _isParkShop = true;
@@ -267,11 +266,7 @@ namespace MyScripts.GameDesign.GameLogic
         public int GetCropItemIdPlanted => _cropItemIdPlanted;
         public bool IsCropWatered => _cropWatered;
         public int GetCraftingItemId => _craftingItemId;
-        public float GetFuelLeft => _fuelLeft;
-        public bool HasEnergy => _hasEnergy;
         public bool SetHasEnergy { set => _hasEnergy = value; }
-
-        public void AddPowerGeneratorFuel(float amount) => _fuelLeft += amount;
 
         public void CropSetWatered() => _cropWatered = true;
 

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace MyScripts.GameDesign.ItemSystem
 {
@@ -9,7 +8,5 @@ namespace MyScripts.GameDesign.ItemSystem
     [Serializable]
     public class NpcRoutesData
     {
-        [Tooltip("Name of the route (the path object in the scene).")]
-        [SerializeField] private string routeName;
     }
 }

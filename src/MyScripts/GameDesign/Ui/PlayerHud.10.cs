@@ -391,13 +391,6 @@ namespace MyScripts.GameDesign.Ui
 			QuestReadPinedIcons();
 		}
 
-		// Rebuilds the quest list with the current completed/active filter, after a quest changes
-		public void Quest_RebuildQuestList()
-		{
-			GameManager.Instance.Quest_ToggleCompletedQuests(uiQuestShowCompletedToggle);
-			QuestReadPinedIcons();
-		}
-
 		private void QuestUpdateTextsToggle()
 		{
 			uiQuestToggleCompleteText.text = (uiQuestShowCompletedToggle) ? Language_GetTextById("hideCompletedQuests") : Language_GetTextById("showCompletedQuests");

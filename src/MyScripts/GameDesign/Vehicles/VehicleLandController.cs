@@ -11,16 +11,12 @@ namespace MyScripts.GameDesign.Vehicles
     public class VehicleLandController : JokerBehaviour
     {
         #region Attributes
-        [Header("======== VEHICLE")]
-        [SerializeField] private VehicleType _vehicleType;
-
         [Header("======== STATE")]
         [SerializeField, ReadOnly] private bool _someoneUsing;
 
         private VehicleSaveData _vehicleSaveData;
         private Vector3 _respawnPosition;
 
-        public VehicleType VehicleType => _vehicleType;
         public VehicleSaveData GetVehicleSaveData => _vehicleSaveData;
         public int GetUniqueId => _vehicleSaveData != null ? _vehicleSaveData.GetUniqueId : -1;
         #endregion
