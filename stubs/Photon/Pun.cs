@@ -126,28 +126,6 @@ namespace Photon.Pun
             set => s_LocalPlayer.NickName = value;
         }
 
-        public static bool OfflineMode
-        {
-            get => s_OfflineMode;
-            set
-            {
-                if (value == s_OfflineMode) return;
-                if (value && s_State == ClientState.ConnectingToNameServer)
-                {
-                    Debug.LogError("Can't start OFFLINE mode while connecting. Disconnect first.");
-                    return;
-                }
-                s_OfflineMode = value;
-                if (value)
-                {
-                    s_State = ClientState.ConnectedToMasterServer;
-                    return;
-                }
-                LeaveOfflineRoom();
-                s_State = ClientState.Disconnected;
-            }
-        }
-
         /// <summary>Starts a connection attempt; with no server to reach it fails with OnDisconnected on the next frame.</summary>
         public static bool ConnectUsingSettings()
         {

@@ -25,13 +25,7 @@ namespace SimpleJSON
     public abstract class JSONNode : IEnumerable<KeyValuePair<string, JSONNode>>
     {
         public abstract JSONNodeType Tag { get; }
-
-        public bool IsArray => Tag == JSONNodeType.Array;
         public bool IsObject => Tag == JSONNodeType.Object;
-        public bool IsString => Tag == JSONNodeType.String;
-        public bool IsNumber => Tag == JSONNodeType.Number;
-        public bool IsBoolean => Tag == JSONNodeType.Boolean;
-        public bool IsNull => Tag == JSONNodeType.NullValue;
 
         public virtual JSONNode this[int aIndex]
         {
@@ -51,25 +45,9 @@ namespace SimpleJSON
             set { }
         }
 
-        public virtual int Count => 0;
-
-        public virtual bool HasKey(string aKey) => false;
-
         public virtual void Add(string aKey, JSONNode aItem) { }
 
         public void Add(JSONNode aItem) => Add(null, aItem);
-
-        public virtual JSONNode Remove(string aKey) => null;
-
-        public virtual IEnumerable<string> Keys
-        {
-            get { yield break; }
-        }
-
-        public virtual IEnumerable<JSONNode> Children
-        {
-            get { yield break; }
-        }
 
         public virtual IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator()
         {
@@ -79,37 +57,6 @@ namespace SimpleJSON
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public JSONArray AsArray => this as JSONArray;
-        public JSONObject AsObject => this as JSONObject;
-
-        public virtual double AsDouble
-        {
-            get => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : 0.0;
-            set => Value = value.ToString("R", CultureInfo.InvariantCulture);
-        }
-
-        public virtual int AsInt
-        {
-            get => (int)AsDouble;
-            set => AsDouble = value;
-        }
-
-        public virtual float AsFloat
-        {
-            get => (float)AsDouble;
-            set => AsDouble = value;
-        }
-
-        public virtual long AsLong
-        {
-            get => long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out long v) ? v : (long)AsDouble;
-            set => Value = value.ToString(CultureInfo.InvariantCulture);
-        }
-
-        public virtual bool AsBool
-        {
-            get => bool.TryParse(Value, out bool v) ? v : !string.IsNullOrEmpty(Value);
-            set => Value = value ? "true" : "false";
-        }
 
         internal abstract void WriteTo(Utf8JsonWriter writer);
 
@@ -169,17 +116,7 @@ namespace SimpleJSON
         }
 
         private static bool IsNullNode(object o) => o is null || o is JSONNull;
-
-        public static implicit operator JSONNode(string s) => s == null ? (JSONNode)JSONNull.CreateOrGet() : new JSONString(s);
         public static implicit operator string(JSONNode d) => IsNullNode(d) ? null : d.Value;
-        public static implicit operator JSONNode(double n) => new JSONNumber(n);
-        public static implicit operator double(JSONNode d) => IsNullNode(d) ? 0.0 : d.AsDouble;
-        public static implicit operator JSONNode(float n) => new JSONNumber(n);
-        public static implicit operator float(JSONNode d) => IsNullNode(d) ? 0f : d.AsFloat;
-        public static implicit operator JSONNode(int n) => new JSONNumber(n);
-        public static implicit operator int(JSONNode d) => IsNullNode(d) ? 0 : d.AsInt;
-        public static implicit operator JSONNode(bool b) => new JSONBool(b);
-        public static implicit operator bool(JSONNode d) => !IsNullNode(d) && d.AsBool;
 
         // A node equals null when it is missing or a JSON null; a leaf node equals a string with the same text.
         public static bool operator ==(JSONNode a, object b)
@@ -209,8 +146,6 @@ namespace SimpleJSON
 
         public override JSONNodeType Tag => JSONNodeType.Object;
 
-        public override int Count => m_Dict.Count;
-
         public override JSONNode this[string aKey]
         {
             get => aKey != null && m_Dict.TryGetValue(aKey, out JSONNode node) ? node : null;
@@ -226,24 +161,12 @@ namespace SimpleJSON
             }
         }
 
-        public override bool HasKey(string aKey) => aKey != null && m_Dict.ContainsKey(aKey);
-
         // An item added without a key gets a fresh unique one.
         public override void Add(string aKey, JSONNode aItem)
         {
             if (aKey == null) aKey = Guid.NewGuid().ToString();
             this[aKey] = aItem;
         }
-
-        public override JSONNode Remove(string aKey)
-        {
-            if (aKey == null || !m_Dict.Remove(aKey, out JSONNode node)) return null;
-            return node;
-        }
-
-        public override IEnumerable<string> Keys => m_Dict.Keys;
-
-        public override IEnumerable<JSONNode> Children => m_Dict.Values;
 
         public override IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator() => m_Dict.GetEnumerator();
 
@@ -265,8 +188,6 @@ namespace SimpleJSON
 
         public override JSONNodeType Tag => JSONNodeType.Array;
 
-        public override int Count => m_List.Count;
-
         // Setting an index past the end appends.
         public override JSONNode this[int aIndex]
         {
@@ -286,8 +207,6 @@ namespace SimpleJSON
         }
 
         public override void Add(string aKey, JSONNode aItem) => m_List.Add(aItem ?? JSONNull.CreateOrGet());
-
-        public override IEnumerable<JSONNode> Children => m_List;
 
         public override IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator()
         {
@@ -342,18 +261,6 @@ namespace SimpleJSON
             }
         }
 
-        public override double AsDouble
-        {
-            get => m_Data;
-            set => m_Data = value;
-        }
-
-        public override long AsLong
-        {
-            get => (long)m_Data;
-            set => m_Data = value;
-        }
-
         internal override void WriteTo(Utf8JsonWriter writer) => writer.WriteNumberValue(m_Data);
     }
 
@@ -377,12 +284,6 @@ namespace SimpleJSON
             }
         }
 
-        public override bool AsBool
-        {
-            get => m_Data;
-            set => m_Data = value;
-        }
-
         internal override void WriteTo(Utf8JsonWriter writer) => writer.WriteBooleanValue(m_Data);
     }
 
@@ -395,8 +296,6 @@ namespace SimpleJSON
         public override JSONNodeType Tag => JSONNodeType.NullValue;
 
         public override string Value => "null";
-
-        public override bool AsBool => false;
 
         internal override void WriteTo(Utf8JsonWriter writer) => writer.WriteNullValue();
     }

@@ -54,12 +54,6 @@ namespace TMPro
             set => m_InputValidator = value;
         }
 
-        public OnChangeEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
-
         public SubmitEvent onEndEdit
         {
             get => m_OnEndEdit;

@@ -1,28 +1,8 @@
-// Stand-in for Unity's navigation (UnityEngine.AI): agents walk a straight line to their destination at their speed; every point is on the NavMesh.
+// Stand-in for Unity's navigation (UnityEngine.AI): agents walk a straight line to their destination at their speed.
 using System;
 
 namespace UnityEngine.AI
 {
-    public struct NavMeshHit
-    {
-        public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public int mask { get; set; }
-        public bool hit { get; set; }
-    }
-
-    public static class NavMesh
-    {
-        public const int AllAreas = -1;
-
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = 1, hit = true };
-            return true;
-        }
-    }
-
     public sealed class NavMeshAgent : Behaviour
     {
         [NonSerialized] private Vector3 m_Destination;
@@ -31,22 +11,13 @@ namespace UnityEngine.AI
 
         public float speed { get; set; } = 3.5f;
         public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool updateRotation { get; set; } = true;
         [field: NonSerialized] public bool isStopped { get; set; }
 
         public bool pathPending => false;
-        public bool hasPath => m_HasPath;
-        public bool isOnNavMesh => true;
         public Vector3 velocity => m_Velocity;
         public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
-
-        public Vector3 destination
-        {
-            get => m_HasPath ? m_Destination : transform.position;
-            set => SetDestination(value);
-        }
 
         public bool SetDestination(Vector3 target)
         {

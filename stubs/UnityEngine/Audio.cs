@@ -1,7 +1,6 @@
 // Stand-in for Unity's audio (UnityEngine, UnityEngine.Audio): sources track play state and time, mixers keep their parameters; no sound is made.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Audio;
 
 namespace UnityEngine
 {
@@ -10,14 +9,8 @@ namespace UnityEngine
         private AudioClip() { }
 
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
-        }
     }
 
     public sealed class AudioSource : Behaviour
@@ -29,9 +22,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public float spatialBlend { get; set; }
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
         [field: NonSerialized] public float time { get; set; }
 
         public float volume
@@ -49,24 +39,13 @@ namespace UnityEngine
             time = 0f;
         }
 
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            m_Delay = delay;
-        }
-
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         public void Stop()
         {
             m_Playing = false;
             time = 0f;
         }
-
-        public void Pause() => m_Playing = false;
-
-        public void UnPause() => m_Playing = true;
 
         // Playback runs on game time; a clip that is not looped stops at its end.
         private void Update()
@@ -98,12 +77,5 @@ namespace UnityEngine.Audio
             Values[name] = value;
             return true;
         }
-
-        public bool GetFloat(string name, out float value) => Values.TryGetValue(name, out value);
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer { get; set; }
     }
 }

@@ -72,19 +72,7 @@ namespace UnityEngine
         /// <summary>Names a layer, as the project's tag and layer settings do.</summary>
         public static void SetLayerName(int layer, string layerName) => LayerMask.SetLayerName(layer, layerName);
 
-        public static void RegisterResource(string path, Object asset) => Resources.Register(path, asset);
-
-        public static void SetKey(KeyCode key, bool pressed) => Input.SetKey(key, pressed);
-
-        public static void SetButton(string name, bool pressed) => Input.SetButton(name, pressed);
-
         public static void SetAxis(string name, float value) => Input.SetAxis(name, value);
-
-        public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
-
-        public static void SetMouseScroll(Vector2 delta) => Input.mouseScrollDelta = delta;
-
-        public static void SetMouseButton(int button, bool pressed) => Input.SetKey(KeyCode.Mouse0 + button, pressed);
     }
 
     public static class Time
@@ -95,18 +83,13 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float fixedTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static double realtimeSinceStartupAsDouble => realtimeSinceStartup;
-        public static float timeSinceLevelLoad => time - SceneManager.LevelLoadTime;
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float smoothDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
-        public static bool inFixedTimeStep => s_InFixed;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_FrameDeltaTime;
 
         internal static void Advance()
@@ -141,25 +124,12 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
         private static void Write(LogType type, object message, string stackTrace = "")
         {
@@ -173,10 +143,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32, GameCoreXboxSeries = 36, PS5 = 38 }
-
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -187,19 +153,10 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static bool isMobilePlatform => false;
-        public static bool isConsolePlatform => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
         public static string version { get; set; } = "1.0";
         public static string productName { get; set; } = "Game";
         public static string companyName { get; set; } = "Company";
-        public static string systemLanguage => "English";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
         public static string persistentDataPath
         {

@@ -33,22 +33,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
-        public static bool mousePresent => true;
-        public static int touchCount => 0;
-        public static bool anyKey => s_Now.Count > 0 || s_NowButtons.Count > 0;
-        public static bool anyKeyDown => s_Now.Except(s_Before).Any() || s_NowButtons.Except(s_BeforeButtons).Any();
-
-        internal static void SetKey(KeyCode key, bool pressed)
-        {
-            if (pressed) s_Held.Add(key);
-            else s_Held.Remove(key);
-        }
-
-        internal static void SetButton(string name, bool pressed)
-        {
-            if (pressed) s_HeldButtons.Add(name);
-            else s_HeldButtons.Remove(name);
-        }
 
         internal static void SetAxis(string name, float value) => s_Axes[name] = value;
 
@@ -75,15 +59,10 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => s_Now.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Now.Contains(key) && !s_Before.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !s_Now.Contains(key) && s_Before.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static bool GetButton(string name) => s_NowButtons.Contains(name);
         public static bool GetButtonDown(string name) => s_NowButtons.Contains(name) && !s_BeforeButtons.Contains(name);
         public static bool GetButtonUp(string name) => !s_NowButtons.Contains(name) && s_BeforeButtons.Contains(name);
         public static float GetAxis(string name) => s_Axes.TryGetValue(name, out float v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
         public static string[] GetJoystickNames() => new string[0];
     }
 
@@ -94,8 +73,6 @@ namespace UnityEngine
         public static bool visible { get; set; } = true;
         public static CursorLockMode lockState { get; set; }
     }
-
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
 
     public struct Resolution
     {
@@ -117,9 +94,7 @@ namespace UnityEngine
 
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
         public static Resolution[] resolutions => (Resolution[])s_Resolutions.Clone();
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 
@@ -128,12 +103,6 @@ namespace UnityEngine
             Screen.width = width;
             Screen.height = height;
             fullScreen = fullscreen;
-        }
-
-        public static void SetResolution(int width, int height, FullScreenMode mode)
-        {
-            SetResolution(width, height, mode != FullScreenMode.Windowed);
-            fullScreenMode = mode;
         }
     }
 
@@ -144,10 +113,7 @@ namespace UnityEngine
         public static string[] names => new[] { "Low", "Medium", "High", "Ultra" };
         public static int vSyncCount { get; set; } = 1;
         public static int antiAliasing { get; set; }
-        public static float shadowDistance { get; set; } = 150f;
-        public static int GetQualityLevel() => s_Level;
         public static void SetQualityLevel(int index) => s_Level = Mathf.Clamp(index, 0, names.Length - 1);
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => SetQualityLevel(index);
     }
 
     public static class PlayerPrefs
@@ -190,7 +156,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
         public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
         public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { s_Store = new Store(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
     }
 
@@ -202,7 +167,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text => m_Text;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(m_Text);
         public override string ToString() => m_Text;
     }
 
@@ -210,11 +174,7 @@ namespace UnityEngine
     {
         private static readonly List<KeyValuePair<string, Object>> s_Assets = new List<KeyValuePair<string, Object>>();
 
-        internal static void Register(string path, Object asset) => s_Assets.Add(new KeyValuePair<string, Object>(path, asset));
-
         internal static void Reset() => s_Assets.Clear();
-
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
@@ -223,21 +183,12 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             string folder = path.TrimEnd('/');
             return s_Assets.Where(p => (folder.Length == 0 || p.Key == folder || p.Key.StartsWith(folder + "/"))
                                        && systemTypeInstance.IsInstanceOfType(p.Value) && p.Value)
                 .Select(p => p.Value).ToArray();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
     }
 }
@@ -251,8 +202,6 @@ namespace UnityEngine.SceneManagement
         internal int m_Handle;
 
         public string name => SceneManager.NameOf(m_Handle);
-        public int handle => m_Handle;
-        public int buildIndex => SceneManager.BuildIndexOf(m_Handle);
         public bool isLoaded => SceneManager.IsLoaded(m_Handle);
         public bool IsValid() => m_Handle != 0;
 
@@ -287,11 +236,7 @@ namespace UnityEngine.SceneManagement
 
         internal static Scene SceneForNewObjects => s_Building ?? s_Active;
 
-        public static int sceneCount => s_Loaded.Count;
-        public static int sceneCountInBuildSettings => s_BuildOrder.Count;
-
         internal static string NameOf(int handle) => handle == 1 ? "DontDestroyOnLoad" : s_Names.TryGetValue(handle, out string n) ? n : "";
-        internal static int BuildIndexOf(int handle) => s_BuildOrder.IndexOf(NameOf(handle));
         internal static bool IsLoaded(int handle) => handle == 1 || s_Loaded.Contains(handle);
 
         internal static void Register(string name, Action build)
@@ -316,25 +261,13 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => s_Active;
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            s_Active = scene;
-            return true;
-        }
-
         public static Scene GetSceneByName(string name)
         {
             foreach (int h in s_Loaded) if (s_Names[h] == name) return new Scene { m_Handle = h };
             return default;
         }
 
-        public static Scene GetSceneAt(int index) => new Scene { m_Handle = s_Loaded.ElementAt(index) };
-
-        private static string NameFor(int buildIndex) => buildIndex >= 0 && buildIndex < s_BuildOrder.Count ? s_BuildOrder[buildIndex] : null;
-
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameFor(sceneBuildIndex), LoadSceneMode.Single);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
@@ -343,7 +276,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameFor(sceneBuildIndex), LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {

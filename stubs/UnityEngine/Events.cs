@@ -17,10 +17,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => Calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => Calls.RemoveAll(c => c == call);
-
-        public void RemoveAllListeners() => Calls.Clear();
-
         public void Invoke()
         {
             foreach (UnityAction call in Calls.ToArray()) call();
@@ -35,10 +31,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> Calls => m_Calls ?? (m_Calls = new List<UnityAction<T0>>());
 
         public void AddListener(UnityAction<T0> call) => Calls.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => Calls.RemoveAll(c => c == call);
-
-        public void RemoveAllListeners() => Calls.Clear();
 
         public void Invoke(T0 arg0)
         {

@@ -60,16 +60,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (string.IsNullOrWhiteSpace(json)) return;
-            using (JsonDocument doc = Parse(json))
-            {
-                Populate(objectToOverwrite, doc.RootElement, 0);
-            }
-        }
-
         private static JsonDocument Parse(string json)
         {
             JsonDocument doc;

@@ -12,8 +12,6 @@ namespace UnityEngine.Rendering.Universal
     {
         [SerializeField] private bool m_Active = true;
 
-        public bool isActive => m_Active;
-
         public void SetActive(bool active) => m_Active = active;
     }
 

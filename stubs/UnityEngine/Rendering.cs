@@ -9,12 +9,9 @@ namespace UnityEngine
     {
         private Vector3[] m_Vertices = new Vector3[0];
         private Vector3[] m_Normals = new Vector3[0];
-        private Vector2[] m_Uv = new Vector2[0];
         private int[] m_Triangles = new int[0];
 
         public Bounds bounds { get; set; }
-
-        public int vertexCount => m_Vertices.Length;
 
         public Vector3[] vertices
         {
@@ -26,12 +23,6 @@ namespace UnityEngine
         {
             get => (Vector3[])m_Normals.Clone();
             set => m_Normals = value != null ? (Vector3[])value.Clone() : new Vector3[0];
-        }
-
-        public Vector2[] uv
-        {
-            get => (Vector2[])m_Uv.Clone();
-            set => m_Uv = value != null ? (Vector2[])value.Clone() : new Vector2[0];
         }
 
         public int[] triangles
@@ -86,38 +77,17 @@ namespace UnityEngine
         }
 
         public void Optimize() { }
-
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0];
-            m_Normals = new Vector3[0];
-            m_Uv = new Vector2[0];
-            m_Triangles = new int[0];
-            bounds = new Bounds(Vector3.zero, Vector3.zero);
-        }
     }
 
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh
-        {
-            get
-            {
-                if (sharedMesh == null) sharedMesh = new Mesh();
-                return sharedMesh;
-            }
-            set => sharedMesh = value;
-        }
     }
 
     public class Renderer : Component
     {
         private Material[] m_Materials = new Material[0];
         [NonSerialized] private bool m_OwnMaterials;
-
-        public bool enabled { get; set; } = true;
 
         public Material sharedMaterial
         {
@@ -127,12 +97,6 @@ namespace UnityEngine
                 if (m_Materials.Length == 0) m_Materials = new Material[1];
                 m_Materials[0] = value;
             }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set => m_Materials = value != null ? (Material[])value.Clone() : new Material[0];
         }
 
         // As in Unity, reading material(s) gives this renderer its own copies on first use.
@@ -146,20 +110,6 @@ namespace UnityEngine
             set
             {
                 sharedMaterial = value;
-                m_OwnMaterials = true;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                OwnMaterials();
-                return (Material[])m_Materials.Clone();
-            }
-            set
-            {
-                sharedMaterials = value;
                 m_OwnMaterials = true;
             }
         }
@@ -239,56 +189,24 @@ namespace UnityEngine
             set => SetTexture("_MainTex", value);
         }
 
-        public string[] shaderKeywords
-        {
-            get => Keywords.ToArray();
-            set => m_Keywords = new HashSet<string>(value ?? new string[0]);
-        }
-
-        public bool HasProperty(string name) => HasProperty(Shader.PropertyToID(name));
-        public bool HasProperty(int nameID) => Values.ContainsKey(nameID);
-
         public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
         public void SetColor(int nameID, Color value) => Values[nameID] = value;
         public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
         public Color GetColor(int nameID) => Values.TryGetValue(nameID, out object v) && v is Color c ? c : default;
-
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int nameID, float value) => Values[nameID] = value;
-        public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
-        public float GetFloat(int nameID) => Values.TryGetValue(nameID, out object v) && v is float f ? f : 0f;
-
-        public void SetInt(string name, int value) => SetFloat(name, value);
         public void SetInt(int nameID, int value) => SetFloat(nameID, value);
-        public int GetInt(string name) => (int)GetFloat(name);
-        public int GetInt(int nameID) => (int)GetFloat(nameID);
 
         public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
         public void SetTexture(int nameID, Texture value) => Values[nameID] = value;
         public Texture GetTexture(string name) => GetTexture(Shader.PropertyToID(name));
         public Texture GetTexture(int nameID) => Values.TryGetValue(nameID, out object v) ? v as Texture : null;
-
-        public void EnableKeyword(string keyword) => Keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => Keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => Keywords.Contains(keyword);
     }
 
     public sealed class Shader : Object
     {
         private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
-        private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
 
         private Shader() { }
-
-        public static Shader Find(string name)
-        {
-            if (!s_Shaders.TryGetValue(name, out Shader shader))
-            {
-                shader = new Shader { name = name };
-                s_Shaders[name] = shader;
-            }
-            return shader;
-        }
 
         public static int PropertyToID(string name)
         {
@@ -348,16 +266,6 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-
-        public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
-
-        public static Camera[] allCameras => FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
-
-        public static int allCamerasCount => allCameras.Length;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -396,12 +304,7 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-
-        public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

@@ -11,15 +11,6 @@ namespace UnityEngine
         public Vector3 size { get; set; } = new Vector3(1000f, 600f, 1000f);
         public int alphamapWidth { get; private set; }
         public int alphamapHeight { get; private set; }
-        public int alphamapResolution
-        {
-            get => alphamapWidth;
-            set
-            {
-                alphamapWidth = alphamapHeight = value;
-                m_Alphamaps = new float[value, value, m_Layers.Length];
-            }
-        }
 
         public TerrainLayer[] terrainLayers
         {

@@ -77,18 +77,6 @@ namespace UnityEngine.UIElements
             m_Callbacks.Add(new KeyValuePair<Type, Action<EventBase>>(typeof(TEventType), e => callback((TEventType)e)));
         }
 
-        /// <summary>Runs the callbacks registered for the event's type, as a dispatched event reaches its target.</summary>
-        public void SendEvent(EventBase e)
-        {
-            foreach (var entry in m_Callbacks.ToArray())
-            {
-                if (entry.Key == e.GetType()) entry.Value(e);
-            }
-            OnEventSent(e);
-        }
-
-        internal virtual void OnEventSent(EventBase e) { }
-
         /// <summary>A copy of this element and its children, with no callbacks, as a cloned template gives.</summary>
         internal VisualElement DeepCopy()
         {
@@ -137,28 +125,12 @@ namespace UnityEngine.UIElements
     {
         public event Action clicked;
 
-        internal override void OnEventSent(EventBase e)
-        {
-            if (e is ClickEvent) clicked?.Invoke();
-        }
-
         internal override void ClearEvents() => clicked = null;
     }
 
     public abstract class BaseField<TValueType> : VisualElement, INotifyValueChanged<TValueType>
     {
         private TValueType m_Value;
-
-        public virtual TValueType value
-        {
-            get => m_Value;
-            set
-            {
-                if (EqualityComparer<TValueType>.Default.Equals(m_Value, value)) return;
-                m_Value = value;
-                SendEvent(new ChangeEvent<TValueType> { newValue = value });
-            }
-        }
 
         public virtual void SetValueWithoutNotify(TValueType newValue) => m_Value = newValue;
     }
@@ -174,9 +146,6 @@ namespace UnityEngine.UIElements
     public class VisualTreeAsset : ScriptableObject
     {
         [NonSerialized] private VisualElement m_Template = new VisualElement();
-
-        /// <summary>Stand-in only: the elements that CloneTree copies.</summary>
-        public VisualElement template => m_Template;
 
         public TemplateContainer CloneTree()
         {

@@ -40,8 +40,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
         private void Set(bool value, bool sendCallback)
         {
             if (m_IsOn == value) return;
@@ -111,8 +109,6 @@ namespace UnityEngine.UI
             get => m_OnValueChanged;
             set => m_OnValueChanged = value;
         }
-
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
         /// <summary>Clamps to [minValue, maxValue], rounds for whole numbers, and reports a change.</summary>
         protected virtual void Set(float input, bool sendCallback)

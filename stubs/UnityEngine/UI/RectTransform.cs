@@ -15,12 +15,6 @@ namespace UnityEngine
             set => m_SizeDelta = value;
         }
 
-        public Vector2 pivot
-        {
-            get => m_Pivot;
-            set => m_Pivot = value;
-        }
-
         /// <summary>The position relative to the anchors, taken here as the local x and y.</summary>
         public Vector2 anchoredPosition
         {
@@ -36,7 +30,6 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private bool m_BlocksRaycasts = true;
 
         public float alpha
         {
@@ -48,12 +41,6 @@ namespace UnityEngine
         {
             get => m_Interactable;
             set => m_Interactable = value;
-        }
-
-        public bool blocksRaycasts
-        {
-            get => m_BlocksRaycasts;
-            set => m_BlocksRaycasts = value;
         }
     }
 }
