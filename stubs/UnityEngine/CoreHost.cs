@@ -72,6 +72,10 @@ namespace UnityEngine
         /// <summary>Names a layer, as the project's tag and layer settings do.</summary>
         public static void SetLayerName(int layer, string layerName) => LayerMask.SetLayerName(layer, layerName);
 
+        public static void RegisterResource(string path, Object asset) => Resources.Register(path, asset);
+
+        public static void SetButton(string name, bool pressed) => Input.SetButton(name, pressed);
+
         public static void SetAxis(string name, float value) => Input.SetAxis(name, value);
     }
 

@@ -34,6 +34,12 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
 
+        internal static void SetButton(string name, bool pressed)
+        {
+            if (pressed) s_HeldButtons.Add(name);
+            else s_HeldButtons.Remove(name);
+        }
+
         internal static void SetAxis(string name, float value) => s_Axes[name] = value;
 
         internal static void BeginFrame()
@@ -173,6 +179,8 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly List<KeyValuePair<string, Object>> s_Assets = new List<KeyValuePair<string, Object>>();
+
+        internal static void Register(string path, Object asset) => s_Assets.Add(new KeyValuePair<string, Object>(path, asset));
 
         internal static void Reset() => s_Assets.Clear();
 
