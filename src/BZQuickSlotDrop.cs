@@ -12,7 +12,7 @@ public class BZQuickSlotDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 {
     public static BZQuickSlotDrop itemDragging;
 
-    [Tooltip("Index of this quick slot (0 to 8).")]
+    [Tooltip("Number of this quick slot (1 to 9), as QuickSlotAssign takes it.")]
     [SerializeField] private int slotIndex;
 
     private ItemSaveData itemSaveData;
