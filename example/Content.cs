@@ -1,6 +1,7 @@
 // The few data assets the jobs read, made of the game's own data classes as their asset files would hold them.
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.GameEvents;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Quests;
@@ -56,6 +57,7 @@ namespace Example
             s_Trader.name = "Trader";
             Wire.Set(s_Trader, "npcId", CharacterIds.Trader);
             Wire.Set(s_Trader, "favoriteFood", Items()[3]);
+            Wire.Set(s_Trader, "_birthdayEvent", Calendar().EventsList[1]);
             Wire.Set(s_Trader, "npcPrefab", Host.Prefab(() =>
             {
                 var npc = new GameObject("Npc-Trader", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
@@ -64,6 +66,26 @@ namespace Example
                 return npc;
             }));
             return s_Trader;
+        }
+
+        private static GameEventsList s_Calendar;
+
+        /// <summary>The year's events: the town festival, the trader's birthday and the wedding (its day comes from the save).</summary>
+        public static GameEventsList Calendar()
+        {
+            if (s_Calendar) return s_Calendar;
+            s_Calendar = ScriptableObject.CreateInstance<GameEventsList>();
+            Wire.Set(s_Calendar, "_eventsList", new[] { GameEvent(GameEventType.Event_TownFestival, 5, 1), GameEvent(GameEventType.Event_NpcBirthday, 10, 1), GameEvent(GameEventType.Event_Wedding, 1, 1) });
+            return s_Calendar;
+        }
+
+        private static GameEventData GameEvent(GameEventType type, int day, int month)
+        {
+            var data = ScriptableObject.CreateInstance<GameEventData>();
+            data.name = type.ToString();
+            Wire.Set(data, "eventType", type);
+            Wire.Set(data, "dayToHappen", day);
+            return Wire.Set(data, "monthToHappen", month);
         }
 
         private static QuestData s_FirstQuest;

@@ -153,7 +153,9 @@ namespace Example
             Wire.Set(game, "npcManager", Placeholders.Fill(npcs));
             Wire.Set(game, "tutorialManager", Placeholders.Fill(new GameObject("TutorialManager").AddComponent<TutorialManager>()));
             Wire.Set(game, "creaturesManager", Placeholders.Fill(new GameObject("CreaturesManager").AddComponent<CreaturesManager>()));
-            Wire.Set(game, "_gameEventsManager", Placeholders.Fill(new GameObject("GameEventsManager").AddComponent<GameEventsManager>()));
+            var events = new GameObject("GameEventsManager").AddComponent<GameEventsManager>();
+            Wire.Set(events, "_gameEventsList", Content.Calendar());
+            Wire.Set(game, "_gameEventsManager", Placeholders.Fill(events));
             Wire.Set(game, "terrainPainter", Placeholders.Fill(new GameObject("TerrainPainter").AddComponent<TerrainPainter>()));
             Wire.Set(game, "_autoCheckPastBugs", Placeholders.Fill(new GameObject("AutoCheckPastBugs").AddComponent<AutoCheckPastBugs>()));
             var treasures = new GameObject("TreasurePlaceManager").AddComponent<TreasurePlaceManager>();
