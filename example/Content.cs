@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Example
 {
-    public static class Content
+    public static partial class Content
     {
         private static ItemData[] s_Items;
 

@@ -29,7 +29,7 @@ using Zalbeto.GraphFlow.Runtime;
 
 namespace Example
 {
-    public static class GameScenes
+    public static partial class GameScenes
     {
         public const string IntroStory = "Map-IntroStory";
         public const string Global = "Map-Global";
