@@ -1,4 +1,5 @@
 // The few data assets the jobs read, made of the game's own data classes as their asset files would hold them.
+using System.Linq;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameEvents;
@@ -28,6 +29,7 @@ namespace Example
                 Item(5, "axe", ItemType.Tool, 40, false),
                 Wire.Set(Item(6, "repairKit", ItemType.Material, 15, false), "canRepairTools", true)
             };
+            s_Items = s_Items.Concat(OutdoorsItems(s_Items.Length)).ToArray();
             return s_Items;
         }
 

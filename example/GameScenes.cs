@@ -112,6 +112,7 @@ namespace Example
             var interior = new GameObject("PlayerHouseInterior");
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
+            BuildIslandOutdoors();
         }
 
         /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
@@ -162,6 +163,7 @@ namespace Example
             Wire.Set(treasures, "_multiplayerMatch", match);
             Wire.Set(match, "_treasurePlaceManager", treasures);
             Wire.Set(game, "_treasurePlaceManager", Placeholders.Fill(treasures));
+            BuildOutdoors(game, treasures);
             Wire.Set(game, "_staffManager", Placeholders.Fill(new GameObject("StaffManager").AddComponent<StaffManager>()));
             Wire.Set(game, "_vacancyHouseManager", Placeholders.Fill(new GameObject("VacancyHouseManager").AddComponent<VacancyHouseManager>()));
             Wire.Set(game, "_petsManager", Placeholders.Fill(new GameObject("PetsManager").AddComponent<PetsManager>()));
@@ -434,6 +436,7 @@ namespace Example
             player.tag = "Player";
             player.layer = GameLayers.Player;
             Placeholders.Fill(player.AddComponent<CharacterHandler>());
+            PlayerFishing(player);
             var controller = player.AddComponent<PlayerController>();
             Wire.Set(controller, "buffersTempDecreaseSpeed", new[] { -0.5f, 0.02f, 0.03f, 0.01f, -0.05f, -0.05f });
             Wire.Set(controller, "_interactionLayers", (LayerMask)(1 << GameLayers.Prop | 1 << GameLayers.Npc | 1 << GameLayers.Animal | 1 << GameLayers.Tourist | 1 << GameLayers.Vehicle));

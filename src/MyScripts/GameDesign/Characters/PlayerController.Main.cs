@@ -6,6 +6,7 @@ using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.PetsSystem;
 using MyScripts.GameDesign.Tourists;
+using MyScripts.GameDesign.TreasureSystem;
 using MyScripts.GameDesign.Vehicles;
 using MyScripts.Utilities;
 using Photon.Pun;
@@ -68,6 +69,8 @@ namespace MyScripts.GameDesign.Characters
         [SerializeField] private Vector3 interactionDirectionDamp = new Vector3(0f, -0.2f, 0f);
         [Tooltip("Radius to attract items on the ground.")]
         [SerializeField] private float itemAttractRadius = 2f;
+        [Tooltip("Radius in front of the player that a weapon hits.")]
+        [SerializeField] private float _attackRadius = 1.5f;
 
         [Header("======== INTERACTION TIMERS")]
         [Tooltip("Time the player is busy getting an item.")]
@@ -150,6 +153,7 @@ namespace MyScripts.GameDesign.Characters
         private readonly float[] tempInteractionDistances = new float[5];
         private readonly RaycastHit[] rayCastInteractionHits = new RaycastHit[10];
         private readonly Collider[] rayCastHits_items = new Collider[10];
+        private readonly Collider[] _attackHits = new Collider[10];
 
         public ItemData GetItemOnHandsInUse => itemOnHandsInUse;
         public ItemSaveData GetItemToSaveOnHands => itemToSaveOnHands;
@@ -336,10 +340,34 @@ namespace MyScripts.GameDesign.Characters
                 return;
             }
 
+            // WEAPONS: hit the creatures in front
+            if (itemOnHandsInUse.GetItemType == ItemType.Weapon)
+            {
+                if (!CheckStamina(staminaInteractionCost)) return;
+                StaminaConsumption(staminaInteractionCost);
+                attackingTimer = itemOnHandsInUse.GetUseTime;
+                AttackCreatures();
+                return;
+            }
+
             // CONTAINERS: collect water when near it
             if (interactionTarget == null && CheckIfCanCollectWater(false))
             {
                 SetInteraction(CharacterInteraction.CollectingWater);
+            }
+        }
+
+        private void AttackCreatures()
+        {
+            Vector3 center = myTransform.position + characterSystem.GetCharacterGraphicsRoot.forward * _attackRadius;
+            int hits = Physics.OverlapSphereNonAlloc(center, _attackRadius, _attackHits, 1 << GameLayers.EnvAnimal);
+            for (int i = 0; i < hits; i++)
+            {
+                CreatureController creature = _attackHits[i].GetComponent<CreatureController>();
+                if (creature != null)
+                {
+                    creature.TakeHit(GameManager.Instance.GetPlayerDamage());
+                }
             }
         }
 
@@ -479,6 +507,14 @@ namespace MyScripts.GameDesign.Characters
                     itemToSaveOnHands.SetResistance(itemOnHandsInUse.GetBaseResistance);
                     audioGetItem.Play();
                     break;
+                case CharacterInteraction.TreasureCheck:
+                    timer = gettingItemInteractTimer;
+                    TreasureCheck(propScriptTemp.GetComponent<TreasureHandler>());
+                    break;
+                case CharacterInteraction.PlantSeedsOrHarvest:
+                    timer = gettingItemInteractTimer;
+                    PlantSeedsOrHarvest(propScriptTemp);
+                    break;
                 case CharacterInteraction.GettingItem:
                 case CharacterInteraction.InteractingWithTreasure:
                 case CharacterInteraction.InteractingWithGround:
@@ -499,6 +535,49 @@ namespace MyScripts.GameDesign.Characters
             characterSystem.SetCharacterInteraction(action, timer, interactionTarget);
             GameManager.Instance.Quest_CheckIfCanCompleteByPlayerInteraction(action);
             interactionTarget = null;
+        }
+
+        /// <summary>
+        /// At a treasure place: a shovel in the hands digs it; a treasure that is out is taken (its loot) and the place is freed.
+        /// </summary>
+        private void TreasureCheck(TreasureHandler treasure)
+        {
+            if (treasure.IsTreasureOut)
+            {
+                PropComponentItem loot = treasure.GetComponentInChildren<PropComponentItem>();
+                GameManager.Instance.InventoryAddItem(loot.GetItemData, loot.DropQuantity, loot.GetItemData.GetBaseResistance);
+                GameManager.Instance.PlayerAddNewStats(PlayerStat.TreasuresFound);
+                treasure.FinishTreasureDigging();
+                return;
+            }
+
+            if (itemOnHandsInUse != null && itemOnHandsInUse.CanDig)
+            {
+                treasure.DigHit(true);
+            }
+        }
+
+        /// <summary>
+        /// At a crop field: seeds in the hands are planted; a crop that is ready is harvested into the inventory.
+        /// </summary>
+        private void PlantSeedsOrHarvest(InteractionHandler prop)
+        {
+            PropComponentCrop crop = prop.GetComponentCrop;
+            int propId = prop.GetOwnedIdOrSceneryId;
+            if (crop.GetReadyToHarvest)
+            {
+                ItemData seeds = ItemManager.Instance.GetItemDataById(crop.GetSeedItemId);
+                GameManager.Instance.InventoryAddItem(seeds.GetCropItemToHarvest, seeds.CropQtyToHarvest, seeds.GetCropItemToHarvest.GetBaseResistance);
+                GameManager.Instance.Online_Receive_PropHarvestCrop(propId);
+                GameManager.Instance.Online_PropHarvestCrop(propId);
+                return;
+            }
+
+            if (crop.IsSeedPlanted || itemOnHandsInUse == null || !itemOnHandsInUse.CanBePlanted) return;
+            ItemData planted = itemOnHandsInUse;
+            GameManager.Instance.Online_Receive_PropPlantSeeds(propId, planted.GetItemDataId, planted.CropDaysToHarvest);
+            GameManager.Instance.Online_PropPlantSeeds(propId, planted.GetItemDataId, planted.CropDaysToHarvest);
+            GameManager.Instance.InventoryTryDeleteItem(planted.GetItemDataId, 1);
         }
 
         public void ChatWithNpcStart()

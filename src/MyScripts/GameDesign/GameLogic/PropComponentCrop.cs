@@ -23,6 +23,7 @@ namespace MyScripts.GameDesign.GameLogic
         [SerializeField, ReadOnly] private int _daysToHarvest;
 
         public bool IsSeedPlanted => _seedPlanted;
+        public int GetSeedItemId => _seedItemId;
         public bool GetReadyToHarvest => _seedPlanted && DaysSinceStart(GameManager.Instance.GetCurrentDate) - _dayPlanted >= _daysToHarvest;
         #endregion
 

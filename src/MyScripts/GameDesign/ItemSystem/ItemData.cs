@@ -102,6 +102,8 @@ namespace MyScripts.GameDesign.ItemSystem
         [SerializeField] private bool canRepairVehicles;
         [Tooltip("Repairs tools and weapons (used up by its own resistance).")]
         [SerializeField] private bool canRepairTools;
+        [Tooltip("Digs the ground (shovel): treasure places.")]
+        [SerializeField] private bool canDig;
         [Tooltip("Opens a treasure place when used.")]
         [SerializeField] private bool isMapTreasure;
         [Tooltip("Contract to hire staff.")]
@@ -120,6 +122,8 @@ namespace MyScripts.GameDesign.ItemSystem
         [SerializeField] private int cropDaysToHarvest;
         [Tooltip("Items given by the harvest.")]
         [SerializeField] private int cropQtyToHarvest;
+        [Tooltip("Item the harvest gives.")]
+        [SerializeField] private ItemData cropItemToHarvest;
 
         [Header("======== FISHING AND INSECTS")]
         [Tooltip("Difficulty to catch it, above 0 means it is a fish.")]
@@ -189,6 +193,7 @@ namespace MyScripts.GameDesign.ItemSystem
         public bool IsFertilizer => isFertilizer;
         public bool CanRepairVehicles => canRepairVehicles;
         public bool CanRepairTools => canRepairTools;
+        public bool CanDig => canDig;
         public bool IsMapTreasure => isMapTreasure;
         public bool IsWorkContract => isWorkContract;
         public bool IsWeddingRing => isWeddingRing;
@@ -198,6 +203,7 @@ namespace MyScripts.GameDesign.ItemSystem
         public bool IsSuperSeed => isSuperSeed;
         public int CropDaysToHarvest => cropDaysToHarvest;
         public int CropQtyToHarvest => cropQtyToHarvest;
+        public ItemData GetCropItemToHarvest => cropItemToHarvest;
 
         public float GetFishDifficulty => fishDifficulty;
         public ItemData GetFishingRequiredBait => fishingRequiredBait;
