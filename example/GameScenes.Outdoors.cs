@@ -51,7 +51,7 @@ namespace Example
             Wire.Set(treasures, "_mapItemData", Content.ItemNamed("treasureMap"));
         }
 
-        /// <summary>The island's outdoor parts: the crop field west of the house, a sword on the way to the pirates, a shovel and four treasure maps north of the house, a fishing rod with one worm to the south-east and carrot seeds to the south-west.</summary>
+        /// <summary>The island's outdoor parts: the crop field west of the house, a sword on the way to the pirates, a shovel and four treasure maps north of the house, a fishing rod with one worm to the north-east and carrot seeds to the south-west.</summary>
         private static void BuildIslandOutdoors()
         {
             var field = new GameObject("CropField", typeof(BoxCollider));
@@ -65,7 +65,7 @@ namespace Example
             (string item, int quantity, Vector3 at)[] lying =
             {
                 ("sword", 1, new Vector3(10f, 0f, 12f)), ("shovel", 1, new Vector3(10f, 0f, 27f)), ("treasureMap", 4, new Vector3(10f, 0f, 27f)),
-                ("fishingRod", 1, new Vector3(18f, 0f, 14f)), ("worms", 1, new Vector3(18f, 0f, 14f)), ("carrotSeeds", 1, new Vector3(2f, 0f, 14f))
+                ("fishingRod", 1, new Vector3(18f, 0f, 24f)), ("worms", 1, new Vector3(18f, 0f, 24f)), ("carrotSeeds", 1, new Vector3(2f, 0f, 14f))
             };
             foreach (var (name, quantity, at) in lying)
             {

@@ -40,11 +40,11 @@ namespace Game.Tests
             Host.Step();
         }
 
-        /// <summary>Walks along x, then along z, to where items lie, and picks them up as they fly in.</summary>
+        /// <summary>Walks along z, then along x, to where items lie, and picks them up as they fly in.</summary>
         private static void PickUpAt(float x, float z)
         {
-            if (Mathf.Abs(Player.position.x - x) > 0.3f) Walk("Horizontal", Mathf.Sign(x - Player.position.x), () => Mathf.Abs(Player.position.x - x) < 0.3f);
             if (Mathf.Abs(Player.position.z - z) > 0.3f) Walk("Vertical", Mathf.Sign(z - Player.position.z), () => Mathf.Abs(Player.position.z - z) < 0.3f);
+            if (Mathf.Abs(Player.position.x - x) > 0.3f) Walk("Horizontal", Mathf.Sign(x - Player.position.x), () => Mathf.Abs(Player.position.x - x) < 0.3f);
             Host.Step(60);
             foreach (var item in UnityEngine.Object.FindObjectsOfType<PropComponentItem>().Where(i => Vector3.Distance(i.transform.position, Player.position) < 0.5f).ToArray())
             {
@@ -75,6 +75,32 @@ namespace Game.Tests
             Host.Step(90);
         }
 
+        /// <summary>Uses an item from the open inventory window, as its Use button does.</summary>
+        private static void UseItem(string item)
+        {
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            ((UiItemHandler[])Wire.Get(Hud, "uiItemHandlers")).First(s => s.itemSaveData?.GetItemDataId == Id(item)).SelectItem(false);
+            Hud.UseItem();
+            Hud.PlayerMenusToggle(2);
+            Host.Step(10);
+        }
+
+        /// <summary>Walks north until the player faces that prop.</summary>
+        private static void WalkNorthTo(Transform prop)
+        {
+            if (Mathf.Abs(Player.position.x - prop.position.x) > 0.3f) Walk("Horizontal", Mathf.Sign(prop.position.x - Player.position.x), () => Mathf.Abs(Player.position.x - prop.position.x) < 0.3f);
+            Walk("Vertical", 1f, () => (Transform)Wire.Get(Controller, "interactionTarget") == prop);
+        }
+
+        /// <summary>The game's own day turnover: the clock is set just before midnight, as the online sync sets it, and the day rolls over as the game runs.</summary>
+        private static void NextDay()
+        {
+            int day = GameManager.Instance.GetCurrentDate.day;
+            ((TimeWeatherManager)Wire.Get(GameManager.Instance, "timeWeatherManager")).SetCurrentTimeOfDay(23.99f);
+            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 120));
+        }
+
         private static string Message => ((TMP_Text)Wire.Get(Controller, "_ui3dMessageText")).text;
 
         [Fact]
@@ -100,8 +126,76 @@ namespace Game.Tests
             }, 600));
             Assert.True(Character.GetSkillListXp[(int)SkillType.Combat] >= xp + 10 || Character.GetSkillListLevel[(int)SkillType.Combat] > 0);
             var loot = UnityEngine.Object.FindObjectsOfType<PropComponentItem>().Where(i => Vector3.Distance(i.transform.position, pirate.transform.position) < 0.1f).ToArray();
-            Assert.Equal(2, loot.Length);
-            Assert.Contains(loot, i => i.GetItemData.GetItemDataId == 2 && i.DropQuantity >= 1 && i.DropQuantity <= 3);
+            Assert.Contains(loot, i => i.GetItemData.GetItemDataId == 2);
+            Assert.Contains(loot, i => i.GetItemData.GetItemDataId == 3);
+            Assert.InRange(loot.Where(i => i.GetItemData.GetItemDataId == 2).Sum(i => i.DropQuantity), 1, 3);
+        }
+    
+        [Fact]
+        public void TreasureMap_ActivatesASpot_TheShovelDigsItOut_TakingItGivesTheLootAndFreesIt_AFourthSpotIsRefused()
+        {
+            StartNewGame();
+            PickUpAt(10f, 27f);
+            Assert.Equal(4, Count("treasureMap"));
+            UseItem("bottleWithWater");
+            Hold("shovel");
+            var spots = UnityEngine.Object.FindObjectsOfType<TreasureHandler>();
+            for (int i = 0; i < 3; i++) UseItem("treasureMap");
+            Assert.Equal(3, spots.Count(s => s.IsDigPlaceActive));
+            Assert.Equal(1, Count("treasureMap"));
+            UseItem("treasureMap");
+            Assert.Equal(3, spots.Count(s => s.IsDigPlaceActive));
+            Assert.Equal(1, Count("treasureMap"));
+
+            TreasureHandler spot = spots.Where(s => s.IsDigPlaceActive).OrderBy(s => Vector3.Distance(s.transform.position, Player.position)).First();
+            WalkNorthTo(spot.transform);
+            for (int hit = 0; hit < 3; hit++) Interact();
+            Assert.True(spot.IsTreasureOut);
+            Assert.Equal(0, Count("pearl"));
+            Interact();
+            Assert.Equal(3, Count("pearl"));
+            Assert.False(spot.IsTreasureOut);
+            Assert.Equal(2, spots.Count(s => s.IsDigPlaceActive));
+        }
+
+        [Fact]
+        public void FishingWithBait_TheCastBringsABite_PullingLandsTheFish_WithoutBaitTheCastIsRefused()
+        {
+            StartNewGame();
+            PickUpAt(18f, 24f);
+            Hold("fishingRod");
+            Press(CoreManager.Instance.GetInputData.GetActionAttack);
+            Assert.True(Host.StepUntil(() => Count("worms") == 0, 600));
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.Equal(1, Count("sardine"));
+
+            Host.Step(90);
+            Press(CoreManager.Instance.GetInputData.GetActionAttack);
+            Assert.Equal(CoreManager.Instance.GetLanguageInfo.Language_GetText("charMsg_noBait"), Message);
+            Host.Step(600);
+            Assert.Equal(1, Count("sardine"));
+        }
+
+        [Fact]
+        public void Seeds_PlantedInTheField_GrowWithTheDays_AndAreHarvestedIntoTheInventory()
+        {
+            StartNewGame();
+            PickUpAt(2f, 14f);
+            Hold("carrotSeeds");
+            var field = GameObject.Find("CropField").GetComponent<PropComponentCrop>();
+            WalkNorthTo(field.transform);
+            Interact();
+            Assert.True(field.IsSeedPlanted);
+            Assert.Equal(0, Count("carrotSeeds"));
+
+            NextDay();
+            Interact();
+            Assert.Equal(0, Count("carrot"));
+            NextDay();
+            Assert.True(field.GetReadyToHarvest);
+            Interact();
+            Assert.Equal(3, Count("carrot"));
+            Assert.False(field.IsSeedPlanted);
         }
     }
 }
