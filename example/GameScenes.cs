@@ -211,6 +211,7 @@ namespace Example
             Wire.Set(new GameObject("VfxSystem").AddComponent<VfxSystem>(), "_vfxPrefabs", Array.ConvertAll(new int[VfxEffects], i => Host.Prefab(() => new GameObject("Vfx"))));
             new GameObject("DiaryManager", typeof(DiaryManager));
             BuildHud(hud, menu, game);
+            BuildMultiplayer(game, match, menu);
         }
 
         /// <summary>A main quest of the new story, with its three task stacks.</summary>
@@ -430,7 +431,7 @@ namespace Example
         /// <summary>The player's prefab: the character's handler and controller.</summary>
         private static GameObject PlayerPrefab() => Host.Prefab(() =>
         {
-            var player = new GameObject("Player");
+            var player = new GameObject("Player", typeof(PhotonView));
             player.tag = "Player";
             player.layer = GameLayers.Player;
             Placeholders.Fill(player.AddComponent<CharacterHandler>());

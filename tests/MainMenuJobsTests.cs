@@ -6,6 +6,7 @@ using MyScripts.GameCore.CoreHelpers;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.Multiplayer;
+using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,7 +26,7 @@ namespace Game.Tests
         private static MainMenuData Window(int id) => Field<MainMenuData[]>("uiMenuWindows")[id];
 
         /// <summary>Saves a profile in the given slot of the save-file set in use, as a finished new game does.</summary>
-        private static void SaveProfile(string name, int slot, bool multiplayer = false, int levels = 0)
+        private static void SaveProfile(string name, int slot, bool multiplayer = false, int levels = 0, bool hostOwner = true)
         {
             PlayerManager profiles = PlayerManager.Instance;
             var character = new CharacterData(profiles.GetNumberOfSkills, profiles.GetNumberOfBuffers,
@@ -35,7 +36,7 @@ namespace Game.Tests
             CoreManager.Instance.SetIsMultiplayer = multiplayer;
             profiles.SetSaveSlot(slot);
             profiles.SetupNewGamePlayer(character, GameMode.normal, true, false, name + "Farm", "Town", "Region", 1);
-            profiles.SaveGame(true);
+            profiles.SaveGame(hostOwner);
             CoreManager.Instance.SetIsMultiplayer = false;
         }
 
@@ -85,10 +86,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ContinueMultiplayerGame_WithNoServer_SaysSoAndGoesBackToTheMainMenu()
+        public void ContinueMultiplayerGame_WithOnlyThePlayerSaved_JoinsNoRoom_SaysSoAndGoesBackToTheMainMenu()
         {
             Boot();
-            SaveProfile("Ivo", 0, multiplayer: true);
+            SaveProfile("Ivo", 0, multiplayer: true, hostOwner: false);
             Restart();
             MainMenu first = Menu;
             Menu.SelectProfileMp(0);
@@ -97,7 +98,8 @@ namespace Game.Tests
             var lobby = Object.FindObjectOfType<MultiplayerLobby>();
             var status = (TextMeshProUGUI)Wire.Get(lobby, "_uiLobbyStatus");
             Assert.True(((GameObject)Wire.Get(lobby, "_uiLobbyWindow")).activeSelf);
-            Assert.True(Host.StepUntil(() => status.text == "Could not connect to the server.", 120));
+            Assert.True(Host.StepUntil(() => status.text == "No match found", 120));
+            Assert.False(PhotonNetwork.InRoom);
 
             Assert.True(Host.StepUntil(() => Menu != null && Menu != first, 400));
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);

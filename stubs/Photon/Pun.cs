@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN (no Photon server here): the client never reaches a server; RPCs run only on this client when it is a target.
+// Stand-in for Photon PUN (no Photon server here): the rooms are held in this process, this client is the only player; RPCs run only on this client when it is a target.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -84,22 +84,21 @@ namespace Photon.Pun
         public virtual void OnDisconnected(DisconnectCause cause) { }
         public virtual void OnJoinedRoom() { }
         public virtual void OnJoinRandomFailed(short returnCode, string message) { }
-        public virtual void OnPlayerEnteredRoom(Player newPlayer) { }
         public virtual void OnMasterClientSwitched(Player newMasterClient) { }
     }
 
     /// <summary>
-    /// No server can be reached: a connect attempt ends in OnDisconnected on the next frame. Offline mode works as
-    /// documented: a local room with this client as master, where RPCs and Instantiate stay local.
+    /// The room host is in this process: connecting succeeds on the next frame, the room is held here, and this
+    /// client is the only player of the room it creates and its master client. No other client ever appears, so no
+    /// room made by another is ever open to join; a room closes when this client leaves it.
     /// </summary>
     public static class PhotonNetwork
     {
-        private const string OfflineRoomName = "offline room";
         private const int MaxViewIds = 1000;
+        private const short ErrorCodeNoMatchFound = 32760;
         private static readonly Player s_LocalPlayer = new Player("", -1, true);
         private static readonly List<Action> s_Pending = new List<Action>();
         private static ClientState s_State = ClientState.PeerCreated;
-        private static bool s_OfflineMode;
         private static Room s_Room;
         private static int s_LastViewId;
         private static int s_ConnectAttempt;
@@ -110,12 +109,12 @@ namespace Photon.Pun
         public static int SendRate { get; set; } = 30;
         public static int SerializationRate { get; set; } = 10;
         public static ClientState NetworkClientState => s_State;
-        public static bool IsConnected => s_OfflineMode;
-        public static bool IsConnectedAndReady => s_OfflineMode;
+        public static bool IsConnected => s_State == ClientState.ConnectedToMasterServer || s_State == ClientState.Joined;
+        public static bool IsConnectedAndReady => IsConnected;
         public static bool InRoom => s_Room != null;
         public static Room CurrentRoom => s_Room;
         public static Player LocalPlayer => s_LocalPlayer;
-        public static bool IsMasterClient => s_OfflineMode || s_LocalPlayer.IsMasterClient;
+        public static bool IsMasterClient => s_LocalPlayer.IsMasterClient;
         public static Player[] PlayerList => s_Room == null ? new Player[0] : s_Room.Players.Values.OrderBy(p => p.ActorNumber).ToArray();
         public static double Time => (uint)ServerTimestamp / 1000.0;
         private static int ServerTimestamp => (int)(UnityEngine.Time.realtimeSinceStartupAsDouble * 1000.0);
@@ -126,40 +125,48 @@ namespace Photon.Pun
             set => s_LocalPlayer.NickName = value;
         }
 
-        /// <summary>Starts a connection attempt; with no server to reach it fails with OnDisconnected on the next frame.</summary>
+        /// <summary>Connects to the in-process host; the client is connected and ready on the next frame.</summary>
         public static bool ConnectUsingSettings()
         {
-            if (s_OfflineMode)
-            {
-                Debug.LogWarning("ConnectUsingSettings() called while in offline mode; nothing to connect to.");
-                return false;
-            }
-            if (s_State == ClientState.ConnectingToNameServer) return false;
+            if (s_State != ClientState.PeerCreated && s_State != ClientState.Disconnected) return false;
             s_State = ClientState.ConnectingToNameServer;
             int attempt = ++s_ConnectAttempt;
             Queue(() =>
             {
-                if (attempt != s_ConnectAttempt || s_State != ClientState.ConnectingToNameServer) return;
-                s_State = ClientState.Disconnected;
-                Callbacks.Raise(c => c.OnDisconnected(DisconnectCause.DnsExceptionOnConnect));
+                if (attempt == s_ConnectAttempt && s_State == ClientState.ConnectingToNameServer) s_State = ClientState.ConnectedToMasterServer;
             });
             return true;
         }
 
         public static void Disconnect()
         {
-            if (!s_OfflineMode && s_State != ClientState.ConnectingToNameServer) return;
-            LeaveOfflineRoom();
-            s_OfflineMode = false;
+            if (s_State == ClientState.PeerCreated || s_State == ClientState.Disconnected) return;
+            LeaveRoom();
             s_ConnectAttempt++;
             s_State = ClientState.Disconnected;
             Queue(() => Callbacks.Raise(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic)));
         }
 
+        /// <summary>Creates the room (a new name when none is given) and joins it on the next frame, as its only player and master client.</summary>
         public static bool CreateRoom(string roomName, RoomOptions roomOptions = null)
-            => CanMatchmake("CreateRoom") && EnterOfflineRoom(roomName, roomOptions);
+        {
+            if (!CanMatchmake("CreateRoom")) return false;
+            var room = new Room(string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName, roomOptions);
+            s_LocalPlayer.ActorNumber = 1;
+            room.AddPlayer(s_LocalPlayer);
+            s_Room = room;
+            s_State = ClientState.Joined;
+            Queue(() => Callbacks.Raise(c => c.OnJoinedRoom()));
+            return true;
+        }
 
-        public static bool JoinRandomRoom() => CanMatchmake("JoinRandomRoom") && EnterOfflineRoom(null, null);
+        /// <summary>Joins an open room that has space; only this client makes rooms, so none is open and PUN's "No match found" follows.</summary>
+        public static bool JoinRandomRoom()
+        {
+            if (!CanMatchmake("JoinRandomRoom")) return false;
+            Queue(() => Callbacks.Raise(c => c.OnJoinRandomFailed(ErrorCodeNoMatchFound, "No match found")));
+            return true;
+        }
 
         public static void LoadLevel(string levelName) => SceneManager.LoadScene(levelName);
 
@@ -194,8 +201,7 @@ namespace Photon.Pun
         /// <summary>Stand-in only: clears the client state (for Host.Reset).</summary>
         internal static void Reset()
         {
-            LeaveOfflineRoom();
-            s_OfflineMode = false;
+            LeaveRoom();
             s_State = ClientState.PeerCreated;
             s_ConnectAttempt++;
             s_Pending.Clear();
@@ -205,27 +211,20 @@ namespace Photon.Pun
 
         private static bool CanMatchmake(string operation)
         {
-            if (s_OfflineMode && s_Room == null) return true;
+            if (s_State == ClientState.ConnectedToMasterServer) return true;
             Debug.LogError(operation + "() failed: " + (s_Room != null ? "the client is already in a room." : "the client is not connected to the Master Server."));
             return false;
         }
 
-        private static bool EnterOfflineRoom(string roomName, RoomOptions options)
+        /// <summary>This client leaves its room, which closes once empty; the client is back on the master server.</summary>
+        private static void LeaveRoom()
         {
-            s_Room = new Room(string.IsNullOrEmpty(roomName) ? OfflineRoomName : roomName, options);
-            s_LocalPlayer.ActorNumber = 1;
-            s_Room.AddPlayer(s_LocalPlayer);
-            s_State = ClientState.Joined;
-            Callbacks.Raise(c => c.OnJoinedRoom());
-            return true;
-        }
-
-        private static void LeaveOfflineRoom()
-        {
-            s_Room?.RemoveAll();
+            if (s_Room == null) return;
+            s_Room.RemoveAll();
             s_Room = null;
             s_LocalPlayer.ActorNumber = -1;
             s_LastViewId = 0;
+            s_State = ClientState.ConnectedToMasterServer;
         }
 
         private static void Queue(Action callback)

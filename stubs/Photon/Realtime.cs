@@ -5,7 +5,6 @@ namespace Photon.Realtime
 {
     public enum DisconnectCause
     {
-        DnsExceptionOnConnect,
         DisconnectByClientLogic
     }
 
@@ -54,7 +53,6 @@ namespace Photon.Realtime
         public string Name { get; internal set; }
         public int PlayerCount { get; internal set; }
         public int MaxPlayers { get; set; }
-        public bool IsOpen { get; set; } = true;
         public Dictionary<int, Player> Players { get; } = new Dictionary<int, Player>();
         public int MasterClientId { get; internal set; }
 

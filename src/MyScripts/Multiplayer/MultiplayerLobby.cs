@@ -1,5 +1,6 @@
 using System.Collections;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.GameLogic;
 using MyScripts.Utilities;
 using Photon.Pun;
 using Photon.Realtime;
@@ -10,21 +11,22 @@ using UnityEngine.SceneManagement;
 namespace MyScripts.Multiplayer
 {
     /// <summary>
-    /// Brings the player from the main menu into a match: connects, joins a random room (or creates one when none
-    /// is open) and, once the room is full, the master client loads the campaign scene for everyone.
-    /// If the server can't be reached the player is told so and taken back to the main menu.
+    /// Brings the player from the main menu into a match: connects, then hosts (creates the room for a new game or a
+    /// saved world) or joins an open room with a saved player; the master client loads the campaign scene at once
+    /// and players who join later follow it. If the server can't be reached or no room is open to join, the player
+    /// is told so and taken back to the main menu.
     /// </summary>
     public class MultiplayerLobby : MonoBehaviourPunCallbacks
     {
         #region Setup
         [Header("======== SETUP")]
-        [Tooltip("Players needed in the room before the match starts.")]
+        [Tooltip("Players a room holds at most.")]
         [SerializeField] private int _maxPlayers = 2;
         [Tooltip("Seconds to wait for the server before giving up.")]
         [SerializeField] private float _connectionTimeout = 15f;
         [Tooltip("Seconds the connection error stays on screen before going back to the main menu.")]
         [SerializeField] private float _errorMessageTime = 3f;
-        [Tooltip("Scene the master client loads for everyone when the room is full.")]
+        [Tooltip("Scene the master client loads for everyone.")]
         [SerializeField] private string _sceneCampaign = "Map-Global";
         [Tooltip("Scene to go back to when the connection fails.")]
         [SerializeField] private string _sceneMainMenu = "MainMenu";
@@ -66,15 +68,29 @@ namespace MyScripts.Multiplayer
 
             if (!PhotonNetwork.IsConnectedAndReady)
             {
-                SetStatus("Could not connect to the server.");
-                yield return new WaitForSecondsRealtime(_errorMessageTime);
-                _uiLobbyWindow.SetActive(false);
-                SceneManager.LoadScene(_sceneMainMenu);
+                yield return StartCoroutine(BackToMainMenu("Could not connect to the server."));
                 yield break;
             }
 
             SetStatus("Looking for a match...");
-            PhotonNetwork.JoinRandomRoom();
+            // Only a host has the world: a new game or a saved world is hosted, a saved player alone joins.
+            if (isNewGame || !string.IsNullOrEmpty(PlayerManager.Instance.GetSavedDataWorld.GetWorldDataName))
+            {
+                PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = _maxPlayers });
+            }
+            else
+            {
+                PhotonNetwork.JoinRandomRoom();
+            }
+        }
+
+        private IEnumerator BackToMainMenu(string msg)
+        {
+            SetStatus(msg);
+            PhotonNetwork.Disconnect();
+            yield return new WaitForSecondsRealtime(_errorMessageTime);
+            _uiLobbyWindow.SetActive(false);
+            SceneManager.LoadScene(_sceneMainMenu);
         }
 
         private void SetStatus(string msg)
@@ -84,9 +100,8 @@ namespace MyScripts.Multiplayer
 
         private void TryStartMatch()
         {
-            if (!PhotonNetwork.IsMasterClient || PhotonNetwork.CurrentRoom.PlayerCount < _maxPlayers) return;
+            if (!PhotonNetwork.IsMasterClient) return;
 
-            PhotonNetwork.CurrentRoom.IsOpen = false;
             PhotonNetwork.LoadLevel(_sceneCampaign);
         }
         #endregion
@@ -103,9 +118,9 @@ namespace MyScripts.Multiplayer
             TryStartMatch();
         }
 
-        public override void OnPlayerEnteredRoom(Player newPlayer)
+        public override void OnJoinRandomFailed(short returnCode, string message)
         {
-            TryStartMatch();
+            StartCoroutine(BackToMainMenu(message));
         }
         #endregion
     }
