@@ -115,7 +115,7 @@ namespace Example
             Wire.Set(item, "itemType", type);
             Wire.Set(item, "worthValue", worth);
             Wire.Set(item, "isStackable", stackable);
-            // Lying in the world, the item is a trigger on the Item layer that the player walks into; multiplayer spawns it by name from Resources.
+            // Lying in the world, the item is a trigger on the Item layer that the player walks into; multiplayer spawns it by name from Resources (the global map registers it).
             GameObject prefab = Host.Prefab(() =>
             {
                 var go = new GameObject(nameId, typeof(PhotonView), typeof(PropComponentItem), typeof(InteractionHandler));
@@ -123,7 +123,6 @@ namespace Example
                 go.AddComponent<SphereCollider>().isTrigger = true;
                 return go;
             });
-            Host.RegisterResource(nameId, prefab);
             Wire.Set(item, "prefab", prefab);
             return item;
         }

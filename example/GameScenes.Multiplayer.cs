@@ -1,4 +1,5 @@
 // The global map's multiplayer parts: what the match spawns by name from Resources, and the new story's multiplayer handler.
+using System.Linq;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.Multiplayer;
 using MyScripts.NewStorySystem;
@@ -13,9 +14,11 @@ namespace Example
         {
             var player = (GameObject)Wire.Get(game, "playerPrefab");
             Wire.Set(match, "_playerPrefab", player);
-            Host.RegisterResource(player.name, player);
-            GameObject trader = Content.Trader().GetNpcPrefab;
-            Host.RegisterResource(trader.name, trader);
+            // Registered as each map loads: the content's prefabs outlive an engine reset, Resources do not.
+            foreach (GameObject prefab in Content.Items().Select(item => item.GetPrefab).Append(Content.Trader().GetNpcPrefab).Append(player))
+            {
+                Host.RegisterResource(prefab.name, prefab);
+            }
 
             var story = new GameObject("NS_MultiplayerHandler", typeof(PhotonView)).AddComponent<NS_MultiplayerHandler>();
             Wire.Set(story, "_multiplayerCore", Wire.Get(menu, "_multiplayerCore"));

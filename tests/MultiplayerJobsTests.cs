@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Example;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.ItemSystem;
+using MyScripts.GameDesign.Ui;
 using MyScripts.Multiplayer;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -14,6 +17,7 @@ namespace Game.Tests
 {
     public class MultiplayerJobsTests : EngineTest
     {
+        private const int Apple = 3;
         private readonly List<string> _errors = new List<string>();
 
         public MultiplayerJobsTests()
@@ -66,6 +70,25 @@ namespace Game.Tests
             Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "MainMenu" && Menu != null && Menu != inGame, 300));
             Assert.False(PhotonNetwork.InRoom);
             Assert.False(PhotonNetwork.IsConnected);
+            Assert.Empty(_errors);
+        }
+
+        [Fact]
+        public void DroppingAnItemInTheHostedGame_CreatesItThroughTheMatchForAll()
+        {
+            HostNewGame();
+            PlayerHud hud = GameManager.Instance.GetPlayerHud;
+            hud.PlayerMenusToggle(2);
+            Host.Step();
+            var slots = (UiItemHandler[])Wire.Get(hud, "uiItemHandlers");
+            slots.First(slot => slot.itemSaveData != null && slot.itemSaveData.GetItemDataId == Apple).SelectItem(false);
+            hud.DropItem();
+            hud.PlayerMenusToggle(2);
+            Host.Step();
+
+            PropComponentItem dropped = Object.FindObjectsOfType<PropComponentItem>().Single(i => i.GetComponent<PhotonView>().ViewID > 0);
+            Assert.Equal(Apple, dropped.GetItemData.GetItemDataId);
+            Assert.Equal(1, GameManager.Instance.GetPlayerCharacterData.GetSavedItemByItemId(Apple).GetQuantity);
             Assert.Empty(_errors);
         }
     }
