@@ -6,11 +6,13 @@ using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Ui;
 using MyScripts.Multiplayer;
+using MyScripts.NewStorySystem;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -25,17 +27,21 @@ namespace Game.Tests
             Application.logMessageReceived += OnLog;
         }
 
+        private readonly List<string> _logs = new List<string>();
+
         private void OnLog(string condition, string stackTrace, LogType type)
         {
-            if (type == LogType.Error || type == LogType.Exception) _errors.Add(condition);
+            _logs.Add(condition);
+            if (type == LogType.Error || type == LogType.Exception) _errors.Add(condition + stackTrace);
         }
 
         private static GameObject LocalPlayer => GameObject.FindWithTag("Player");
 
         /// <summary>Hosts a new multiplayer game from the menu's first multiplayer slot, the names filled in.</summary>
-        private void HostNewGame()
+        private void HostNewGame(bool newStory = false)
         {
             Boot();
+            if (newStory) Menu.SelectStoryMode(true);
             Menu.SelectProfileMp(0);
             Menu.CampaignStart();
             Host.Step(30);
@@ -89,6 +95,58 @@ namespace Game.Tests
             PropComponentItem dropped = Object.FindObjectsOfType<PropComponentItem>().Single(i => i.GetComponent<PhotonView>().ViewID > 0);
             Assert.Equal(Apple, dropped.GetItemData.GetItemDataId);
             Assert.Equal(1, GameManager.Instance.GetPlayerCharacterData.GetSavedItemByItemId(Apple).GetQuantity);
+            Assert.Empty(_errors);
+        }
+
+        [Fact]
+        public void SavingTheHostedGameFromTheMenu_SavesTheWorld_AndContinuingThatSlotHostsItAgain()
+        {
+            HostNewGame();
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Assert.True(((GameObject)Wire.Get(Menu, "_savedGameMsg")).activeSelf);
+
+            Restart();
+            Menu.SelectProfileMp(0);
+            Assert.Equal("Farm", PlayerManager.Instance.GetSavedDataWorld.GetPropertyName);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            Assert.True(PhotonNetwork.InRoom && PhotonNetwork.IsMasterClient);
+            Assert.Empty(_errors);
+        }
+
+        [Fact]
+        public void HostingANewStoryGame_TheMultiplayerHandlerSendsEachQuestStateToTheOthers()
+        {
+            // The handler's own debug switch, on as the map loads, shows what it sends.
+            SceneManager.sceneLoaded += (scene, mode) => { if (NS_MultiplayerHandler.Instance) Wire.Set(NS_MultiplayerHandler.Instance, "_enableDebug", true); };
+            HostNewGame(newStory: true);
+            Host.Step(60);
+
+            Assert.Equal(Enumerable.Range(0, 8).Select(quest => "Online Send_FullQuestData: " + quest + "_0-0-0-0"), _logs.Where(log => log.StartsWith("Online Send_FullQuestData")));
+            Assert.DoesNotContain(_logs, log => log.StartsWith("Online Receive_"));
+            Assert.Empty(_errors);
+        }
+
+        [Fact]
+        public void GoingToSleepInTheHostedGame_IsCountedByTheMatch_AndTheHoursPass()
+        {
+            HostNewGame();
+            GameManager game = GameManager.Instance;
+            PlayerHud hud = game.GetPlayerHud;
+            float bedtime = game.GetCurrentTime;
+
+            // What the bed does when the player lies down (the bed comes with the travel and sleep scenes).
+            game.PlayerSleepToggle(true);
+            ((Slider)Wire.Get(hud, "uiSleepingSlider")).value = 1f;
+            hud.SleepingHoursConfirm();
+            Assert.Equal(1, game.Online_GetPlayersWaitingToSleep);
+            Assert.True(game.GetPlayerIsSleeping);
+
+            Assert.True(Host.StepUntil(() => !game.GetPlayerIsSleeping, 3000));
+            Assert.InRange(game.GetCurrentTime - bedtime, 1f, 1.5f);
+            Assert.Equal(0, game.Online_GetPlayersWaitingToSleep);
             Assert.Empty(_errors);
         }
     }
