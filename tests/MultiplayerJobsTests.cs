@@ -10,24 +10,23 @@ using MyScripts.NewStorySystem;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
     public class MultiplayerJobsTests : EngineTest
     {
         private const int Apple = 3;
+        private readonly List<string> _logs = new List<string>();
         private readonly List<string> _errors = new List<string>();
 
         public MultiplayerJobsTests()
         {
             Application.logMessageReceived += OnLog;
         }
-
-        private readonly List<string> _logs = new List<string>();
 
         private void OnLog(string condition, string stackTrace, LogType type)
         {
