@@ -112,6 +112,7 @@ namespace Example
             var interior = new GameObject("PlayerHouseInterior");
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
+            BuildStoryIsland();
         }
 
         /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
@@ -202,8 +203,12 @@ namespace Example
             Placeholders.Fill(game);
             var story = new GameObject("NewStorySystemManager").AddComponent<MyScripts.NewStorySystem.NewStorySystemManager>();
             Wire.Set(story, "_graphFlowManager", Wire.Get(menu, "_graphFlowManager"));
-            Wire.Set(story, "_mainQuestsList", new List<GraphFlowContainer> { MainQuest(), MainQuest() });
-            Wire.Set(story, "_mainQuestsBasicComponents", new List<GraphFlowBasicComponent>(Many<GraphFlowBasicComponent>("MainQuest", 2, story.transform)));
+            Wire.Set(story, "_mainQuestsList", Content.StoryQuests().GetRange(0, 2));
+            var mainQuests = Many<GraphFlowBasicComponent>("MainQuest", 2, story.transform);
+            mainQuests[0].graphFlow = Content.ArrivalTalk();
+            mainQuests[1].graphFlow = Content.SurvivalProgress();
+            Wire.Set(story, "_mainQuestsBasicComponents", new List<GraphFlowBasicComponent>(mainQuests));
+            BuildStory(hud);
             new GameObject("EventSystem", typeof(EventSystem));
             Placeholders.Fill(new GameObject("UiGamePadHelper").AddComponent<UiGamePadHelper>());
             var tutorial = Placeholders.Fill(new GameObject("TutorialSystem").AddComponent<TutorialSystem>());
@@ -211,14 +216,6 @@ namespace Example
             Wire.Set(new GameObject("VfxSystem").AddComponent<VfxSystem>(), "_vfxPrefabs", Array.ConvertAll(new int[VfxEffects], i => Host.Prefab(() => new GameObject("Vfx"))));
             new GameObject("DiaryManager", typeof(DiaryManager));
             BuildHud(hud, menu, game);
-        }
-
-        /// <summary>A main quest of the new story, with its three task stacks.</summary>
-        private static GraphFlowContainer MainQuest()
-        {
-            var quest = ScriptableObject.CreateInstance<GraphFlowContainer>();
-            quest.data.taskStackDataList.AddRange(new[] { new TaskStackData(), new TaskStackData(), new TaskStackData() });
-            return quest;
         }
 
         /// <summary>The HUD canvas: its windows and the button prefabs its lists are made of.</summary>
@@ -433,6 +430,7 @@ namespace Example
             var player = new GameObject("Player");
             player.tag = "Player";
             player.layer = GameLayers.Player;
+            player.AddComponent<CapsuleCollider>();
             Placeholders.Fill(player.AddComponent<CharacterHandler>());
             var controller = player.AddComponent<PlayerController>();
             Wire.Set(controller, "buffersTempDecreaseSpeed", new[] { -0.5f, 0.02f, 0.03f, 0.01f, -0.05f, -0.05f });

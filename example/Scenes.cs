@@ -75,7 +75,7 @@ namespace Example
             renderer.rendererFeatures.Add(ScriptableObject.CreateInstance<ScreenFeature>());
             Wire.Set(menu, "graphicsRenderer", renderer);
             Wire.Set(menu, "mainMenuSupport", BuildMenuCharacters(menuObject));
-            Wire.Set(menu, "_graphFlowManager", Blanks<GraphFlowManager>("GraphFlowManager", 1, menuObject)[0]);
+            Wire.Set(menu, "_graphFlowManager", GameScenes.GraphFlow(menuObject));
             var saveButton = new GameObject("SaveGameButton", typeof(RectTransform), typeof(Button));
             saveButton.transform.SetParent(menuObject.transform, false);
             Placeholders.Fill(saveButton.AddComponent<UiButtonAnimator>());
@@ -181,7 +181,7 @@ namespace Example
             return files;
         }
 
-        private static TextAsset Localization(string language)
+        internal static TextAsset Localization(string language)
             => new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Localization", language + ".json")));
     }
 }

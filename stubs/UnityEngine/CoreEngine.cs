@@ -19,6 +19,7 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly Assembly s_StubAssembly = typeof(Engine).Assembly;
         private static int s_DeferDepth;
+        private static readonly List<ScriptableObject> s_PendingAssets = new List<ScriptableObject>();
 
         private class InvokeEntry
         {
@@ -33,7 +34,9 @@ namespace UnityEngine
             foreach (GameObject go in s_GameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             s_GameObjects.Clear();
             s_Behaviours.Clear();
+            foreach (ScriptableObject so in s_Assets) so.m_Destroyed = true;
             s_Assets.Clear();
+            s_PendingAssets.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_PendingDestroys.Clear();
@@ -160,9 +163,16 @@ namespace UnityEngine
             so.name = "";
             InitSerializedDefaults(so, 0);
             s_Assets.Add(so);
+            // Built as a scene or asset file holds it: its fields are set before Awake and OnEnable run.
+            if (s_DeferDepth > 0) s_PendingAssets.Add(so);
+            else EnableAsset(so);
+            return so;
+        }
+
+        private static void EnableAsset(ScriptableObject so)
+        {
             CallMethod(so, "Awake", null, out _);
             CallMethod(so, "OnEnable", null, out _);
-            return so;
         }
 
         private static void AwakeAndEnable(Behaviour b)
@@ -226,6 +236,8 @@ namespace UnityEngine
                 s_DeferDepth--;
             }
             if (s_DeferDepth > 0) return;
+            foreach (ScriptableObject so in s_PendingAssets.ToArray()) EnableAsset(so);
+            s_PendingAssets.Clear();
             foreach (GameObject go in LiveGameObjects())
             {
                 if (go.transform.parent == null && go.activeInHierarchy) ActivationChanged(go, true);

@@ -1,0 +1,91 @@
+// The new story's parts of the scenes: the graph flow manager with the story's graphs and quests, its windows on the HUD, and the story's triggers on the island.
+using System.Collections.Generic;
+using System.Reflection;
+using MyScripts.GameDesign.Ui;
+using MyScripts.NewStorySystem;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Zalbeto.GraphFlow.DataContainers;
+using Zalbeto.GraphFlow.Runtime;
+
+namespace Example
+{
+    public static partial class GameScenes
+    {
+        /// <summary>The graph flow manager that a menu canvas holds: the story's graphs and its quests, in the order the scripts read them.</summary>
+        internal static GraphFlowManager GraphFlow(GameObject parent)
+        {
+            var go = new GameObject("GraphFlowManager");
+            go.transform.SetParent(parent.transform, false);
+            var flow = go.AddComponent<GraphFlowManager>();
+            flow.graphFlowList = new List<GraphFlowContainer> { Content.ArrivalTalk(), Content.SurvivalProgress() };
+            flow.questList = new List<GraphFlowContainer>(Content.StoryQuests());
+            return flow;
+        }
+
+        /// <summary>The story's links in the global map: the game's inventory and state for the graphs, the dialogue window and the quest menu on the HUD.</summary>
+        private static void BuildStory(PlayerHud hud)
+        {
+            var gameplay = new GameObject("InjectionGameplay").AddComponent<InjectionGameplay>();
+            gameplay.gameContentContainer = Content.StoryContent();
+            Placeholders.Fill(gameplay);
+
+            var dialogue = new GameObject("DialogueWindow", typeof(RectTransform)).AddComponent<InjectionDialogue>();
+            dialogue.transform.SetParent(hud.transform, false);
+            Texts(Placeholders.Fill(dialogue));
+
+            var quests = new GameObject("QuestMenu", typeof(RectTransform)).AddComponent<InjectionQuestMenu>();
+            quests.transform.SetParent(hud.transform, false);
+            quests.questListThumb = UiPrefab("QuestThumb", typeof(Button));
+            quests.questPinThumb = Host.Prefab(() =>
+            {
+                var pin = new GameObject("QuestPin", typeof(RectTransform));
+                foreach (string path in new[] { "Img-BgTitle/Txt_QuestTitle", "Img-BgItems/Txt_QuestItems" })
+                {
+                    string[] names = path.Split('/');
+                    var background = new GameObject(names[0], typeof(RectTransform));
+                    background.transform.SetParent(pin.transform, false);
+                    new GameObject(names[1], typeof(TextMeshProUGUI)).transform.SetParent(background.transform, false);
+                }
+                return pin;
+            });
+            Texts(Placeholders.Fill(quests));
+        }
+
+        /// <summary>The trader's welcome on the island's beach, in the new story: walking in plays it.</summary>
+        private static void BuildStoryIsland()
+        {
+            var arrival = StoryTrigger("NS_ArrivalTrigger", new Vector3(10f, 0f, 26f));
+            var talk = arrival.gameObject.AddComponent<GraphFlowBasicComponent>();
+            talk.graphFlow = Content.ArrivalTalk();
+            talk.npc = GameContentContainer.NPCTypes.Jordan;
+            Wire.Set(arrival, "_nsBasic", talk);
+            Wire.Set(arrival, "_arrayQuestId", 0);
+        }
+
+        private static NS_QuestTrigger StoryTrigger(string name, Vector3 position)
+        {
+            var go = new GameObject(name);
+            go.layer = LayerMask.NameToLayer("QuestTrigger");
+            go.transform.position = position;
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4f, 2f, 4f);
+            return go.AddComponent<NS_QuestTrigger>();
+        }
+
+        /// <summary>Gives each empty text field of a window a text of its own, on a child.</summary>
+        private static T Texts<T>(T component) where T : Component
+        {
+            foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.FieldType != typeof(TMP_Text) || (f.GetValue(component) as Object)) continue;
+                var go = new GameObject(f.Name, typeof(RectTransform));
+                go.transform.SetParent(component.transform, false);
+                f.SetValue(component, go.AddComponent<TextMeshProUGUI>());
+            }
+            return component;
+        }
+    }
+}
