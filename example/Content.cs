@@ -62,6 +62,7 @@ namespace Example
             {
                 var npc = new GameObject("Npc-Trader", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
                 npc.layer = GameLayers.Npc;
+                npc.tag = "Npc";
                 Wire.Set(npc.AddComponent<NpcController>(), "_npcLogicData", s_Trader);
                 return npc;
             }));

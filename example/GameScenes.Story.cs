@@ -1,6 +1,7 @@
 // The new story's parts of the scenes: the graph flow manager with the story's graphs and quests, its windows on the HUD, and the story's triggers on the island.
 using System.Collections.Generic;
 using System.Reflection;
+using MyScripts.GameCore;
 using MyScripts.GameDesign.Ui;
 using MyScripts.NewStorySystem;
 using TMPro;
@@ -62,6 +63,28 @@ namespace Example
             talk.npc = GameContentContainer.NPCTypes.Jordan;
             Wire.Set(arrival, "_nsBasic", talk);
             Wire.Set(arrival, "_arrayQuestId", 0);
+
+            // The hungry start: walking onto the beach starts it and completes its first task; the rest is eating and drinking.
+            GraphFlowContainer survival = Content.StoryQuests()[1];
+            var beach = StoryTrigger("NS_BeachTrigger", new Vector3(10f, 0f, 14f));
+            var start = beach.gameObject.AddComponent<GraphFlowQuestComponent>();
+            start.graphFlow = survival;
+            start.activeQuest = true;
+            TaskStackData reached = survival.data.taskStackDataList[0];
+            start.stackTaskDataList.Add(new TaskStackData { id = reached.id, taskList = new List<TaskData> { new TaskData { id = reached.taskList[0].id, isDone = true } } });
+            Wire.Set(beach, "_nsQuest", start);
+            Wire.Set(beach, "_arrayQuestId", 1);
+
+            // While the player is hungry, the trader waits by the house; a campfire burns on the beach once the quest is done.
+            var npcs = new GameObject("NS_NpcHandler").AddComponent<NS_NpcHandler>();
+            var traderMove = new NS_NpcDataStruct { QuestContainer = survival, StartFromStackTask = -1, AnimationIdToPlay = -1, PositionToMoveNpc = Point("NS_TraderByTheHouse", new Vector3(14f, 0f, 20f)) };
+            Wire.Set(npcs, "_npcList", new List<NS_NpcDataHelper> { new NS_NpcDataHelper { NpcId = CharacterIds.Trader, MoveNpcData = new[] { traderMove }, LockNpcData = new NS_NpcLockStruct[0] } });
+            var campfire = new GameObject("NS_Campfire");
+            campfire.transform.position = new Vector3(8f, 0f, 12f);
+            var props = new GameObject("NS_PropCustomCheck").AddComponent<NS_PropCustomCheck>();
+            Wire.Set(props, "_questContainer", survival);
+            Wire.Set(props, "_minStackForEnable", 2);
+            Wire.Set(props, "_propsOnComplete", new[] { campfire });
         }
 
         private static NS_QuestTrigger StoryTrigger(string name, Vector3 position)

@@ -3,6 +3,8 @@ using System;
 using System.Linq;
 using Example;
 using MyScripts.GameCore.CoreHelpers;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
 using TMPro;
 using UnityEngine;
@@ -56,13 +58,15 @@ namespace Game.Tests
             Host.Step();
         }
 
-        /// <summary>Walks north into a trigger of the island and lets the physics deliver it.</summary>
-        private static void WalkInto(string triggerName)
+        /// <summary>Walks north (or south) into a trigger of the island and lets the physics deliver it.</summary>
+        private static void WalkInto(string triggerName, float direction = 1f)
         {
             var trigger = GameObject.Find(triggerName).GetComponent<Collider>();
-            Walk("Vertical", 1f, () => trigger.bounds.Contains(Player.position));
+            Walk("Vertical", direction, () => trigger.bounds.Contains(Player.position));
             trigger.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
         }
+
+        private static GameObject Campfire => ((GameObject[])Wire.Get(UnityEngine.Object.FindObjectOfType<MyScripts.NewStorySystem.NS_PropCustomCheck>(), "_propsOnComplete"))[0];
 
         private static InjectionDialogue Dialogue => UnityEngine.Object.FindObjectOfType<InjectionDialogue>();
 
@@ -115,6 +119,54 @@ namespace Game.Tests
             Assert.Equal(GraphFlowState.READY, Quest(0).data.state);
             Assert.Empty(InjectionQuestMenu.Instance.questListRoot.GetComponentsInChildren<TMP_Text>());
             Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
+            Assert.Empty(_errors);
+        }
+
+        /// <summary>Uses an item from the inventory window, as the player clicks its slot and the use button.</summary>
+        private static void UseItem(int itemId)
+        {
+            var hud = GameManager.Instance.GetPlayerHud;
+            hud.PlayerMenusToggle(2);
+            Host.Step();
+            ((MyScripts.GameDesign.Ui.UiItemHandler[])Wire.Get(hud, "uiItemHandlers")).First(h => h.itemSaveData != null && h.itemSaveData.GetItemDataId == itemId).SelectItem(false);
+            hud.UseItem();
+            hud.PlayerMenusToggle(2);
+            Host.Step(60);
+        }
+
+        [Fact]
+        public void NewStory_BeachTriggerStartsTheQuest_TraderWaitsByTheHouse_CampfireOnceDone_KeptAfterContinue()
+        {
+            StartNewStory();
+            GraphFlowContainer survival = Quest(1);
+            GameObject campfire = Campfire;
+            Assert.False(campfire.activeSelf);
+            Transform trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader).transform;
+            Assert.NotEqual(new Vector3(14f, 0f, 20f), trader.position);
+
+            WalkInto("NS_BeachTrigger", -1f);
+            Assert.True(Host.StepUntil(() => survival.data.state == GraphFlowState.ACTIVE, 120));
+            Assert.Equal(new[] { GraphFlowState.DONE, GraphFlowState.STACK_ACTIVE, 0 }, survival.data.taskStackDataList.Select(t => t.state));
+            Assert.True(Host.StepUntil(() => Vector3.Distance(trader.position, new Vector3(14f, 0f, 20f)) < 0.01f, 120));
+
+            UseItem(3);
+            Assert.Equal(new[] { GraphFlowState.DONE, GraphFlowState.DONE, GraphFlowState.STACK_ACTIVE }, survival.data.taskStackDataList.Select(t => t.state));
+            Assert.False(campfire.activeSelf);
+            UseItem(4);
+            Assert.Equal(GraphFlowState.DONE, survival.data.state);
+            Assert.True(campfire.activeSelf);
+
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Restart();
+            Menu.SelectProfileSp(0);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            Host.StepSeconds(2f);
+            Assert.Equal(GraphFlowState.DONE, Quest(1).data.state);
+            Assert.Equal(GraphFlowState.READY, Quest(0).data.state);
+            Assert.True(Campfire.activeSelf);
             Assert.Empty(_errors);
         }
     }
