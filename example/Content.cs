@@ -95,11 +95,7 @@ namespace Example
         public static QuestData FirstQuest()
         {
             if (s_FirstQuest) return s_FirstQuest;
-            s_FirstQuest = ScriptableObject.CreateInstance<QuestData>();
-            s_FirstQuest.name = "quest1";
-            Wire.Set(s_FirstQuest, "questId", 1);
-            Wire.Set(s_FirstQuest, "questNameCode", "quest1");
-            Wire.Set(s_FirstQuest, "questType", QuestType.SideQuest);
+            s_FirstQuest = SideQuest(1);
             Wire.Set(s_FirstQuest, "_npcId", CharacterIds.Trader);
             var phase = Host.NewSerialized<QuestDataPhase>();
             Wire.Set(phase, "completeWhenTalkToNpc", true);

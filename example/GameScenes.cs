@@ -113,6 +113,7 @@ namespace Example
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
             BuildStoryIsland();
+            BuildOldPier();
         }
 
         /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
@@ -171,8 +172,8 @@ namespace Example
             var quests = Placeholders.Fill(new GameObject("QuestManager").AddComponent<QuestManager>());
             Wire.Set(quests, "gameManager", game);
             Wire.Set(quests, "_multiplayerMatch", match);
-            Wire.Set(quests, "questsList", new List<QuestData> { Content.FirstQuest() });
-            Wire.Set(quests, "_startingQuests", new[] { Content.FirstQuest() });
+            Wire.Set(quests, "questsList", new List<QuestData> { Content.FirstQuest(), Content.PierQuest() });
+            Wire.Set(quests, "_startingQuests", new[] { Content.FirstQuest(), Content.PierQuest() });
 
             Transform home = Point("PlayerHomeSpawn", new Vector3(10f, 0f, 20f));
             var maps = new GameObject("StartingMapsManager").AddComponent<StartingMapsManager>();

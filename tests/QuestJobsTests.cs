@@ -1,4 +1,4 @@
-// The new story from the start: its graphs (dialogue, choice, quest state), the quest menu, its texts in both languages.
+// The quests from the start: the old story's quest triggers and the props and NPCs they switch; the new story's graphs, quest menu, texts and island.
 using System;
 using System.Linq;
 using Example;
@@ -6,6 +6,7 @@ using MyScripts.GameCore.CoreHelpers;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Quests;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,11 +16,11 @@ using Zalbeto.GraphFlow.Runtime;
 
 namespace Game.Tests
 {
-    public class StoryJobsTests : EngineTest
+    public class QuestJobsTests : EngineTest
     {
         private readonly System.Collections.Generic.List<string> _errors = new System.Collections.Generic.List<string>();
 
-        public StoryJobsTests()
+        public QuestJobsTests()
         {
             Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) _errors.Add(message + stack); };
         }
@@ -69,6 +70,39 @@ namespace Game.Tests
         private static GameObject Campfire => ((GameObject[])Wire.Get(UnityEngine.Object.FindObjectOfType<MyScripts.NewStorySystem.NS_PropCustomCheck>(), "_propsOnComplete"))[0];
 
         private static InjectionDialogue Dialogue => UnityEngine.Object.FindObjectOfType<InjectionDialogue>();
+
+        [Fact]
+        public void PierQuest_ReachingItsTrigger_EndsThePhase_PaysTheReward_SwitchesTheBoatDriftwoodAndTrader()
+        {
+            StartNewGame();
+            Host.StepSeconds(2.5f);
+            CharacterData character = GameManager.Instance.GetPlayerCharacterData;
+            QuestSaveData pier = PlayerManager.Instance.GetSavedDataWorld.GetQuestsList.First(q => q.GetQuestId == 2);
+            Assert.Equal((0, false), (pier.GetPhaseRunning, pier.IsCompleted));
+            var boat = (GameObject)Wire.Get(UnityEngine.Object.FindObjectOfType<QuestCustomProp>(), "propSelected");
+            Assert.False(boat.activeSelf);
+            NpcController trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader);
+            Assert.Equal(0f, Vector3.Distance(new Vector3(30f, 0f, 5f), trader.transform.position), 2);
+            Assert.False(trader.IsControllable);
+            int coins = character.GetCoins, xp = character.GetLevelXpPoints;
+
+            WalkInto("QuestTrigger-OldPier");
+            Assert.Equal(GameState.RunningQuest, GameManager.Instance.GetGameState);
+            Host.Step(5);
+            Assert.Equal("OldPierView", ((Transform)Wire.Get(MyScripts.GameDesign.CameraSystem.CameraController.Instance, "_target")).name);
+            Assert.True(Host.StepUntil(() => pier.IsCompleted, 300));
+
+            Assert.Equal(1, pier.GetPhaseRunning);
+            Assert.Equal(coins + 20, character.GetCoins);
+            Assert.True(character.GetLevelXpPoints > xp || character.GetLevel > 1);
+            Host.Step();
+            Assert.True(boat.activeSelf);
+            Assert.Null(GameObject.Find("OldPierDriftwood"));
+            Assert.Null(GameObject.Find("QuestTrigger-OldPier"));
+            Assert.True(trader.IsControllable);
+            Assert.True(Host.StepUntil(() => Playing, 60));
+            Assert.Empty(_errors);
+        }
 
         [Fact]
         public void StoryGraph_DialogueNamesThePlayer_ChoiceStartsTheQuest_QuestMenuListsIt()
