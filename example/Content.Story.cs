@@ -14,7 +14,7 @@ namespace Example
         private const int Hero = (int)GameContentContainer.FacesetTypes.Hero, TraderFace = (int)GameContentContainer.FacesetTypes.Jordan;
 
         private static List<GraphFlowContainer> s_StoryQuests;
-        private static GraphFlowContainer s_ArrivalTalk, s_SurvivalProgress;
+        private static GraphFlowContainer s_ArrivalTalk, s_SurvivalProgress, s_HungryThought;
 
         /// <summary>The story's game content, its texts in both languages, registered at the Resources path; made once per start of the program.</summary>
         public static GameContentContainer StoryContent()
@@ -55,6 +55,10 @@ namespace Example
             Link(s_SurvivalProgress, "entry", "Out", "water");
             Link(s_SurvivalProgress, "water", "Next", "apple");
             Link(s_SurvivalProgress, "apple", "Next", "updated");
+
+            // The player's own thought on the beach while the apple is still to be eaten.
+            s_HungryThought = Graph("ns_hungryThought", Node("thought", "dialogue", new NodeDialogueData { faceset = Hero, emotion = 3, message = "ns_hungryThought", optionALabel = "ns_continue" }));
+            Link(s_HungryThought, "entry", "Out", "thought");
             return content;
         }
 
@@ -77,6 +81,13 @@ namespace Example
         {
             StoryContent();
             return s_SurvivalProgress;
+        }
+
+        /// <summary>The player's thought on the beach, while hungry.</summary>
+        public static GraphFlowContainer HungryThought()
+        {
+            StoryContent();
+            return s_HungryThought;
         }
 
         /// <summary>A quest of the story: its texts under its key, one task a stack ("key:index" in the texts' tasks).</summary>

@@ -20,7 +20,7 @@ namespace Example
             var go = new GameObject("GraphFlowManager");
             go.transform.SetParent(parent.transform, false);
             var flow = go.AddComponent<GraphFlowManager>();
-            flow.graphFlowList = new List<GraphFlowContainer> { Content.ArrivalTalk(), Content.SurvivalProgress() };
+            flow.graphFlowList = new List<GraphFlowContainer> { Content.ArrivalTalk(), Content.SurvivalProgress(), Content.HungryThought() };
             flow.questList = new List<GraphFlowContainer>(Content.StoryQuests());
             return flow;
         }
@@ -74,6 +74,19 @@ namespace Example
             start.stackTaskDataList.Add(new TaskStackData { id = reached.id, taskList = new List<TaskData> { new TaskData { id = reached.taskList[0].id, isDone = true } } });
             Wire.Set(beach, "_nsQuest", start);
             Wire.Set(beach, "_arrayQuestId", 1);
+
+            // Further down the beach, while the apple is still to be eaten, the player thinks of it.
+            var shore = new GameObject("NS_ShoreTextTrigger");
+            shore.transform.position = new Vector3(10f, 0f, 9f);
+            var shoreBox = shore.AddComponent<BoxCollider>();
+            shoreBox.isTrigger = true;
+            shoreBox.size = new Vector3(4f, 2f, 4f);
+            var thought = shore.AddComponent<GraphFlowBasicComponent>();
+            thought.graphFlow = Content.HungryThought();
+            var text = shore.AddComponent<NS_TextTrigger>();
+            Wire.Set(text, "_nsBasic", thought);
+            Wire.Set(text, "_questGraph", survival);
+            Wire.Set(text, "_requiredStackTaskId", 1);
 
             // While the player is hungry, the trader waits by the house; a campfire burns on the beach once the quest is done.
             var npcs = new GameObject("NS_NpcHandler").AddComponent<NS_NpcHandler>();

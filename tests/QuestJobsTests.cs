@@ -183,6 +183,12 @@ namespace Game.Tests
             Assert.Equal(new[] { GraphFlowState.DONE, GraphFlowState.STACK_ACTIVE, 0 }, survival.data.taskStackDataList.Select(t => t.state));
             Assert.True(Host.StepUntil(() => Vector3.Distance(trader.position, new Vector3(14f, 0f, 20f)) < 0.01f, 120));
 
+            WalkInto("NS_ShoreTextTrigger", -1f);
+            Assert.True(Host.StepUntil(() => Dialogue.uiRoot.activeSelf, 120));
+            Assert.Equal(("Mara", "My stomach is growling. An apple would do."), (Dialogue.fieldTitle.text, Dialogue.fieldMessage.text));
+            Dialogue.buttonContinue.onClick.Invoke();
+            Assert.True(Host.StepUntil(() => Playing && !GameObject.Find("NS_ShoreTextTrigger"), 60));
+
             UseItem(3);
             Assert.Equal(new[] { GraphFlowState.DONE, GraphFlowState.DONE, GraphFlowState.STACK_ACTIVE }, survival.data.taskStackDataList.Select(t => t.state));
             Assert.False(campfire.activeSelf);
