@@ -10,12 +10,7 @@ namespace Example
         /// <summary>The old pier, north of the house: reaching it ends the pier quest; the trader keeps to his stall, driftwood lies on it until then and a boat comes after.</summary>
         private static void BuildOldPier()
         {
-            var trigger = new GameObject("QuestTrigger-OldPier");
-            trigger.layer = LayerMask.NameToLayer("QuestTrigger");
-            trigger.transform.position = new Vector3(10f, 0f, 32f);
-            var box = trigger.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(4f, 2f, 4f);
+            GameObject trigger = TriggerBox("QuestTrigger-OldPier", new Vector3(10f, 0f, 32f));
             Wire.Set(trigger.AddComponent<QuestTrigger>(), "questToLoad", Content.PierQuest());
             Wire.Set(trigger.GetComponent<QuestTrigger>(), "questPhaseToRun", 1);
 

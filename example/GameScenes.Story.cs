@@ -76,11 +76,7 @@ namespace Example
             Wire.Set(beach, "_arrayQuestId", 1);
 
             // Further down the beach, while the apple is still to be eaten, the player thinks of it.
-            var shore = new GameObject("NS_ShoreTextTrigger");
-            shore.transform.position = new Vector3(10f, 0f, 9f);
-            var shoreBox = shore.AddComponent<BoxCollider>();
-            shoreBox.isTrigger = true;
-            shoreBox.size = new Vector3(4f, 2f, 4f);
+            GameObject shore = TriggerBox("NS_ShoreTextTrigger", new Vector3(10f, 0f, 9f));
             var thought = shore.AddComponent<GraphFlowBasicComponent>();
             thought.graphFlow = Content.HungryThought();
             var text = shore.AddComponent<NS_TextTrigger>();
@@ -100,7 +96,10 @@ namespace Example
             Wire.Set(props, "_propsOnComplete", new[] { campfire });
         }
 
-        private static NS_QuestTrigger StoryTrigger(string name, Vector3 position)
+        private static NS_QuestTrigger StoryTrigger(string name, Vector3 position) => TriggerBox(name, position).AddComponent<NS_QuestTrigger>();
+
+        /// <summary>A place on the island that the player walks into: a trigger box, four units across, on the QuestTrigger layer.</summary>
+        private static GameObject TriggerBox(string name, Vector3 position)
         {
             var go = new GameObject(name);
             go.layer = LayerMask.NameToLayer("QuestTrigger");
@@ -108,7 +107,7 @@ namespace Example
             var box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.size = new Vector3(4f, 2f, 4f);
-            return go.AddComponent<NS_QuestTrigger>();
+            return go;
         }
 
         /// <summary>Gives each empty text field of a window a text of its own, on a child.</summary>

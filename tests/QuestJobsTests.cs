@@ -1,12 +1,14 @@
 // The quests from the start: the old story's quest triggers and the props and NPCs they switch; the new story's graphs, quest menu, texts and island.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Example;
-using MyScripts.GameCore.CoreHelpers;
 using MyScripts.GameCore;
+using MyScripts.GameCore.CoreHelpers;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.Quests;
+using MyScripts.NewStorySystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,20 +18,31 @@ using Zalbeto.GraphFlow.Runtime;
 
 namespace Game.Tests
 {
-    public class QuestJobsTests : EngineTest
+    public class QuestJobsTests : EngineTest, IDisposable
     {
-        private readonly System.Collections.Generic.List<string> _errors = new System.Collections.Generic.List<string>();
+        private readonly List<string> _errors = new List<string>();
 
         public QuestJobsTests()
         {
-            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) _errors.Add(message + stack); };
+            Application.logMessageReceived += OnLog;
+        }
+
+        void IDisposable.Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            Dispose();
+        }
+
+        private void OnLog(string message, string stack, LogType type)
+        {
+            if (type == LogType.Error || type == LogType.Exception) _errors.Add(message + stack);
         }
 
         private static Transform Player => GameObject.FindWithTag("Player").transform;
 
         private static GraphFlowContainer Quest(int index) => NewStoryQuests()[index];
 
-        private static System.Collections.Generic.List<GraphFlowContainer> NewStoryQuests() => MyScripts.NewStorySystem.NewStorySystemManager.Instance.GetQuestList;
+        private static List<GraphFlowContainer> NewStoryQuests() => NewStorySystemManager.Instance.GetQuestList;
 
         /// <summary>Picks the new story in the menu's story window, then starts a new game in it.</summary>
         private static void StartNewStory(bool portuguese = false)
@@ -67,7 +80,7 @@ namespace Game.Tests
             trigger.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
         }
 
-        private static GameObject Campfire => ((GameObject[])Wire.Get(UnityEngine.Object.FindObjectOfType<MyScripts.NewStorySystem.NS_PropCustomCheck>(), "_propsOnComplete"))[0];
+        private static GameObject Campfire => ((GameObject[])Wire.Get(UnityEngine.Object.FindObjectOfType<NS_PropCustomCheck>(), "_propsOnComplete"))[0];
 
         private static InjectionDialogue Dialogue => UnityEngine.Object.FindObjectOfType<InjectionDialogue>();
 

@@ -34,7 +34,11 @@ namespace UnityEngine
             foreach (GameObject go in s_GameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             s_GameObjects.Clear();
             s_Behaviours.Clear();
-            foreach (ScriptableObject so in s_Assets) so.m_Destroyed = true;
+            foreach (ScriptableObject so in s_Assets.ToArray())
+            {
+                if (!s_PendingAssets.Contains(so)) CallMethod(so, "OnDisable", null, out _);
+                so.m_Destroyed = true;
+            }
             s_Assets.Clear();
             s_PendingAssets.Clear();
             s_Coroutines.Clear();
