@@ -141,6 +141,11 @@ namespace Game.Tests
             Assert.Equal(new[] { "Welcome to the island" }, menu.questListRoot.GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToArray());
             Assert.Equal("Welcome to the island", menu.fieldTitle.text);
             Assert.Contains("Find the trader's stall", menu.fieldDescription.text);
+            Assert.Equal("Welcome to the island", menu.questPinListRoot.transform.GetChild(0).Find("Img-BgTitle/Txt_QuestTitle").GetComponent<TMP_Text>().text);
+            menu.buttonDesactiveQuest.onClick.Invoke();
+            Host.Step(5);
+            Assert.False(Quest(0).data.isPinned);
+            Assert.Equal(0, menu.questPinListRoot.transform.childCount);
             Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
             Assert.Empty(_errors);
         }
