@@ -113,6 +113,8 @@ namespace Example
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
             BuildIslandOutdoors();
+            BuildStoryIsland();
+            BuildOldPier();
         }
 
         /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
@@ -172,8 +174,8 @@ namespace Example
             var quests = Placeholders.Fill(new GameObject("QuestManager").AddComponent<QuestManager>());
             Wire.Set(quests, "gameManager", game);
             Wire.Set(quests, "_multiplayerMatch", match);
-            Wire.Set(quests, "questsList", new List<QuestData> { Content.FirstQuest() });
-            Wire.Set(quests, "_startingQuests", new[] { Content.FirstQuest() });
+            Wire.Set(quests, "questsList", new List<QuestData> { Content.FirstQuest(), Content.PierQuest() });
+            Wire.Set(quests, "_startingQuests", new[] { Content.FirstQuest(), Content.PierQuest() });
 
             Transform home = Point("PlayerHomeSpawn", new Vector3(10f, 0f, 20f));
             var maps = new GameObject("StartingMapsManager").AddComponent<StartingMapsManager>();
@@ -204,8 +206,12 @@ namespace Example
             Placeholders.Fill(game);
             var story = new GameObject("NewStorySystemManager").AddComponent<MyScripts.NewStorySystem.NewStorySystemManager>();
             Wire.Set(story, "_graphFlowManager", Wire.Get(menu, "_graphFlowManager"));
-            Wire.Set(story, "_mainQuestsList", new List<GraphFlowContainer> { MainQuest(), MainQuest() });
-            Wire.Set(story, "_mainQuestsBasicComponents", new List<GraphFlowBasicComponent>(Many<GraphFlowBasicComponent>("MainQuest", 2, story.transform)));
+            Wire.Set(story, "_mainQuestsList", Content.StoryQuests().GetRange(0, 2));
+            var mainQuests = Many<GraphFlowBasicComponent>("MainQuest", 2, story.transform);
+            mainQuests[0].graphFlow = Content.ArrivalTalk();
+            mainQuests[1].graphFlow = Content.SurvivalProgress();
+            Wire.Set(story, "_mainQuestsBasicComponents", new List<GraphFlowBasicComponent>(mainQuests));
+            BuildStory(hud);
             new GameObject("EventSystem", typeof(EventSystem));
             Placeholders.Fill(new GameObject("UiGamePadHelper").AddComponent<UiGamePadHelper>());
             var tutorial = Placeholders.Fill(new GameObject("TutorialSystem").AddComponent<TutorialSystem>());
@@ -214,14 +220,6 @@ namespace Example
             new GameObject("DiaryManager", typeof(DiaryManager));
             BuildHud(hud, menu, game);
             BuildMultiplayer(game, match, menu);
-        }
-
-        /// <summary>A main quest of the new story, with its three task stacks.</summary>
-        private static GraphFlowContainer MainQuest()
-        {
-            var quest = ScriptableObject.CreateInstance<GraphFlowContainer>();
-            quest.data.taskStackDataList.AddRange(new[] { new TaskStackData(), new TaskStackData(), new TaskStackData() });
-            return quest;
         }
 
         /// <summary>The HUD canvas: its windows and the button prefabs its lists are made of.</summary>
@@ -436,6 +434,7 @@ namespace Example
             var player = new GameObject("Player", typeof(PhotonView));
             player.tag = "Player";
             player.layer = GameLayers.Player;
+            player.AddComponent<CapsuleCollider>();
             Placeholders.Fill(player.AddComponent<CharacterHandler>());
             PlayerFishing(player);
             var controller = player.AddComponent<PlayerController>();

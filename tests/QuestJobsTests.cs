@@ -1,0 +1,231 @@
+// The quests from the start: the old story's quest triggers and the props and NPCs they switch; the new story's graphs, quest menu, texts and island.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using MyScripts.GameCore;
+using MyScripts.GameCore.CoreHelpers;
+using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Quests;
+using MyScripts.NewStorySystem;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zalbeto.GraphFlow.DataContainers;
+using Zalbeto.GraphFlow.Runtime;
+
+namespace Game.Tests
+{
+    public class QuestJobsTests : EngineTest, IDisposable
+    {
+        private readonly List<string> _errors = new List<string>();
+
+        public QuestJobsTests()
+        {
+            Application.logMessageReceived += OnLog;
+        }
+
+        void IDisposable.Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            Dispose();
+        }
+
+        private void OnLog(string message, string stack, LogType type)
+        {
+            if (type == LogType.Error || type == LogType.Exception) _errors.Add(message + stack);
+        }
+
+        private static Transform Player => GameObject.FindWithTag("Player").transform;
+
+        private static GraphFlowContainer Quest(int index) => NewStoryQuests()[index];
+
+        private static List<GraphFlowContainer> NewStoryQuests() => NewStorySystemManager.Instance.GetQuestList;
+
+        /// <summary>Picks the new story in the menu's story window, then starts a new game in it.</summary>
+        private static void StartNewStory(bool portuguese = false)
+        {
+            Boot();
+            if (portuguese)
+            {
+                Menu.OpenMenuWindow(5);
+                ((MainMenuData[])Wire.Get(Menu, "uiMenuWindows"))[5].languageOptions.languagesToggle[1].isOn = true;
+                Menu.ApplyOptionsChanges();
+                Host.Step(2);
+            }
+            Menu.StoryWindowShow();
+            Menu.SelectStoryMode(true);
+            ((TMP_InputField)Wire.Get(Menu, "newGamePlayerName")).text = "Mara";
+            foreach (string field in new[] { "newGamePropertyName", "newGameTownName", "newGameRegionName" }) ((TMP_InputField)Wire.Get(Menu, field)).text = "Isle";
+            Menu.CampaignStart();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+        }
+
+        /// <summary>Walks along one axis until the condition holds, then stops.</summary>
+        private static void Walk(string axis, float value, Func<bool> until)
+        {
+            Host.SetAxis(axis, value);
+            Assert.True(Host.StepUntil(until, 1200));
+            Host.SetAxis(axis, 0f);
+            Host.Step();
+        }
+
+        /// <summary>Walks north (or south) into a trigger of the island and lets the physics deliver it.</summary>
+        private static void WalkInto(string triggerName, float direction = 1f)
+        {
+            var trigger = GameObject.Find(triggerName).GetComponent<Collider>();
+            Walk("Vertical", direction, () => trigger.bounds.Contains(Player.position));
+            trigger.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+        }
+
+        private static GameObject Campfire => ((GameObject[])Wire.Get(UnityEngine.Object.FindObjectOfType<NS_PropCustomCheck>(), "_propsOnComplete"))[0];
+
+        private static InjectionDialogue Dialogue => UnityEngine.Object.FindObjectOfType<InjectionDialogue>();
+
+        [Fact]
+        public void PierQuest_ReachingItsTrigger_EndsThePhase_PaysTheReward_SwitchesTheBoatDriftwoodAndTrader()
+        {
+            StartNewGame();
+            Host.StepSeconds(2.5f);
+            CharacterData character = GameManager.Instance.GetPlayerCharacterData;
+            QuestSaveData pier = PlayerManager.Instance.GetSavedDataWorld.GetQuestsList.First(q => q.GetQuestId == 2);
+            Assert.Equal((0, false), (pier.GetPhaseRunning, pier.IsCompleted));
+            var boat = (GameObject)Wire.Get(UnityEngine.Object.FindObjectOfType<QuestCustomProp>(), "propSelected");
+            Assert.False(boat.activeSelf);
+            NpcController trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader);
+            Assert.Equal(0f, Vector3.Distance(new Vector3(30f, 0f, 5f), trader.transform.position), 2);
+            Assert.False(trader.IsControllable);
+            int coins = character.GetCoins, xp = character.GetLevelXpPoints;
+
+            WalkInto("QuestTrigger-OldPier");
+            Assert.Equal(GameState.RunningQuest, GameManager.Instance.GetGameState);
+            Host.Step(5);
+            Assert.Equal("OldPierView", ((Transform)Wire.Get(MyScripts.GameDesign.CameraSystem.CameraController.Instance, "_target")).name);
+            Assert.True(Host.StepUntil(() => pier.IsCompleted, 300));
+
+            Assert.Equal(1, pier.GetPhaseRunning);
+            Assert.Equal(coins + 20, character.GetCoins);
+            Assert.True(character.GetLevelXpPoints > xp || character.GetLevel > 1);
+            Host.Step();
+            Assert.True(boat.activeSelf);
+            Assert.Null(GameObject.Find("OldPierDriftwood"));
+            Assert.Null(GameObject.Find("QuestTrigger-OldPier"));
+            Assert.True(trader.IsControllable);
+            Assert.True(Host.StepUntil(() => Playing, 60));
+            Assert.Empty(_errors);
+        }
+
+        [Fact]
+        public void StoryGraph_DialogueNamesThePlayer_ChoiceStartsTheQuest_QuestMenuListsIt()
+        {
+            StartNewStory();
+            Assert.Equal(GraphFlowState.READY, Quest(0).data.state);
+
+            WalkInto("NS_ArrivalTrigger");
+            Assert.True(Host.StepUntil(() => Dialogue.uiRoot.activeSelf, 120));
+            Assert.Equal("Welcome to the island, <b>Mara</b>! The boat left you just in time.", Dialogue.fieldMessage.text);
+            Dialogue.buttonContinue.onClick.Invoke();
+            Host.Step();
+
+            Assert.True(Dialogue.uiAnswers.activeSelf);
+            Assert.Equal("Mara", Dialogue.fieldTitle.text);
+            Assert.Equal("I'll find it.", Dialogue.fieldOptionALabel.text);
+            Dialogue.buttonOptionA.onClick.Invoke();
+            Host.Step(30);
+
+            Assert.Equal(GraphFlowState.ACTIVE, Quest(0).data.state);
+            Assert.True(Quest(0).data.isPinned);
+            var menu = InjectionQuestMenu.Instance;
+            Assert.Equal(new[] { "Welcome to the island" }, menu.questListRoot.GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToArray());
+            Assert.Equal("Welcome to the island", menu.fieldTitle.text);
+            Assert.Contains("Find the trader's stall", menu.fieldDescription.text);
+            Assert.Equal("Welcome to the island", menu.questPinListRoot.transform.GetChild(0).Find("Img-BgTitle/Txt_QuestTitle").GetComponent<TMP_Text>().text);
+            menu.buttonDesactiveQuest.onClick.Invoke();
+            Host.Step(5);
+            Assert.False(Quest(0).data.isPinned);
+            Assert.Equal(0, menu.questPinListRoot.transform.childCount);
+            Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
+            Assert.Empty(_errors);
+        }
+
+        [Fact]
+        public void StoryGraph_InPortuguese_TheOtherChoiceLeavesTheQuestForLater()
+        {
+            StartNewStory(portuguese: true);
+
+            WalkInto("NS_ArrivalTrigger");
+            Assert.True(Host.StepUntil(() => Dialogue.uiRoot.activeSelf, 120));
+            Assert.Equal("Bem-vindo à ilha, <b>Mara</b>! O barco te deixou bem a tempo.", Dialogue.fieldMessage.text);
+            Dialogue.buttonContinue.onClick.Invoke();
+            Host.Step();
+            Assert.Equal("Agora não.", Dialogue.fieldOptionBLabel.text);
+            Assert.False(Dialogue.buttonOptionC.gameObject.activeSelf);
+            Dialogue.buttonOptionB.onClick.Invoke();
+            Host.Step();
+
+            Assert.Equal("Venha me ver quando estiver instalado.", Dialogue.fieldMessage.text);
+            Dialogue.buttonContinue.onClick.Invoke();
+            Host.Step(30);
+            Assert.Equal(GraphFlowState.READY, Quest(0).data.state);
+            Assert.Empty(InjectionQuestMenu.Instance.questListRoot.GetComponentsInChildren<TMP_Text>());
+            Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
+            Assert.Empty(_errors);
+        }
+
+        /// <summary>Uses an item from the inventory window, as the player clicks its slot and the use button.</summary>
+        private static void UseItem(int itemId)
+        {
+            var hud = GameManager.Instance.GetPlayerHud;
+            hud.PlayerMenusToggle(2);
+            Host.Step();
+            ((MyScripts.GameDesign.Ui.UiItemHandler[])Wire.Get(hud, "uiItemHandlers")).First(h => h.itemSaveData != null && h.itemSaveData.GetItemDataId == itemId).SelectItem(false);
+            hud.UseItem();
+            hud.PlayerMenusToggle(2);
+            Host.Step(60);
+        }
+
+        [Fact]
+        public void NewStory_BeachTriggerStartsTheQuest_TraderWaitsByTheHouse_CampfireOnceDone_KeptAfterContinue()
+        {
+            StartNewStory();
+            GraphFlowContainer survival = Quest(1);
+            GameObject campfire = Campfire;
+            Assert.False(campfire.activeSelf);
+            Transform trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader).transform;
+            Assert.NotEqual(new Vector3(14f, 0f, 20f), trader.position);
+
+            WalkInto("NS_BeachTrigger", -1f);
+            Assert.True(Host.StepUntil(() => survival.data.state == GraphFlowState.ACTIVE, 120));
+            Assert.Equal(new[] { GraphFlowState.DONE, GraphFlowState.STACK_ACTIVE, 0 }, survival.data.taskStackDataList.Select(t => t.state));
+            Assert.True(Host.StepUntil(() => Vector3.Distance(trader.position, new Vector3(14f, 0f, 20f)) < 0.01f, 120));
+
+            WalkInto("NS_ShoreTextTrigger", -1f);
+            Assert.True(Host.StepUntil(() => Dialogue.uiRoot.activeSelf, 120));
+            Assert.Equal(("Mara", "My stomach is growling. An apple would do."), (Dialogue.fieldTitle.text, Dialogue.fieldMessage.text));
+            Dialogue.buttonContinue.onClick.Invoke();
+            Assert.True(Host.StepUntil(() => Playing && !GameObject.Find("NS_ShoreTextTrigger"), 60));
+
+            UseItem(3);
+            Assert.Equal(new[] { GraphFlowState.DONE, GraphFlowState.DONE, GraphFlowState.STACK_ACTIVE }, survival.data.taskStackDataList.Select(t => t.state));
+            Assert.False(campfire.activeSelf);
+            UseItem(4);
+            Assert.Equal(GraphFlowState.DONE, survival.data.state);
+            Assert.True(campfire.activeSelf);
+
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Restart();
+            Menu.SelectProfileSp(0);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            Host.StepSeconds(2f);
+            Assert.Equal(GraphFlowState.DONE, Quest(1).data.state);
+            Assert.Equal(GraphFlowState.READY, Quest(0).data.state);
+            Assert.True(Campfire.activeSelf);
+            Assert.Empty(_errors);
+        }
+    }
+}
