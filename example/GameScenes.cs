@@ -49,6 +49,7 @@ namespace Example
             Host.RegisterScene(IntroStory, BuildIntroStory);
             Host.RegisterScene(Global, BuildGlobal);
             Host.RegisterScene(PlayerIslandScene, BuildPlayerIsland);
+            RegisterRegions();
             // The end-game scene's own scripts are not among these files: it holds its camera only.
             Host.RegisterScene(EndGame, () => new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera");
         }
@@ -111,7 +112,7 @@ namespace Example
             oldAxe.SetResistanceLeft(40f);
             var interior = new GameObject("PlayerHouseInterior");
             interior.SetActive(false);
-            Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
+            Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", BuildIslandWorld(interior, GameManager.Instance.GetPlayerSpawnList[0].SpawnPointsTransform[0].position));
         }
 
         /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
@@ -211,6 +212,7 @@ namespace Example
             Wire.Set(new GameObject("VfxSystem").AddComponent<VfxSystem>(), "_vfxPrefabs", Array.ConvertAll(new int[VfxEffects], i => Host.Prefab(() => new GameObject("Vfx"))));
             new GameObject("DiaryManager", typeof(DiaryManager));
             BuildHud(hud, menu, game);
+            BuildWorldGlobal(game, hud);
         }
 
         /// <summary>A main quest of the new story, with its three task stacks.</summary>
@@ -398,18 +400,19 @@ namespace Example
         /// <summary>One spawn entry per world point, in the enum's order; the player's island loads its sub-scene.</summary>
         private static PlayerSpawnPointData[] SpawnList(Transform home)
         {
-            string[] names = Enum.GetNames(typeof(WorldScenesAndPoints));
             var list = new PlayerSpawnPointData[(int)WorldScenesAndPoints.Lobby01 + 1];
             for (int i = 0; i < list.Length; i++)
             {
+                string name = ((WorldScenesAndPoints)i).ToString();
                 list[i] = new PlayerSpawnPointData
                 {
-                    WorldScenePoint = (WorldScenesAndPoints)i, SceneName = i == 0 ? PlayerIslandScene : "Map-" + names[i], PoiName = names[i], BoatToRePosition = names[i] + "Pier",
-                    Terrains = new[] { new GameObject("Terrain-" + names[i]) },
-                    SpawnPointsTransform = new[] { i == 0 ? home : Point("Spawn-" + names[i], new Vector3(100f * i, 0f, 0f)) },
+                    WorldScenePoint = (WorldScenesAndPoints)i, SceneName = i == 0 ? PlayerIslandScene : "Map-" + name, PoiName = name, BoatToRePosition = name + "Pier",
+                    Terrains = new[] { new GameObject("Terrain-" + name) },
+                    SpawnPointsTransform = new[] { i == 0 ? home : Point("Spawn-" + name, RegionSpawn((WorldScenesAndPoints)i)) },
                     SpawnSceneAmbientType = new[] { SceneAmbientType.Outdoor }
                 };
             }
+            IslandSpawnEntry(list[0], home);
             return list;
         }
 
@@ -430,7 +433,7 @@ namespace Example
         /// <summary>The player's prefab: the character's handler and controller.</summary>
         private static GameObject PlayerPrefab() => Host.Prefab(() =>
         {
-            var player = new GameObject("Player");
+            var player = new GameObject("Player", typeof(CapsuleCollider));
             player.tag = "Player";
             player.layer = GameLayers.Player;
             Placeholders.Fill(player.AddComponent<CharacterHandler>());

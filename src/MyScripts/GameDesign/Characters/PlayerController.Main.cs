@@ -456,6 +456,9 @@ namespace MyScripts.GameDesign.Characters
                 case CharacterInteraction.CheckingATM:
                     GameManager.Instance.Banking_Open(propScriptTemp);
                     break;
+                case CharacterInteraction.OpenCloseObject:
+                    GameManager.Instance.MovePlayerInOrOutPrepare(propScriptTemp.GetDoorLeadsTo, propScriptTemp.GetDoorSpawnId);
+                    break;
                 case CharacterInteraction.Sleeping:
                     GameManager.Instance.PlayerSleepToggle(true);
                     break;
@@ -495,7 +498,11 @@ namespace MyScripts.GameDesign.Characters
                     break;
             }
 
-            StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
+            // A window the interaction opened (sleep, sailing, a door's way in) keeps its own state
+            if (GameManager.Instance.GetGameState == GameState.Playing)
+            {
+                StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
+            }
             characterSystem.SetCharacterInteraction(action, timer, interactionTarget);
             GameManager.Instance.Quest_CheckIfCanCompleteByPlayerInteraction(action);
             interactionTarget = null;

@@ -30,6 +30,12 @@ namespace MyScripts.GameDesign.GameLogic
         [Tooltip("UI canvas that should always face the camera after the prop rotates.")]
         [SerializeField] private Transform _uiToKeepRotation;
 
+        [Header("======== DOOR")]
+        [Tooltip("Where a door or gate leads: the world point...")]
+        [SerializeField] private WorldScenesAndPoints _doorLeadsTo;
+        [Tooltip("...and its spawn point (same index as its interior).")]
+        [SerializeField] private int _doorSpawnId;
+
         [Header("======== TREES")]
         [SerializeField] private bool _isFruitTree;
         [SerializeField, ReadOnly] private bool _isTreeChopped;
@@ -70,6 +76,8 @@ namespace MyScripts.GameDesign.GameLogic
         public PropChatData GetPropChatData => _propChatData;
         public bool CanRebaseOrMove => _canRebaseOrMove;
         public bool IsPlayerHouse => _isPlayerHouse;
+        public WorldScenesAndPoints GetDoorLeadsTo => _doorLeadsTo;
+        public int GetDoorSpawnId => _doorSpawnId;
         public bool GetIsFruitTree => _isFruitTree;
         public bool GetIsTreeChopped => _isTreeChopped;
         public string GetExtraTextForUi => _extraTextForUi;

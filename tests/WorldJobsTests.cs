@@ -1,0 +1,78 @@
+// The world from the start: travel by airship, places discovered, the house door, the bed and the player's vitals.
+using System;
+using System.Linq;
+using Example;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Ui;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class WorldJobsTests : EngineTest
+    {
+        private static GameManager Game => GameManager.Instance;
+        private static PlayerHud Hud => Game.GetPlayerHud;
+        private static Transform Player => GameObject.FindWithTag("Player").transform;
+
+        /// <summary>Walks straight at a point, along the axis it lies on, until within reach of it.</summary>
+        private static void WalkTo(Vector3 target, float reach)
+        {
+            Vector3 to = target - Player.position;
+            string axis = Mathf.Abs(to.x) > Mathf.Abs(to.z) ? "Horizontal" : "Vertical";
+            Host.SetAxis(axis, Mathf.Sign(axis == "Horizontal" ? to.x : to.z));
+            Assert.True(Host.StepUntil(() => Vector3.Distance(target, Player.position) < reach, 1200));
+            Host.SetAxis(axis, 0f);
+        }
+
+        /// <summary>Walks up to the prop of that kind nearest the player and presses the interaction key.</summary>
+        private static void UseProp(InteractionType type)
+        {
+            WalkTo(UnityEngine.Object.FindObjectsOfType<InteractionHandler>().Where(p => p.InteractionType == type)
+                .OrderBy(p => Vector3.Distance(p.transform.position, Player.position)).First().transform.position, 1.2f);
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, true);
+            Host.Step();
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, false);
+            Host.Step();
+        }
+
+        /// <summary>Steps until the flight is over (the airship's flag is cleared last) at that point.</summary>
+        private static bool Arrived(WorldScenesAndPoints point) => Host.StepUntil(() => Playing && Game.GetLastWorldScenePoint == point && !(bool)Wire.Get(Game, "_isUsingAirship"), 3000);
+
+        [Fact]
+        public void Airship_TheFlightTakesTheFare_WithoutItIsRefused_TheWayHomeLandsAtTheIsland()
+        {
+            StartNewGame();
+            var travel = (Button)Wire.Get(Hud, "uiSailingDestinyTravelBtn");
+            int coins = Game.GetPlayerCharacterData.GetCoins;
+            UseProp(InteractionType.SailFromAirship);
+            Assert.Equal(GameState.SailingMenu, Game.GetGameState);
+            Hud.SailingAirshipDestiny();
+            Assert.False(travel.interactable);
+            travel.OnSubmit(null);
+            Host.Step(60);
+            Assert.Equal(GameState.SailingMenu, Game.GetGameState);
+
+            ((TMP_InputField)Wire.Get(Game, "debugCoinsInput")).text = Game.SailingGetAirshipCost().ToString();
+            Game.DebugGiveCoins();
+            Hud.SailingAirshipDestiny();
+            travel.OnSubmit(null);
+            Assert.True(Arrived(WorldScenesAndPoints.Temple));
+            Assert.Equal(coins, Game.GetPlayerCharacterData.GetCoins);
+            Assert.NotNull(GameObject.Find("TemplePier"));
+            Assert.Null(GameObject.Find("PlayerIsland"));
+            Assert.Equal(Game.GetPlayerSpawnList[(int)WorldScenesAndPoints.Temple].SpawnPointsTransform[0].position, Player.position);
+
+            UseProp(InteractionType.SailFromAirship);
+            Hud.SailingAirshipBackHome();
+            travel.OnSubmit(null);
+            Assert.True(Arrived(WorldScenesAndPoints.PlayerIsland));
+            Assert.Equal(coins, Game.GetPlayerCharacterData.GetCoins);
+            Assert.Null(GameObject.Find("TemplePier"));
+            Assert.Equal(Game.GetPlayerSpawnList[0].SpawnPointsTransform[18].position, Player.position);
+        }
+    }
+}
