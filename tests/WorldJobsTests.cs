@@ -74,5 +74,28 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("TemplePier"));
             Assert.Equal(Game.GetPlayerSpawnList[0].SpawnPointsTransform[18].position, Player.position);
         }
+
+        [Fact]
+        public void Place_WalkingInShowsItsName_TheFirstTimeGivesXp_TheSecondNone()
+        {
+            StartNewGame();
+            var place = GameObject.Find("Place-OldLighthouse").GetComponent<Collider>();
+            var character = Game.GetPlayerCharacterData;
+            var newPlace = (GameObject)Wire.Get(Hud, "uiPoiNewPlace");
+            (int, int) xp = (character.GetLevel, character.GetLevelXpPoints);
+            WalkTo(place.transform.position, 0.5f);
+            place.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+            Assert.Contains("Old Lighthouse", ((TMP_Text)Wire.Get(Hud, "uiPoiTriggerMsg")).text);
+            Assert.True(newPlace.activeSelf);
+            Assert.NotEqual(xp, (character.GetLevel, character.GetLevelXpPoints));
+
+            xp = (character.GetLevel, character.GetLevelXpPoints);
+            WalkTo(Game.GetPlayerSpawnList[0].SpawnPointsTransform[0].position, 0.5f);
+            WalkTo(place.transform.position, 0.5f);
+            place.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+            Assert.True(((GameObject)Wire.Get(Hud, "uiPoiTrigger")).activeSelf);
+            Assert.False(newPlace.activeSelf);
+            Assert.Equal(xp, (character.GetLevel, character.GetLevelXpPoints));
+        }
     }
 }
