@@ -97,5 +97,23 @@ namespace Game.Tests
             Assert.False(newPlace.activeSelf);
             Assert.Equal(xp, (character.GetLevel, character.GetLevelXpPoints));
         }
+
+        [Fact]
+        public void HouseDoor_LeadsInsideWithTheInteriorOnAndTheAmbientIndoor_AndOutAgain()
+        {
+            StartNewGame();
+            Assert.Null(GameObject.Find("PlayerHouseInterior"));
+            UseProp(InteractionType.DoorOrGate);
+            Assert.Equal(GameState.GoingInsideOrOutside, Game.GetGameState);
+            Assert.True(Host.StepUntil(() => Playing, 600));
+            Assert.NotNull(GameObject.Find("PlayerHouseInterior"));
+            Assert.Equal(Game.GetPlayerSpawnList[0].SpawnPointsTransform[1].position, Player.position);
+            Assert.Equal(SceneAmbientType.IndoorHouse, Wire.Get(Game, "lastSceneAmbientType"));
+
+            UseProp(InteractionType.DoorOrGate);
+            Assert.True(Host.StepUntil(() => Playing, 600));
+            Assert.Equal(Game.GetPlayerSpawnList[0].SpawnPointsTransform[0].position, Player.position);
+            Assert.Equal(SceneAmbientType.Outdoor, Wire.Get(Game, "lastSceneAmbientType"));
+        }
     }
 }
