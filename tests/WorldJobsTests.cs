@@ -33,6 +33,7 @@ namespace Game.Tests
         {
             WalkTo(UnityEngine.Object.FindObjectsOfType<InteractionHandler>().Where(p => p.InteractionType == type)
                 .OrderBy(p => Vector3.Distance(p.transform.position, Player.position)).First().transform.position, 1.2f);
+            Host.Step(5);
             Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, true);
             Host.Step();
             Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, false);
@@ -114,6 +115,40 @@ namespace Game.Tests
             Assert.True(Host.StepUntil(() => Playing, 600));
             Assert.Equal(Game.GetPlayerSpawnList[0].SpawnPointsTransform[0].position, Player.position);
             Assert.Equal(SceneAmbientType.Outdoor, Wire.Get(Game, "lastSceneAmbientType"));
+        }
+
+        /// <summary>Sleeps the hours chosen on the sleep window's slider and closes the window once awake.</summary>
+        private static void Sleep(int hours)
+        {
+            UseProp(InteractionType.BedToSleep);
+            Assert.Equal(GameState.SleepMode, Game.GetGameState);
+            ((Slider)Wire.Get(Hud, "uiSleepingSlider")).value = hours;
+            Assert.Equal(hours.ToString(), ((TMP_Text)Wire.Get(Hud, "uiSleepingHours")).text);
+            Hud.SleepingHoursConfirm();
+            Assert.True(Host.StepUntil(() => ((GameObject)Wire.Get(Hud, "uiSleepingWokeUpWindow")).activeSelf, 1200));
+            Hud.SleepingHoursCancel();
+        }
+
+        [Fact]
+        public void Bed_SleepsTheHoursChosen_ANightsSleepTurnsTheDayAndSaves_CancelLeavesThePlayerAwake()
+        {
+            StartNewGame();
+            UseProp(InteractionType.BedToSleep);
+            Assert.True(((GameObject)Wire.Get(Hud, "uiSleepingSetUpWindow")).activeSelf);
+            Hud.SleepingHoursCancel();
+            Assert.True(Playing);
+            Assert.False(Game.GetPlayerIsSleeping);
+
+            float hour = Game.GetCurrentTime;
+            Sleep(12);
+            Assert.InRange(Game.GetCurrentTime, hour + 12f, hour + 12.2f);
+            Assert.Equal(1, Game.GetCurrentDate.day);
+            Sleep(12);
+            Assert.Equal(2, Game.GetCurrentDate.day);
+            Assert.True(Playing);
+
+            Restart();
+            Assert.Equal(2, PlayerManager.Instance.GetTempSpSavedWorldData[0].GetCurrentDate.day);
         }
     }
 }

@@ -28,6 +28,8 @@ namespace MyScripts.GameDesign.GameLogic
         [SerializeField] private int _monthsPerYear = 4;
         [Tooltip("Real seconds that one full in-game day lasts.")]
         [SerializeField] private float _fullDayInSeconds = 1440f;
+        [Tooltip("How many times faster the clock runs while the player sleeps.")]
+        [SerializeField] private float _sleepingTimeSpeed = 30f;
         [Tooltip("Hour when the day starts (before it, it is night).")]
         [SerializeField] private float _dayStartHour = 6f;
         [Tooltip("Hour when the night starts.")]
@@ -155,7 +157,7 @@ namespace MyScripts.GameDesign.GameLogic
                 return;
             }
 
-            _currentTimeOfDay += Time.deltaTime * GetFullDayTimeScale / 60f;
+            _currentTimeOfDay += Time.deltaTime * GetFullDayTimeScale / 60f * (_playerSleeping ? _sleepingTimeSpeed : 1f);
 
             bool isClient = CoreManager.Instance != null && CoreManager.Instance.IsMultiplayer && !CoreManager.Instance.IsMasterClient;
             if (_currentTimeOfDay >= _hoursPerDay)
