@@ -4,6 +4,7 @@ using System.Linq;
 using Example;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Ui;
 using TMPro;
 using UnityEngine;
@@ -149,6 +150,36 @@ namespace Game.Tests
 
             Restart();
             Assert.Equal(2, PlayerManager.Instance.GetTempSpSavedWorldData[0].GetCurrentDate.day);
+        }
+
+        [Fact]
+        public void Vitals_HungerAndThirstGrowAndShow_RunningUsesStamina_FaintingCostsCoinsAndWakesAtHome()
+        {
+            StartNewGame();
+            var character = Game.GetPlayerCharacterData;
+            var fills = (Image[])Wire.Get(Hud, "uiBuffersImgToFillList");
+            float hunger = character.GetBuffersList[(int)PlayerBuffs.Hungry], thirst = character.GetBuffersList[(int)PlayerBuffs.Thirsty];
+            Host.Step(185);
+            // One tick a game minute (60 frames): 0.02 hunger and 0.03 thirst each.
+            Assert.InRange(character.GetBuffersList[(int)PlayerBuffs.Hungry] - hunger, 3 * 0.02f - 0.001f, 4 * 0.02f + 0.001f);
+            Assert.InRange(character.GetBuffersList[(int)PlayerBuffs.Thirsty] - thirst, 3 * 0.03f - 0.001f, 4 * 0.03f + 0.001f);
+            Assert.Equal(character.GetBuffersList[(int)PlayerBuffs.Hungry] / 100f, fills[(int)PlayerBuffs.Hungry].fillAmount, 4);
+
+            float stamina = character.GetCurrentStamina;
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionRun, true);
+            WalkTo(Player.position + new Vector3(6f, 0f, 0f), 0.5f);
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionRun, false);
+            Assert.True(character.GetCurrentStamina < stamina);
+
+            // Only a creature's attack or poison hurts the player in play: the damage goes in as they deal it.
+            int coins = character.GetCoins;
+            Game.PlayerUpdateHealth(-character.GetCurrentHealth);
+            Assert.Equal(GameState.PlayerFainted, Game.GetGameState);
+            Assert.True(character.GetCoins < coins);
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            Assert.Equal(Game.GetPlayerSpawnList[0].SpawnPointsTransform[0].position, Player.position);
+            Assert.True(character.GetCurrentHealth > 0f);
+            Assert.NotNull(GameObject.Find("PlayerIsland"));
         }
     }
 }
