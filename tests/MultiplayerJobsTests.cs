@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Zalbeto.GraphFlow.DataContainers;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -123,7 +124,10 @@ namespace Game.Tests
             HostNewGame(newStory: true);
             Host.Step(60);
 
-            Assert.Equal(Enumerable.Range(0, 8).Select(quest => "Online Send_FullQuestData: " + quest + "_0-0-0-0"), _logs.Where(log => log.StartsWith("Online Send_FullQuestData")));
+            List<GraphFlowContainer> quests = Content.StoryQuests();
+            Assert.Equal(8, quests.Count);
+            Assert.Equal(quests.Select((quest, i) => "Online Send_FullQuestData: " + i + "_" + quest.data.state + string.Concat(quest.data.taskStackDataList.Select(stack => "-" + stack.state))),
+                _logs.Where(log => log.StartsWith("Online Send_FullQuestData")));
             Assert.DoesNotContain(_logs, log => log.StartsWith("Online Receive_"));
             Assert.Empty(_errors);
         }
