@@ -1,0 +1,58 @@
+// The global map's parts that the HUD's windows read: the letters in the world, and the rows of the relationships, finance, staff and sailing windows.
+using System;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.GameEvents;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.ItemSystem;
+using MyScripts.GameDesign.Ui;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static partial class GameScenes
+    {
+        /// <summary>The staff window's rows: one per member that can be hired at once.</summary>
+        private const int StaffRows = 3;
+
+        /// <summary>Each letter lies by the house as a prop that is read; the windows get one row per character, transaction, staff member and destination.</summary>
+        private static void BuildWindows(PlayerHud hud, GameEventsManager events)
+        {
+            var letters = new GameObject[Content.Letters().Length];
+            for (int i = 0; i < letters.Length; i++)
+            {
+                letters[i] = new GameObject(Content.Letters()[i].name, typeof(BoxCollider));
+                letters[i].layer = GameLayers.Prop;
+                letters[i].transform.position = new Vector3(8f - 2f * i, 0f, 22f);
+                var chat = Host.NewSerialized<PropChatData>();
+                Wire.Set(chat, "messageDataRef", Content.Letters()[i]);
+                Wire.Set(Wire.Set(letters[i].AddComponent<InteractionHandler>(), "_interactionType", InteractionType.StartChat), "_propChatData", chat);
+            }
+            Wire.Set(events, "_lettersList", Content.Letters());
+            Wire.Set(events, "_letterObjects", letters);
+
+            UiNpcRelationshipBtn[] relationships = Many<UiNpcRelationshipBtn>("Relationship", Enum.GetValues(typeof(CharacterIds)).Length, hud.transform);
+            Array.ForEach(relationships, r => Placeholders.Fill(r));
+            Wire.Set(hud, "uiNpcRelationshipsList", relationships);
+
+            int transactions = Enum.GetValues(typeof(FinanceTransaction)).Length;
+            var finance = (UiFinanceData)Wire.Get(hud, "uiFinanceData");
+            finance.Daily = Many<TextMeshProUGUI>("FinanceDaily", transactions, hud.transform);
+            finance.Monthly = Many<TextMeshProUGUI>("FinanceMonthly", transactions, hud.transform);
+            finance.Yearly = Many<TextMeshProUGUI>("FinanceYearly", transactions, hud.transform);
+
+            var staff = (UiStaffData)Wire.Get(hud, "_uiStaffData");
+            staff.StaffObj = Many<GameObject>("Staff", StaffRows, hud.transform);
+            staff.StaffName = Many<TextMeshProUGUI>("StaffName", StaffRows, hud.transform);
+            staff.StaffSalary = Many<TextMeshProUGUI>("StaffSalary", StaffRows, hud.transform);
+            staff.StaffRole = Many<TextMeshProUGUI>("StaffRole", StaffRows, hud.transform);
+            staff.StaffDropdown = Many<TMP_Dropdown>("StaffJob", StaffRows, hud.transform);
+            staff.StaffFireButton = Many<Button>("StaffFire", StaffRows, hud.transform);
+
+            GameObject[] destinations = Many<GameObject>("SailingDestination", (int)WorldScenesAndPoints.Lobby01, hud.transform);
+            Array.ForEach(destinations, d => Placeholders.Fill(Placeholders.Fill(d.AddComponent<Button>()).gameObject.AddComponent<UiButtonAnimator>()).gameObject.AddComponent<Animator>());
+            Wire.Set(hud, "uiSailingDestinations", destinations);
+        }
+    }
+}

@@ -1,0 +1,97 @@
+// The HUD's windows and the calendar from the start: each top-menu tab, and the day turning over at midnight.
+using System.Linq;
+using Example;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Ui;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class HudWindowsJobsTests : EngineTest
+    {
+        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
+
+        private static string Text(string field) => ((TMP_Text)Wire.Get(Hud, field)).text;
+
+        /// <summary>Clicks a top-menu tab and checks that its window is the one open.</summary>
+        private static void OpenTab(int tab, GameState state, string window)
+        {
+            Hud.PlayerMenusToggle(tab);
+            Host.Step();
+            Assert.Equal(state, GameManager.Instance.GetGameState);
+            Assert.True(((GameObject)Wire.Get(Hud, window)).activeInHierarchy);
+        }
+
+        private static void CloseTab(int tab)
+        {
+            Hud.PlayerMenusToggle(tab);
+            Host.Step();
+            Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
+        }
+
+        [Fact]
+        public void EachTab_OpensItsWindowWithTheGamesFigures_AndClosesBackToPlaying()
+        {
+            StartNewGame();
+            var character = GameManager.Instance.GetPlayerCharacterData;
+
+            OpenTab(1, GameState.StatsMode, "uiStatsWindow");
+            var stats = (UiPlayerStats)Wire.Get(Hud, "uiPlayerStats");
+            Assert.Equal("Mara", stats.playerName.text);
+            Assert.Equal("$ " + character.GetCoins, stats.coins.text);
+            Assert.Equal(character.GetLevel.ToString(), stats.level.text);
+            Assert.StartsWith(character.GetCurrentHealth.ToString("f0") + " / ", stats.health.text);
+            CloseTab(1);
+
+            OpenTab(3, GameState.SkillsMode, "uiSkillsWindow");
+            CloseTab(3);
+            OpenTab(4, GameState.MessagesMode, "uiMessagesWindow");
+            CloseTab(4);
+
+            OpenTab(5, GameState.MapMode, "uiMapWindow");
+            var covers = (GameObject[])Wire.Get(GameManager.Instance, "uiMapsCovers");
+            Assert.True(covers[(int)WorldScenesAndPoints.PlayerIsland].activeSelf);
+            CloseTab(5);
+
+            OpenTab(6, GameState.CalendarMode, "uiCalendarWindow");
+            var days = (UiCalendarHandler[])Wire.Get(Hud, "uiCalendarHandlers");
+            Assert.Same(Content.Calendar().EventsList[0], Wire.Get(days[4], "_gameEventData"));
+            Assert.Same(Content.Calendar().EventsList[1], Wire.Get(days[9], "_gameEventData"));
+            Assert.Null(Wire.Get(days[0], "_gameEventData"));
+            CloseTab(6);
+
+            OpenTab(7, GameState.DiaryMode, "uiDiaryWindow");
+            CloseTab(7);
+
+            OpenTab(8, GameState.RelationshipMode, "uiRelationshipsWindow");
+            var rows = (UiNpcRelationshipBtn[])Wire.Get(Hud, "uiNpcRelationshipsList");
+            Assert.Equal("Elder", ((TMP_Text)Wire.Get(rows[(int)CharacterIds.Elder], "uiNpcName")).text);
+            Assert.True(((GameObject)Wire.Get(rows[(int)CharacterIds.Elder], "uiNpcCover")).activeSelf);
+            CloseTab(8);
+
+            OpenTab(9, GameState.FinanceMode, "uiFinanceWindow");
+            var finance = (UiFinanceData)Wire.Get(Hud, "uiFinanceData");
+            Assert.Equal(System.Enum.GetValues(typeof(FinanceTransaction)).Length, finance.Yearly.Length);
+            Assert.All(finance.Daily.Concat(finance.Monthly).Concat(finance.Yearly), label => Assert.Equal("0", label.text));
+            Assert.Equal(character.GetCoins.ToString(), finance.CoinsLeft.text);
+            CloseTab(9);
+
+            OpenTab(10, GameState.StaffWindowMode, "_uiStaffWindow");
+            var staff = (UiStaffData)Wire.Get(Hud, "_uiStaffData");
+            Assert.All(staff.StaffObj, row => Assert.False(row.activeSelf));
+            Assert.Equal(2, staff.StaffDropdown[0].options.Count);
+            CloseTab(10);
+
+            Host.Step(60);
+            OpenTab(11, GameState.CatalogueWindow, "_uiCatalogueWindow");
+            Hud.Catalogue_ChangePage(-1);
+            Assert.Equal("1 / 2", Text("_uiCataloguePagesCount"));
+            Hud.Catalogue_ChangePage(1);
+            Assert.Equal("2 / 2", Text("_uiCataloguePagesCount"));
+            CloseTab(11);
+        }
+    }
+}
