@@ -2,6 +2,7 @@
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.GameEvents;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.Ui;
 using TMPro;
@@ -93,5 +94,25 @@ namespace Game.Tests
             Assert.Equal("2 / 2", Text("_uiCataloguePagesCount"));
             CloseTab(11);
         }
-    }
+    
+        [Fact]
+        public void Midnight_TurnsTheDay_TheHudDateMovesOn_TheWeatherIsRolled_TheLettersAreChecked()
+        {
+            StartNewGame();
+            Assert.Equal("01/01", Text("uiDateTxt"));
+            var letters = (GameObject[])Wire.Get(GameEventsManager.Instance, "_letterObjects");
+            letters[1].SetActive(false);
+            int rolls = 0;
+            TimeWeatherManager.OnWeatherChanged += () => rolls++;
+
+            // A few game minutes before midnight; a game minute passes each second.
+            GameManager.Instance.DayCycleAdvanceTime(23.95f);
+            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day == 2, 600));
+            Host.Step();
+
+            Assert.Equal("02/01", Text("uiDateTxt"));
+            Assert.Equal(1, rolls);
+            Assert.True(letters[1].activeSelf);
+        }
+}
 }
