@@ -1,4 +1,4 @@
-// The global map's parts that the HUD's windows read: the letters in the world, and the rows of the relationships, finance, staff and sailing windows.
+// The global map's parts that the HUD's windows read: the letters in the world, the closed tutorial window, and the rows of the relationships, finance, staff and sailing windows.
 using System;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.GameEvents;
@@ -17,8 +17,11 @@ namespace Example
         private const int StaffRows = 3;
 
         /// <summary>Each letter lies by the house as a prop that is read; the windows get one row per character, transaction, staff member and destination.</summary>
-        private static void BuildWindows(PlayerHud hud, GameEventsManager events)
+        private static void BuildWindows(PlayerHud hud, GameManager game)
         {
+            // The tutorial window opens when a message comes.
+            ((GameObject)Wire.Get(Wire.Get(game, "tutorialManager"), "_tutorialWindow")).SetActive(false);
+            var events = (GameEventsManager)Wire.Get(game, "_gameEventsManager");
             var letters = new GameObject[Content.Letters().Length];
             for (int i = 0; i < letters.Length; i++)
             {

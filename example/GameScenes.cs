@@ -276,7 +276,7 @@ namespace Example
             Wire.Set(hud, "uiCreationDataList", DataList<UiCreationData>(10, ((GameObject)Wire.Get(hud, "uiCreationWindow")).transform));
             var houseView = new GameObject(Content.PlayerHouse().GetPropIdLinked.ToString());
             houseView.transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
-            BuildWindows(hud, (GameEventsManager)Wire.Get(game, "_gameEventsManager"));
+            BuildWindows(hud, game);
         }
 
         /// <summary>The areas an inventory item is dragged onto: use, delete, drop and repair, with the quantity picker.</summary>

@@ -4,6 +4,7 @@ using Example;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.GameEvents;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Tutorial;
 using MyScripts.GameDesign.Ui;
 using TMPro;
 using UnityEngine;
@@ -113,6 +114,36 @@ namespace Game.Tests
             Assert.Equal("02/01", Text("uiDateTxt"));
             Assert.Equal(1, rolls);
             Assert.True(letters[1].activeSelf);
+        }
+
+        [Fact]
+        public void NewGameWithTutorials_ShowsTheTabTutorialsInOrder_EachAdvancingOnClose()
+        {
+            Boot();
+            ((UnityEngine.UI.Toggle)Wire.Get(Menu, "newGameTutorialToggle")).isOn = true;
+            foreach (string field in new[] { "newGamePlayerName", "newGamePropertyName", "newGameTownName", "newGameRegionName" }) ((TMP_InputField)Wire.Get(Menu, field)).text = "Mara";
+            Menu.CampaignStart();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            var tutorials = (TutorialManager)Wire.Get(GameManager.Instance, "tutorialManager");
+            var window = (GameObject)Wire.Get(tutorials, "_tutorialWindow");
+            var text = (TMP_Text)Wire.Get(tutorials, "_tutorialText");
+            Assert.False(window.activeSelf);
+
+            Hud.PlayerMenusToggle(1);
+            Host.Step();
+            foreach (string id in new[] { "stats_0", "stats_1", "stats_2" })
+            {
+                Assert.True(window.activeSelf);
+                Assert.Equal(CoreManager.Instance.GetLanguageInfo.Language_GetText(id), text.text);
+                tutorials.CloseTutorial();
+            }
+            Assert.False(window.activeSelf);
+            Assert.Equal(GameState.StatsMode, GameManager.Instance.GetGameState);
+
+            CloseTab(1);
+            Hud.PlayerMenusToggle(1);
+            Host.Step();
+            Assert.False(window.activeSelf);
         }
 }
 }

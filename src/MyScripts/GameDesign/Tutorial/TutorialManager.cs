@@ -8,7 +8,8 @@ namespace MyScripts.GameDesign.Tutorial
 {
     /// <summary>
     /// Shows tutorial messages. Queued messages open one at a time while the player is playing
-    /// (the game pauses for them); direct messages open at once without touching the game state.
+    /// (the game pauses for them); direct messages open at once without touching the game state,
+    /// each over the one still open, which shows again when the newer one is closed.
     /// The window's close button calls CloseTutorial.
     /// </summary>
     public class TutorialManager : JokerBehaviour
@@ -24,6 +25,8 @@ namespace MyScripts.GameDesign.Tutorial
         #endregion
 
         private readonly Queue<string> _messagesQueue = new Queue<string>();
+        private readonly Stack<KeyValuePair<string, bool>> _directMessagesBehind = new Stack<KeyValuePair<string, bool>>();
+        private KeyValuePair<string, bool> _openMsg;
         private bool _isOpen;
         private bool _showingDirectMsg;
 
@@ -36,6 +39,7 @@ namespace MyScripts.GameDesign.Tutorial
 
         public void ShowDirectTutorialMsg(string msgId, bool showBackground)
         {
+            if (_isOpen && _showingDirectMsg) _directMessagesBehind.Push(_openMsg);
             _showingDirectMsg = true;
             Open(msgId, showBackground);
         }
@@ -53,6 +57,7 @@ namespace MyScripts.GameDesign.Tutorial
         private void Open(string msgId, bool showBackground)
         {
             _isOpen = true;
+            _openMsg = new KeyValuePair<string, bool>(msgId, showBackground);
             _tutorialText.text = Language_GetTextById(msgId);
             if (_tutorialBackground != null) _tutorialBackground.SetActive(showBackground);
             _tutorialWindow.SetActive(true);
@@ -61,6 +66,12 @@ namespace MyScripts.GameDesign.Tutorial
         public void CloseTutorial()
         {
             if (!_isOpen) return;
+            if (_showingDirectMsg && _directMessagesBehind.Count > 0)
+            {
+                KeyValuePair<string, bool> next = _directMessagesBehind.Pop();
+                Open(next.Key, next.Value);
+                return;
+            }
             _isOpen = false;
             _tutorialWindow.SetActive(false);
             if (_tutorialBackground != null) _tutorialBackground.SetActive(false);
