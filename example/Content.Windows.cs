@@ -1,5 +1,9 @@
-// The letters the HUD's Messages window lists, as their asset files would hold them.
+// The letters the HUD's Messages window lists and the town's Elder, who ends its festival, as their asset files would hold them.
+using System;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Messages;
 using UnityEngine;
 
@@ -25,6 +29,40 @@ namespace Example
             Wire.Set(letter, "characterId", from);
             Wire.Set(letter, "titleCode", code + "_title");
             return Wire.Set(letter, "textCodes", new[] { code + "_0" });
+        }
+
+        private static NpcLogicData s_Elder;
+
+        /// <summary>The town's Elder: a greeting when first met, then his usual line, which on a festival day asks whether the player goes home.</summary>
+        public static NpcLogicData Elder()
+        {
+            if (s_Elder) return s_Elder;
+            s_Elder = ScriptableObject.CreateInstance<NpcLogicData>();
+            s_Elder.name = "Elder";
+            Wire.Set(s_Elder, "npcId", CharacterIds.Elder);
+            Wire.Set(s_Elder, "favoriteFood", Items()[3]);
+            Wire.Set(s_Elder, "chatAvatars", new Sprite[Enum.GetValues(typeof(FaceTextureOrder)).Length]);
+            Wire.Set(s_Elder, "chatDataList", Array.ConvertAll((NpcInteractionResult[])Enum.GetValues(typeof(NpcInteractionResult)), ElderChat));
+            Wire.Set(s_Elder, "npcPrefab", NpcPrefab(s_Elder));
+            return s_Elder;
+        }
+
+        /// <summary>A town NPC's character: it walks, and the player finds it on the Npc layer.</summary>
+        private static GameObject NpcPrefab(NpcLogicData data) => Host.Prefab(() =>
+        {
+            var npc = new GameObject("Npc-" + data.name, typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
+            npc.layer = GameLayers.Npc;
+            Wire.Set(npc.AddComponent<NpcController>(), "_npcLogicData", data);
+            return npc;
+        });
+
+        private static NpcChatData ElderChat(NpcInteractionResult interaction)
+        {
+            var phase = Host.NewSerialized<NpcChatPhase>();
+            Wire.Set(phase, "npcTextCodes", new[] { interaction == NpcInteractionResult.DefaultWaiting ? "waiting" : "hello" });
+            var chat = Host.NewSerialized<NpcChatData>();
+            Wire.Set(chat, "interactionReference", interaction);
+            return Wire.Set(chat, "chatPhases", new[] { phase });
         }
     }
 }

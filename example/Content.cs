@@ -58,13 +58,7 @@ namespace Example
             Wire.Set(s_Trader, "npcId", CharacterIds.Trader);
             Wire.Set(s_Trader, "favoriteFood", Items()[3]);
             Wire.Set(s_Trader, "_birthdayEvent", Calendar().EventsList[1]);
-            Wire.Set(s_Trader, "npcPrefab", Host.Prefab(() =>
-            {
-                var npc = new GameObject("Npc-Trader", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
-                npc.layer = GameLayers.Npc;
-                Wire.Set(npc.AddComponent<NpcController>(), "_npcLogicData", s_Trader);
-                return npc;
-            }));
+            Wire.Set(s_Trader, "npcPrefab", NpcPrefab(s_Trader));
             return s_Trader;
         }
 

@@ -1,6 +1,8 @@
 // The global map's parts that the HUD's windows read: the letters in the world, the closed tutorial window, and the rows of the relationships, finance, staff and sailing windows.
 using System;
+using System.Collections.Generic;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameEvents;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
@@ -19,8 +21,9 @@ namespace Example
         /// <summary>Each letter lies by the house as a prop that is read; the windows get one row per character, transaction, staff member and destination.</summary>
         private static void BuildWindows(PlayerHud hud, GameManager game)
         {
-            // The tutorial window opens when a message comes.
+            // The tutorial window opens when a message comes, the event's prompt when the Elder asks.
             ((GameObject)Wire.Get(Wire.Get(game, "tutorialManager"), "_tutorialWindow")).SetActive(false);
+            ((GameObject)Wire.Get(hud, "_uiGameEventPrompt")).SetActive(false);
             var events = (GameEventsManager)Wire.Get(game, "_gameEventsManager");
             var letters = new GameObject[Content.Letters().Length];
             for (int i = 0; i < letters.Length; i++)
@@ -34,6 +37,17 @@ namespace Example
             }
             Wire.Set(events, "_lettersList", Content.Letters());
             Wire.Set(events, "_letterObjects", letters);
+
+            // The Elder stands in the town square, in the town's NPC list at his id.
+            var npcs = UnityEngine.Object.FindObjectOfType<NpcManager>();
+            var npcList = (List<NpcLogicData>)Wire.Get(npcs, "npcList");
+            var spawns = new List<Transform>((Transform[])Wire.Get(npcs, "npcSpawnStart"));
+            while (npcList.Count <= (int)CharacterIds.Elder) npcList.Add(null);
+            while (spawns.Count < npcList.Count) spawns.Add(Point("NpcSpawn-" + (CharacterIds)spawns.Count, Vector3.zero));
+            npcList[(int)CharacterIds.Elder] = Content.Elder();
+            spawns[(int)CharacterIds.Elder].position = new Vector3(20f, 0f, 5f);
+            Wire.Set(npcs, "npcSpawnStart", spawns.ToArray());
+            ((GameObject)Wire.Get(hud, "uiChatNpcAvatar")).AddComponent<Image>();
 
             UiNpcRelationshipBtn[] relationships = Many<UiNpcRelationshipBtn>("Relationship", Enum.GetValues(typeof(CharacterIds)).Length, hud.transform);
             Array.ForEach(relationships, r => Placeholders.Fill(r));

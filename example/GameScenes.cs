@@ -101,7 +101,7 @@ namespace Example
             }
         }
 
-        /// <summary>The player's island, loaded into the global map: its interiors, one per spawn point.</summary>
+        /// <summary>The player's island, loaded into the global map: its interiors, one per spawn point (the beach by the house has none, then the house).</summary>
         private static void BuildPlayerIsland()
         {
             new GameObject(WorldScenesAndPoints.PlayerIsland + "Pier");
@@ -111,7 +111,7 @@ namespace Example
             oldAxe.SetResistanceLeft(40f);
             var interior = new GameObject("PlayerHouseInterior");
             interior.SetActive(false);
-            Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
+            Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { null, interior });
         }
 
         /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
@@ -407,8 +407,8 @@ namespace Example
                 {
                     WorldScenePoint = (WorldScenesAndPoints)i, SceneName = i == 0 ? PlayerIslandScene : "Map-" + names[i], PoiName = names[i], BoatToRePosition = names[i] + "Pier",
                     Terrains = new[] { new GameObject("Terrain-" + names[i]) },
-                    SpawnPointsTransform = new[] { i == 0 ? home : Point("Spawn-" + names[i], new Vector3(100f * i, 0f, 0f)) },
-                    SpawnSceneAmbientType = new[] { SceneAmbientType.Outdoor }
+                    SpawnPointsTransform = i == 0 ? new[] { home, Point("PlayerHouseInside", new Vector3(10f, 0f, -50f)) } : new[] { Point("Spawn-" + names[i], new Vector3(100f * i, 0f, 0f)) },
+                    SpawnSceneAmbientType = i == 0 ? new[] { SceneAmbientType.Outdoor, SceneAmbientType.IndoorHouse } : new[] { SceneAmbientType.Outdoor }
                 };
             }
             return list;

@@ -2,6 +2,8 @@
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.DiarySystem;
 using MyScripts.GameDesign.GameEvents;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.Tutorial;
@@ -17,6 +19,39 @@ namespace Game.Tests
         private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
 
         private static string Text(string field) => ((TMP_Text)Wire.Get(Hud, field)).text;
+
+        private static Transform Player => GameObject.FindWithTag("Player").transform;
+
+        /// <summary>Sets the clock a few game minutes before midnight (a game minute passes each second) and steps into the next day.</summary>
+        private static void PassMidnight()
+        {
+            int day = GameManager.Instance.GetCurrentDate.day;
+            GameManager.Instance.DayCycleAdvanceTime(23.95f);
+            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 600));
+            Host.Step();
+        }
+
+        /// <summary>Walks up to the Elder in the town square, talks to him and reads his line to its end.</summary>
+        private static void TalkToTheElder()
+        {
+            Vector3 elder = NpcManager.Instance.GetNpcController(CharacterIds.Elder).transform.position;
+            var prompt = (GameObject)Wire.Get(Hud, "uiInteractWindow");
+            Host.SetAxis("Horizontal", Mathf.Sign(elder.x - Player.position.x));
+            Assert.True(Host.StepUntil(() => Mathf.Abs(Player.position.x - elder.x) < 0.1f, 1200));
+            Host.SetAxis("Horizontal", 0f);
+            Host.SetAxis("Vertical", Mathf.Sign(elder.z - Player.position.z));
+            Assert.True(Host.StepUntil(() => prompt.activeSelf, 1200));
+            Host.SetAxis("Vertical", 0f);
+            Host.Step();
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, true);
+            Host.Step();
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, false);
+            Assert.Equal(GameState.RunningNpcChat, GameManager.Instance.GetGameState);
+            Assert.True(Host.StepUntil(() => (bool)Wire.Get(GameManager.Instance, "chatWaitingToContinue"), 600));
+            // The chat window's continue button.
+            GameManager.Instance.ChatContinue();
+            Host.Step();
+        }
 
         /// <summary>Clicks a top-menu tab and checks that its window is the one open.</summary>
         private static void OpenTab(int tab, GameState state, string window)
@@ -39,6 +74,8 @@ namespace Game.Tests
         {
             StartNewGame();
             var character = GameManager.Instance.GetPlayerCharacterData;
+            TalkToTheElder();
+            Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
 
             OpenTab(1, GameState.StatsMode, "uiStatsWindow");
             var stats = (UiPlayerStats)Wire.Get(Hud, "uiPlayerStats");
@@ -66,12 +103,15 @@ namespace Game.Tests
             CloseTab(6);
 
             OpenTab(7, GameState.DiaryMode, "uiDiaryWindow");
+            Assert.Equal(DiaryEntryId.diary_metElder, ((DiaryData)Wire.Get(Hud, "_currentDiaryData")).DiaryId);
             CloseTab(7);
 
             OpenTab(8, GameState.RelationshipMode, "uiRelationshipsWindow");
             var rows = (UiNpcRelationshipBtn[])Wire.Get(Hud, "uiNpcRelationshipsList");
             Assert.Equal("Elder", ((TMP_Text)Wire.Get(rows[(int)CharacterIds.Elder], "uiNpcName")).text);
-            Assert.True(((GameObject)Wire.Get(rows[(int)CharacterIds.Elder], "uiNpcCover")).activeSelf);
+            Assert.False(((GameObject)Wire.Get(rows[(int)CharacterIds.Elder], "uiNpcCover")).activeSelf);
+            Assert.Equal(GameManager.Instance.GetSavedDataWorld.NpcGetFromListByIdType(CharacterIds.Elder).GetRelationshipLevel + "%", ((TMP_Text)Wire.Get(rows[(int)CharacterIds.Elder], "uiNpcText")).text);
+            Assert.True(((GameObject)Wire.Get(rows[(int)CharacterIds.Trader], "uiNpcCover")).activeSelf);
             CloseTab(8);
 
             OpenTab(9, GameState.FinanceMode, "uiFinanceWindow");
@@ -106,10 +146,7 @@ namespace Game.Tests
             int rolls = 0;
             TimeWeatherManager.OnWeatherChanged += () => rolls++;
 
-            // A few game minutes before midnight; a game minute passes each second.
-            GameManager.Instance.DayCycleAdvanceTime(23.95f);
-            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day == 2, 600));
-            Host.Step();
+            PassMidnight();
 
             Assert.Equal("02/01", Text("uiDateTxt"));
             Assert.Equal(1, rolls);
@@ -144,6 +181,34 @@ namespace Game.Tests
             Hud.PlayerMenusToggle(1);
             Host.Step();
             Assert.False(window.activeSelf);
+        }
+
+        [Fact]
+        public void FestivalDay_StartsItsEvent_NotYetKeepsItRunning_FinishingThroughTheElderCountsIt_ResumesTime_AndTakesThePlayerHome()
+        {
+            StartNewGame();
+            var events = GameEventsManager.Instance;
+            while (GameManager.Instance.GetCurrentDate.day < 5) PassMidnight();
+            Assert.True(events.IsEventRunning);
+            Assert.Equal(GameEventType.Event_TownFestival, events.GetGameEventOfTheDay.EventType);
+            float hour = GameManager.Instance.GetCurrentTime;
+            var eventPrompt = (GameObject)Wire.Get(Hud, "_uiGameEventPrompt");
+
+            TalkToTheElder();
+            Assert.True(eventPrompt.activeSelf);
+            Hud.GameEventCancelPrompt();
+            Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
+            Assert.True(events.IsEventRunning);
+            Assert.Equal(hour, GameManager.Instance.GetCurrentTime);
+
+            TalkToTheElder();
+            Hud.GameEventConfirmFinish();
+            Assert.True(Host.StepUntil(() => Playing && Player.position.z < 0f, 600));
+            Assert.False(events.IsEventRunning);
+            Assert.Equal(1, GameManager.Instance.GetSavedDataPlayer.GetGeneralStats[(int)PlayerStat.FestivalsVisited]);
+            Assert.Equal(new Vector3(10f, 0f, -50f), Player.position);
+            Host.Step(60);
+            Assert.True(GameManager.Instance.GetCurrentTime > hour);
         }
 }
 }
