@@ -1,4 +1,4 @@
-// The letters the HUD's Messages window lists and the town's Elder, who ends its festival, as their asset files would hold them.
+// The letters the HUD's Messages window lists, the town's Elder, who ends its festival, and the gamepads' button glyphs, as their asset files would hold them.
 using System;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
@@ -64,5 +64,28 @@ namespace Example
             Wire.Set(chat, "interactionReference", interaction);
             return Wire.Set(chat, "chatPhases", new[] { phase });
         }
+    
+        /// <summary>The glyph of each action's button on each pad family, put in place of the action's code in the HUD's key hints.</summary>
+        public static GamepadSpriteKeys GamepadGlyphs()
+        {
+            var glyphs = ScriptableObject.CreateInstance<GamepadSpriteKeys>();
+            glyphs.gamepadSpriteKeys = new[]
+            {
+                Glyph("[interaction]", "cross", "a", "b"),
+                Glyph("[rebase]", "square", "x", "y"),
+                Glyph("[rotate]", "triangle", "y", "x"),
+                Glyph("[build]", "circle", "b", "a")
+            };
+            return glyphs;
+        }
+
+        private static GamepadSpriteKeys.GamepadSpriteKey Glyph(string code, string playStation, string xbox, string nintendo) => new GamepadSpriteKeys.GamepadSpriteKey
+        {
+            stringReplaceKey = code,
+            dualshockKey = $"<sprite name=\"ps4_{playStation}\">",
+            dualsenseKey = $"<sprite name=\"ps5_{playStation}\">",
+            microsoftKey = $"<sprite name=\"xbox_{xbox}\">",
+            nintendoKey = $"<sprite name=\"switch_{nintendo}\">"
+        };
     }
 }

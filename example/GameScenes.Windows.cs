@@ -48,6 +48,11 @@ namespace Example
             spawns[(int)CharacterIds.Elder].position = new Vector3(20f, 0f, 5f);
             Wire.Set(npcs, "npcSpawnStart", spawns.ToArray());
             ((GameObject)Wire.Get(hud, "uiChatNpcAvatar")).AddComponent<Image>();
+            // The map follows the input in use, as the main menu does; the interaction prompt shows the interaction key, or the pad's button when a gamepad is used.
+            new GameObject("GamepadPlatformSetter", typeof(GamepadPlatformSetter));
+            var interactKey = new GameObject("InteractKey", typeof(RectTransform));
+            interactKey.transform.SetParent(((GameObject)Wire.Get(hud, "uiInteractWindow")).transform, false);
+            Placeholders.Fill(Wire.Set(interactKey.AddComponent<UiDisplayInputKey>(), "_showInteraction", true));
 
             UiNpcRelationshipBtn[] relationships = Many<UiNpcRelationshipBtn>("Relationship", Enum.GetValues(typeof(CharacterIds)).Length, hud.transform);
             Array.ForEach(relationships, r => Placeholders.Fill(r));

@@ -84,7 +84,7 @@ namespace Example
             Wire.Set(menu, "_multiplayerLobby", Placeholders.Fill(Blanks<MultiplayerLobby>("MultiplayerLobby", 1, menuObject)[0]));
             Wire.Set(menu, "loadingScreenPrefab", Host.Prefab(() => Placeholders.Fill(new GameObject("LoadingScreen").AddComponent<LoadingSceneHandler>()).gameObject));
             Placeholders.Fill(menu);
-            foreach (string closed in new[] { "_contentWindowRemap", "_savedGameMsg" }) ((GameObject)Wire.Get(menu, closed)).SetActive(false);
+            foreach (string closed in new[] { "_contentWindowRemap", "_savedGameMsg", "_reviewPromptWindow" }) ((GameObject)Wire.Get(menu, closed)).SetActive(false);
             foreach (MainMenuData window in windows) Placeholders.FillData(window, menuObject.transform);
             foreach (Slider volume in new[] { windows[5].audioOptions.audioVolumeOverall, windows[5].audioOptions.audioVolumeMusic, windows[5].audioOptions.audioVolumeSfx })
             {
@@ -142,7 +142,7 @@ namespace Example
         {
             var core = Placeholders.Fill(new GameObject("CoreManager").AddComponent<CoreManager>());
             Wire.Set(Wire.Get(core, "languageInfo"), "_localizationFileList", new List<TextAsset> { Localization("English"), Localization("Portuguese") });
-            Wire.Set(core, "gamepadSpriteKeys", ScriptableObject.CreateInstance<GamepadSpriteKeys>());
+            Wire.Set(core, "gamepadSpriteKeys", Content.GamepadGlyphs());
             Wire.Set(core, "_isNewStorySetup", true);
 
             GameObject steam = Host.Prefab(() => new GameObject("SteamManager", typeof(SteamManager)));

@@ -210,5 +210,36 @@ namespace Game.Tests
             Host.Step(60);
             Assert.True(GameManager.Instance.GetCurrentTime > hour);
         }
+
+        [Fact]
+        public void GamepadBecomingActive_SwitchesThePlatform_SelectsInTheOpenWindow_AndTheInteractionHintShowsThePadsGlyph()
+        {
+            StartNewGame();
+            var hint = ((GameObject)Wire.Get(Hud, "uiInteractWindow")).GetComponentInChildren<UiDisplayInputKey>(true);
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            Assert.Null(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+
+            Host.SetController(Rewired.ControllerType.Joystick, "DualSense Wireless Controller");
+            Host.Step(3);
+            Assert.Equal(Platform.PS5, GamepadPlatformSetter.SettedPlatformByKey);
+            Assert.True(CoreManager.Instance.GetGamePadActive);
+            GameObject selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+            Assert.Contains(selected.GetComponent<UnityEngine.UI.Button>(), (UnityEngine.UI.Button[])Wire.Get(Hud, "uiInventoryItems"));
+
+            CloseTab(2);
+            Vector3 trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader).transform.position;
+            Host.SetAxis("Horizontal", 1f);
+            Assert.True(Host.StepUntil(() => Player.position.x >= trader.x, 1200));
+            Host.SetAxis("Horizontal", 0f);
+            Host.SetAxis("Vertical", -1f);
+            Assert.True(Host.StepUntil(() => hint.gameObject.activeInHierarchy, 1200));
+            Assert.Equal("<sprite name=\"ps5_cross\">", ((TMP_Text)Wire.Get(hint, "_uiGamepadText")).text);
+
+            Host.SetController(Rewired.ControllerType.Keyboard);
+            Host.Step();
+            Assert.False(CoreManager.Instance.GetGamePadActive);
+            Assert.Equal(CoreManager.Instance.GetInputData.GetKeyNameInteraction, ((TMP_Text)Wire.Get(hint, "_uiText")).text);
+        }
 }
 }

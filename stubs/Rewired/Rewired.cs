@@ -1,4 +1,4 @@
-// Stand-in for Rewired (no input devices here): a player's actions read the button and axis state that Host sets through UnityEngine.Input.
+// Stand-in for Rewired (no input devices here): a player's actions read the button and axis state, and the last active controller the one, that Host sets through UnityEngine.Input.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,10 +40,12 @@ namespace Rewired
             }
         }
 
-        /// <summary>Only the keyboard and mouse exist here; no joystick is ever connected.</summary>
+        /// <summary>The controller used last is the one the host sets (UnityEngine.Host.SetController); the keyboard by default.</summary>
         public sealed class ControllerHelper
         {
-            public ControllerType GetLastActiveControllerType() => ControllerType.Keyboard;
+            internal ControllerType LastActiveType { get; set; } = ControllerType.Keyboard;
+
+            public ControllerType GetLastActiveControllerType() => LastActiveType;
         }
     }
 }

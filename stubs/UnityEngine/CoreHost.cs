@@ -77,6 +77,9 @@ namespace UnityEngine
         public static void SetButton(string name, bool pressed) => Input.SetButton(name, pressed);
 
         public static void SetAxis(string name, float value) => Input.SetAxis(name, value);
+
+        /// <summary>Sets the controller used last (keyboard by default) and the joystick names the engine reports.</summary>
+        public static void SetController(Rewired.ControllerType type, params string[] joystickNames) => Input.SetController(type, joystickNames);
     }
 
     public static class Time

@@ -61,6 +61,7 @@ namespace UnityEngine
             s_Axes.Clear();
             mousePosition = Vector3.zero;
             mouseScrollDelta = Vector2.zero;
+            SetController(Rewired.ControllerType.Keyboard, new string[0]);
         }
 
         public static bool GetKey(KeyCode key) => s_Now.Contains(key);
@@ -69,7 +70,16 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) => s_NowButtons.Contains(name) && !s_BeforeButtons.Contains(name);
         public static bool GetButtonUp(string name) => !s_NowButtons.Contains(name) && s_BeforeButtons.Contains(name);
         public static float GetAxis(string name) => s_Axes.TryGetValue(name, out float v) ? v : 0f;
-        public static string[] GetJoystickNames() => new string[0];
+        public static string[] GetJoystickNames() => (string[])s_JoystickNames.Clone();
+
+        private static string[] s_JoystickNames = new string[0];
+
+        /// <summary>The controller that the host says was used last, and the names of the joysticks connected.</summary>
+        internal static void SetController(Rewired.ControllerType type, string[] joystickNames)
+        {
+            Rewired.ReInput.controllers.LastActiveType = type;
+            s_JoystickNames = joystickNames;
+        }
     }
 
     public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
