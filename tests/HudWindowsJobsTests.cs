@@ -1,4 +1,5 @@
-// The HUD's windows and the calendar from the start: each top-menu tab, and the day turning over at midnight.
+// The HUD's windows, the calendar, letters, tutorials and the gamepad from the start: each top-menu tab, the day turning over at midnight, the festival, the tab tutorials and a pad becoming active.
+using System;
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
@@ -34,21 +35,31 @@ namespace Game.Tests
         /// <summary>Walks up to the Elder in the town square, talks to him and reads his line to its end.</summary>
         private static void TalkToTheElder()
         {
-            Vector3 elder = NpcManager.Instance.GetNpcController(CharacterIds.Elder).transform.position;
+            InteractWith(NpcManager.Instance.GetNpcController(CharacterIds.Elder).transform.position);
+            Assert.Equal(GameState.RunningNpcChat, GameManager.Instance.GetGameState);
+            ReadToTheEnd();
+        }
+
+        /// <summary>Walks to the point's x, then towards it until the interaction prompt shows, and presses the interaction key.</summary>
+        private static void InteractWith(Vector3 target)
+        {
             var prompt = (GameObject)Wire.Get(Hud, "uiInteractWindow");
-            Host.SetAxis("Horizontal", Mathf.Sign(elder.x - Player.position.x));
-            Assert.True(Host.StepUntil(() => Mathf.Abs(Player.position.x - elder.x) < 0.1f, 1200));
+            Host.SetAxis("Horizontal", Mathf.Sign(target.x - Player.position.x));
+            Assert.True(Host.StepUntil(() => Mathf.Abs(Player.position.x - target.x) < 0.1f, 1200));
             Host.SetAxis("Horizontal", 0f);
-            Host.SetAxis("Vertical", Mathf.Sign(elder.z - Player.position.z));
+            Host.SetAxis("Vertical", Mathf.Sign(target.z - Player.position.z));
             Assert.True(Host.StepUntil(() => prompt.activeSelf, 1200));
             Host.SetAxis("Vertical", 0f);
             Host.Step();
             Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, true);
             Host.Step();
             Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, false);
-            Assert.Equal(GameState.RunningNpcChat, GameManager.Instance.GetGameState);
+        }
+
+        /// <summary>Waits for the chat's text to be shown whole and clicks the chat window's continue button.</summary>
+        private static void ReadToTheEnd()
+        {
             Assert.True(Host.StepUntil(() => (bool)Wire.Get(GameManager.Instance, "chatWaitingToContinue"), 600));
-            // The chat window's continue button.
             GameManager.Instance.ChatContinue();
             Host.Step();
         }
@@ -74,6 +85,9 @@ namespace Game.Tests
         {
             StartNewGame();
             var character = GameManager.Instance.GetPlayerCharacterData;
+            InteractWith(((GameObject[])Wire.Get(GameEventsManager.Instance, "_letterObjects"))[0].transform.position);
+            Assert.Equal(GameState.RunningPropChat, GameManager.Instance.GetGameState);
+            ReadToTheEnd();
             TalkToTheElder();
             Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
 
@@ -88,6 +102,10 @@ namespace Game.Tests
             OpenTab(3, GameState.SkillsMode, "uiSkillsWindow");
             CloseTab(3);
             OpenTab(4, GameState.MessagesMode, "uiMessagesWindow");
+            var messages = (UiMsgHandler[])Wire.Get(Hud, "uiMsgsHandlers");
+            Assert.True(messages[0].gameObject.activeSelf);
+            Assert.False(messages[1].gameObject.activeSelf);
+            Assert.Equal("Welcome home", ((TMP_Text)Wire.Get(messages[0], "uiMsgTitle")).text);
             CloseTab(4);
 
             OpenTab(5, GameState.MapMode, "uiMapWindow");
@@ -137,19 +155,24 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void Midnight_TurnsTheDay_TheHudDateMovesOn_TheWeatherIsRolled_TheLettersAreChecked()
+        public void Midnight_TurnsTheDay_TheHudDateMovesOn_TheWeatherIsRolled_ALetterReadIsPutAway_TheOtherStays()
         {
             StartNewGame();
             Assert.Equal("01/01", Text("uiDateTxt"));
             var letters = (GameObject[])Wire.Get(GameEventsManager.Instance, "_letterObjects");
-            letters[1].SetActive(false);
+            InteractWith(letters[0].transform.position);
+            ReadToTheEnd();
+            Assert.True(letters[0].activeSelf);
             int rolls = 0;
-            TimeWeatherManager.OnWeatherChanged += () => rolls++;
+            Action rolled = () => rolls++;
+            TimeWeatherManager.OnWeatherChanged += rolled;
 
             PassMidnight();
+            TimeWeatherManager.OnWeatherChanged -= rolled;
 
             Assert.Equal("02/01", Text("uiDateTxt"));
             Assert.Equal(1, rolls);
+            Assert.False(letters[0].activeSelf);
             Assert.True(letters[1].activeSelf);
         }
 

@@ -439,8 +439,9 @@ namespace MyScripts.GameDesign.Characters
             switch (action)
             {
                 case CharacterInteraction.ChatWithMyself:
-                    StartCoroutine(GameManager.Instance.ChatStartPropChat(propScriptTemp.GetPropChatData, false, false, true));
-                    break;
+                    // A prop that holds a letter is read as that letter. The chat keeps its own state until it is read.
+                    StartCoroutine(GameManager.Instance.ChatStartPropChat(propScriptTemp.GetPropChatData, propScriptTemp.GetPropChatData.GetMessageDataRef != null, false, true));
+                    return;
                 case CharacterInteraction.StorageChecking:
                     GameManager.Instance.StorageStartInteraction(propScriptTemp);
                     break;
