@@ -1,4 +1,4 @@
-// The global map's parts that the HUD's windows read: the letters in the world, the closed tutorial window, and the rows of the relationships, finance, staff and sailing windows.
+// The global map's parts that the HUD's windows read: the letters in the world, the Elder in the town, the closed tutorial window and event prompt, the interaction key hint, and the rows of the relationships, finance, staff and sailing windows.
 using System;
 using System.Collections.Generic;
 using MyScripts.GameCore;
@@ -15,9 +15,6 @@ namespace Example
 {
     public static partial class GameScenes
     {
-        /// <summary>The staff window's rows: one per member that can be hired at once.</summary>
-        private const int StaffRows = 3;
-
         /// <summary>Each letter lies by the house as a prop that is read; the windows get one row per character, transaction, staff member and destination.</summary>
         private static void BuildWindows(PlayerHud hud, GameManager game)
         {
@@ -47,8 +44,9 @@ namespace Example
             npcList[(int)CharacterIds.Elder] = Content.Elder();
             spawns[(int)CharacterIds.Elder].position = new Vector3(20f, 0f, 5f);
             Wire.Set(npcs, "npcSpawnStart", spawns.ToArray());
+            // The chat window shows the speaker's picture.
             ((GameObject)Wire.Get(hud, "uiChatNpcAvatar")).AddComponent<Image>();
-            // The map follows the input in use, as the main menu does; the interaction prompt shows the interaction key, or the pad's button when a gamepad is used.
+            // The game scene follows the input in use, as the main menu does; the interaction prompt shows the interaction key, or the pad's button when a gamepad is used.
             new GameObject("GamepadPlatformSetter", typeof(GamepadPlatformSetter));
             var interactKey = new GameObject("InteractKey", typeof(RectTransform));
             interactKey.transform.SetParent(((GameObject)Wire.Get(hud, "uiInteractWindow")).transform, false);
@@ -64,13 +62,15 @@ namespace Example
             finance.Monthly = Many<TextMeshProUGUI>("FinanceMonthly", transactions, hud.transform);
             finance.Yearly = Many<TextMeshProUGUI>("FinanceYearly", transactions, hud.transform);
 
+            // One staff row per member that can be hired.
+            int staffRows = ((StaffManager)Wire.Get(game, "_staffManager")).GetMaxStaff;
             var staff = (UiStaffData)Wire.Get(hud, "_uiStaffData");
-            staff.StaffObj = Many<GameObject>("Staff", StaffRows, hud.transform);
-            staff.StaffName = Many<TextMeshProUGUI>("StaffName", StaffRows, hud.transform);
-            staff.StaffSalary = Many<TextMeshProUGUI>("StaffSalary", StaffRows, hud.transform);
-            staff.StaffRole = Many<TextMeshProUGUI>("StaffRole", StaffRows, hud.transform);
-            staff.StaffDropdown = Many<TMP_Dropdown>("StaffJob", StaffRows, hud.transform);
-            staff.StaffFireButton = Many<Button>("StaffFire", StaffRows, hud.transform);
+            staff.StaffObj = Many<GameObject>("Staff", staffRows, hud.transform);
+            staff.StaffName = Many<TextMeshProUGUI>("StaffName", staffRows, hud.transform);
+            staff.StaffSalary = Many<TextMeshProUGUI>("StaffSalary", staffRows, hud.transform);
+            staff.StaffRole = Many<TextMeshProUGUI>("StaffRole", staffRows, hud.transform);
+            staff.StaffDropdown = Many<TMP_Dropdown>("StaffJob", staffRows, hud.transform);
+            staff.StaffFireButton = Many<Button>("StaffFire", staffRows, hud.transform);
 
             GameObject[] destinations = Many<GameObject>("SailingDestination", (int)WorldScenesAndPoints.Lobby01, hud.transform);
             Array.ForEach(destinations, d => Placeholders.Fill(Placeholders.Fill(d.AddComponent<Button>()).gameObject.AddComponent<UiButtonAnimator>()).gameObject.AddComponent<Animator>());

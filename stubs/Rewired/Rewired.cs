@@ -1,4 +1,4 @@
-// Stand-in for Rewired (no input devices here): a player's actions read the button and axis state, and the last active controller the one, that Host sets through UnityEngine.Input.
+// Stand-in for Rewired (no input devices here): a player's actions read the button and axis state that Host sets through UnityEngine.Input; the last active controller is the one Host sets (the keyboard by default).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -439,9 +439,9 @@ namespace MyScripts.GameDesign.Characters
             switch (action)
             {
                 case CharacterInteraction.ChatWithMyself:
-                    // A prop that holds a letter is read as that letter. The chat keeps its own state until it is read.
+                    // A prop that holds a letter is read as that letter.
                     StartCoroutine(GameManager.Instance.ChatStartPropChat(propScriptTemp.GetPropChatData, propScriptTemp.GetPropChatData.GetMessageDataRef != null, false, true));
-                    return;
+                    break;
                 case CharacterInteraction.StorageChecking:
                     GameManager.Instance.StorageStartInteraction(propScriptTemp);
                     break;
@@ -496,7 +496,8 @@ namespace MyScripts.GameDesign.Characters
                     break;
             }
 
-            StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
+            // A chat keeps its own state until it is read.
+            if (action != CharacterInteraction.ChatWithMyself) StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
             characterSystem.SetCharacterInteraction(action, timer, interactionTarget);
             GameManager.Instance.Quest_CheckIfCanCompleteByPlayerInteraction(action);
             interactionTarget = null;
