@@ -1,10 +1,13 @@
 // The global map's multiplayer parts: what the match spawns by name from Resources, and the new story's multiplayer handler.
+using System.Collections.Generic;
 using System.Linq;
+using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.Multiplayer;
 using MyScripts.NewStorySystem;
 using Photon.Pun;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Example
 {
@@ -15,7 +18,8 @@ namespace Example
             var player = (GameObject)Wire.Get(game, "playerPrefab");
             Wire.Set(match, "_playerPrefab", player);
             // Registered as each map loads: the content's prefabs outlive an engine reset, Resources do not.
-            foreach (GameObject prefab in Content.Items().Select(item => item.GetPrefab).Append(Content.Trader().GetNpcPrefab).Append(player))
+            var npcs = (List<NpcLogicData>)Wire.Get(Object.FindObjectOfType<NpcManager>(), "npcList");
+            foreach (GameObject prefab in Content.Items().Select(item => item.GetPrefab).Concat(npcs.Where(npc => npc).Select(npc => npc.GetNpcPrefab)).Append(player))
             {
                 Host.RegisterResource(prefab.name, prefab);
             }

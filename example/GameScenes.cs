@@ -102,7 +102,7 @@ namespace Example
             }
         }
 
-        /// <summary>The player's island, loaded into the global map: its interiors, one per spawn point.</summary>
+        /// <summary>The player's island, loaded into the global map: its interiors, one per spawn point (the beach by the house has none, then the house).</summary>
         private static void BuildPlayerIsland()
         {
             new GameObject(WorldScenesAndPoints.PlayerIsland + "Pier");
@@ -279,6 +279,7 @@ namespace Example
             Wire.Set(hud, "uiCreationDataList", DataList<UiCreationData>(10, ((GameObject)Wire.Get(hud, "uiCreationWindow")).transform));
             var houseView = new GameObject(Content.PlayerHouse().GetPropIdLinked.ToString());
             houseView.transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
+            BuildWindows(hud, game);
         }
 
         /// <summary>The areas an inventory item is dragged onto: use, delete, drop and repair, with the quantity picker.</summary>

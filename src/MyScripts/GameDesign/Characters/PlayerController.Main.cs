@@ -467,7 +467,8 @@ namespace MyScripts.GameDesign.Characters
             switch (action)
             {
                 case CharacterInteraction.ChatWithMyself:
-                    StartCoroutine(GameManager.Instance.ChatStartPropChat(propScriptTemp.GetPropChatData, false, false, true));
+                    // A prop that holds a letter is read as that letter.
+                    StartCoroutine(GameManager.Instance.ChatStartPropChat(propScriptTemp.GetPropChatData, propScriptTemp.GetPropChatData.GetMessageDataRef != null, false, true));
                     break;
                 case CharacterInteraction.StorageChecking:
                     GameManager.Instance.StorageStartInteraction(propScriptTemp);
@@ -534,8 +535,8 @@ namespace MyScripts.GameDesign.Characters
                     break;
             }
 
-            // A window the interaction opened (sleep, sailing, a door's way in) keeps its own state
-            if (GameManager.Instance.GetGameState == GameState.Playing)
+            // A window the interaction opened (sleep, sailing, a door's way in) keeps its own state, and a chat its own until it is read
+            if (action != CharacterInteraction.ChatWithMyself && GameManager.Instance.GetGameState == GameState.Playing)
             {
                 StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
             }
