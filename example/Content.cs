@@ -58,6 +58,7 @@ namespace Example
             Wire.Set(s_Trader, "npcId", CharacterIds.Trader);
             Wire.Set(s_Trader, "favoriteFood", Items()[3]);
             Wire.Set(s_Trader, "_birthdayEvent", Calendar().EventsList[1]);
+            TraderDay(s_Trader);
             Wire.Set(s_Trader, "npcPrefab", Host.Prefab(() =>
             {
                 var npc = new GameObject("Npc-Trader", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));

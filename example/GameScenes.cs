@@ -210,6 +210,7 @@ namespace Example
             ((GameObject)Wire.Get(tutorial, "_tipWindow")).SetActive(false);
             Wire.Set(new GameObject("VfxSystem").AddComponent<VfxSystem>(), "_vfxPrefabs", Array.ConvertAll(new int[VfxEffects], i => Host.Prefab(() => new GameObject("Vfx"))));
             new GameObject("DiaryManager", typeof(DiaryManager));
+            BuildTown();
             BuildHud(hud, menu, game);
         }
 
@@ -261,6 +262,7 @@ namespace Example
             Wire.Set(hud, "topMenuButtons", Many<UiButtonAnimator>("TopMenuButton", 12, hud.transform));
             Wire.Set(hud, "uiQuickSlotButtons", Many<Button>("QuickSlotButton", QuickSlots, hud.transform));
             Parts(hud);
+            ChatParts(hud);
             Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
             stats._statsBars = Many<Image>("StatsBar", 10, hud.transform);

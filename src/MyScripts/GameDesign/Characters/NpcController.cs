@@ -39,6 +39,8 @@ namespace MyScripts.GameDesign.Characters
         [SerializeField] private float _marriedWalkRadius = 4f;
         [Tooltip("Seconds a temporary face stays.")]
         [SerializeField] private float _faceTemporaryTime = 3f;
+        [Tooltip("Distance considered near enough the route's place.")]
+        [SerializeField] private float _nearDefaultDistance = 0.1f;
 
         [Header("======== STATE")]
         [SerializeField, ReadOnly] private bool _isControllable = true;
@@ -54,6 +56,8 @@ namespace MyScripts.GameDesign.Characters
 
         private Vector3 _targetToRotateTo;
         private Vector3 _homePosition;
+        private NpcRoutesData _currentRoute;
+        private bool _routeArrived;
 
         private static readonly int AnimMoveSpeed = Animator.StringToHash("MoveSpeed");
         private static readonly int AnimActionId = Animator.StringToHash("ActionId");
@@ -87,6 +91,11 @@ namespace MyScripts.GameDesign.Characters
         {
             // The town's NPC manager keeps each spawned NPC by its id.
             NpcManager.Instance.AddControllerToList(this);
+        }
+
+        private void Update()
+        {
+            HandleDailyRoutes();
         }
         #endregion
 
@@ -208,6 +217,77 @@ namespace MyScripts.GameDesign.Characters
             Vector2 offset = Random.insideUnitCircle * _marriedWalkRadius;
             _agent.isStopped = false;
             _agent.SetDestination(_homePosition + new Vector3(offset.x, 0f, offset.y));
+        }
+        #endregion
+
+        #region Daily Routes
+        /// <summary>
+        /// Follows the route of the current hour: walks to its place, then works or sleeps there as the data says.
+        /// </summary>
+        private void HandleDailyRoutes()
+        {
+            if (_npcLogicData.GetRoutes.Length == 0 || !IsControllable || _inChatWithPlayer || _inChatWithNpc) return;
+
+            NpcRoutesData route = Route_GetByHour(GameManager.Instance.GetCurrentTime);
+            if (route != _currentRoute)
+            {
+                Route_Start(route);
+            }
+
+            AnimationFloat(AnimMoveSpeed, _agent.velocity.magnitude);
+            RotateToNavmeshDirection();
+
+            if (_routeArrived || _agent.pathPending || _agent.remainingDistance > _nearDefaultDistance) return;
+
+            _routeArrived = true;
+            if (System.Array.IndexOf(_npcLogicData.GetWorkingRoutes, route.GetRouteName) != -1)
+            {
+                _isWorking = true;
+            }
+            else if (_isGoingToSleep)
+            {
+                Sleep_Set(true);
+                Sleep_ColliderChange(true);
+            }
+        }
+
+        /// <summary>
+        /// The last route started at or before the hour; before the first one, the day's last route goes on.
+        /// </summary>
+        private NpcRoutesData Route_GetByHour(float hour)
+        {
+            NpcRoutesData found = null, last = null;
+            foreach (NpcRoutesData route in _npcLogicData.GetRoutes)
+            {
+                if (last == null || route.GetHourToStart > last.GetHourToStart) last = route;
+                if (route.GetHourToStart <= hour && (found == null || route.GetHourToStart > found.GetHourToStart)) found = route;
+            }
+
+            return found ?? last;
+        }
+
+        private void Route_Start(NpcRoutesData route)
+        {
+            if (_isSleeping)
+            {
+                Sleep_Set(false);
+                Sleep_ColliderChange(false);
+            }
+
+            _currentRoute = route;
+            _routeArrived = false;
+            _isWorking = false;
+            _isGoingToSleep = route.GetRouteName == _npcLogicData.GetBedParentObject;
+
+            GameObject place = GameObject.Find(route.GetRouteName);
+            if (place == null)
+            {
+                Debug.LogError("NpcController ERROR: no route place found - " + route.GetRouteName);
+                return;
+            }
+
+            _agent.isStopped = false;
+            _agent.SetDestination(place.transform.position);
         }
         #endregion
 
