@@ -102,5 +102,24 @@ namespace Game.Tests
             TalkToTrader();
             Assert.Equal(GameState.RunningNpcChat, GameManager.Instance.GetGameState);
         }
+
+        [Fact]
+        public void TradersDay_AtHisHoursHeSleepsInBed_WalksToWork_AndHome()
+        {
+            StartNewGame();
+            Vector3 Place(string name) => GameObject.Find(name).transform.position;
+            Assert.False(Trader.GetIsSleeping);
+            AtHour(1f, () => Trader.GetIsSleeping);
+            Assert.True(Vector3.Distance(Trader.transform.position, Place(Content.TraderBed)) < 0.2f);
+            Assert.False(Trader.GetComponent<Collider>().enabled);
+
+            AtHour(6f, () => Trader.GetIsWorking);
+            Assert.False(Trader.GetIsSleeping);
+            Assert.True(Vector3.Distance(Trader.transform.position, Place(Content.TraderWork)) < 0.2f);
+
+            AtHour(18f, () => Vector3.Distance(Trader.transform.position, Place(Content.TraderHome)) < 0.2f);
+            Assert.False(Trader.GetIsWorking);
+            Assert.False(Trader.GetIsSleeping);
+        }
     }
 }
