@@ -109,6 +109,7 @@ namespace Example
             var oldAxe = UnityEngine.Object.Instantiate(Content.Items()[5].GetPrefab, new Vector3(16f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
             oldAxe.SetItemData(Content.Items()[5]);
             oldAxe.SetResistanceLeft(40f);
+            IslandGround();
             var interior = new GameObject("PlayerHouseInterior");
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", new[] { interior });
@@ -128,13 +129,18 @@ namespace Example
         /// <summary>The global map: the game manager and its managers, the HUD, the camera, the player's prefab and the spawn points.</summary>
         private static void BuildGlobal()
         {
-            new GameObject("Main Camera", typeof(Camera), typeof(CameraController)).tag = "MainCamera";
+            var camera = new GameObject("Main Camera", typeof(Camera));
+            camera.tag = "MainCamera";
+            // Over the player's home at the controller's offset, looking down on it.
+            camera.transform.SetPositionAndRotation(new Vector3(10f, 10f, 10f), Quaternion.Euler(45f, 0f, 0f));
+            camera.AddComponent<CameraController>();
             Scenes.BuildMenuCanvas();
             var menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
 
             // The HUD comes before the game manager, so it is set up (Start) before the manager's first state change reaches it.
             var hud = new GameObject("PlayerHud").AddComponent<PlayerHud>();
             var managerObject = new GameObject("GameManager");
+            hud.transform.SetParent(managerObject.transform, false);
             var game = managerObject.AddComponent<GameManager>();
             Wire.Set(game, "_mainMenu", menu);
             Wire.Set(game, "_loadingScreenPrefab", LoadingScreen());
@@ -197,8 +203,8 @@ namespace Example
             Wire.Set(game, "playerPrefab", PlayerPrefab());
             Wire.Set(game, "playerBuffLimits", new[] { 85f, 85f, 85f, 85f, 1f, 1f });
             Wire.Set(game, "_playerHouseCreationData", Content.PlayerHouse());
-            Wire.Set(game, "creationDataObjsList", new[] { Content.PlayerHouse() });
             Wire.Set(game, "uiMapsCovers", Many<GameObject>("MapCover", (int)WorldScenesAndPoints.Lobby01, managerObject.transform));
+            BuildProps(game, (PropsManager)Wire.Get(game, "propsManager"));
             Placeholders.Fill(game);
             var story = new GameObject("NewStorySystemManager").AddComponent<MyScripts.NewStorySystem.NewStorySystemManager>();
             Wire.Set(story, "_graphFlowManager", Wire.Get(menu, "_graphFlowManager"));
@@ -278,6 +284,7 @@ namespace Example
             Wire.Set(hud, "uiCreationDataList", DataList<UiCreationData>(10, ((GameObject)Wire.Get(hud, "uiCreationWindow")).transform));
             var houseView = new GameObject(Content.PlayerHouse().GetPropIdLinked.ToString());
             houseView.transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
+            CreationPreviews(houseView.transform.parent);
         }
 
         /// <summary>The areas an inventory item is dragged onto: use, delete, drop and repair, with the quantity picker.</summary>

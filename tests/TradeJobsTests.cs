@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.CameraSystem;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
@@ -18,7 +19,6 @@ namespace Game.Tests
         private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
         private static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
         private static Transform Player => GameObject.FindWithTag("Player").transform;
-        private static readonly List<string> Errors = new List<string>();
 
         private static void Press(string action)
         {
@@ -120,6 +120,82 @@ namespace Game.Tests
             AtHour(18f, () => Vector3.Distance(Trader.transform.position, Place(Content.TraderHome)) < 0.2f);
             Assert.False(Trader.GetIsWorking);
             Assert.False(Trader.GetIsSleeping);
+        }
+
+        /// <summary>Opens build mode by key, picks the creation in its menu, points the mouse at the spot and places it there.</summary>
+        private static InteractionHandler Build(CreationMainType menu, int propId, Vector3 at)
+        {
+            Press(CoreManager.Instance.GetInputData.GetActionCreation);
+            Hud.CreationSubMenuOpen((int)menu);
+            var menus = (UiCreationData[])Wire.Get(Hud, "uiCreationDataList");
+            menus[(int)menu].GetUiContentWindow.transform.Find("Ui-Creation-" + propId).GetComponent<UiCreationSelectHandler>().SelectCreation();
+            Host.StepSeconds(0.5f);
+            Input.mousePosition = CameraController.Instance.GetMyCamera.WorldToScreenPoint(at);
+            Host.Step();
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            GameManager.Instance.CreationModeToggle(false);
+            Host.Step();
+            return UnityEngine.Object.FindObjectsOfType<InteractionHandler>().FirstOrDefault(p => p.IsPlayerOwned && p.GetPrefabInstanceId == propId);
+        }
+
+        /// <summary>Walks along the x axis until the player faces the prop, and presses the interaction key.</summary>
+        private static void Use(InteractionHandler prop)
+        {
+            var controller = Player.GetComponent<PlayerController>();
+            Walk("Horizontal", Mathf.Sign(prop.transform.position.x - Player.position.x), () => (Transform)Wire.Get(controller, "interactionTarget") == prop.transform);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+        }
+
+        private static ItemSaveData Stored(InteractionHandler prop, int itemId) => prop.GetOwnedSaveData.GetStorageItemList.FirstOrDefault(i => i.GetItemDataId == itemId);
+
+        /// <summary>Opens the storage, moves one of the item from the inventory into it, and closes it.</summary>
+        private static void StoreOne(InteractionHandler storage, int itemId)
+        {
+            Use(storage);
+            Assert.Equal(GameState.CheckingStorage, GameManager.Instance.GetGameState);
+            ((UiItemHandler[])Wire.Get(Hud, "uiStorageInventoryHandlers")).First(h => h.itemSaveData?.GetItemDataId == itemId).SelectItem(false);
+            Hud.StorageAddToChest(false);
+            GameManager.Instance.StorageClose();
+            Host.Step();
+        }
+
+        [Fact]
+        public void Storage_ItemsGoInAndOut_AreKeptAfterSaveAndContinue_FoodSpoilsInTheChestButNotInTheFridge()
+        {
+            StartNewGame();
+            InteractionHandler chest = Build(CreationMainType.Essentials, Content.ChestProp, Player.position + new Vector3(3f, 0f, 0f));
+            InteractionHandler fridge = Build(CreationMainType.Essentials, Content.FridgeProp, Player.position + new Vector3(-3f, 0f, 0f));
+            Assert.True(chest.GetComponentStorage && fridge.GetComponentStorage.IsRefrigerator);
+
+            StoreOne(chest, Water);
+            Use(chest);
+            ((UiItemHandler[])Wire.Get(Hud, "uiStorageChestHandlers")).First(h => h.itemSaveData?.GetItemDataId == Water).SelectItem(false);
+            Hud.StorageAddToInventory(true);
+            Assert.Null(Stored(chest, Water));
+            Assert.Equal(1, Character.GetSavedItemByItemId(Water).GetQuantity);
+            GameManager.Instance.StorageClose();
+            Host.Step();
+            StoreOne(chest, Apple);
+            StoreOne(fridge, Apple);
+            Assert.Null(Character.GetSavedItemByItemId(Apple));
+
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Restart();
+            Menu.SelectProfileSp(0);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            var storages = GameManager.Instance.GetSavedDataWorld.GetListOfStoragesCreated;
+            ItemSaveData inChest = storages.First(s => !s.IsRefrigerator).GetStorageItemList.Single(), inFridge = storages.First(s => s.IsRefrigerator).GetStorageItemList.Single();
+            Assert.Equal((Apple, Apple), (inChest.GetItemDataId, inFridge.GetItemDataId));
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<InteractionHandler>().Count(p => p.GetComponentStorage && p.IsPlayerOwned));
+
+            int day = GameManager.Instance.GetCurrentDate.day;
+            GameManager.Instance.DayCycleAdvanceTime(23.99f);
+            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 600));
+            Assert.True(inChest.GetResistanceLeft < inFridge.GetResistanceLeft);
+            Assert.Equal(ItemManager.Instance.GetItemDataById(Apple).GetBaseResistance, inFridge.GetResistanceLeft);
         }
     }
 }

@@ -197,6 +197,7 @@ namespace MyScripts.GameDesign.Characters
             HandleInteractionsInput();
             HandleItemOnHandsInput();
             HandleQuickSlotsInput();
+            HandleCreationInput();
             HandleUi3dMessage();
         }
 
@@ -363,6 +364,15 @@ namespace MyScripts.GameDesign.Characters
                 GameManager.Instance.QuickSlotChangeByAxis(KeyScrollWheel);
             }
         }
+
+        /// <summary>
+        /// The creation key opens build mode; in it the game manager takes the same key to leave.
+        /// </summary>
+        private void HandleCreationInput()
+        {
+            if (!isControllable || isDriving || _isFishing || !KeyInputCreation) return;
+            GameManager.Instance.CreationModeToggle(true);
+        }
         #endregion
 
         #region Stamina And Health
@@ -495,7 +505,12 @@ namespace MyScripts.GameDesign.Characters
                     break;
             }
 
-            StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
+            // A prop's window (storage, crafting, shop, ATM) keeps the state it opened with, not the action's.
+            if (action != CharacterInteraction.StorageChecking && action != CharacterInteraction.CraftingChecking &&
+                action != CharacterInteraction.ShopInteraction && action != CharacterInteraction.CheckingATM)
+            {
+                StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
+            }
             characterSystem.SetCharacterInteraction(action, timer, interactionTarget);
             GameManager.Instance.Quest_CheckIfCanCompleteByPlayerInteraction(action);
             interactionTarget = null;

@@ -1,0 +1,41 @@
+// The scene parts of build mode: the props' prefabs and creations, the previews the build menu places, the island's
+// flat ground the previews stand on, and the player's property where building is allowed.
+using MyScripts.GameCore;
+using MyScripts.GameDesign.GameLogic;
+using UnityEngine;
+
+namespace Example
+{
+    public static partial class GameScenes
+    {
+        private static void BuildProps(GameManager game, PropsManager props)
+        {
+            Wire.Set(props, "_listOfPropsPrefabs", Content.Props());
+            Wire.Set(game, "creationDataObjsList", Content.Creations());
+            Wire.Set(game, "creationHeightAvg", 0f);
+            Wire.Set(game, "_buildExteriorLimitsMin", new Vector3(0f, 0f, 10f));
+            Wire.Set(game, "_buildExteriorLimitsMax", new Vector3(30f, 10f, 40f));
+            Wire.Set(game, "_buildInteriorLimitsMin", new Vector3(0f, -20f, 0f));
+        }
+
+        /// <summary>One preview per creation under the build menu's preview parent, named by its prop id.</summary>
+        private static void CreationPreviews(Transform parent)
+        {
+            for (int id = 1; id < Content.Props().Length; id++)
+            {
+                var preview = new GameObject(id.ToString()).AddComponent<CreationPreVizHandler>();
+                preview.transform.SetParent(parent, false);
+                Wire.Set(preview, "_blockingLayers", (LayerMask)(1 << GameLayers.Prop));
+            }
+        }
+
+        /// <summary>The island's flat ground on the Terrain layer that creations are built on, its top just above the sea (build mode takes no point at sea level).</summary>
+        private static void IslandGround()
+        {
+            var ground = new GameObject("IslandGround", typeof(BoxCollider));
+            ground.layer = GameLayers.Terrain;
+            ground.transform.position = new Vector3(0f, -0.45f, 0f);
+            ground.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+        }
+    }
+}
