@@ -26,7 +26,7 @@ namespace Example
                 Prop("playerHouse", 0, InteractionType.None, null, null),
                 Prop("storageChest", ChestProp, InteractionType.Storage, typeof(PropComponentStorage), null),
                 Prop("fridge", FridgeProp, InteractionType.Storage, typeof(PropComponentStorage), c => Wire.Set(c, "_isRefrigerator", true)),
-                Prop("shopStall", ShopProp, InteractionType.ShopBuilding, typeof(PropComponentShop), null),
+                Prop("shopStall", ShopProp, InteractionType.ShopBuilding, typeof(PropComponentShop), c => Wire.Set(c, "_colorsAvailable", new[] { Color.green, Color.white, Color.gray })),
                 Prop("workbench", WorkbenchProp, InteractionType.Crafting, typeof(PropComponentCrafting), c =>
                 {
                     Wire.Set(c, "_propName", "workbench");
@@ -54,7 +54,7 @@ namespace Example
                 PlayerHouse(),
                 Creation("storageChest", ChestProp, CreationMainType.Essentials, 20, 10),
                 Creation("fridge", FridgeProp, CreationMainType.Essentials, 30, 10),
-                Creation("shopStall", ShopProp, CreationMainType.Shops, 40, 0),
+                Creation("shopStall", ShopProp, CreationMainType.Shops, 40, 6),
                 Creation("workbench", WorkbenchProp, CreationMainType.Workstations, 30, 0),
                 Creation("atm", AtmProp, CreationMainType.Essentials, 150, 0),
                 Creation("pedestal", PedestalProp, CreationMainType.Decoration, 20, 0)

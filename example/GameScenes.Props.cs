@@ -18,6 +18,17 @@ namespace Example
             Wire.Set(game, "_buildInteriorLimitsMin", new Vector3(0f, -20f, 0f));
         }
 
+        /// <summary>The shop window's two top menus (details, items), its open and close animated buttons, three icons and three colour sets (holo, soft, glassy).</summary>
+        private static void ShopParts(MyScripts.GameDesign.Ui.PlayerHud hud)
+        {
+            Wire.Set(hud, "uiShopMenuButton", System.Array.ConvertAll(Many<UnityEngine.UI.Button>("ShopMenuButton", 2, hud.transform), b => Placeholders.Fill(b.gameObject.AddComponent<MyScripts.GameDesign.Ui.UiButtonAnimator>())));
+            foreach (string button in new[] { "uiShopOpenButton", "uiShopCloseButton" }) ((Component)Wire.Get(hud, button)).gameObject.AddComponent<Animator>();
+            Wire.Set(hud, "uiShopIconsSelectOptions", Many<GameObject>("ShopIcon", 3, hud.transform));
+            Wire.Set(hud, "uiShopColorsSelectOptions", Many<GameObject>("ShopColor", 3, hud.transform));
+            Wire.Set(hud, "uiShopColorsImg", Many<UnityEngine.UI.Image>("ShopColorImg", 3, hud.transform));
+            Wire.Set(hud, "uiShopColorButtons", Many<UnityEngine.UI.Button>("ShopColorButton", 3, hud.transform));
+        }
+
         /// <summary>One preview per creation under the build menu's preview parent, named by its prop id.</summary>
         private static void CreationPreviews(Transform parent)
         {

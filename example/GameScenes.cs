@@ -269,6 +269,7 @@ namespace Example
             Wire.Set(hud, "uiQuickSlotButtons", Many<Button>("QuickSlotButton", QuickSlots, hud.transform));
             Parts(hud);
             ChatParts(hud);
+            ShopParts(hud);
             Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
             stats._statsBars = Many<Image>("StatsBar", 10, hud.transform);

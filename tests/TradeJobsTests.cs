@@ -197,5 +197,27 @@ namespace Game.Tests
             Assert.True(inChest.GetResistanceLeft < inFridge.GetResistanceLeft);
             Assert.Equal(ItemManager.Instance.GetItemDataById(Apple).GetBaseResistance, inFridge.GetResistanceLeft);
         }
+
+        [Fact]
+        public void Shop_ItemsPutUpForSale_AreTakenBack()
+        {
+            StartNewGame();
+            InteractionHandler shop = Build(CreationMainType.Shops, Content.ShopProp, Player.position + new Vector3(3f, 0f, 0f));
+            Use(shop);
+            Assert.Equal(GameState.CheckingShop, GameManager.Instance.GetGameState);
+            ((UiItemHandler[])Wire.Get(Hud, "uiShopInventoryHandlers")).First(h => h.itemSaveData?.GetItemDataId == Apple).SelectItem(false);
+            Hud.ShopAddToChest(true);
+            Host.Step();
+            Assert.Null(Character.GetSavedItemByItemId(Apple));
+            Assert.Equal(2, shop.GetOwnedSaveData.GetShopItemList.Single(i => i.GetItemDataId == Apple).GetQuantity);
+
+            ((UiItemHandler[])Wire.Get(Hud, "uiShopChestHandlers")).First(h => h.itemSaveData?.GetItemDataId == Apple).SelectItem(false);
+            Hud.ShopAddToInventory(false);
+            Assert.Equal(1, Character.GetSavedItemByItemId(Apple).GetQuantity);
+            Assert.Equal(1, shop.GetOwnedSaveData.GetShopItemList.Single().GetQuantity);
+            GameManager.Instance.ShopCloseMenu();
+            Host.Step();
+            Assert.True(Playing);
+        }
     }
 }
