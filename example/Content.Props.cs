@@ -30,6 +30,7 @@ namespace Example
                 Prop("workbench", WorkbenchProp, InteractionType.Crafting, typeof(PropComponentCrafting), c =>
                 {
                     Wire.Set(c, "_propName", "workbench");
+                    Wire.Set(c, "_craftTimePerItem", 2f);
                     Wire.Set(c, "_craftableItems", new[] { Items()[6] });
                 }),
                 Prop("atm", AtmProp, InteractionType.BankingAtm, typeof(PropComponentBanking), null),

@@ -29,6 +29,17 @@ namespace Example
             Wire.Set(hud, "uiShopColorButtons", Many<UnityEngine.UI.Button>("ShopColorButton", 3, hud.transform));
         }
 
+        /// <summary>The crafting window's item buttons (each its button, animator and handler) and its item type tabs (all, then one per item type the code reads up to).</summary>
+        private static void CraftingParts(MyScripts.GameDesign.Ui.PlayerHud hud)
+        {
+            Wire.Set(hud, "uiCraftingItems", System.Array.ConvertAll(Many<UnityEngine.UI.Button>("CraftingItem", 10, hud.transform), b =>
+            {
+                Placeholders.Fill(b.gameObject.AddComponent<MyScripts.GameDesign.Ui.UiButtonAnimator>());
+                return Placeholders.Fill(Wire.Set(b.gameObject.AddComponent<MyScripts.GameDesign.Ui.UiCraftingHandler>(), "itemButton", b)).gameObject;
+            }));
+            Wire.Set(hud, "uiCraftingItemTypesBtns", Many<GameObject>("CraftingType", 17, hud.transform));
+        }
+
         /// <summary>One preview per creation under the build menu's preview parent, named by its prop id.</summary>
         private static void CreationPreviews(Transform parent)
         {

@@ -270,6 +270,7 @@ namespace Example
             Parts(hud);
             ChatParts(hud);
             ShopParts(hud);
+            CraftingParts(hud);
             Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
             stats._statsBars = Many<Image>("StatsBar", 10, hud.transform);

@@ -46,7 +46,7 @@ namespace Game.Tests
             Press(CoreManager.Instance.GetInputData.GetActionInteraction);
         }
 
-        private const int Twigs = 1, Apple = 3, Water = 4;
+        private const int Twigs = 1, Fiber = 2, Apple = 3, Water = 4, RepairKit = 6;
 
         private static NpcController Trader => NpcManager.Instance.GetNpcController(CharacterIds.Trader);
 
@@ -138,10 +138,14 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectsOfType<InteractionHandler>().FirstOrDefault(p => p.IsPlayerOwned && p.GetPrefabInstanceId == propId);
         }
 
-        /// <summary>Walks along the x axis until the player faces the prop, and presses the interaction key.</summary>
+        /// <summary>Walks to the prop's row, then along the x axis until the player faces the prop, and presses the interaction key.</summary>
         private static void Use(InteractionHandler prop)
         {
             var controller = Player.GetComponent<PlayerController>();
+            if (Mathf.Abs(prop.transform.position.z - Player.position.z) > 0.1f)
+            {
+                Walk("Vertical", Mathf.Sign(prop.transform.position.z - Player.position.z), () => Mathf.Abs(prop.transform.position.z - Player.position.z) < 0.1f);
+            }
             Walk("Horizontal", Mathf.Sign(prop.transform.position.x - Player.position.x), () => (Transform)Wire.Get(controller, "interactionTarget") == prop.transform);
             Press(CoreManager.Instance.GetInputData.GetActionInteraction);
         }
@@ -218,6 +222,38 @@ namespace Game.Tests
             GameManager.Instance.ShopCloseMenu();
             Host.Step();
             Assert.True(Playing);
+        }
+
+        [Fact]
+        public void Crafting_AtTheWorkbenchTakesTheIngredientsAndGivesTheItem_WithTooFewItIsRefused()
+        {
+            StartNewGame();
+            InteractionHandler bench = Build(CreationMainType.Workstations, Content.WorkbenchProp, Player.position + new Vector3(3f, 0f, 0f));
+            AtHour(6f, () => Trader.GetIsWorking);
+            TalkToTrader();
+            Hud.ChatOptions_SetTrade();
+            Host.Step();
+            BuyFromTrader(Twigs, 2);
+            BuyFromTrader(Fiber, 1);
+            GameManager.Instance.TradeClose();
+            Host.Step();
+
+            Use(bench);
+            Assert.Equal(GameState.CraftingMode, GameManager.Instance.GetGameState);
+            UiCraftingHandler Recipe() => ((GameObject[])Wire.Get(Hud, "uiCraftingItems")).Select(i => i.GetComponent<UiCraftingHandler>()).First(c => c.gameObject.activeSelf);
+            Recipe().SelectItemToCraft();
+            GameManager.Instance.CraftingConfirmBuild();
+            Assert.Null(Character.GetSavedItemByItemId(Twigs));
+            Assert.Null(Character.GetSavedItemByItemId(Fiber));
+            Assert.True(Host.StepUntil(() => bench.GetComponentCrafting.IsCraftFinished, 300));
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.Equal(2, Character.GetItemsInventory.Count(i => i.GetItemDataId == RepairKit));
+
+            Host.StepSeconds(1f);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.Equal(GameState.CraftingMode, GameManager.Instance.GetGameState);
+            Recipe().SelectItemToCraft();
+            Assert.Null(Wire.Get(GameManager.Instance, "craftingItemSelected"));
         }
     }
 }

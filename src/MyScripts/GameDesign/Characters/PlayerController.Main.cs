@@ -455,7 +455,8 @@ namespace MyScripts.GameDesign.Characters
                     GameManager.Instance.StorageStartInteraction(propScriptTemp);
                     break;
                 case CharacterInteraction.CraftingChecking:
-                    GameManager.Instance.CraftingStartInteraction(propScriptTemp);
+                    if (propScriptTemp.GetComponentCrafting.IsCraftFinished) propScriptTemp.GetComponentCrafting.CraftingCollect();
+                    else GameManager.Instance.CraftingStartInteraction(propScriptTemp);
                     break;
                 case CharacterInteraction.ShopInteraction:
                     GameManager.Instance.ShopStartInteraction(propScriptTemp);

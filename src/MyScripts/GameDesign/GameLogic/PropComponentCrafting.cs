@@ -61,6 +61,21 @@ namespace MyScripts.GameDesign.GameLogic
                 _craftingGraphics.SetActive(true);
             }
         }
+
+        /// <summary>
+        /// Hands the finished items to the player and frees the workstation for the next craft.
+        /// </summary>
+        public void CraftingCollect()
+        {
+            GameManager.Instance.InventoryAddItem(_itemCrafting, _totalOutput, _itemCrafting.GetBaseResistance);
+            _itemCrafting = null;
+            if (propScript.GetOwnedSaveData != null)
+            {
+                propScript.GetOwnedSaveData.SetCraftingItem(-1, 0);
+            }
+
+            GameManager.Instance.Online_PropCraftingReset(propScript.GetOwnedIdOrSceneryId);
+        }
         #endregion
     }
 }
