@@ -255,5 +255,30 @@ namespace Game.Tests
             Recipe().SelectItemToCraft();
             Assert.Null(Wire.Get(GameManager.Instance, "craftingItemSelected"));
         }
+
+        [Fact]
+        public void Banking_DepositAndWithdrawAtTheAtm_NoMoreThanTheBalance()
+        {
+            StartNewGame();
+            InteractionHandler atm = Build(CreationMainType.Essentials, Content.AtmProp, Player.position + new Vector3(3f, 0f, 0f));
+            Use(atm);
+            Assert.Equal(GameState.BankingWindow, GameManager.Instance.GetGameState);
+            var amount = (UnityEngine.UI.Slider)Wire.Get(Hud, "_uiBankingSlider");
+            SaveDataPlayer profile = GameManager.Instance.GetSavedDataPlayer;
+            int coins = Character.GetCoins;
+            Hud.Banking_CheckMode(0);
+            amount.value = 30;
+            Hud.Banking_ConfirmTransaction();
+            Assert.Equal((coins - 30, 30), (Character.GetCoins, profile.GetBankCoinsDeposited));
+
+            Hud.Banking_CheckMode(1);
+            amount.value = 100;
+            Hud.Banking_ConfirmTransaction();
+            Assert.Equal((coins, 0), (Character.GetCoins, profile.GetBankCoinsDeposited));
+            Assert.False(((UnityEngine.UI.Button)Wire.Get(Hud, "_uiBankingWithdrawBtn")).interactable);
+            GameManager.Instance.Banking_Close();
+            Host.Step();
+            Assert.True(Playing);
+        }
     }
 }
