@@ -125,21 +125,32 @@ namespace Game.Tests
         /// <summary>Opens build mode by key, picks the creation in its menu, points the mouse at the spot and places it there.</summary>
         private static InteractionHandler Build(CreationMainType menu, int propId, Vector3 at)
         {
-            Press(CoreManager.Instance.GetInputData.GetActionCreation);
-            Hud.CreationSubMenuOpen((int)menu);
-            var menus = (UiCreationData[])Wire.Get(Hud, "uiCreationDataList");
-            menus[(int)menu].GetUiContentWindow.transform.Find("Ui-Creation-" + propId).GetComponent<UiCreationSelectHandler>().SelectCreation();
-            Host.StepSeconds(0.5f);
-            Input.mousePosition = CameraController.Instance.GetMyCamera.WorldToScreenPoint(at);
-            Host.Step();
-            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            SelectCreation(menu, propId);
+            Place(at);
             GameManager.Instance.CreationModeToggle(false);
             Host.Step();
             return UnityEngine.Object.FindObjectsOfType<InteractionHandler>().FirstOrDefault(p => p.IsPlayerOwned && p.GetPrefabInstanceId == propId);
         }
 
-        /// <summary>Walks to the prop's row, then along the x axis until the player faces the prop, and presses the interaction key.</summary>
-        private static void Use(InteractionHandler prop)
+        private static void SelectCreation(CreationMainType menu, int propId)
+        {
+            Press(CoreManager.Instance.GetInputData.GetActionCreation);
+            Hud.CreationSubMenuOpen((int)menu);
+            var menus = (UiCreationData[])Wire.Get(Hud, "uiCreationDataList");
+            menus[(int)menu].GetUiContentWindow.transform.Find("Ui-Creation-" + propId).GetComponent<UiCreationSelectHandler>().SelectCreation();
+            Host.StepSeconds(0.5f);
+        }
+
+        /// <summary>Points the mouse at the spot on the ground and presses the interaction key to place the creation there.</summary>
+        private static void Place(Vector3 at)
+        {
+            Input.mousePosition = CameraController.Instance.GetMyCamera.WorldToScreenPoint(at);
+            Host.Step();
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+        }
+
+        /// <summary>Walks to the prop's row, then along the x axis until the player faces the prop.</summary>
+        private static void Face(InteractionHandler prop)
         {
             var controller = Player.GetComponent<PlayerController>();
             if (Mathf.Abs(prop.transform.position.z - Player.position.z) > 0.1f)
@@ -147,6 +158,11 @@ namespace Game.Tests
                 Walk("Vertical", Mathf.Sign(prop.transform.position.z - Player.position.z), () => Mathf.Abs(prop.transform.position.z - Player.position.z) < 0.1f);
             }
             Walk("Horizontal", Mathf.Sign(prop.transform.position.x - Player.position.x), () => (Transform)Wire.Get(controller, "interactionTarget") == prop.transform);
+        }
+
+        private static void Use(InteractionHandler prop)
+        {
+            Face(prop);
             Press(CoreManager.Instance.GetInputData.GetActionInteraction);
         }
 
@@ -278,6 +294,34 @@ namespace Game.Tests
             Assert.False(((UnityEngine.UI.Button)Wire.Get(Hud, "_uiBankingWithdrawBtn")).interactable);
             GameManager.Instance.Banking_Close();
             Host.Step();
+            Assert.True(Playing);
+        }
+
+        [Fact]
+        public void BuildMode_OpenedByKey_PlacesAPricedCreation_RefusesOneBeyondTheCoins_MovesAPropByTheRebaseKey()
+        {
+            StartNewGame();
+            int coins = Character.GetCoins;
+            Vector3 spot = Player.position + new Vector3(3f, 0f, 0f);
+            InteractionHandler atm = Build(CreationMainType.Essentials, Content.AtmProp, spot);
+            Assert.Equal(coins - Content.Creations()[Content.AtmProp].GetCoinsRequired, Character.GetCoins);
+            Assert.True(Vector3.Distance(spot, atm.transform.position) < 0.1f);
+            PropSaveData saved = GameManager.Instance.GetSavedDataWorld.GetListOfPropsCreated.Single(p => p.GetPrefabId == Content.AtmProp);
+            Assert.Same(saved, atm.GetOwnedSaveData);
+
+            SelectCreation(CreationMainType.Essentials, Content.AtmProp);
+            Assert.Equal(GameState.CreationMode, GameManager.Instance.GetGameState);
+            GameManager.Instance.CreationModeToggle(false);
+            Host.Step();
+
+            coins = Character.GetCoins;
+            Face(atm);
+            Press(CoreManager.Instance.GetInputData.GetActionRebase);
+            Assert.Equal(GameState.CreationBuild, GameManager.Instance.GetGameState);
+            Place(spot + new Vector3(0f, 0f, -3f));
+            Assert.True(Vector3.Distance(spot + new Vector3(0f, 0f, -3f), atm.transform.position) < 0.1f);
+            Assert.True(Vector3.Distance(atm.transform.position, saved.GetPosition()) < 0.1f);
+            Assert.Equal(coins, Character.GetCoins);
             Assert.True(Playing);
         }
     }
