@@ -29,7 +29,7 @@ namespace Example
             Wire.Set(hud, "uiShopColorButtons", Many<UnityEngine.UI.Button>("ShopColorButton", 3, hud.transform));
         }
 
-        /// <summary>The crafting window's item buttons (each its button, animator and handler) and its item type tabs (all, then one per item type the code reads up to).</summary>
+        /// <summary>The crafting window's item buttons (each its button, animator and handler), its item type tabs (all, then one per item type the code reads up to) and its output window's selection background.</summary>
         private static void CraftingParts(MyScripts.GameDesign.Ui.PlayerHud hud)
         {
             Wire.Set(hud, "uiCraftingItems", System.Array.ConvertAll(Many<UnityEngine.UI.Button>("CraftingItem", 10, hud.transform), b =>
@@ -38,6 +38,7 @@ namespace Example
                 return Placeholders.Fill(Wire.Set(b.gameObject.AddComponent<MyScripts.GameDesign.Ui.UiCraftingHandler>(), "itemButton", b)).gameObject;
             }));
             Wire.Set(hud, "uiCraftingItemTypesBtns", Many<GameObject>("CraftingType", 17, hud.transform));
+            Placeholders.Fill(((GameObject)Wire.Get(hud, "uiCraftingOutputWindow")).AddComponent<UIBackgroundSelection>());
         }
 
         /// <summary>One preview per creation under the build menu's preview parent, named by its prop id.</summary>

@@ -324,5 +324,32 @@ namespace Game.Tests
             Assert.Equal(coins, Character.GetCoins);
             Assert.True(Playing);
         }
+
+        [Fact]
+        public void Museum_TheItemInHandsGoesOnThePedestalAndIsKept_WithEmptyHandsItIsRefused()
+        {
+            StartNewGame();
+            InteractionHandler pedestal = Build(CreationMainType.Decoration, Content.PedestalProp, Player.position + new Vector3(3f, 0f, 0f));
+            var prompt = (GameObject)Wire.Get(Hud, "_uiPedestalWindow");
+            Face(pedestal);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.False(prompt.activeSelf);
+            Assert.Empty(GameManager.Instance.GetSavedDataWorld.GetListOfPedestals);
+
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            ((UiItemHandler[])Wire.Get(Hud, "uiItemHandlers")).First(h => h.itemSaveData?.GetItemDataId == Apple).SelectItem(false);
+            Press(CoreManager.Instance.GetInputData.GetActionQuickSlot(1));
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            Press(CoreManager.Instance.GetInputData.GetActionQuickSlot(1));
+            Host.StepSeconds(1f);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.True(prompt.activeSelf);
+            Hud.PedestalConfirmFinish();
+            Assert.Equal(1, Character.GetSavedItemByItemId(Apple).GetQuantity);
+            Assert.Equal(Apple, GameManager.Instance.GetSavedDataWorld.GetListOfPedestals.Single().GetItemIdSaved);
+            Assert.True(Playing);
+        }
     }
 }

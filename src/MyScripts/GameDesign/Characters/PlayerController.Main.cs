@@ -506,9 +506,10 @@ namespace MyScripts.GameDesign.Characters
                     break;
             }
 
-            // A prop's window (storage, crafting, shop, ATM) keeps the state it opened with, not the action's.
+            // A prop's window (storage, crafting, shop, ATM, pedestal) keeps the state it opened with, not the action's.
             if (action != CharacterInteraction.StorageChecking && action != CharacterInteraction.CraftingChecking &&
-                action != CharacterInteraction.ShopInteraction && action != CharacterInteraction.CheckingATM)
+                action != CharacterInteraction.ShopInteraction && action != CharacterInteraction.CheckingATM &&
+                action != CharacterInteraction.PedestalCheck)
             {
                 StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
             }
