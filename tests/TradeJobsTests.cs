@@ -1,6 +1,5 @@
 // Trade with the trader and his day, storage, the player's shop, crafting, banking, build mode and the museum, from the start.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
@@ -16,6 +15,9 @@ namespace Game.Tests
 {
     public class TradeJobsTests : EngineTest
     {
+        private const int Twigs = 1, Fiber = 2, Apple = 3, Water = 4, RepairKit = 6;
+
+        private static NpcController Trader => NpcManager.Instance.GetNpcController(CharacterIds.Trader);
         private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
         private static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
         private static Transform Player => GameObject.FindWithTag("Player").transform;
@@ -40,15 +42,11 @@ namespace Game.Tests
         private static void TalkToTrader()
         {
             var prompt = (GameObject)Wire.Get(Hud, "uiInteractWindow");
-            Vector3 trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader).transform.position;
+            Vector3 trader = Trader.transform.position;
             Walk("Horizontal", 1f, () => Player.position.x >= trader.x);
             Walk("Vertical", -1f, () => prompt.activeSelf);
             Press(CoreManager.Instance.GetInputData.GetActionInteraction);
         }
-
-        private const int Twigs = 1, Fiber = 2, Apple = 3, Water = 4, RepairKit = 6;
-
-        private static NpcController Trader => NpcManager.Instance.GetNpcController(CharacterIds.Trader);
 
         private static UnityEngine.UI.Slider TradeQuantity => (UnityEngine.UI.Slider)Wire.Get(Hud, "_uiTradeQtySlider");
 
@@ -97,9 +95,10 @@ namespace Game.Tests
 
             GameManager.Instance.TradeClose();
             Host.Step();
-            AtHour(18f, () => !Trader.GetIsWorking);
-            Player.position = Trader.transform.position + new Vector3(0f, 0f, 4f);
-            TalkToTrader();
+            AtHour(18f, () => Vector3.Distance(Trader.transform.position, GameObject.Find(Content.TraderHome).transform.position) < 0.2f);
+            Assert.False(Trader.GetIsWorking);
+            Walk("Vertical", 1f, () => ((GameObject)Wire.Get(Hud, "uiInteractWindow")).activeSelf);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
             Assert.Equal(GameState.RunningNpcChat, GameManager.Instance.GetGameState);
         }
 
