@@ -60,6 +60,7 @@ namespace Example
             Wire.Set(s_Trader, "npcId", CharacterIds.Trader);
             Wire.Set(s_Trader, "favoriteFood", Items()[3]);
             Wire.Set(s_Trader, "_birthdayEvent", Calendar().EventsList[1]);
+            TraderDay(s_Trader);
             Wire.Set(s_Trader, "npcPrefab", NpcPrefab(s_Trader));
             return s_Trader;
         }

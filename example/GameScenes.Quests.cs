@@ -7,7 +7,7 @@ namespace Example
 {
     public static partial class GameScenes
     {
-        /// <summary>The old pier, north of the house: reaching it ends the pier quest; the trader keeps to his stall, driftwood lies on it until then and a boat comes after.</summary>
+        /// <summary>The old pier, north of the house: reaching it ends the pier quest; the Elder keeps to the square, driftwood lies on it until then and a boat comes after.</summary>
         private static void BuildOldPier()
         {
             GameObject trigger = TriggerBox("QuestTrigger-OldPier", new Vector3(10f, 0f, 32f));
@@ -28,12 +28,12 @@ namespace Example
             Wire.Set(boat, "disableTheProp", true);
             Wire.Set(boat, "_dontSearchIfDestroy", true);
 
-            var trader = new GameObject("QuestCustomNpc-TraderAtThePier").AddComponent<QuestCustomNpc>();
-            foreach (string field in new[] { "questIdOnStart", "questIdOnEnd" }) Wire.Set(trader, field, 2);
-            Wire.Set(trader, "questPhaseOnStart", 0);
-            Wire.Set(trader, "questPhaseOnEnd", 1);
-            Wire.Set(trader, "npcToGet", CharacterIds.Trader);
-            Wire.Set(trader, "positionToMoveNpc", Point("TraderStall", new Vector3(30f, 0f, 5f)));
+            var elder = new GameObject("QuestCustomNpc-ElderInTheSquare").AddComponent<QuestCustomNpc>();
+            foreach (string field in new[] { "questIdOnStart", "questIdOnEnd" }) Wire.Set(elder, field, 2);
+            Wire.Set(elder, "questPhaseOnStart", 0);
+            Wire.Set(elder, "questPhaseOnEnd", 1);
+            Wire.Set(elder, "npcToGet", CharacterIds.Elder);
+            Wire.Set(elder, "positionToMoveNpc", Point("ElderSquare", new Vector3(20f, 0f, 5f)));
         }
     }
 }

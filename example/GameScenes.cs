@@ -110,6 +110,7 @@ namespace Example
             var oldAxe = UnityEngine.Object.Instantiate(Content.Items()[5].GetPrefab, new Vector3(16f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
             oldAxe.SetItemData(Content.Items()[5]);
             oldAxe.SetResistanceLeft(40f);
+            IslandGround();
             var interior = new GameObject("PlayerHouseInterior");
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", BuildIslandWorld(interior, GameManager.Instance.GetPlayerSpawnList[0].SpawnPointsTransform[0].position));
@@ -132,13 +133,18 @@ namespace Example
         /// <summary>The global map: the game manager and its managers, the HUD, the camera, the player's prefab and the spawn points.</summary>
         private static void BuildGlobal()
         {
-            new GameObject("Main Camera", typeof(Camera), typeof(CameraController)).tag = "MainCamera";
+            var camera = new GameObject("Main Camera", typeof(Camera));
+            camera.tag = "MainCamera";
+            // Over the player's home at the controller's offset, looking down on it.
+            camera.transform.SetPositionAndRotation(new Vector3(10f, 10f, 10f), Quaternion.Euler(45f, 0f, 0f));
+            camera.AddComponent<CameraController>();
             Scenes.BuildMenuCanvas();
             var menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
 
             // The HUD comes before the game manager, so it is set up (Start) before the manager's first state change reaches it.
             var hud = new GameObject("PlayerHud").AddComponent<PlayerHud>();
             var managerObject = new GameObject("GameManager");
+            hud.transform.SetParent(managerObject.transform, false);
             var game = managerObject.AddComponent<GameManager>();
             Wire.Set(game, "_mainMenu", menu);
             Wire.Set(game, "_loadingScreenPrefab", LoadingScreen());
@@ -202,8 +208,8 @@ namespace Example
             Wire.Set(game, "playerPrefab", PlayerPrefab());
             Wire.Set(game, "playerBuffLimits", new[] { 85f, 85f, 85f, 85f, 1f, 1f });
             Wire.Set(game, "_playerHouseCreationData", Content.PlayerHouse());
-            Wire.Set(game, "creationDataObjsList", new[] { Content.PlayerHouse() });
             Wire.Set(game, "uiMapsCovers", Many<GameObject>("MapCover", (int)WorldScenesAndPoints.Lobby01, managerObject.transform));
+            BuildProps(game, (PropsManager)Wire.Get(game, "propsManager"));
             Placeholders.Fill(game);
             var story = new GameObject("NewStorySystemManager").AddComponent<MyScripts.NewStorySystem.NewStorySystemManager>();
             Wire.Set(story, "_graphFlowManager", Wire.Get(menu, "_graphFlowManager"));
@@ -219,6 +225,7 @@ namespace Example
             ((GameObject)Wire.Get(tutorial, "_tipWindow")).SetActive(false);
             Wire.Set(new GameObject("VfxSystem").AddComponent<VfxSystem>(), "_vfxPrefabs", Array.ConvertAll(new int[VfxEffects], i => Host.Prefab(() => new GameObject("Vfx"))));
             new GameObject("DiaryManager", typeof(DiaryManager));
+            BuildTown();
             BuildHud(hud, menu, game);
             BuildMultiplayer(game, match, menu);
             BuildWorldGlobal(game, hud);
@@ -264,6 +271,9 @@ namespace Example
             Wire.Set(hud, "topMenuButtons", Many<UiButtonAnimator>("TopMenuButton", 12, hud.transform));
             Wire.Set(hud, "uiQuickSlotButtons", Many<Button>("QuickSlotButton", QuickSlots, hud.transform));
             Parts(hud);
+            ChatParts(hud);
+            ShopParts(hud);
+            CraftingParts(hud);
             Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
             stats._statsBars = Many<Image>("StatsBar", 10, hud.transform);
@@ -280,6 +290,7 @@ namespace Example
             var houseView = new GameObject(Content.PlayerHouse().GetPropIdLinked.ToString());
             houseView.transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
             BuildWindows(hud, game);
+            CreationPreviews(houseView.transform.parent);
         }
 
         /// <summary>The areas an inventory item is dragged onto: use, delete, drop and repair, with the quantity picker.</summary>

@@ -85,7 +85,7 @@ namespace Game.Tests
         private static InjectionDialogue Dialogue => UnityEngine.Object.FindObjectOfType<InjectionDialogue>();
 
         [Fact]
-        public void PierQuest_ReachingItsTrigger_EndsThePhase_PaysTheReward_SwitchesTheBoatDriftwoodAndTrader()
+        public void PierQuest_ReachingItsTrigger_EndsThePhase_PaysTheReward_SwitchesTheBoatDriftwoodAndElder()
         {
             StartNewGame();
             Host.StepSeconds(2.5f);
@@ -94,9 +94,9 @@ namespace Game.Tests
             Assert.Equal((0, false), (pier.GetPhaseRunning, pier.IsCompleted));
             var boat = (GameObject)Wire.Get(UnityEngine.Object.FindObjectOfType<QuestCustomProp>(), "propSelected");
             Assert.False(boat.activeSelf);
-            NpcController trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader);
-            Assert.Equal(0f, Vector3.Distance(new Vector3(30f, 0f, 5f), trader.transform.position), 2);
-            Assert.False(trader.IsControllable);
+            NpcController elder = NpcManager.Instance.GetNpcController(CharacterIds.Elder);
+            Assert.Equal(0f, Vector3.Distance(new Vector3(20f, 0f, 5f), elder.transform.position), 2);
+            Assert.False(elder.IsControllable);
             int coins = character.GetCoins, xp = character.GetLevelXpPoints;
 
             WalkInto("QuestTrigger-OldPier");
@@ -112,7 +112,7 @@ namespace Game.Tests
             Assert.True(boat.activeSelf);
             Assert.Null(GameObject.Find("OldPierDriftwood"));
             Assert.Null(GameObject.Find("QuestTrigger-OldPier"));
-            Assert.True(trader.IsControllable);
+            Assert.True(elder.IsControllable);
             Assert.True(Host.StepUntil(() => Playing, 60));
             Assert.Empty(_errors);
         }

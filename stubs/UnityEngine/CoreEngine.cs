@@ -20,6 +20,7 @@ namespace UnityEngine
         private static readonly Assembly s_StubAssembly = typeof(Engine).Assembly;
         private static int s_DeferDepth;
         private static readonly List<ScriptableObject> s_PendingAssets = new List<ScriptableObject>();
+        private static readonly List<GameObject> s_Prefabs = new List<GameObject>();
 
         private class InvokeEntry
         {
@@ -41,6 +42,12 @@ namespace UnityEngine
             }
             s_Assets.Clear();
             s_PendingAssets.Clear();
+            foreach (GameObject go in s_Prefabs.SelectMany(prefab => prefab.SelfAndDescendants(true)).ToArray())
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
+            s_Prefabs.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_PendingDestroys.Clear();
@@ -257,6 +264,7 @@ namespace UnityEngine
                 go.m_Scene = default;
                 foreach (Behaviour b in go.m_Components.OfType<Behaviour>()) s_Behaviours.Remove(b);
             }
+            s_Prefabs.Add(root);
             return root;
         }
 

@@ -201,6 +201,7 @@ namespace MyScripts.GameDesign.Characters
             HandleInteractionsInput();
             HandleItemOnHandsInput();
             HandleQuickSlotsInput();
+            HandleCreationInput();
             HandleUi3dMessage();
         }
 
@@ -391,6 +392,15 @@ namespace MyScripts.GameDesign.Characters
                 GameManager.Instance.QuickSlotChangeByAxis(KeyScrollWheel);
             }
         }
+
+        /// <summary>
+        /// The creation key opens build mode; in it the game manager takes the same key to leave.
+        /// </summary>
+        private void HandleCreationInput()
+        {
+            if (!isControllable || isDriving || _isFishing || !KeyInputCreation) return;
+            GameManager.Instance.CreationModeToggle(true);
+        }
         #endregion
 
         #region Stamina And Health
@@ -474,7 +484,8 @@ namespace MyScripts.GameDesign.Characters
                     GameManager.Instance.StorageStartInteraction(propScriptTemp);
                     break;
                 case CharacterInteraction.CraftingChecking:
-                    GameManager.Instance.CraftingStartInteraction(propScriptTemp);
+                    if (propScriptTemp.GetComponentCrafting.IsCraftFinished) propScriptTemp.GetComponentCrafting.CraftingCollect();
+                    else GameManager.Instance.CraftingStartInteraction(propScriptTemp);
                     break;
                 case CharacterInteraction.ShopInteraction:
                     GameManager.Instance.ShopStartInteraction(propScriptTemp);
@@ -535,8 +546,8 @@ namespace MyScripts.GameDesign.Characters
                     break;
             }
 
-            // A window the interaction opened (sleep, sailing, a door's way in) keeps its own state, and a chat its own until it is read
-            if (action != CharacterInteraction.ChatWithMyself && GameManager.Instance.GetGameState == GameState.Playing)
+            // A window the interaction opened (sleep, sailing, a door's way in, a prop's window) keeps its own state, and a chat its own until it is read
+            if (action != CharacterInteraction.ChatWithMyself && action != CharacterInteraction.PedestalCheck && GameManager.Instance.GetGameState == GameState.Playing)
             {
                 StartCoroutine(GameManager.Instance.PlayerExecutingAction(timer));
             }
