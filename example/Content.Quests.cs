@@ -1,4 +1,6 @@
-// The old story's second quest: the player's own, done by reaching a place on the island.
+// The old story's quests: the trader's, done by bringing him items, and the player's own, done by reaching a place on the island.
+using MyScripts.GameCore;
+using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Quests;
 using UnityEngine;
 
@@ -14,7 +16,7 @@ namespace Example
             if (s_PierQuest) return s_PierQuest;
             s_PierQuest = SideQuest(2);
             var start = Host.NewSerialized<QuestDataPhase>();
-            var reward = (MyScripts.GameDesign.ItemSystem.QuestPhaseReward)Wire.Get(start, "reward");
+            var reward = (QuestPhaseReward)Wire.Get(start, "reward");
             reward.CoinsReward = 20;
             reward.XpGeneral = 10;
             var reached = Host.NewSerialized<QuestDataPhase>();
@@ -32,6 +34,28 @@ namespace Example
             Wire.Set(s_PierQuest, "questPhases", new[] { start, reached });
             return s_PierQuest;
         }
+
+        /// <summary>The trader's quest's delivery: his request (played as the talk ends the first phase), then his question whether the player has two axes, and the reward he pays for them.</summary>
+        private static QuestDataPhase AxesForTheTrader()
+        {
+            var phase = Host.NewSerialized<QuestDataPhase>();
+            Wire.Set(phase, "chatPhases", new[] { TraderLine("quest1_request") });
+            NpcChatPhase ask = TraderLine("quest1_askItems");
+            Wire.Set(ask, "answersTextCodes", new[] { "quest1_answerYes", "quest1_answerNo" });
+            Wire.Set(ask, "relationshipPoints", new[] { 0, 0 });
+            Wire.Set(ask, "npcReplyTextCodes", new[] { "quest1_thanks", "quest1_later" });
+            Wire.Set(phase, "npcAsTarget", TraderAsTarget(new[] { ask }, new[] { new ItemDataQuantity { TheItem = Items()[5], Quantity = 2 } }));
+            var reward = (QuestPhaseReward)Wire.Get(phase, "reward");
+            reward.CoinsReward = 30;
+            reward.XpGeneral = 15;
+            reward.ItemsToReward = new[] { new ItemDataQuantity { TheItem = Items()[1], Quantity = 3 } };
+            return phase;
+        }
+
+        private static QuestPhaseNpcAsTarget TraderAsTarget(NpcChatPhase[] askingForItems, ItemDataQuantity[] items) =>
+            new QuestPhaseNpcAsTarget { NpcId = CharacterIds.Trader, TextIdOverallUse = "quest1_missing", ChatAskingForItems = askingForItems, ItemsToDeliver = items };
+
+        private static NpcChatPhase TraderLine(string textCode) => Wire.Set(Host.NewSerialized<NpcChatPhase>(), "npcTextCodes", new[] { textCode });
 
         /// <summary>A side quest: its code ("quest" and its id) names its texts in the localization's quests.</summary>
         private static QuestData SideQuest(int id)

@@ -8,6 +8,7 @@ using MyScripts.GameCore.CoreHelpers;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.Quests;
+using MyScripts.GameDesign.Ui;
 using MyScripts.NewStorySystem;
 using TMPro;
 using UnityEngine;
@@ -114,6 +115,95 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("QuestTrigger-OldPier"));
             Assert.True(elder.IsControllable);
             Assert.True(Host.StepUntil(() => Playing, 60));
+            Assert.Empty(_errors);
+        }
+
+        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
+
+        /// <summary>Presses the interaction key at the trader and reads what he says.</summary>
+        private static string TalkToTheTrader() => ChatNext(() =>
+        {
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, true);
+            Host.Step();
+            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, false);
+        });
+
+        /// <summary>Clicks (the chat's continue button, an answer) and waits for the next line shown whole, or for the chat's end.</summary>
+        private static string ChatNext(Action click)
+        {
+            var text = (TMP_Text)Wire.Get(Hud, "uiChatText");
+            string before = text.text;
+            click();
+            Assert.True(Host.StepUntil(() => Playing || (text.text != before && (bool)Wire.Get(GameManager.Instance, "chatWaitingToContinue")), 600));
+            return Playing ? null : text.text;
+        }
+
+        private static bool Pinned(int questId) => ((UiQuestPined[])Wire.Get(Hud, "uiQuestPinedList")).Any(p => p.gameObject.activeSelf && p.GetQuestId == questId);
+
+        [Fact]
+        public void TradersQuest_InTheLogPinnedAndUnpinned_TalkAdvancesIt_TwoAxesCompleteIt_TooFewKeepIt_KeptAfterContinue()
+        {
+            StartNewGame();
+            QuestSaveData quest = PlayerManager.Instance.GetSavedDataWorld.GetQuestsList.First(q => q.GetQuestId == 1);
+            Hud.PlayerMenusToggle(0);
+            Host.Step();
+            UiQuestHandler entry = ((UiQuestHandler[])Wire.Get(Hud, "uiQuestHandlers")).First(h => h.gameObject.activeSelf && ((QuestData)Wire.Get(h, "questLoaded")).GetQuestId == 1);
+            Assert.Equal("A word with the trader", ((TMP_Text)Wire.Get(entry, "uiQuestName")).text);
+            entry.SelectQuest();
+            var details = (UiQuestDetails)Wire.Get(Hud, "uiQuestDetailsData");
+            Assert.Equal("Talk to the trader", details.TxtQuestName.text);
+            Assert.Contains("The trader in town wants to see you.", details.TxtDescription.text);
+            Assert.True(quest.IsPined && Pinned(1));
+            GameManager.Instance.Quest_PinToggle();
+            Assert.False(quest.IsPined || Pinned(1));
+            GameManager.Instance.Quest_PinToggle();
+            Assert.True(quest.IsPined && Pinned(1));
+            Hud.PlayerMenusToggle(0);
+            Host.Step();
+
+            CharacterData character = GameManager.Instance.GetPlayerCharacterData;
+            NpcController trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader);
+            GameManager.Instance.DayCycleAdvanceTime(10f);
+            Assert.True(Host.StepUntil(() => trader.GetIsWorking, 600));
+            Walk("Horizontal", 1f, () => Player.position.x >= trader.transform.position.x);
+            Walk("Vertical", -1f, () => ((GameObject)Wire.Get(Hud, "uiInteractWindow")).activeSelf);
+            Assert.Equal("The woodcutters in town need tools. Bring me two axes and I will pay you well.", TalkToTheTrader());
+            Assert.Null(ChatNext(GameManager.Instance.ChatContinue));
+            Assert.Equal((1, false), (quest.GetPhaseRunning, quest.IsCompleted));
+
+            // One axe is too few: the trader sends the player away and the quest stays.
+            Assert.Equal("So, do you have the two axes?", TalkToTheTrader());
+            Assert.Equal("That is not two axes. Come back when you have them.", ChatNext(() => GameManager.Instance.ChatChooseAnswer(0)));
+            Assert.Null(ChatNext(GameManager.Instance.ChatContinue));
+            Assert.Equal((1, false), (quest.GetPhaseRunning, quest.IsCompleted));
+            Assert.Equal(1, character.GetItemsInventory.Count(i => i.GetItemDataId == 5));
+
+            // The worn axe from the beach followed the player along the way: picked up, it makes two.
+            PropComponentItem wornAxe = UnityEngine.Object.FindObjectsOfType<PropComponentItem>().First(i => i.GetItemData.GetItemDataId == 5);
+            Assert.True(Host.StepUntil(() => Vector3.Distance(wornAxe.transform.position, Player.position) < 0.5f, 1200));
+            Player.SendMessage("OnTriggerEnter", wornAxe.GetComponent<Collider>());
+            Host.Step();
+            int coins = character.GetCoins, xp = character.GetLevelXpPoints;
+            Assert.Equal("So, do you have the two axes?", TalkToTheTrader());
+            Assert.Equal("Fine axes! Here is your pay.", ChatNext(() => GameManager.Instance.ChatChooseAnswer(0)));
+            Assert.Null(ChatNext(GameManager.Instance.ChatContinue));
+            Assert.Equal((2, true), (quest.GetPhaseRunning, quest.IsCompleted));
+            Assert.Equal(0, character.GetItemsInventory.Count(i => i.GetItemDataId == 5));
+            Assert.Equal(coins + 30, character.GetCoins);
+            Assert.True(character.GetLevelXpPoints > xp || character.GetLevel > 1);
+            Assert.Equal(3, character.GetSavedItemByItemId(1).GetQuantity);
+            Assert.False(Pinned(1));
+
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Restart();
+            Menu.SelectProfileSp(0);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            Host.Step(60);
+            quest = PlayerManager.Instance.GetSavedDataWorld.GetQuestsList.Single(q => q.GetQuestId == 1);
+            Assert.Equal((2, true), (quest.GetPhaseRunning, quest.IsCompleted));
             Assert.Empty(_errors);
         }
 
