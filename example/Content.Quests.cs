@@ -35,12 +35,12 @@ namespace Example
             return s_PierQuest;
         }
 
-        /// <summary>The trader's quest's delivery: his request (played as the talk ends the first phase), then his question whether the player has two axes, and the reward he pays for them.</summary>
+        /// <summary>The trader's quest's delivery: his question whether the player has the two axes he asks for, and the reward he pays for them.</summary>
         private static QuestDataPhase AxesForTheTrader()
         {
             var phase = Host.NewSerialized<QuestDataPhase>();
-            Wire.Set(phase, "chatPhases", new[] { TraderLine("quest1_request") });
-            NpcChatPhase ask = TraderLine("quest1_askItems");
+            var ask = Host.NewSerialized<NpcChatPhase>();
+            Wire.Set(ask, "npcTextCodes", new[] { "quest1_askItems" });
             Wire.Set(ask, "answersTextCodes", new[] { "quest1_answerYes", "quest1_answerNo" });
             Wire.Set(ask, "relationshipPoints", new[] { 0, 0 });
             Wire.Set(ask, "npcReplyTextCodes", new[] { "quest1_thanks", "quest1_later" });
@@ -54,8 +54,6 @@ namespace Example
 
         private static QuestPhaseNpcAsTarget TraderAsTarget(NpcChatPhase[] askingForItems, ItemDataQuantity[] items) =>
             new QuestPhaseNpcAsTarget { NpcId = CharacterIds.Trader, TextIdOverallUse = "quest1_missing", ChatAskingForItems = askingForItems, ItemsToDeliver = items };
-
-        private static NpcChatPhase TraderLine(string textCode) => Wire.Set(Host.NewSerialized<NpcChatPhase>(), "npcTextCodes", new[] { textCode });
 
         /// <summary>A side quest: its code ("quest" and its id) names its texts in the localization's quests.</summary>
         private static QuestData SideQuest(int id)

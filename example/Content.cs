@@ -87,14 +87,14 @@ namespace Example
 
         private static QuestData s_FirstQuest;
 
-        /// <summary>A side quest of the trader's: talking to him, then bringing him two axes, which he pays for; the last phase ends it.</summary>
+        /// <summary>A side quest of the trader's: talking to him (his usual chat goes on), then bringing him two axes, which he pays for; the last phase ends it.</summary>
         public static QuestData FirstQuest()
         {
             if (s_FirstQuest) return s_FirstQuest;
             s_FirstQuest = SideQuest(1);
             Wire.Set(s_FirstQuest, "_npcId", CharacterIds.Trader);
             var talk = Host.NewSerialized<QuestDataPhase>();
-            Wire.Set(talk, "completeWhenTalkToNpc", true);
+            Wire.Set(talk, "_talkToNpcAndShowChatToComplete", true);
             Wire.Set(talk, "npcAsTarget", TraderAsTarget(new NpcChatPhase[0], new ItemDataQuantity[0]));
             Wire.Set(s_FirstQuest, "questPhases", new[] { talk, AxesForTheTrader(), Host.NewSerialized<QuestDataPhase>() });
             return s_FirstQuest;

@@ -120,13 +120,15 @@ namespace Game.Tests
 
         private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
 
-        /// <summary>Presses the interaction key at the trader and reads what he says.</summary>
-        private static string TalkToTheTrader() => ChatNext(() =>
+        private static void PressInteraction()
         {
             Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, true);
             Host.Step();
             Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, false);
-        });
+        }
+
+        /// <summary>Presses the interaction key at the trader and reads what he says.</summary>
+        private static string TalkToTheTrader() => ChatNext(PressInteraction);
 
         /// <summary>Clicks (the chat's continue button, an answer) and waits for the next line shown whole, or for the chat's end.</summary>
         private static string ChatNext(Action click)
@@ -167,12 +169,15 @@ namespace Game.Tests
             Assert.True(Host.StepUntil(() => trader.GetIsWorking, 600));
             Walk("Horizontal", 1f, () => Player.position.x >= trader.transform.position.x);
             Walk("Vertical", -1f, () => ((GameObject)Wire.Get(Hud, "uiInteractWindow")).activeSelf);
-            Assert.Equal("The woodcutters in town need tools. Bring me two axes and I will pay you well.", TalkToTheTrader());
-            Assert.Null(ChatNext(GameManager.Instance.ChatContinue));
+            PressInteraction();
+            Host.Step();
+            Assert.Equal(GameState.ChatTrade, GameManager.Instance.GetGameState);
             Assert.Equal((1, false), (quest.GetPhaseRunning, quest.IsCompleted));
+            Hud.ChatOptions_SetCancel();
+            Host.Step();
 
             // One axe is too few: the trader sends the player away and the quest stays.
-            Assert.Equal("So, do you have the two axes?", TalkToTheTrader());
+            Assert.Equal("The woodcutters in town need tools. Do you have two axes for me? I pay well.", TalkToTheTrader());
             Assert.Equal("That is not two axes. Come back when you have them.", ChatNext(() => GameManager.Instance.ChatChooseAnswer(0)));
             Assert.Null(ChatNext(GameManager.Instance.ChatContinue));
             Assert.Equal((1, false), (quest.GetPhaseRunning, quest.IsCompleted));
@@ -184,7 +189,7 @@ namespace Game.Tests
             Player.SendMessage("OnTriggerEnter", wornAxe.GetComponent<Collider>());
             Host.Step();
             int coins = character.GetCoins, xp = character.GetLevelXpPoints;
-            Assert.Equal("So, do you have the two axes?", TalkToTheTrader());
+            Assert.Equal("The woodcutters in town need tools. Do you have two axes for me? I pay well.", TalkToTheTrader());
             Assert.Equal("Fine axes! Here is your pay.", ChatNext(() => GameManager.Instance.ChatChooseAnswer(0)));
             Assert.Null(ChatNext(GameManager.Instance.ChatContinue));
             Assert.Equal((2, true), (quest.GetPhaseRunning, quest.IsCompleted));
