@@ -16,7 +16,7 @@ namespace Example
             if (s_PierQuest) return s_PierQuest;
             s_PierQuest = SideQuest(2);
             var start = Host.NewSerialized<QuestDataPhase>();
-            var reward = (QuestPhaseReward)Wire.Get(start, "reward");
+            var reward = (MyScripts.GameDesign.ItemSystem.QuestPhaseReward)Wire.Get(start, "reward");
             reward.CoinsReward = 20;
             reward.XpGeneral = 10;
             var reached = Host.NewSerialized<QuestDataPhase>();
@@ -44,16 +44,17 @@ namespace Example
             Wire.Set(ask, "answersTextCodes", new[] { "quest1_answerYes", "quest1_answerNo" });
             Wire.Set(ask, "relationshipPoints", new[] { 0, 0 });
             Wire.Set(ask, "npcReplyTextCodes", new[] { "quest1_thanks", "quest1_later" });
-            Wire.Set(phase, "npcAsTarget", TraderAsTarget(new[] { ask }, new[] { new ItemDataQuantity { TheItem = Items()[5], Quantity = 2 } }));
+            Wire.Set(phase, "npcAsTarget", new QuestPhaseNpcAsTarget
+            {
+                NpcId = CharacterIds.Trader, TextIdOverallUse = "quest1_missing", ChatAskingForItems = new[] { ask },
+                ItemsToDeliver = new[] { new ItemDataQuantity { TheItem = Items()[5], Quantity = 2 } }
+            });
             var reward = (QuestPhaseReward)Wire.Get(phase, "reward");
             reward.CoinsReward = 30;
             reward.XpGeneral = 15;
             reward.ItemsToReward = new[] { new ItemDataQuantity { TheItem = Items()[1], Quantity = 3 } };
             return phase;
         }
-
-        private static QuestPhaseNpcAsTarget TraderAsTarget(NpcChatPhase[] askingForItems, ItemDataQuantity[] items) =>
-            new QuestPhaseNpcAsTarget { NpcId = CharacterIds.Trader, TextIdOverallUse = "quest1_missing", ChatAskingForItems = askingForItems, ItemsToDeliver = items };
 
         /// <summary>A side quest: its code ("quest" and its id) names its texts in the localization's quests.</summary>
         private static QuestData SideQuest(int id)

@@ -95,7 +95,6 @@ namespace Example
             Wire.Set(s_FirstQuest, "_npcId", CharacterIds.Trader);
             var talk = Host.NewSerialized<QuestDataPhase>();
             Wire.Set(talk, "_talkToNpcAndShowChatToComplete", true);
-            Wire.Set(talk, "npcAsTarget", TraderAsTarget(new NpcChatPhase[0], new ItemDataQuantity[0]));
             Wire.Set(s_FirstQuest, "questPhases", new[] { talk, AxesForTheTrader(), Host.NewSerialized<QuestDataPhase>() });
             return s_FirstQuest;
         }
