@@ -1,4 +1,6 @@
-// The old story's second quest: the player's own, done by reaching a place on the island.
+// The old story's quests: the trader's, done by bringing him items, and the player's own, done by reaching a place on the island.
+using MyScripts.GameCore;
+using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.Quests;
 using UnityEngine;
 
@@ -31,6 +33,27 @@ namespace Example
             }) });
             Wire.Set(s_PierQuest, "questPhases", new[] { start, reached });
             return s_PierQuest;
+        }
+
+        /// <summary>The trader's quest's delivery: his question whether the player has the two axes he asks for, and the reward he pays for them.</summary>
+        private static QuestDataPhase AxesForTheTrader()
+        {
+            var phase = Host.NewSerialized<QuestDataPhase>();
+            var ask = Host.NewSerialized<NpcChatPhase>();
+            Wire.Set(ask, "npcTextCodes", new[] { "quest1_askItems" });
+            Wire.Set(ask, "answersTextCodes", new[] { "quest1_answerYes", "quest1_answerNo" });
+            Wire.Set(ask, "relationshipPoints", new[] { 0, 0 });
+            Wire.Set(ask, "npcReplyTextCodes", new[] { "quest1_thanks", "quest1_later" });
+            Wire.Set(phase, "npcAsTarget", new QuestPhaseNpcAsTarget
+            {
+                NpcId = CharacterIds.Trader, TextIdOverallUse = "quest1_missing", ChatAskingForItems = new[] { ask },
+                ItemsToDeliver = new[] { new ItemDataQuantity { TheItem = Items()[5], Quantity = 2 } }
+            });
+            var reward = (QuestPhaseReward)Wire.Get(phase, "reward");
+            reward.CoinsReward = 30;
+            reward.XpGeneral = 15;
+            reward.ItemsToReward = new[] { new ItemDataQuantity { TheItem = Items()[1], Quantity = 3 } };
+            return phase;
         }
 
         /// <summary>A side quest: its code ("quest" and its id) names its texts in the localization's quests.</summary>
