@@ -22,7 +22,7 @@ namespace Example
             Wire.Set(trader, "routes", new[] { Route(TraderBed, 1f), Route(TraderWork, 6f), Route(TraderHome, 18f) });
             var avatar = new Texture2D(1, 1);
             Wire.Set(trader, "chatAvatars", Array.ConvertAll(Enum.GetNames(typeof(FaceTextureOrder)), f => Sprite.Create(avatar, new Rect(0f, 0f, 1f, 1f), Vector2.zero)));
-            var goods = new ItemListBySeason { ItemList = new[] { Items()[1], Items()[2], Items()[3], Items()[4] } };
+            var goods = new ItemListBySeason { ItemList = new[] { Items()[1], Items()[2], Items()[3], Items()[4], ItemNamed("giftFlowers"), ItemNamed("giftCandy"), ItemNamed("weddingRing") } };
             Wire.Set(trader, "itemsToTradeBySeason", new[] { goods, goods, goods, goods });
             Wire.Set(trader, "chatDataList", new[]
             {

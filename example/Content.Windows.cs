@@ -54,6 +54,7 @@ namespace Example
             npc.layer = GameLayers.Npc;
             npc.tag = "Npc";
             Wire.Set(npc.AddComponent<NpcController>(), "_npcLogicData", data);
+            npc.AddComponent<NpcMarriedController>();
             return npc;
         });
 

@@ -30,6 +30,7 @@ namespace Example
                 Wire.Set(Item(6, "repairKit", ItemType.Material, 15, false), "canRepairTools", true)
             };
             s_Items = s_Items.Concat(OutdoorsItems(s_Items.Length)).ToArray();
+            s_Items = s_Items.Concat(PeopleItems(s_Items.Length)).ToArray();
             return s_Items;
         }
 
@@ -60,6 +61,7 @@ namespace Example
             Wire.Set(s_Trader, "npcId", CharacterIds.Trader);
             Wire.Set(s_Trader, "favoriteFood", Items()[3]);
             Wire.Set(s_Trader, "_birthdayEvent", Calendar().EventsList[1]);
+            Wire.Set(s_Trader, "_favoriteGift", GiftPackageType.gift_flowers);
             TraderDay(s_Trader);
             Wire.Set(s_Trader, "npcPrefab", NpcPrefab(s_Trader));
             return s_Trader;

@@ -19,7 +19,7 @@ namespace Example
             Wire.Set(match, "_playerPrefab", player);
             // Registered as each map loads: the content's prefabs outlive an engine reset, Resources do not.
             var npcs = (List<NpcLogicData>)Wire.Get(Object.FindObjectOfType<NpcManager>(), "npcList");
-            foreach (GameObject prefab in Content.Items().Select(item => item.GetPrefab).Concat(npcs.Where(npc => npc).Select(npc => npc.GetNpcPrefab)).Append(player))
+            foreach (GameObject prefab in Content.Items().Where(item => item.GetPrefab).Select(item => item.GetPrefab).Concat(npcs.Where(npc => npc).Select(npc => npc.GetNpcPrefab)).Append(player))
             {
                 Host.RegisterResource(prefab.name, prefab);
             }

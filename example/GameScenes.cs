@@ -185,6 +185,7 @@ namespace Example
             Wire.Set(quests, "_startingQuests", new[] { Content.FirstQuest(), Content.PierQuest() });
 
             Transform home = Point("PlayerHomeSpawn", new Vector3(10f, 0f, 20f));
+            Wire.Set(game, "_marriedNpcSpawnPoint", Point("MarriedNpcSpawn", home.position + new Vector3(2f, 0f, 2f)));
             var maps = new GameObject("StartingMapsManager").AddComponent<StartingMapsManager>();
             Wire.Set(maps, "_originalStartingPoints", new[] { home });
             Wire.Set(maps, "_startingPointIsland1", new[] { Point("Island1Home", home.position) });

@@ -52,6 +52,8 @@ namespace MyScripts.GameDesign.Characters
         [SerializeField, ReadOnly] private bool _interactedForEvent;
         [SerializeField, ReadOnly] private bool _lookToFinalEventPosition;
         [SerializeField, ReadOnly] private bool _rotateEnabled;
+        [Tooltip("Married to the player: lives at the player's home instead of following its routes.")]
+        [SerializeField, ReadOnly] private bool _isMarried;
         [SerializeField, ReadOnly] private List<QuestCustomNpcTracker> _questTracks = new List<QuestCustomNpcTracker>();
 
         private Vector3 _targetToRotateTo;
@@ -209,6 +211,16 @@ namespace MyScripts.GameDesign.Characters
         }
 
         /// <summary>
+        /// Married, the NPC moves to the player's home and walks around it from then on.
+        /// </summary>
+        public void SetMarriedHome(Vector3 home)
+        {
+            _isMarried = true;
+            _homePosition = home;
+            _agent.Warp(home);
+        }
+
+                /// <summary>
         /// A married NPC walks to a random point around the house.
         /// </summary>
         public void SetMarriedRandomTarget()
@@ -226,7 +238,7 @@ namespace MyScripts.GameDesign.Characters
         /// </summary>
         private void HandleDailyRoutes()
         {
-            if (_npcLogicData.GetRoutes.Length == 0 || !IsControllable || _inChatWithPlayer || _inChatWithNpc) return;
+            if (_isMarried || _npcLogicData.GetRoutes.Length == 0 || !IsControllable || _inChatWithPlayer || _inChatWithNpc) return;
 
             NpcRoutesData route = Route_GetByHour(GameManager.Instance.GetCurrentTime);
             if (route != _currentRoute)

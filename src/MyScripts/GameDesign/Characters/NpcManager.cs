@@ -128,6 +128,7 @@ namespace MyScripts.GameDesign.Characters
         public void AddControllerToList(NpcController npc)
         {
             npcControllers[(int)npc.GetNpcIdType] = npc;
+            MarriedNpcCheck(npc);
 
             if(npc.GetNpcIdType == CharacterIds.Pilot)
             {
@@ -224,6 +225,16 @@ namespace MyScripts.GameDesign.Characters
                     }
                 }
             }
+        }
+        /// <summary>
+        /// The NPC the player married lives at the player's home, in its married routine.
+        /// </summary>
+        public void MarriedNpcCheck(NpcController npc)
+        {
+            if (!GameManager.Instance.IsPlayerMarried() || GameManager.Instance.GetSavedDataPlayer.GetMarriedToNpc != npc.GetNpcIdType) return;
+
+            npc.SetMarriedHome(GameManager.Instance.GetMarriedNpcSpawnPoint.position);
+            npc.GetComponent<NpcMarriedController>().ActivateMarriedNpc();
         }
         public bool CheckWeddingBirthday(CharacterIds npcId)
         {

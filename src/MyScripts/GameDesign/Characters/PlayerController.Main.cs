@@ -603,9 +603,26 @@ namespace MyScripts.GameDesign.Characters
         {
             if (npcScripTemp == null) return;
 
+            // A ring in the hands proposes: an NPC close enough to the player (relationship) gets the proposal, any other refuses and just chats.
+            if (itemOnHandsInUse != null && itemOnHandsInUse.IsWeddingRing && !GameManager.Instance.IsPlayerMarried() && !GameManager.Instance.IsPlayerWaitingForWedding())
+            {
+                if (GameManager.Instance.Wedding_CheckPossibleNpc(npcScripTemp.GetNpcIdType))
+                {
+                    GameManager.Instance.Wedding_ShowProposalConfirmation(npcScripTemp);
+                    return;
+                }
+                GameManager.Instance.GetPlayerHud.GetAudioItemCantUse.Play();
+            }
+
             NpcInteractionResult npcInteractionResult = GameEventsManager.Instance.IsEventRunning
                 ? GameEventsManager.Instance.GetNpcInteractionForCurrentEvent
                 : GameManager.Instance.NpcCheckInteraction(npcScripTemp.GetNpcIdType, true);
+
+            // A gift in the hands is given before the chat.
+            if (itemOnHandsInUse != null && itemOnHandsInUse.GetGiftPackageType != GiftPackageType.None && itemOnHandsInUse.GetGiftPackageType != GiftPackageType.notGift)
+            {
+                GameManager.Instance.NpcGiveGift(npcScripTemp.GetNpcIdType, itemOnHandsInUse);
+            }
 
             StartCoroutine(GameManager.Instance.ChatStartWithNpc(npcScripTemp.GetNpcIdType,
                 npcScripTemp.ChatGetChatDataOnInteraction(npcInteractionResult).GetChatPhases, true, npcScripTemp));

@@ -124,6 +124,14 @@ namespace MyScripts.GameDesign.GameLogic
         [Header("======== WEDDING")]
         [Tooltip("Minimum level required for relationship to be able to marry someone.")]
         [SerializeField] private int _weddingMinRelLevel = 95;
+
+        [Header("======== GIFTS")]
+        [Tooltip("Relationship points a gift adds.")]
+        [SerializeField] private int _giftRelPoints = 5;
+        [Tooltip("The NPC's favourite gift multiplies the points by this.")]
+        [SerializeField] private int _giftFavoriteMultiplier = 2;
+        [Tooltip("A gift on the NPC's birthday multiplies the points by this, once.")]
+        [SerializeField] private int _giftBirthdayMultiplier = 2;
         /// <summary>
         /// A scene name stored as plain text, so it has to match a scene name exactly for any load
         /// by name to find it.

@@ -1184,6 +1184,7 @@ namespace MyScripts.GameDesign.GameLogic
             // new status.
             GetSavedDataPlayer.SetIsMarried = true;
             GetSavedDataPlayer.SetIsWaitingWedding = false;
+            npcManager.MarriedNpcCheck(npcManager.GetNpcController(GetSavedDataPlayer.GetMarriedToNpc));
         }
         #endregion
         #region "Game Event"

@@ -3,6 +3,7 @@ using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.Creatures;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.ItemSystem;
 using MyScripts.GameDesign.PetsSystem;
 using MyScripts.GameDesign.StaffSystem;
 using MyScripts.GameDesign.Ui;
@@ -741,6 +742,26 @@ namespace MyScripts.GameDesign.GameLogic
         public void NpcAddRelationshipPoints(CharacterIds npcId, int points)
         {
             GetSavedDataWorld.NpcAddRelationshipPoint(npcId, points);
+        }
+
+        /// <summary>
+        /// The gift leaves the inventory and adds relationship points: more for the NPC's favourite, and more again on
+        /// the NPC's birthday, once.
+        /// </summary>
+        public void NpcGiveGift(CharacterIds npcId, ItemData gift)
+        {
+            int points = _giftRelPoints;
+            if (npcManager.CheckFavoriteBirthdayPresent(npcId, gift.GetGiftPackageType)) points *= _giftFavoriteMultiplier;
+
+            NpcDataSave npc = GetSavedDataWorld.NpcGetFromListByIdType(npcId);
+            if (NpcGetNpcLogicData(npcId).GetBirthdayEvent != null && npcManager.CheckIfItIsNpcBirthday(npcId) && !npc.GetIfSaidHappyBirthday)
+            {
+                points *= _giftBirthdayMultiplier;
+                npc.SetSaidHappyBirthday(true);
+            }
+
+            InventoryTryDeleteItem(gift.GetItemDataId, 1);
+            NpcAddRelationshipPoints(npcId, points);
         }
 
         public bool NpcIsAtRelationshipLevel(CharacterIds npcId, int level)

@@ -1,0 +1,137 @@
+// The people from the start: gifts to the trader, his birthday, and the wedding with the spouse at the player's home.
+using System;
+using System.Linq;
+using Example;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.GameEvents;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.ItemSystem;
+using MyScripts.GameDesign.Ui;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PeopleJobsTests : EngineTest
+    {
+        private static NpcController Trader => NpcManager.Instance.GetNpcController(CharacterIds.Trader);
+        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
+        private static Transform Player => GameObject.FindWithTag("Player").transform;
+        private static int TraderPoints => GameManager.Instance.GetSavedDataWorld.NpcGetFromListByIdType(CharacterIds.Trader).GetRelationshipLevel;
+
+        private static void Press(string action)
+        {
+            Host.SetButton(action, true);
+            Host.Step();
+            Host.SetButton(action, false);
+            Host.Step();
+        }
+
+        /// <summary>Walks to the point's x, then towards it until the interaction prompt shows, and presses the interaction key.</summary>
+        private static void InteractWith(Vector3 target)
+        {
+            var prompt = (GameObject)Wire.Get(Hud, "uiInteractWindow");
+            Host.SetAxis("Horizontal", Mathf.Sign(target.x - Player.position.x));
+            Assert.True(Host.StepUntil(() => Mathf.Abs(Player.position.x - target.x) < 0.1f, 1200));
+            Host.SetAxis("Horizontal", 0f);
+            Host.SetAxis("Vertical", Mathf.Sign(target.z - Player.position.z));
+            Assert.True(Host.StepUntil(() => prompt.activeSelf, 1200));
+            Host.SetAxis("Vertical", 0f);
+            Host.Step();
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+        }
+
+        /// <summary>Talks to the trader at his stall and picks the chat among his options (or chats at once when he offers none).</summary>
+        private static void ChatWithTrader()
+        {
+            InteractWith(Trader.transform.position);
+            if (GameManager.Instance.GetGameState == GameState.ChatTrade) Hud.ChatOptions_SetChat();
+            Host.Step();
+        }
+
+        private static void ReadToTheEnd()
+        {
+            Assert.True(Host.StepUntil(() => (bool)Wire.Get(GameManager.Instance, "chatWaitingToContinue"), 600));
+            GameManager.Instance.ChatContinue();
+            Host.Step();
+        }
+
+        private static void PassMidnight()
+        {
+            int day = GameManager.Instance.GetCurrentDate.day;
+            GameManager.Instance.DayCycleAdvanceTime(23.95f);
+            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 600));
+            Host.Step();
+        }
+
+        /// <summary>At 6 the trader works at his stall: the goods are bought from him.</summary>
+        private static void BuyFromTrader(params (string item, int quantity)[] goods)
+        {
+            GameManager.Instance.DayCycleAdvanceTime(6f);
+            Assert.True(Host.StepUntil(() => Trader.GetIsWorking, 600));
+            InteractWith(Trader.transform.position);
+            Hud.ChatOptions_SetTrade();
+            Host.Step();
+            var handlers = (UiItemHandler[])Wire.Get(Hud, "uiTradeChestHandlers");
+            foreach (var (item, quantity) in goods)
+            {
+                handlers.First(h => h.gameObject.activeSelf && h.itemData == Content.ItemNamed(item)).SelectItem(false);
+                ((UnityEngine.UI.Slider)Wire.Get(Hud, "_uiTradeQtySlider")).value = quantity;
+                Hud.TradeBuyItem();
+            }
+            GameManager.Instance.TradeClose();
+            Host.Step();
+        }
+
+        /// <summary>Puts the item in quick slot 1 through the inventory tab.</summary>
+        private static void QuickSlot(string item, int slot)
+        {
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            ((UiItemHandler[])Wire.Get(Hud, "uiItemHandlers")).First(h => h.itemSaveData?.GetItemDataId == Content.ItemNamed(item).GetItemDataId).SelectItem(false);
+            Press(CoreManager.Instance.GetInputData.GetActionQuickSlot(slot));
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+        }
+
+        /// <summary>Takes the quick slot's item in the hands and gives it to the trader in a chat.</summary>
+        private static void HandToTrader(int slot)
+        {
+            Press(CoreManager.Instance.GetInputData.GetActionQuickSlot(slot));
+            Host.StepSeconds(1f);
+            ChatWithTrader();
+            ReadToTheEnd();
+        }
+
+        [Fact]
+        public void Gifts_RaiseTheTradersPoints_HisFavouriteMore_OnHisBirthdayMoreAgainOnce()
+        {
+            StartNewGame();
+            BuyFromTrader(("giftCandy", 1), ("giftFlowers", 3));
+            QuickSlot("giftCandy", 1);
+            QuickSlot("giftFlowers", 2);
+            int points = TraderPoints;
+            HandToTrader(1);
+            Assert.Equal(points + 5, TraderPoints);
+            Assert.Null(GameManager.Instance.GetPlayerCharacterData.GetSavedItemByItemId(Content.ItemNamed("giftCandy").GetItemDataId));
+            HandToTrader(2);
+            Assert.Equal(points + 15, TraderPoints);
+
+            while (GameManager.Instance.GetCurrentDate.day < 10)
+            {
+                PassMidnight();
+                if (!GameEventsManager.Instance.IsEventRunning || GameEventsManager.Instance.GetGameEventOfTheDay.EventType != GameEventType.Event_TownFestival) continue;
+                InteractWith(NpcManager.Instance.GetNpcController(CharacterIds.Elder).transform.position);
+                ReadToTheEnd();
+                Hud.GameEventConfirmFinish();
+                Assert.True(Host.StepUntil(() => Playing, 600));
+            }
+            Assert.Equal(GameEventType.Event_NpcBirthday, GameEventsManager.Instance.GetGameEventOfTheDay.EventType);
+            HandToTrader(2);
+            Assert.Equal(points + 15 + 20, TraderPoints);
+            HandToTrader(2);
+            Assert.Equal(points + 15 + 20 + 10, TraderPoints);
+        }
+    }
+}
