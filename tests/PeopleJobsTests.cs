@@ -133,5 +133,42 @@ namespace Game.Tests
             HandToTrader(2);
             Assert.Equal(points + 15 + 20 + 10, TraderPoints);
         }
+
+        [Fact]
+        public void Ring_WithTooFewPointsIsRefused_WithEnoughTheProposal_TheWeddingDay_AndTheSpouseLivesAtTheHome()
+        {
+            StartNewGame();
+            var player = GameManager.Instance.GetSavedDataPlayer;
+            BuyFromTrader(("weddingRing", 1), ("giftFlowers", 10));
+            QuickSlot("weddingRing", 1);
+            QuickSlot("giftFlowers", 2);
+            HandToTrader(1);
+            Assert.False(player.IsWaitingWedding);
+
+            for (int i = 0; i < 10; i++) HandToTrader(2);
+            Press(CoreManager.Instance.GetInputData.GetActionQuickSlot(1));
+            Host.StepSeconds(1f);
+            ChatWithTrader();
+            Assert.Equal(GameState.WeddingCheckWindow, GameManager.Instance.GetGameState);
+            GameManager.Instance.Wedding_ConfirmProposal();
+            ReadToTheEnd();
+            Assert.Equal(GameState.WeddingCalendarWindow, GameManager.Instance.GetGameState);
+            ((UiCalendarHandler[])Wire.Get(Hud, "_uiWeddingCalendarHandlers"))[1].SelectDay();
+            Hud.WeddingCalendar_ConfirmDate();
+            Assert.True(player.IsWaitingWedding);
+            Assert.Equal(2, player.GetWeddingDay);
+            Assert.Null(GameManager.Instance.GetPlayerCharacterData.GetSavedItemByItemId(Content.WeddingRingId));
+
+            PassMidnight();
+            Assert.Equal(GameEventType.Event_Wedding, GameEventsManager.Instance.GetGameEventOfTheDay.EventType);
+            InteractWith(NpcManager.Instance.GetNpcController(CharacterIds.Elder).transform.position);
+            ReadToTheEnd();
+            Hud.GameEventConfirmFinish();
+            Assert.True(Host.StepUntil(() => Playing, 600));
+            Assert.True(player.IsMarried);
+            Assert.Equal(CharacterIds.Trader, player.GetMarriedToNpc);
+            Host.StepSeconds(20f);
+            Assert.True(Vector3.Distance(Trader.transform.position, GameManager.Instance.GetMarriedNpcSpawnPoint.position) < 5f);
+        }
     }
 }
