@@ -220,7 +220,7 @@ namespace MyScripts.GameDesign.Characters
             _agent.Warp(home);
         }
 
-                /// <summary>
+        /// <summary>
         /// A married NPC walks to a random point around the house.
         /// </summary>
         public void SetMarriedRandomTarget()

@@ -603,7 +603,7 @@ namespace MyScripts.GameDesign.Characters
         {
             if (npcScripTemp == null) return;
 
-            // A ring in the hands proposes: an NPC close enough to the player (relationship) gets the proposal, any other refuses and just chats.
+            // A ring in the hands proposes: an NPC at the wedding's relationship level gets the proposal, any other refuses and just chats.
             if (itemOnHandsInUse != null && itemOnHandsInUse.IsWeddingRing && !GameManager.Instance.IsPlayerMarried() && !GameManager.Instance.IsPlayerWaitingForWedding())
             {
                 if (GameManager.Instance.Wedding_CheckPossibleNpc(npcScripTemp.GetNpcIdType))
