@@ -1,6 +1,7 @@
 // The props the player builds in build mode: each a creation (price, region, menu) and a prefab (its InteractionHandler, its
 // PropComponent and a collider on the Prop layer), in PropsManager's order, the prefab id.
 using System;
+using System.Linq;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
@@ -36,6 +37,7 @@ namespace Example
                 Prop("atm", AtmProp, InteractionType.BankingAtm, typeof(PropComponentBanking), null),
                 Prop("pedestal", PedestalProp, InteractionType.PedestalProp, typeof(PropComponentPedestal), null)
             };
+            s_Props = s_Props.Concat(MilkingProps()).ToArray();
             return s_Props;
         }
 
@@ -60,6 +62,7 @@ namespace Example
                 Creation("atm", AtmProp, CreationMainType.Essentials, 150, 0),
                 Creation("pedestal", PedestalProp, CreationMainType.Decoration, 20, 0)
             };
+            s_Creations = s_Creations.Concat(MilkingCreations()).ToArray();
             return s_Creations;
         }
 

@@ -31,6 +31,7 @@ namespace Example
             };
             s_Items = s_Items.Concat(OutdoorsItems(s_Items.Length)).ToArray();
             s_Items = s_Items.Concat(PeopleItems(s_Items.Length)).ToArray();
+            s_Items = s_Items.Concat(MilkingItems(s_Items.Length)).ToArray();
             return s_Items;
         }
 

@@ -12,6 +12,10 @@ namespace Example
         {
             Wire.Set(props, "_listOfPropsPrefabs", Content.Props());
             Wire.Set(game, "creationDataObjsList", Content.Creations());
+            // The farm animals' data by id: the cow.
+            var animals = new MyScripts.GameDesign.Creatures.AnimalData[System.Enum.GetValues(typeof(AnimalIds)).Length];
+            animals[(int)AnimalIds.Cow] = Content.Cow();
+            Wire.Set(Wire.Get(game, "creaturesManager"), "_animalDataList", animals);
             Wire.Set(game, "creationHeightAvg", 0f);
             Wire.Set(game, "_buildExteriorLimitsMin", new Vector3(0f, 0f, 10f));
             Wire.Set(game, "_buildExteriorLimitsMax", new Vector3(30f, 10f, 40f));
@@ -41,7 +45,7 @@ namespace Example
             Placeholders.Fill(((GameObject)Wire.Get(hud, "uiCraftingOutputWindow")).AddComponent<UIBackgroundSelection>());
         }
 
-        /// <summary>One preview per creation under the build menu's preview parent, named by its prop id.</summary>
+        /// <summary>One preview per creation under the build menu's preview parent, named by its prop id (an animal's by its name).</summary>
         private static void CreationPreviews(Transform parent)
         {
             for (int id = 1; id < Content.Props().Length; id++)
@@ -50,6 +54,8 @@ namespace Example
                 preview.transform.SetParent(parent, false);
                 Wire.Set(preview, "_blockingLayers", (LayerMask)(1 << GameLayers.Prop));
             }
+            // An animal's preview is named by its data.
+            new GameObject(Content.Cow().name).transform.SetParent(parent, false);
         }
 
         /// <summary>The island's flat ground on the Terrain layer that creations are built on, its top just above the sea (build mode takes no point at sea level).</summary>

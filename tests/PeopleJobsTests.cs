@@ -1,9 +1,10 @@
-// The people from the start: gifts to the trader, his birthday, and the wedding with the spouse at the player's home.
+// The people and the farm from the start: gifts to the trader, his birthday, the wedding with the spouse at the player's home, and milking.
 using System;
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.Creatures;
 using MyScripts.GameDesign.GameEvents;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
@@ -169,6 +170,38 @@ namespace Game.Tests
             Assert.Equal(CharacterIds.Trader, player.GetMarriedToNpc);
             Host.StepSeconds(20f);
             Assert.True(Vector3.Distance(Trader.transform.position, GameManager.Instance.GetMarriedNpcSpawnPoint.position) < 5f);
+        }
+
+        [Fact]
+        public void Milking_ACowThatIsReadyGivesMilkIntoTheInventory_OneThatIsNotGivesNone()
+        {
+            StartNewGame();
+            int milk = Content.ItemNamed("milk").GetItemDataId;
+            TradeJobsTests.Build(CreationMainType.Farming, Content.BarnProp, Player.position + new Vector3(0f, 0f, 5f));
+            TradeJobsTests.SelectCreation(CreationMainType.Farming, -1);
+            GameManager.Instance.CreationModeToggle(false);
+            Host.Step();
+            InteractionHandler stanchion = TradeJobsTests.Build(CreationMainType.Farming, Content.StanchionProp, Player.position + new Vector3(3f, 0f, 0f));
+            var cow = UnityEngine.Object.FindObjectOfType<AnimalController>();
+            var milking = stanchion.GetComponentMilking;
+
+            TradeJobsTests.Face(stanchion);
+            Assert.True(Host.StepUntil(() => cow.GetAnimalAction == CreatureAction.Wandering, 600));
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Host.StepSeconds(5f);
+            Assert.False(milking.IsThereAnAnimalInside());
+
+            PassMidnight();
+            PassMidnight();
+            Assert.Equal(100f, cow.GetMyCreatureOwnedData.GetMilkProgress);
+            Assert.True(Host.StepUntil(() => Playing && cow.GetAnimalAction == CreatureAction.Wandering, 600));
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.True(Host.StepUntil(() => milking.IsThereAnAnimalInside(), 1200));
+            Assert.True(Host.StepUntil(() => Playing, 600));
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.Equal(1, GameManager.Instance.GetPlayerCharacterData.GetSavedItemByItemId(milk).GetQuantity);
+            Assert.Equal(0f, cow.GetMyCreatureOwnedData.GetMilkProgress);
+            Assert.False(milking.IsThereAnAnimalInside());
         }
     }
 }

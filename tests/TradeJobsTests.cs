@@ -122,7 +122,7 @@ namespace Game.Tests
         }
 
         /// <summary>Opens build mode by key, picks the creation in its menu, points the mouse at the spot and places it there.</summary>
-        private static InteractionHandler Build(CreationMainType menu, int propId, Vector3 at)
+        internal static InteractionHandler Build(CreationMainType menu, int propId, Vector3 at)
         {
             SelectCreation(menu, propId);
             Place(at);
@@ -131,7 +131,7 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectsOfType<InteractionHandler>().FirstOrDefault(p => p.IsPlayerOwned && p.GetPrefabInstanceId == propId);
         }
 
-        private static void SelectCreation(CreationMainType menu, int propId)
+        internal static void SelectCreation(CreationMainType menu, int propId)
         {
             Press(CoreManager.Instance.GetInputData.GetActionCreation);
             Hud.CreationSubMenuOpen((int)menu);
@@ -149,7 +149,7 @@ namespace Game.Tests
         }
 
         /// <summary>Walks to the prop's row, then along the x axis until the player faces the prop.</summary>
-        private static void Face(InteractionHandler prop)
+        internal static void Face(InteractionHandler prop)
         {
             var controller = Player.GetComponent<PlayerController>();
             if (Mathf.Abs(prop.transform.position.z - Player.position.z) > 0.1f)
@@ -159,7 +159,7 @@ namespace Game.Tests
             Walk("Horizontal", Mathf.Sign(prop.transform.position.x - Player.position.x), () => (Transform)Wire.Get(controller, "interactionTarget") == prop.transform);
         }
 
-        private static void Use(InteractionHandler prop)
+        internal static void Use(InteractionHandler prop)
         {
             Face(prop);
             Press(CoreManager.Instance.GetInputData.GetActionInteraction);

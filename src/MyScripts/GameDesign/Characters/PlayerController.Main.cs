@@ -493,6 +493,16 @@ namespace MyScripts.GameDesign.Characters
                 case CharacterInteraction.Park_InteractAttraction:
                     GameManager.Instance.ParkStartInteraction(propScriptTemp);
                     break;
+                case CharacterInteraction.MilkStanchionCall:
+                    // A cow inside gives its milk; else the cows that are ready are called in.
+                    PropComponentMilking milking = propScriptTemp.GetComponentMilking;
+                    if (milking.IsThereAnAnimalInside())
+                    {
+                        GameManager.Instance.InventoryAddItem(milking.GetItemToCreate, 1, milking.GetItemToCreate.GetBaseResistance);
+                        milking.ConsumeMilkFromCowAndRemove();
+                    }
+                    else milking.CheckAnimalsNearby(true);
+                    break;
                 case CharacterInteraction.CheckingATM:
                     GameManager.Instance.Banking_Open(propScriptTemp);
                     break;

@@ -159,6 +159,7 @@ namespace MyScripts.GameDesign.Creatures
             }
 
             _cowInsideStanchion = false;
+            if (_stanchion != null) _stanchion.RemoveCowFromInside();
             _stanchion = null;
             Action_BackToNormal(true);
         }

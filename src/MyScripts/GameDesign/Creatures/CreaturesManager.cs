@@ -21,11 +21,24 @@ namespace MyScripts.GameDesign.Creatures
         [SerializeField] private int _animalMaxSlotsBarn = 4;
         [Tooltip("How many animals fit in one pigsty.")]
         [SerializeField] private int _animalMaxSlotsPigsty = 4;
+        [Tooltip("Milk and item progress an animal makes in a day (100 is ready).")]
+        [SerializeField] private float _animalProgressPerDay = 50f;
 
         public AnimalData[] GetAnimalDataList => _animalDataList;
         public int GetAnimalMaxSlotsCoop => _animalMaxSlotsCoop;
         public int GetAnimalMaxSlotsBarn => _animalMaxSlotsBarn;
         public int GetAnimalMaxSlotsPigsty => _animalMaxSlotsPigsty;
+
+        /// <summary>
+        /// A day passed: each animal's milk and item progress grows, at once to ready with the debug switches.
+        /// </summary>
+        public void AnimalsDayPassed(List<AnimalSaveData> animals)
+        {
+            foreach (AnimalSaveData animal in animals)
+            {
+                animal.AddProgress(_debugMilkFast ? 100f : _animalProgressPerDay, _debugFastItemGrow ? 100f : _animalProgressPerDay);
+            }
+        }
         #endregion
 
         #region Creatures

@@ -68,6 +68,13 @@ namespace MyScripts.GameDesign.GameLogic
         #region SET
         public void SetAnimalName(string animalName) => _animalName = animalName;
 
+        /// <summary> Time makes the milk and the item (100 is ready). </summary>
+        public void AddProgress(float milk, float item)
+        {
+            _milkProgress = Mathf.Min(100f, _milkProgress + milk);
+            _itemProgress = Mathf.Min(100f, _itemProgress + item);
+        }
+
         /// <summary> Milked: the next milk starts from zero. </summary>
         public void ResetMilkProgress() => _milkProgress = 0f;
         #endregion

@@ -393,6 +393,7 @@ namespace MyScripts.GameDesign.GameLogic
                     propsPlanted[a].CropUpdateHarvestDay();
                 }
             }
+            creaturesManager.AnimalsDayPassed(GetSavedDataWorld.GetAnimalList);
             //check if there is a quest day to decrease in this day
             if(!CoreManager.Instance.IsNewStoryRunning)
             {

@@ -70,6 +70,7 @@ namespace MyScripts.GameDesign.GameLogic
         private PropComponentStaffHouse _componentStaffHouse;
         private PropComponentVacancyHouse _componentVacancyHouse;
         private PropComponentPedestal _componentPedestal;
+        private PropComponentMilking _componentMilking;
 
         public InteractionType InteractionType => _interactionType;
         public int GetPrefabInstanceId => _prefabInstanceId;
@@ -105,6 +106,7 @@ namespace MyScripts.GameDesign.GameLogic
         public PropComponentStaffHouse GetPropComponentStaffHouse => _componentStaffHouse;
         public PropComponentVacancyHouse GetPropComponentVacancyHouse => _componentVacancyHouse;
         public PropComponentPedestal GetComponentPedestal => _componentPedestal;
+        public PropComponentMilking GetComponentMilking => _componentMilking;
         #endregion
 
         #region Unity Functions
@@ -125,6 +127,7 @@ namespace MyScripts.GameDesign.GameLogic
             _componentStaffHouse = GetComponent<PropComponentStaffHouse>();
             _componentVacancyHouse = GetComponent<PropComponentVacancyHouse>();
             _componentPedestal = GetComponent<PropComponentPedestal>();
+            _componentMilking = GetComponent<PropComponentMilking>();
         }
 
         private void OnEnable()
