@@ -493,6 +493,16 @@ namespace MyScripts.GameDesign.Characters
                 case CharacterInteraction.Park_InteractAttraction:
                     GameManager.Instance.ParkStartInteraction(propScriptTemp);
                     break;
+                case CharacterInteraction.MilkStanchionCall:
+                    // A cow inside gives its milk; else the cows that are ready are called in.
+                    PropComponentMilking milking = propScriptTemp.GetComponentMilking;
+                    if (milking.IsThereAnAnimalInside())
+                    {
+                        GameManager.Instance.InventoryAddItem(milking.GetItemToCreate, 1, milking.GetItemToCreate.GetBaseResistance);
+                        milking.ConsumeMilkFromCowAndRemove();
+                    }
+                    else milking.CheckAnimalsNearby(true);
+                    break;
                 case CharacterInteraction.CheckingATM:
                     GameManager.Instance.Banking_Open(propScriptTemp);
                     break;
@@ -603,9 +613,26 @@ namespace MyScripts.GameDesign.Characters
         {
             if (npcScripTemp == null) return;
 
+            // A ring in the hands proposes: an NPC at the wedding's relationship level gets the proposal, any other refuses and just chats.
+            if (itemOnHandsInUse != null && itemOnHandsInUse.IsWeddingRing && !GameManager.Instance.IsPlayerMarried() && !GameManager.Instance.IsPlayerWaitingForWedding())
+            {
+                if (GameManager.Instance.Wedding_CheckPossibleNpc(npcScripTemp.GetNpcIdType))
+                {
+                    GameManager.Instance.Wedding_ShowProposalConfirmation(npcScripTemp);
+                    return;
+                }
+                GameManager.Instance.GetPlayerHud.GetAudioItemCantUse.Play();
+            }
+
             NpcInteractionResult npcInteractionResult = GameEventsManager.Instance.IsEventRunning
                 ? GameEventsManager.Instance.GetNpcInteractionForCurrentEvent
                 : GameManager.Instance.NpcCheckInteraction(npcScripTemp.GetNpcIdType, true);
+
+            // A gift in the hands is given before the chat.
+            if (itemOnHandsInUse != null && itemOnHandsInUse.GetGiftPackageType != GiftPackageType.None && itemOnHandsInUse.GetGiftPackageType != GiftPackageType.notGift)
+            {
+                GameManager.Instance.NpcGiveGift(npcScripTemp.GetNpcIdType, itemOnHandsInUse);
+            }
 
             StartCoroutine(GameManager.Instance.ChatStartWithNpc(npcScripTemp.GetNpcIdType,
                 npcScripTemp.ChatGetChatDataOnInteraction(npcInteractionResult).GetChatPhases, true, npcScripTemp));
