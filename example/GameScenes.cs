@@ -160,6 +160,8 @@ namespace Example
             Wire.Set(npcs, "npcList", new List<NpcLogicData> { null, Content.Trader() });
             Wire.Set(npcs, "npcSpawnStart", new[] { Point("NpcSpawn-Player", Vector3.zero), Point("NpcSpawn-Trader", new Vector3(30f, 0f, 5f)) });
             Wire.Set(npcs, "_multiplayerMatch", match);
+            // The quest that sends the pilot to his new place is not among the content (quest 1 is the trader's).
+            Wire.Set(npcs, "_questIdForPilot", -1);
             Wire.Set(game, "npcManager", Placeholders.Fill(npcs));
             Wire.Set(game, "tutorialManager", Placeholders.Fill(new GameObject("TutorialManager").AddComponent<TutorialManager>()));
             Wire.Set(game, "creaturesManager", Placeholders.Fill(new GameObject("CreaturesManager").AddComponent<CreaturesManager>()));

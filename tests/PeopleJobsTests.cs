@@ -69,7 +69,7 @@ namespace Game.Tests
         /// <summary>At 6 the trader works at his stall: the goods are bought from him.</summary>
         private static void BuyFromTrader(params (string item, int quantity)[] goods)
         {
-            GameManager.Instance.DayCycleAdvanceTime(6f);
+            if (!Trader.GetIsWorking) GameManager.Instance.DayCycleAdvanceTime(6f);
             Assert.True(Host.StepUntil(() => Trader.GetIsWorking, 600));
             InteractWith(Trader.transform.position);
             Hud.ChatOptions_SetTrade();
@@ -83,6 +83,29 @@ namespace Game.Tests
             }
             GameManager.Instance.TradeClose();
             Host.Step();
+        }
+
+        /// <summary>
+        /// The trader's own quest comes first: the first talk at work advances it, and from then on every talk with him is
+        /// about the two axes it asks for. The worn axe from the beach followed the player there; picked up, the two are handed over.
+        /// </summary>
+        private static void BringTheTraderHisAxes()
+        {
+            GameManager.Instance.DayCycleAdvanceTime(6f);
+            Assert.True(Host.StepUntil(() => Trader.GetIsWorking, 600));
+            ChatWithTrader();
+            ReadToTheEnd();
+            PropComponentItem wornAxe = UnityEngine.Object.FindObjectsOfType<PropComponentItem>().First(i => i.GetItemData.GetItemDataId == 5);
+            Assert.True(Host.StepUntil(() => Vector3.Distance(wornAxe.transform.position, Player.position) < 0.5f, 1200));
+            Player.SendMessage("OnTriggerEnter", wornAxe.GetComponent<Collider>());
+            Host.Step();
+            var chat = (TMPro.TMP_Text)Wire.Get(Hud, "uiChatText");
+            InteractWith(Trader.transform.position);
+            Assert.True(Host.StepUntil(() => chat.text.Contains("two axes") && (bool)Wire.Get(GameManager.Instance, "chatWaitingToContinue"), 600));
+            GameManager.Instance.ChatChooseAnswer(0);
+            Assert.True(Host.StepUntil(() => !chat.text.Contains("two axes"), 600));
+            ReadToTheEnd();
+            Assert.True(GameManager.Instance.Quest_CheckIfHasQuestCompleted(1));
         }
 
         /// <summary>Puts the item in quick slot 1 through the inventory tab.</summary>
@@ -109,6 +132,7 @@ namespace Game.Tests
         public void Gifts_RaiseTheTradersPoints_HisFavouriteMore_OnHisBirthdayMoreAgainOnce()
         {
             StartNewGame();
+            BringTheTraderHisAxes();
             BuyFromTrader(("giftCandy", 1), ("giftFlowers", 3));
             QuickSlot("giftCandy", 1);
             QuickSlot("giftFlowers", 2);
@@ -140,6 +164,7 @@ namespace Game.Tests
         {
             StartNewGame();
             var player = GameManager.Instance.GetSavedDataPlayer;
+            BringTheTraderHisAxes();
             BuyFromTrader(("weddingRing", 1), ("giftFlowers", 10));
             QuickSlot("weddingRing", 1);
             QuickSlot("giftFlowers", 2);
