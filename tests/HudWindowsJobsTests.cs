@@ -91,6 +91,22 @@ namespace Game.Tests
             TalkToTheElder();
             Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
 
+            // An apple bought from the trader at his stall, for the finance window.
+            NpcController trader = NpcManager.Instance.GetNpcController(CharacterIds.Trader);
+            GameManager.Instance.DayCycleAdvanceTime(6f);
+            Assert.True(Host.StepUntil(() => trader.GetIsWorking, 600));
+            InteractWith(trader.transform.position);
+            Hud.ChatOptions_SetTrade();
+            Host.Step();
+            int coins = character.GetCoins;
+            ((UiItemHandler[])Wire.Get(Hud, "uiTradeChestHandlers")).First(h => h.gameObject.activeSelf && h.itemData.GetItemDataId == 3).SelectItem(false);
+            ((UnityEngine.UI.Slider)Wire.Get(Hud, "_uiTradeQtySlider")).value = 1;
+            Hud.TradeBuyItem();
+            GameManager.Instance.TradeClose();
+            Host.Step();
+            int spent = coins - character.GetCoins;
+            Assert.True(spent > 0);
+
             OpenTab(1, GameState.StatsMode, "uiStatsWindow");
             var stats = (UiPlayerStats)Wire.Get(Hud, "uiPlayerStats");
             Assert.Equal("Mara", stats.playerName.text);
@@ -135,7 +151,11 @@ namespace Game.Tests
             OpenTab(9, GameState.FinanceMode, "uiFinanceWindow");
             var finance = (UiFinanceData)Wire.Get(Hud, "uiFinanceData");
             Assert.Equal(System.Enum.GetValues(typeof(FinanceTransaction)).Length, finance.Yearly.Length);
-            Assert.All(finance.Daily.Concat(finance.Monthly).Concat(finance.Yearly), label => Assert.Equal("0", label.text));
+            foreach (TMP_Text[] period in new[] { finance.Daily, finance.Monthly, finance.Yearly })
+            {
+                Assert.Equal(spent, Math.Abs(int.Parse(period[(int)FinanceTransaction.DebitMisc].text)));
+                Assert.All(period.Where((label, i) => i != (int)FinanceTransaction.DebitMisc), label => Assert.Equal("0", label.text));
+            }
             Assert.Equal(character.GetCoins.ToString(), finance.CoinsLeft.text);
             CloseTab(9);
 
