@@ -12,7 +12,7 @@ namespace Example
     public static partial class Content
     {
         /// <summary>Prefab ids: 0 is the player's house, then the props of these jobs.</summary>
-        public const int ChestProp = 1, FridgeProp = 2, ShopProp = 3, WorkbenchProp = 4, AtmProp = 5, PedestalProp = 6;
+        public const int ChestProp = 1, FridgeProp = 2, ShopProp = 3, WorkbenchProp = 4, AtmProp = 5, PedestalProp = 6, PetHouseProp = 7;
 
         private static GameObject[] s_Props;
         private static CreationData[] s_Creations;
@@ -34,7 +34,8 @@ namespace Example
                     Wire.Set(c, "_craftableItems", new[] { Items()[6] });
                 }),
                 Prop("atm", AtmProp, InteractionType.BankingAtm, typeof(PropComponentBanking), null),
-                Prop("pedestal", PedestalProp, InteractionType.PedestalProp, typeof(PropComponentPedestal), null)
+                Prop("pedestal", PedestalProp, InteractionType.PedestalProp, typeof(PropComponentPedestal), null),
+                Prop("petHouse", PetHouseProp, InteractionType.PetBuilding, typeof(PropComponentPetHouse), null)
             };
             return s_Props;
         }
@@ -58,7 +59,9 @@ namespace Example
                 Creation("shopStall", ShopProp, CreationMainType.Shops, 40, 6),
                 Creation("workbench", WorkbenchProp, CreationMainType.Workstations, 30, 0),
                 Creation("atm", AtmProp, CreationMainType.Essentials, 150, 0),
-                Creation("pedestal", PedestalProp, CreationMainType.Decoration, 20, 0)
+                Creation("pedestal", PedestalProp, CreationMainType.Decoration, 20, 0),
+                Creation("petHouse", PetHouseProp, CreationMainType.Pets, 30, 0),
+                Wire.Set(Creation("dog", -1, CreationMainType.Pets, 20, 0), "petData", Dog())
             };
             return s_Creations;
         }

@@ -30,6 +30,7 @@ namespace Example
                 Wire.Set(Item(6, "repairKit", ItemType.Material, 15, false), "canRepairTools", true)
             };
             s_Items = s_Items.Concat(OutdoorsItems(s_Items.Length)).ToArray();
+            s_Items = s_Items.Append(Wire.Set(Wire.Set(Item(s_Items.Length, "petFood", ItemType.Resource, 4, true), "isPetFood", true), "basePower", 25f)).ToArray();
             return s_Items;
         }
 

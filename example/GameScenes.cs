@@ -115,6 +115,7 @@ namespace Example
             interior.SetActive(false);
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", BuildIslandWorld(interior, GameManager.Instance.GetPlayerSpawnList[0].SpawnPointsTransform[0].position));
             BuildIslandOutdoors();
+            LayPetFood();
             BuildStoryIsland();
             BuildOldPier();
         }
@@ -291,6 +292,7 @@ namespace Example
             houseView.transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
             BuildWindows(hud, game);
             CreationPreviews(houseView.transform.parent);
+            BuildPets(game, houseView.transform.parent);
         }
 
         /// <summary>The areas an inventory item is dragged onto: use, delete, drop and repair, with the quantity picker.</summary>

@@ -526,6 +526,9 @@ namespace MyScripts.GameDesign.Characters
                     timer = gettingItemInteractTimer;
                     TreasureCheck(propScriptTemp.GetComponent<TreasureHandler>());
                     break;
+                case CharacterInteraction.PetPropChecking:
+                    FeedPetHouse(propScriptTemp);
+                    break;
                 case CharacterInteraction.PlantSeedsOrHarvest:
                     timer = gettingItemInteractTimer;
                     PlantSeedsOrHarvest(propScriptTemp);
@@ -597,6 +600,18 @@ namespace MyScripts.GameDesign.Characters
             GameManager.Instance.Online_Receive_PropPlantSeeds(propId, planted.GetItemDataId, planted.CropDaysToHarvest);
             GameManager.Instance.Online_PropPlantSeeds(propId, planted.GetItemDataId, planted.CropDaysToHarvest);
             GameManager.Instance.InventoryTryDeleteItem(planted.GetItemDataId, 1);
+        }
+
+        /// <summary>
+        /// At a pet house: pet food in the hands goes into the house.
+        /// </summary>
+        private void FeedPetHouse(InteractionHandler prop)
+        {
+            if (itemOnHandsInUse == null || !itemOnHandsInUse.IsPetFood) return;
+            ItemData food = itemOnHandsInUse;
+            GameManager.Instance.Online_Receive_PropPetAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.Online_PropPetAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.InventoryTryDeleteItem(food.GetItemDataId, 1);
         }
 
         public void ChatWithNpcStart()

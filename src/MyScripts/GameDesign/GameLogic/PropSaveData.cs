@@ -32,6 +32,8 @@ namespace MyScripts.GameDesign.GameLogic
         [SerializeField] private float[] _size = { 1f, 1f, 1f };
         [SerializeField] private float[] _animalHomePosition;
         [SerializeField] private float[] _petHomePosition;
+        [Tooltip("Food in an animal or pet house.")]
+        [SerializeField] private float _houseFood;
 
         [Header("======== KIND")]
         [SerializeField] private bool _isBed;
@@ -157,6 +159,8 @@ namespace MyScripts.GameDesign.GameLogic
         public void SetCustomNameByPlayer(string customName) => _customName = customName;
         public void SetAnimalHomePosition(Vector3 position) => _animalHomePosition = ToArray(position);
         public void SetPetHomePosition(Vector3 position) => _petHomePosition = ToArray(position);
+        public float GetHouseFood => _houseFood;
+        public void AddHouseFood(float amount) => _houseFood += amount;
 
         public void SetPositionAndRotation(Vector3 position, Vector3 eulerAngles)
         {

@@ -1,4 +1,5 @@
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.Creatures;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
@@ -25,6 +26,8 @@ namespace MyScripts.GameDesign.PetsSystem
         [Header("======== WANDERING")]
         [SerializeField] private float _wanderRadius = 5f;
         [SerializeField] private float _idleTime = 3f;
+        [Tooltip("Beyond this distance from the player the pet goes after the player.")]
+        [SerializeField] private float _followDistance = 4f;
 
         [Header("======== STATE")]
         [SerializeField, ReadOnly] private CreatureAction _petAction = CreatureAction.Idle;
@@ -70,8 +73,20 @@ namespace MyScripts.GameDesign.PetsSystem
                 case CreatureAction.Idle:
                     _idleTimer -= Time.deltaTime;
                     if (_idleTimer > 0f) return;
-                    Vector2 offset = Random.insideUnitCircle * _wanderRadius;
-                    _agent.SetDestination(_homePosition + new Vector3(offset.x, 0f, offset.y));
+                    // stays by the player and follows when left behind; with no player, wanders around its home
+                    PlayerController owner = GameManager.Instance.GetLocalPlayerController;
+                    if (owner != null)
+                    {
+                        _idleTimer = _idleTime;
+                        if (Vector3.Distance(transform.position, owner.transform.position) <= _followDistance) return;
+                        _agent.SetDestination(owner.transform.position + (transform.position - owner.transform.position).normalized * 1.5f);
+                    }
+                    else
+                    {
+                        Vector2 offset = Random.insideUnitCircle * _wanderRadius;
+                        _agent.SetDestination(_homePosition + new Vector3(offset.x, 0f, offset.y));
+                    }
+
                     _petAction = CreatureAction.Wandering;
                     break;
                 case CreatureAction.Wandering:

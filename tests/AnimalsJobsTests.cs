@@ -1,0 +1,144 @@
+// Pets from the start: adopted in build mode with their house, following, petted, fed and kept.
+using System;
+using System.Linq;
+using Example;
+using MyScripts.GameCore;
+using MyScripts.GameDesign.CameraSystem;
+using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.PetsSystem;
+using MyScripts.GameDesign.Ui;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AnimalsJobsTests : EngineTest
+    {
+        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
+        private static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
+        private static Transform Player => GameObject.FindWithTag("Player").transform;
+        private static PlayerController Controller => Player.GetComponent<PlayerController>();
+        private static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
+        private static int Count(string item) => Character.GetItemsInventory.Where(i => i.GetItemDataId == Id(item)).Sum(i => i.GetQuantity);
+        private static Transform Target => (Transform)Wire.Get(Controller, "interactionTarget");
+
+        private static void Press(string action)
+        {
+            Host.SetButton(action, true);
+            Host.Step();
+            Host.SetButton(action, false);
+            Host.Step();
+        }
+
+        private static void Walk(string axis, float value, Func<bool> until)
+        {
+            Host.SetAxis(axis, value);
+            Assert.True(Host.StepUntil(until, 1200));
+            Host.SetAxis(axis, 0f);
+            Host.Step();
+        }
+
+        /// <summary>Opens build mode by key and picks the creation (a pet's has no prop, -1) in its menu.</summary>
+        private static void SelectCreation(CreationMainType menu, int propId)
+        {
+            Press(CoreManager.Instance.GetInputData.GetActionCreation);
+            Hud.CreationSubMenuOpen((int)menu);
+            var menus = (UiCreationData[])Wire.Get(Hud, "uiCreationDataList");
+            menus[(int)menu].GetUiContentWindow.transform.Find("Ui-Creation-" + propId).GetComponent<UiCreationSelectHandler>().SelectCreation();
+            Host.StepSeconds(0.5f);
+        }
+
+        /// <summary>Places the selected creation where the mouse points on the ground and leaves build mode.</summary>
+        private static InteractionHandler Build(CreationMainType menu, int propId, Vector3 at)
+        {
+            SelectCreation(menu, propId);
+            Input.mousePosition = CameraController.Instance.GetMyCamera.WorldToScreenPoint(at);
+            Host.Step();
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            GameManager.Instance.CreationModeToggle(false);
+            Host.Step();
+            return UnityEngine.Object.FindObjectsOfType<InteractionHandler>().FirstOrDefault(p => p.IsPlayerOwned && p.GetPrefabInstanceId == propId);
+        }
+
+        /// <summary>Walks along x to the spot, picks up what lies there as it flies in.</summary>
+        private static void PickUpAt(float x)
+        {
+            Walk("Horizontal", Mathf.Sign(x - Player.position.x), () => Mathf.Abs(Player.position.x - x) < 0.3f);
+            Host.Step(60);
+            foreach (var item in UnityEngine.Object.FindObjectsOfType<PropComponentItem>().Where(i => Vector3.Distance(i.transform.position, Player.position) < 0.5f).ToArray())
+            {
+                Player.SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
+            }
+            Host.Step();
+        }
+
+        /// <summary>Lines up with the thing along x, then walks north until the player faces it.</summary>
+        private static void WalkNorthTo(Transform thing)
+        {
+            if (Mathf.Abs(Player.position.x - thing.position.x) > 0.3f) Walk("Horizontal", Mathf.Sign(thing.position.x - Player.position.x), () => Mathf.Abs(Player.position.x - thing.position.x) < 0.3f);
+            Walk("Vertical", 1f, () => Target == thing);
+        }
+
+        [Fact]
+        public void Pet_AdoptedWithItsHouse_FollowsIsPettedAndFed_IsKeptAfterSaveAndContinue_WithoutAHouseIsRefused()
+        {
+            StartNewGame();
+            // by day: at night the player passes the animals by
+            GameManager.Instance.DayCycleAdvanceTime(10f);
+            Host.Step();
+            SelectCreation(CreationMainType.Pets, -1);
+            Host.StepSeconds(1f);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<PetController>());
+            GameManager.Instance.CreationModeToggle(false);
+            Host.Step();
+
+            InteractionHandler house = Build(CreationMainType.Pets, Content.PetHouseProp, Player.position + new Vector3(0f, 0f, 5f));
+            Assert.NotNull(house);
+            SelectCreation(CreationMainType.Pets, -1);
+            Host.StepSeconds(1f);
+            GameManager.Instance.CreationModeToggle(false);
+            Host.Step();
+            PetController dog = UnityEngine.Object.FindObjectOfType<PetController>();
+            Assert.Equal(PetId.Dog, dog.GetMySavedOwnedData.GetPetTypeId);
+            Assert.Equal(house.GetOwnedIdByPlayer, dog.GetMySavedOwnedData.GetHomePropId);
+
+            PickUpAt(4f);
+            Assert.Equal(2, Count("petFood"));
+            Walk("Vertical", -1f, () => Player.position.z < 14f);
+            Assert.True(Host.StepUntil(() => Vector3.Distance(dog.transform.position, Player.position) < 2f && dog.GetAnimalAction == MyScripts.GameDesign.Creatures.CreatureAction.Idle, 900));
+
+            WalkNorthTo(dog.transform);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.Equal(GameState.PetOptions, GameManager.Instance.GetGameState);
+            Hud.PetOptions_Pet();
+            Host.Step(90);
+            Assert.Equal(52, dog.GetMySavedOwnedData.GetHappiness);
+            Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
+
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            ((UiItemHandler[])Wire.Get(Hud, "uiItemHandlers")).First(s => s.itemSaveData?.GetItemDataId == Id("petFood")).SelectItem(false);
+            string key = CoreManager.Instance.GetInputData.GetActionQuickSlot(1);
+            Press(key);
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            Press(key);
+            WalkNorthTo(house.transform);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Host.Step(90);
+            Assert.Equal(25f, house.GetOwnedSaveData.GetHouseFood);
+            Assert.Equal(1, Count("petFood"));
+
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Restart();
+            Menu.SelectProfileSp(0);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+            Assert.Equal(52, UnityEngine.Object.FindObjectOfType<PetController>().GetMySavedOwnedData.GetHappiness);
+            Assert.Equal(25f, GameManager.Instance.GetSavedDataWorld.GetListOfPropsCreated.Single(p => p.IsPetHome).GetHouseFood);
+        }
+    }
+}
