@@ -1,6 +1,7 @@
-// The pets' content: the dog (its data and prefab, on the Animal layer with its agent), adopted in build mode once a pet
-// house stands.
+// The pets' and farm animals' content: the dog and the chick (each its data and prefab, on the Animal layer with its
+// agent), adopted or bought in build mode once their house stands.
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Creatures;
 using MyScripts.GameDesign.PetsSystem;
 using UnityEngine;
 using UnityEngine.AI;
@@ -26,6 +27,26 @@ namespace Example
                 dog.tag = "Animal";
                 Placeholders.Fill(Wire.Set(dog.AddComponent<PetController>(), "_agent", dog.GetComponent<NavMeshAgent>()));
                 return dog;
+            }));
+        }
+
+        private static AnimalData s_Chick;
+
+        /// <summary>The chick, the farm animal of the coop (AnimalIds.Chick).</summary>
+        public static AnimalData Chick()
+        {
+            if (s_Chick) return s_Chick;
+            s_Chick = ScriptableObject.CreateInstance<AnimalData>();
+            s_Chick.name = "chick";
+            Wire.Set(s_Chick, "animalId", AnimalIds.Chick);
+            Wire.Set(s_Chick, "animalDetails", "chick");
+            return Wire.Set(s_Chick, "animalPrefab", Host.Prefab(() =>
+            {
+                var chick = new GameObject("chick", typeof(BoxCollider), typeof(NavMeshAgent));
+                chick.layer = GameLayers.Animal;
+                chick.tag = "Animal";
+                Placeholders.Fill(Wire.Set(chick.AddComponent<AnimalController>(), "_agent", chick.GetComponent<NavMeshAgent>()));
+                return chick;
             }));
         }
     }

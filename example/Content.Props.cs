@@ -12,7 +12,7 @@ namespace Example
     public static partial class Content
     {
         /// <summary>Prefab ids: 0 is the player's house, then the props of these jobs.</summary>
-        public const int ChestProp = 1, FridgeProp = 2, ShopProp = 3, WorkbenchProp = 4, AtmProp = 5, PedestalProp = 6, PetHouseProp = 7;
+        public const int ChestProp = 1, FridgeProp = 2, ShopProp = 3, WorkbenchProp = 4, AtmProp = 5, PedestalProp = 6, PetHouseProp = 7, CoopProp = 8;
 
         private static GameObject[] s_Props;
         private static CreationData[] s_Creations;
@@ -35,7 +35,8 @@ namespace Example
                 }),
                 Prop("atm", AtmProp, InteractionType.BankingAtm, typeof(PropComponentBanking), null),
                 Prop("pedestal", PedestalProp, InteractionType.PedestalProp, typeof(PropComponentPedestal), null),
-                Prop("petHouse", PetHouseProp, InteractionType.PetBuilding, typeof(PropComponentPetHouse), null)
+                Prop("petHouse", PetHouseProp, InteractionType.PetBuilding, typeof(PropComponentPetHouse), null),
+                Prop("coop", CoopProp, InteractionType.AnimalBuilding, typeof(PropComponentAnimalHouse), null)
             };
             return s_Props;
         }
@@ -61,7 +62,9 @@ namespace Example
                 Creation("atm", AtmProp, CreationMainType.Essentials, 150, 0),
                 Creation("pedestal", PedestalProp, CreationMainType.Decoration, 20, 0),
                 Creation("petHouse", PetHouseProp, CreationMainType.Pets, 30, 0),
-                Wire.Set(Creation("dog", -1, CreationMainType.Pets, 20, 0), "petData", Dog())
+                Wire.Set(Creation("dog", -1, CreationMainType.Pets, 20, 0), "petData", Dog()),
+                Creation("coop", CoopProp, CreationMainType.Farming, 30, 0),
+                Wire.Set(Creation("chick", -1, CreationMainType.Farming, 10, 0), "animalData", Chick())
             };
             return s_Creations;
         }

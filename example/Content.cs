@@ -31,6 +31,7 @@ namespace Example
             };
             s_Items = s_Items.Concat(OutdoorsItems(s_Items.Length)).ToArray();
             s_Items = s_Items.Append(Wire.Set(Wire.Set(Item(s_Items.Length, "petFood", ItemType.Resource, 4, true), "isPetFood", true), "basePower", 25f)).ToArray();
+            s_Items = s_Items.Append(Wire.Set(Wire.Set(Item(s_Items.Length, "chickenFeed", ItemType.Resource, 3, true), "isAnimalFood", true), "basePower", 20f)).ToArray();
             return s_Items;
         }
 

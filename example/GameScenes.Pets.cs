@@ -1,4 +1,5 @@
-// The pets' scene parts: the pets manager's data and the dog's preview in the build menu; the pet food lying by the house.
+// The pets' and farm animals' scene parts: the managers' data and the dog's and chick's previews in the build menu; their
+// food lying by the house.
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using UnityEngine;
@@ -11,15 +12,26 @@ namespace Example
         {
             Wire.Set((PetsManager)Wire.Get(game, "_petsManager"), "_petDataList", new[] { Content.Dog() });
             new GameObject(Content.Dog().name).transform.SetParent(previewParent, false);
+            // the creatures' animal list is read by AnimalIds: the chick goes at its own index
+            var creatures = (MyScripts.GameDesign.Creatures.CreaturesManager)Wire.Get(game, "creaturesManager");
+            var animals = creatures.GetAnimalDataList;
+            int chick = (int)Content.Chick().GetAnimalId;
+            if (animals.Length <= chick) System.Array.Resize(ref animals, chick + 1);
+            animals[chick] = Content.Chick();
+            Wire.Set(creatures, "_animalDataList", animals);
+            new GameObject(Content.Chick().name).transform.SetParent(previewParent, false);
         }
 
-        /// <summary>Pet food lying west of the house.</summary>
+        /// <summary>Pet food and chicken feed lying west of the house.</summary>
         private static void LayPetFood()
         {
-            ItemData data = Content.ItemNamed("petFood");
-            var item = Object.Instantiate(data.GetPrefab, new Vector3(4f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
-            item.SetItemData(data);
-            item.DropItem(2, Vector3.zero, false);
+            foreach (string name in new[] { "petFood", "chickenFeed" })
+            {
+                ItemData data = Content.ItemNamed(name);
+                var item = Object.Instantiate(data.GetPrefab, new Vector3(4f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
+                item.SetItemData(data);
+                item.DropItem(2, Vector3.zero, false);
+            }
         }
     }
 }

@@ -1,10 +1,11 @@
-// Pets from the start: adopted in build mode with their house, following, petted, fed and kept.
+// Pets and farm animals from the start: adopted or bought in build mode with their house, the pet following and petted, both fed and kept.
 using System;
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.CameraSystem;
 using MyScripts.GameDesign.Characters;
+using MyScripts.GameDesign.Creatures;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.PetsSystem;
 using MyScripts.GameDesign.Ui;
@@ -80,6 +81,30 @@ namespace Game.Tests
             Walk("Vertical", 1f, () => Target == thing);
         }
 
+        /// <summary>Puts an item in the hands: its quick slot is set in the inventory window, then its key is pressed.</summary>
+        private static void Hold(string item)
+        {
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            ((UiItemHandler[])Wire.Get(Hud, "uiItemHandlers")).First(s => s.itemSaveData?.GetItemDataId == Id(item)).SelectItem(false);
+            string key = CoreManager.Instance.GetInputData.GetActionQuickSlot(1);
+            Press(key);
+            Hud.PlayerMenusToggle(2);
+            Host.Step();
+            Press(key);
+        }
+
+        private static void SaveAndContinue()
+        {
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Restart();
+            Menu.SelectProfileSp(0);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+        }
+
         [Fact]
         public void Pet_AdoptedWithItsHouse_FollowsIsPettedAndFed_IsKeptAfterSaveAndContinue_WithoutAHouseIsRefused()
         {
@@ -116,29 +141,41 @@ namespace Game.Tests
             Assert.Equal(52, dog.GetMySavedOwnedData.GetHappiness);
             Assert.Equal(GameState.Playing, GameManager.Instance.GetGameState);
 
-            Hud.PlayerMenusToggle(2);
-            Host.Step();
-            ((UiItemHandler[])Wire.Get(Hud, "uiItemHandlers")).First(s => s.itemSaveData?.GetItemDataId == Id("petFood")).SelectItem(false);
-            string key = CoreManager.Instance.GetInputData.GetActionQuickSlot(1);
-            Press(key);
-            Hud.PlayerMenusToggle(2);
-            Host.Step();
-            Press(key);
+            Hold("petFood");
             WalkNorthTo(house.transform);
             Press(CoreManager.Instance.GetInputData.GetActionInteraction);
             Host.Step(90);
             Assert.Equal(25f, house.GetOwnedSaveData.GetHouseFood);
             Assert.Equal(1, Count("petFood"));
 
-            GameManager.Instance.Game_PauseToggle();
-            Host.Step();
-            Menu.InGameSaveGame();
-            Restart();
-            Menu.SelectProfileSp(0);
-            Menu.ContinueSavedGame();
-            Assert.True(Host.StepUntil(() => Playing, 3000));
+            SaveAndContinue();
             Assert.Equal(52, UnityEngine.Object.FindObjectOfType<PetController>().GetMySavedOwnedData.GetHappiness);
             Assert.Equal(25f, GameManager.Instance.GetSavedDataWorld.GetListOfPropsCreated.Single(p => p.IsPetHome).GetHouseFood);
+        }
+
+        [Fact]
+        public void FarmAnimal_BoughtForItsCoop_IsFedThereAndKeptAfterSaveAndContinue()
+        {
+            StartNewGame();
+            InteractionHandler coop = Build(CreationMainType.Farming, Content.CoopProp, Player.position + new Vector3(0f, 0f, 5f));
+            SelectCreation(CreationMainType.Farming, -1);
+            Host.StepSeconds(1f);
+            GameManager.Instance.CreationModeToggle(false);
+            Host.Step();
+            AnimalController chick = UnityEngine.Object.FindObjectOfType<AnimalController>();
+            Assert.Equal(coop.GetOwnedIdByPlayer, chick.GetMyCreatureOwnedData.GetAnimalHomePropId);
+
+            PickUpAt(4f);
+            Hold("chickenFeed");
+            WalkNorthTo(coop.transform);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Host.Step(90);
+            Assert.Equal(20f, coop.GetOwnedSaveData.GetHouseFood);
+            Assert.Equal(1, Count("chickenFeed"));
+
+            SaveAndContinue();
+            Assert.Equal(AnimalIds.Chick, UnityEngine.Object.FindObjectOfType<AnimalController>().GetMyCreatureOwnedData.GetAnimalId);
+            Assert.Equal(20f, GameManager.Instance.GetSavedDataWorld.GetListOfPropsCreated.Single(p => p.IsAnimalHome).GetHouseFood);
         }
     }
 }

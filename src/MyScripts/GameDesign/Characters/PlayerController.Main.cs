@@ -529,6 +529,9 @@ namespace MyScripts.GameDesign.Characters
                 case CharacterInteraction.PetPropChecking:
                     FeedPetHouse(propScriptTemp);
                     break;
+                case CharacterInteraction.AnimalPropChecking:
+                    FeedAnimalHouse(propScriptTemp);
+                    break;
                 case CharacterInteraction.PlantSeedsOrHarvest:
                     timer = gettingItemInteractTimer;
                     PlantSeedsOrHarvest(propScriptTemp);
@@ -611,6 +614,18 @@ namespace MyScripts.GameDesign.Characters
             ItemData food = itemOnHandsInUse;
             GameManager.Instance.Online_Receive_PropPetAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
             GameManager.Instance.Online_PropPetAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.InventoryTryDeleteItem(food.GetItemDataId, 1);
+        }
+
+        /// <summary>
+        /// At a farm animal's house: animal food in the hands goes into the house.
+        /// </summary>
+        private void FeedAnimalHouse(InteractionHandler prop)
+        {
+            if (itemOnHandsInUse == null || !itemOnHandsInUse.IsAnimalFood) return;
+            ItemData food = itemOnHandsInUse;
+            GameManager.Instance.Online_Receive_PropAnimalAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.Online_PropAnimalAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
             GameManager.Instance.InventoryTryDeleteItem(food.GetItemDataId, 1);
         }
 

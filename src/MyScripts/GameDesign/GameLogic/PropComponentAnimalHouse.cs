@@ -14,5 +14,17 @@ namespace MyScripts.GameDesign.GameLogic
 
         public Transform GetPlaceToSleep => _placeToSleep != null ? _placeToSleep : transform;
         #endregion
+
+        #region Food
+        private void OnEnable() => GameManager.OnPropAnimalAddFood += OnPropAnimalAddFood;
+
+        private void OnDisable() => GameManager.OnPropAnimalAddFood -= OnPropAnimalAddFood;
+
+        private void OnPropAnimalAddFood(int propId, float amount)
+        {
+            if (propScript.GetOwnedIdByPlayer != propId) return;
+            propScript.GetOwnedSaveData.AddHouseFood(amount);
+        }
+        #endregion
     }
 }
