@@ -11,7 +11,7 @@ namespace Example
     public static partial class Content
     {
         /// <summary>Prefab ids of the barn and the stanchion, after the other props.</summary>
-        public const int BarnProp = 7, StanchionProp = 8;
+        public const int BarnProp = 9, StanchionProp = 10;
 
         private static AnimalData s_Cow;
 

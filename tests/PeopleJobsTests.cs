@@ -203,7 +203,7 @@ namespace Game.Tests
             StartNewGame();
             int milk = Content.ItemNamed("milk").GetItemDataId;
             TradeJobsTests.Build(CreationMainType.Farming, Content.BarnProp, Player.position + new Vector3(0f, 0f, 5f));
-            TradeJobsTests.SelectCreation(CreationMainType.Farming, -1);
+            TradeJobsTests.SelectCreation(CreationMainType.Farming, -1, Content.Cow().name);
             GameManager.Instance.CreationModeToggle(false);
             Host.Step();
             InteractionHandler stanchion = TradeJobsTests.Build(CreationMainType.Farming, Content.StanchionProp, Player.position + new Vector3(3f, 0f, 0f));

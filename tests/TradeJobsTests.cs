@@ -131,12 +131,14 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectsOfType<InteractionHandler>().FirstOrDefault(p => p.IsPlayerOwned && p.GetPrefabInstanceId == propId);
         }
 
-        internal static void SelectCreation(CreationMainType menu, int propId)
+        internal static void SelectCreation(CreationMainType menu, int propId, string creationName = null)
         {
             Press(CoreManager.Instance.GetInputData.GetActionCreation);
             Hud.CreationSubMenuOpen((int)menu);
             var menus = (UiCreationData[])Wire.Get(Hud, "uiCreationDataList");
-            menus[(int)menu].GetUiContentWindow.transform.Find("Ui-Creation-" + propId).GetComponent<UiCreationSelectHandler>().SelectCreation();
+            // Animals bought in the menu have no prop (id -1): their buttons share a name, so the creation's own name picks one.
+            menus[(int)menu].GetUiContentWindow.GetComponentsInChildren<UiCreationSelectHandler>()
+                .First(h => h.name == "Ui-Creation-" + propId && (creationName == null || ((CreationData)Wire.Get(h, "propOrBuildToCreate")).name == creationName)).SelectCreation();
             Host.StepSeconds(0.5f);
         }
 

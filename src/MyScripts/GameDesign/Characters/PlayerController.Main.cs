@@ -536,6 +536,12 @@ namespace MyScripts.GameDesign.Characters
                     timer = gettingItemInteractTimer;
                     TreasureCheck(propScriptTemp.GetComponent<TreasureHandler>());
                     break;
+                case CharacterInteraction.PetPropChecking:
+                    FeedPetHouse(propScriptTemp);
+                    break;
+                case CharacterInteraction.AnimalPropChecking:
+                    FeedAnimalHouse(propScriptTemp);
+                    break;
                 case CharacterInteraction.PlantSeedsOrHarvest:
                     timer = gettingItemInteractTimer;
                     PlantSeedsOrHarvest(propScriptTemp);
@@ -607,6 +613,30 @@ namespace MyScripts.GameDesign.Characters
             GameManager.Instance.Online_Receive_PropPlantSeeds(propId, planted.GetItemDataId, planted.CropDaysToHarvest);
             GameManager.Instance.Online_PropPlantSeeds(propId, planted.GetItemDataId, planted.CropDaysToHarvest);
             GameManager.Instance.InventoryTryDeleteItem(planted.GetItemDataId, 1);
+        }
+
+        /// <summary>
+        /// At a pet house: pet food in the hands goes into the house.
+        /// </summary>
+        private void FeedPetHouse(InteractionHandler prop)
+        {
+            if (itemOnHandsInUse == null || !itemOnHandsInUse.IsPetFood) return;
+            ItemData food = itemOnHandsInUse;
+            GameManager.Instance.Online_Receive_PropPetAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.Online_PropPetAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.InventoryTryDeleteItem(food.GetItemDataId, 1);
+        }
+
+        /// <summary>
+        /// At a farm animal's house: animal food in the hands goes into the house.
+        /// </summary>
+        private void FeedAnimalHouse(InteractionHandler prop)
+        {
+            if (itemOnHandsInUse == null || !itemOnHandsInUse.IsAnimalFood) return;
+            ItemData food = itemOnHandsInUse;
+            GameManager.Instance.Online_Receive_PropAnimalAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.Online_PropAnimalAddFood(prop.GetOwnedIdByPlayer, food.GetBasePower);
+            GameManager.Instance.InventoryTryDeleteItem(food.GetItemDataId, 1);
         }
 
         public void ChatWithNpcStart()
