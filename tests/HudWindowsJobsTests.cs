@@ -17,11 +17,7 @@ namespace Game.Tests
 {
     public class HudWindowsJobsTests : EngineTest
     {
-        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
-
         private static string Text(string field) => ((TMP_Text)Wire.Get(Hud, field)).text;
-
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
 
         /// <summary>Sets the clock a few game minutes before midnight (a game minute passes each second) and steps into the next day.</summary>
         private static void PassMidnight()

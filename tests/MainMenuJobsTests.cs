@@ -17,8 +17,6 @@ namespace Game.Tests
 {
     public class MainMenuJobsTests : EngineTest
     {
-        private static MainMenu Menu => Object.FindObjectOfType<MainMenu>();
-
         private static T Field<T>(string field) => (T)Wire.Get(Menu, field);
 
         private static string SlotText(string field, int slot) => Field<TextMeshProUGUI[]>(field)[slot].text;

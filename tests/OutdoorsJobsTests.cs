@@ -17,28 +17,9 @@ namespace Game.Tests
 {
     public class OutdoorsJobsTests : EngineTest
     {
-        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
-        private static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
         private static PlayerController Controller => Player.GetComponent<PlayerController>();
         private static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
         private static int Count(string item) => Character.GetItemsInventory.Where(i => i.GetItemDataId == Id(item)).Sum(i => i.GetQuantity);
-
-        private static void Press(string action)
-        {
-            Host.SetButton(action, true);
-            Host.Step();
-            Host.SetButton(action, false);
-            Host.Step();
-        }
-
-        private static void Walk(string axis, float value, Func<bool> until)
-        {
-            Host.SetAxis(axis, value);
-            Assert.True(Host.StepUntil(until, 1200));
-            Host.SetAxis(axis, 0f);
-            Host.Step();
-        }
 
         /// <summary>Walks along z, then along x, to where items lie, and picks them up as they fly in.</summary>
         private static void PickUpAt(float x, float z)

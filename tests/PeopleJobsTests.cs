@@ -17,17 +17,7 @@ namespace Game.Tests
     public class PeopleJobsTests : EngineTest
     {
         private static NpcController Trader => NpcManager.Instance.GetNpcController(CharacterIds.Trader);
-        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
         private static int TraderPoints => GameManager.Instance.GetSavedDataWorld.NpcGetFromListByIdType(CharacterIds.Trader).GetRelationshipLevel;
-
-        private static void Press(string action)
-        {
-            Host.SetButton(action, true);
-            Host.Step();
-            Host.SetButton(action, false);
-            Host.Step();
-        }
 
         /// <summary>Walks to the point's x, then towards it until the interaction prompt shows, and presses the interaction key.</summary>
         private static void InteractWith(Vector3 target)

@@ -19,28 +19,7 @@ namespace Game.Tests
     {
         private const int Apple = 3, Water = 4, Axe = 5, RepairKit = 6;
 
-        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
-        private static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
-
-        private static void Press(string action)
-        {
-            Host.SetButton(action, true);
-            Host.Step();
-            Host.SetButton(action, false);
-            Host.Step();
-        }
-
         private static string QuickSlotKey(int slot) => CoreManager.Instance.GetInputData.GetActionQuickSlot(slot);
-
-        /// <summary>Walks along one axis ("Horizontal" or "Vertical") until the condition holds.</summary>
-        private static void Walk(string axis, float value, Func<bool> until)
-        {
-            Host.SetAxis(axis, value);
-            Assert.True(Host.StepUntil(until, 1200));
-            Host.SetAxis(axis, 0f);
-            Host.Step();
-        }
 
         /// <summary>Clicks an item's slot in the open inventory window.</summary>
         private static void ClickSlot(int itemId) => ClickSlot(item => item.GetItemDataId == itemId);

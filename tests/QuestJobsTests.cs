@@ -39,8 +39,6 @@ namespace Game.Tests
             if (type == LogType.Error || type == LogType.Exception) _errors.Add(message + stack);
         }
 
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
-
         private static GraphFlowContainer Quest(int index) => NewStoryQuests()[index];
 
         private static List<GraphFlowContainer> NewStoryQuests() => NewStorySystemManager.Instance.GetQuestList;
@@ -62,15 +60,6 @@ namespace Game.Tests
             foreach (string field in new[] { "newGamePropertyName", "newGameTownName", "newGameRegionName" }) ((TMP_InputField)Wire.Get(Menu, field)).text = "Isle";
             Menu.CampaignStart();
             Assert.True(Host.StepUntil(() => Playing, 3000));
-        }
-
-        /// <summary>Walks along one axis until the condition holds, then stops.</summary>
-        private static void Walk(string axis, float value, Func<bool> until)
-        {
-            Host.SetAxis(axis, value);
-            Assert.True(Host.StepUntil(until, 1200));
-            Host.SetAxis(axis, 0f);
-            Host.Step();
         }
 
         /// <summary>Walks north (or south) into a trigger of the island and lets the physics deliver it.</summary>
@@ -117,8 +106,6 @@ namespace Game.Tests
             Assert.True(Host.StepUntil(() => Playing, 60));
             Assert.Empty(_errors);
         }
-
-        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
 
         private static void PressInteraction()
         {

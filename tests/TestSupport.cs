@@ -3,7 +3,9 @@ using System;
 using System.IO;
 using Example;
 using MyScripts.GameCore;
+using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Ui;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -34,6 +36,30 @@ namespace Game.Tests
         }
 
         protected static MainMenu Menu => UnityEngine.Object.FindObjectOfType<MainMenu>();
+
+        protected static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
+
+        protected static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
+
+        protected static Transform Player => GameObject.FindWithTag("Player").transform;
+
+        /// <summary>Presses an input action for a frame and lets it go.</summary>
+        protected static void Press(string action)
+        {
+            Host.SetButton(action, true);
+            Host.Step();
+            Host.SetButton(action, false);
+            Host.Step();
+        }
+
+        /// <summary>Walks along one axis ("Horizontal" or "Vertical") until the condition holds.</summary>
+        protected static void Walk(string axis, float value, Func<bool> until)
+        {
+            Host.SetAxis(axis, value);
+            Assert.True(Host.StepUntil(until, 1200));
+            Host.SetAxis(axis, 0f);
+            Host.Step();
+        }
 
         protected static bool Playing => GameManager.Instance != null && GameManager.Instance.GetGameState == GameState.Playing;
 

@@ -18,25 +18,6 @@ namespace Game.Tests
         private const int Twigs = 1, Fiber = 2, Apple = 3, Water = 4, RepairKit = 6;
 
         private static NpcController Trader => NpcManager.Instance.GetNpcController(CharacterIds.Trader);
-        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
-        private static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
-
-        private static void Press(string action)
-        {
-            Host.SetButton(action, true);
-            Host.Step();
-            Host.SetButton(action, false);
-            Host.Step();
-        }
-
-        private static void Walk(string axis, float value, Func<bool> until)
-        {
-            Host.SetAxis(axis, value);
-            Assert.True(Host.StepUntil(until, 1200));
-            Host.SetAxis(axis, 0f);
-            Host.Step();
-        }
 
         /// <summary>Walks up to the trader from the north until the prompt shows, and presses the interaction key.</summary>
         private static void TalkToTrader()

@@ -16,8 +16,6 @@ namespace Game.Tests
     public class WorldJobsTests : EngineTest
     {
         private static GameManager Game => GameManager.Instance;
-        private static PlayerHud Hud => Game.GetPlayerHud;
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
 
         /// <summary>Walks straight at a point, along the axis it lies on, until within reach of it.</summary>
         private static void WalkTo(Vector3 target, float reach)
