@@ -75,17 +75,6 @@ namespace Game.Tests
             Press(key);
         }
 
-        private static void SaveAndContinue()
-        {
-            GameManager.Instance.Game_PauseToggle();
-            Host.Step();
-            Menu.InGameSaveGame();
-            Restart();
-            Menu.SelectProfileSp(0);
-            Menu.ContinueSavedGame();
-            Assert.True(Host.StepUntil(() => Playing, 3000));
-        }
-
         [Fact]
         public void Pet_AdoptedWithItsHouse_FollowsIsPettedAndFed_IsKeptAfterSaveAndContinue_WithoutAHouseIsRefused()
         {

@@ -186,13 +186,7 @@ namespace Game.Tests
             Assert.Equal(3, character.GetSavedItemByItemId(1).GetQuantity);
             Assert.False(Pinned(1));
 
-            GameManager.Instance.Game_PauseToggle();
-            Host.Step();
-            Menu.InGameSaveGame();
-            Restart();
-            Menu.SelectProfileSp(0);
-            Menu.ContinueSavedGame();
-            Assert.True(Host.StepUntil(() => Playing, 3000));
+            SaveAndContinue();
             Host.Step(60);
             quest = PlayerManager.Instance.GetSavedDataWorld.GetQuestsList.Single(q => q.GetQuestId == 1);
             Assert.Equal((2, true), (quest.GetPhaseRunning, quest.IsCompleted));
@@ -296,13 +290,7 @@ namespace Game.Tests
             Assert.Equal(GraphFlowState.DONE, survival.data.state);
             Assert.True(campfire.activeSelf);
 
-            GameManager.Instance.Game_PauseToggle();
-            Host.Step();
-            Menu.InGameSaveGame();
-            Restart();
-            Menu.SelectProfileSp(0);
-            Menu.ContinueSavedGame();
-            Assert.True(Host.StepUntil(() => Playing, 3000));
+            SaveAndContinue();
             Host.StepSeconds(2f);
             Assert.Equal(GraphFlowState.DONE, Quest(1).data.state);
             Assert.Equal(GraphFlowState.READY, Quest(0).data.state);

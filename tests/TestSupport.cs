@@ -76,6 +76,18 @@ namespace Game.Tests
             Assert.True(Host.StepUntil(() => Playing, 3000));
         }
 
+        /// <summary>Saves from the pause menu, starts the program again and continues the first single player slot.</summary>
+        protected static void SaveAndContinue()
+        {
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.InGameSaveGame();
+            Restart();
+            Menu.SelectProfileSp(0);
+            Menu.ContinueSavedGame();
+            Assert.True(Host.StepUntil(() => Playing, 3000));
+        }
+
         /// <summary>A new start of the program: the engine is cleared and the first scene loads again.</summary>
         protected static void Restart(int frames = 2)
         {

@@ -181,13 +181,7 @@ namespace Game.Tests
             StoreOne(fridge, Apple);
             Assert.Null(Character.GetSavedItemByItemId(Apple));
 
-            GameManager.Instance.Game_PauseToggle();
-            Host.Step();
-            Menu.InGameSaveGame();
-            Restart();
-            Menu.SelectProfileSp(0);
-            Menu.ContinueSavedGame();
-            Assert.True(Host.StepUntil(() => Playing, 3000));
+            SaveAndContinue();
             var storages = GameManager.Instance.GetSavedDataWorld.GetListOfStoragesCreated;
             ItemSaveData inChest = storages.First(s => !s.IsRefrigerator).GetStorageItemList.Single(), inFridge = storages.First(s => s.IsRefrigerator).GetStorageItemList.Single();
             Assert.Equal((Apple, Apple), (inChest.GetItemDataId, inFridge.GetItemDataId));
