@@ -34,6 +34,7 @@ namespace Example
             s_Items = s_Items.Append(Wire.Set(Wire.Set(Item(s_Items.Length, "chickenFeed", ItemType.Resource, 3, true), "isAnimalFood", true), "basePower", 20f)).ToArray();
             s_Items = s_Items.Concat(PeopleItems(s_Items.Length)).ToArray();
             s_Items = s_Items.Concat(MilkingItems(s_Items.Length)).ToArray();
+            s_Items = s_Items.Concat(StaffItems(s_Items.Length)).ToArray();
             return s_Items;
         }
 

@@ -71,6 +71,11 @@ namespace Example
             staff.StaffRole = Many<TextMeshProUGUI>("StaffRole", staffRows, hud.transform);
             staff.StaffDropdown = Many<TMP_Dropdown>("StaffJob", staffRows, hud.transform);
             staff.StaffFireButton = Many<Button>("StaffFire", staffRows, hud.transform);
+            for (int i = 0; i < staffRows; i++)
+            {
+                int row = i;
+                staff.StaffFireButton[i].onClick.AddListener(() => hud.Staff_FireStaff(row));
+            }
 
             GameObject[] destinations = Many<GameObject>("SailingDestination", (int)WorldScenesAndPoints.Lobby01, hud.transform);
             Array.ForEach(destinations, d => Placeholders.Fill(Placeholders.Fill(d.AddComponent<Button>()).gameObject.AddComponent<UiButtonAnimator>()).gameObject.AddComponent<Animator>());

@@ -116,6 +116,7 @@ namespace Example
             Wire.Set(new GameObject("PlayerIsland").AddComponent<IslandInteriors>(), "_interiors", BuildIslandWorld(interior, GameManager.Instance.GetPlayerSpawnList[0].SpawnPointsTransform[0].position));
             BuildIslandOutdoors();
             LayPetFood();
+            LayWorkContract();
             BuildStoryIsland();
             BuildOldPier();
         }
@@ -176,7 +177,7 @@ namespace Example
             Wire.Set(match, "_treasurePlaceManager", treasures);
             Wire.Set(game, "_treasurePlaceManager", Placeholders.Fill(treasures));
             BuildOutdoors(game, treasures);
-            Wire.Set(game, "_staffManager", Placeholders.Fill(new GameObject("StaffManager").AddComponent<StaffManager>()));
+            Wire.Set(game, "_staffManager", Placeholders.Fill(Wire.Set(new GameObject("StaffManager").AddComponent<StaffManager>(), "_staffNpcPrefabs", Content.StaffPrefabs())));
             Wire.Set(game, "_vacancyHouseManager", Placeholders.Fill(new GameObject("VacancyHouseManager").AddComponent<VacancyHouseManager>()));
             Wire.Set(game, "_petsManager", Placeholders.Fill(new GameObject("PetsManager").AddComponent<PetsManager>()));
             Wire.Set(game, "miniMapCam", Placeholders.Fill(new GameObject("MiniMapCamera", typeof(Camera)).AddComponent<CameraMiniMap>()));
@@ -443,7 +444,8 @@ namespace Example
 
         private static GameObject TouristPrefab(string name) => Host.Prefab(() =>
         {
-            var tourist = new GameObject(name, typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator));
+            var tourist = new GameObject(name, typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
+            tourist.layer = GameLayers.Tourist;
             Placeholders.Fill(tourist.AddComponent<TouristController>());
             return tourist;
         });

@@ -24,6 +24,20 @@ namespace MyScripts.GameDesign.StaffSystem
         #endregion
 
         #region Unity Functions
+        private void OnEnable()
+        {
+            GameManager.OnStaffFire += OnStaffFire;
+            GameManager.OnStaffFireAll += OnStaffFireAll;
+            GameManager.OnStaffJobsChanged += OnStaffJobsChanged;
+        }
+
+        private void OnDisable()
+        {
+            GameManager.OnStaffFire -= OnStaffFire;
+            GameManager.OnStaffFireAll -= OnStaffFireAll;
+            GameManager.OnStaffJobsChanged -= OnStaffJobsChanged;
+        }
+
         private void OnDestroy()
         {
             if (_shopTended != null) _shopTended.SetSeller(false);
@@ -58,6 +72,23 @@ namespace MyScripts.GameDesign.StaffSystem
                 transform.position = _shopTended.transform.position;
                 break;
             }
+        }
+
+        /// <summary> A fired staff member leaves the world. </summary>
+        private void OnStaffFire(int staffUniqueId)
+        {
+            if (staffUniqueId == _uniqueId) Destroy(gameObject);
+        }
+
+        private void OnStaffFireAll()
+        {
+            Destroy(gameObject);
+        }
+
+        /// <summary> The jobs were given out again: the staff takes up its new job and shop. </summary>
+        private void OnStaffJobsChanged()
+        {
+            if (_staffData != null) SetupStaff(_staffData);
         }
 
         public void BroomToggle(bool toggle)
