@@ -1,4 +1,4 @@
-// The staff's scene part: a work contract lying east of the house.
+// The staff's scene part: a work contract lying west of the house.
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using UnityEngine;
@@ -10,7 +10,7 @@ namespace Example
         private static void LayWorkContract()
         {
             ItemData data = Content.ItemNamed("workContract");
-            var item = Object.Instantiate(data.GetPrefab, new Vector3(7f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
+            var item = Object.Instantiate(data.GetPrefab, new Vector3(2f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
             item.SetItemData(data);
             item.DropItem(1, Vector3.zero, false);
         }

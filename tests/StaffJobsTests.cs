@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.NotNull(Build(CreationMainType.Staff, Content.StaffHouseProp, Player.position + new Vector3(6f, 0f, 4f)));
 
             // the contract lies by the house; tourists come from the day after the pier is mended
-            WalkAlongX(7f);
+            WalkAlongX(2f);
             Host.Step(60);
             var contract = UnityEngine.Object.FindObjectsOfType<PropComponentItem>().First(i => i.GetItemData.GetItemDataId == Id("workContract"));
             Player.SendMessage("OnTriggerEnter", contract.GetComponent<Collider>());
