@@ -17,29 +17,10 @@ namespace Game.Tests
 {
     public class StaffJobsTests : EngineTest
     {
-        private static PlayerHud Hud => GameManager.Instance.GetPlayerHud;
-        private static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
-        private static Transform Player => GameObject.FindWithTag("Player").transform;
         private static PlayerController Controller => Player.GetComponent<PlayerController>();
         private static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
         private static int Count(string item) => Character.GetItemsInventory.Where(i => i.GetItemDataId == Id(item)).Sum(i => i.GetQuantity);
         private static Transform Target => (Transform)Wire.Get(Controller, "interactionTarget");
-
-        private static void Press(string action)
-        {
-            Host.SetButton(action, true);
-            Host.Step();
-            Host.SetButton(action, false);
-            Host.Step();
-        }
-
-        private static void Walk(string axis, float value, Func<bool> until)
-        {
-            Host.SetAxis(axis, value);
-            Assert.True(Host.StepUntil(until, 1200));
-            Host.SetAxis(axis, 0f);
-            Host.Step();
-        }
 
         private static void WalkAlongX(float x) => Walk("Horizontal", Mathf.Sign(x - Player.position.x), () => Mathf.Abs(Player.position.x - x) < 0.3f);
 
