@@ -20,14 +20,7 @@ namespace Example
             s_Dog.name = "dog";
             Wire.Set(s_Dog, "petId", PetId.Dog);
             Wire.Set(s_Dog, "petDetails", "dog");
-            return Wire.Set(s_Dog, "petPrefab", Host.Prefab(() =>
-            {
-                var dog = new GameObject("dog", typeof(BoxCollider), typeof(NavMeshAgent));
-                dog.layer = GameLayers.Animal;
-                dog.tag = "Animal";
-                Placeholders.Fill(Wire.Set(dog.AddComponent<PetController>(), "_agent", dog.GetComponent<NavMeshAgent>()));
-                return dog;
-            }));
+            return Wire.Set(s_Dog, "petPrefab", AnimalPrefab<PetController>("dog"));
         }
 
         private static AnimalData s_Chick;
@@ -40,14 +33,17 @@ namespace Example
             s_Chick.name = "chick";
             Wire.Set(s_Chick, "animalId", AnimalIds.Chick);
             Wire.Set(s_Chick, "animalDetails", "chick");
-            return Wire.Set(s_Chick, "animalPrefab", Host.Prefab(() =>
-            {
-                var chick = new GameObject("chick", typeof(BoxCollider), typeof(NavMeshAgent));
-                chick.layer = GameLayers.Animal;
-                chick.tag = "Animal";
-                Placeholders.Fill(Wire.Set(chick.AddComponent<AnimalController>(), "_agent", chick.GetComponent<NavMeshAgent>()));
-                return chick;
-            }));
+            return Wire.Set(s_Chick, "animalPrefab", AnimalPrefab<AnimalController>("chick"));
         }
+
+        /// <summary>A pet's or farm animal's character: it walks by its agent, and the player finds it on the Animal layer.</summary>
+        private static GameObject AnimalPrefab<T>(string name) where T : MonoBehaviour => Host.Prefab(() =>
+        {
+            var animal = new GameObject(name, typeof(BoxCollider), typeof(NavMeshAgent));
+            animal.layer = GameLayers.Animal;
+            animal.tag = "Animal";
+            Placeholders.Fill(Wire.Set(animal.AddComponent<T>(), "_agent", animal.GetComponent<NavMeshAgent>()));
+            return animal;
+        });
     }
 }

@@ -16,9 +16,6 @@ namespace Game.Tests
 {
     public class AnimalsJobsTests : EngineTest
     {
-        private static PlayerController Controller => Player.GetComponent<PlayerController>();
-        private static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
-        private static int Count(string item) => Character.GetItemsInventory.Where(i => i.GetItemDataId == Id(item)).Sum(i => i.GetQuantity);
         private static Transform Target => (Transform)Wire.Get(Controller, "interactionTarget");
 
         /// <summary>Opens build mode by key and picks the creation (a pet's has no prop, -1) in its menu.</summary>

@@ -17,9 +17,6 @@ namespace Game.Tests
 {
     public class StaffJobsTests : EngineTest
     {
-        private static PlayerController Controller => Player.GetComponent<PlayerController>();
-        private static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
-        private static int Count(string item) => Character.GetItemsInventory.Where(i => i.GetItemDataId == Id(item)).Sum(i => i.GetQuantity);
         private static Transform Target => (Transform)Wire.Get(Controller, "interactionTarget");
 
         private static void WalkAlongX(float x) => Walk("Horizontal", Mathf.Sign(x - Player.position.x), () => Mathf.Abs(Player.position.x - x) < 0.3f);

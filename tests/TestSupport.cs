@@ -1,6 +1,7 @@
 // Test helpers: a fresh engine and save folder for each test; tests run one at a time, as the engine is one static world.
 using System;
 using System.IO;
+using System.Linq;
 using Example;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
@@ -42,6 +43,13 @@ namespace Game.Tests
         protected static CharacterData Character => GameManager.Instance.GetPlayerCharacterData;
 
         protected static Transform Player => GameObject.FindWithTag("Player").transform;
+
+        protected static PlayerController Controller => Player.GetComponent<PlayerController>();
+
+        /// <summary>An item's id in the content, by its name, and how many of it the inventory holds in all.</summary>
+        protected static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
+
+        protected static int Count(string item) => Character.GetItemsInventory.Where(i => i.GetItemDataId == Id(item)).Sum(i => i.GetQuantity);
 
         /// <summary>Presses an input action for a frame and lets it go.</summary>
         protected static void Press(string action)
