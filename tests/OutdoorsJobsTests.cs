@@ -17,10 +17,6 @@ namespace Game.Tests
 {
     public class OutdoorsJobsTests : EngineTest
     {
-        private static PlayerController Controller => Player.GetComponent<PlayerController>();
-        private static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
-        private static int Count(string item) => Character.GetItemsInventory.Where(i => i.GetItemDataId == Id(item)).Sum(i => i.GetQuantity);
-
         /// <summary>Walks along z, then along x, to where items lie, and picks them up as they fly in.</summary>
         private static void PickUpAt(float x, float z)
         {
@@ -122,7 +118,8 @@ namespace Game.Tests
             Hold("shovel");
             var spots = UnityEngine.Object.FindObjectsOfType<TreasureHandler>();
             for (int i = 0; i < 3; i++) UseItem("treasureMap");
-            Assert.Equal(3, spots.Count(s => s.IsDigPlaceActive));
+            // The manager picks a spot at random and tries again, a few frames on, when it picked an active one.
+            Assert.True(Host.StepUntil(() => spots.Count(s => s.IsDigPlaceActive) == 3, 120));
             Assert.Equal(1, Count("treasureMap"));
             UseItem("treasureMap");
             Assert.Equal(3, spots.Count(s => s.IsDigPlaceActive));
