@@ -178,7 +178,7 @@ namespace Example
             Wire.Set(game, "_treasurePlaceManager", Placeholders.Fill(treasures));
             BuildOutdoors(game, treasures);
             Wire.Set(game, "_staffManager", Placeholders.Fill(Wire.Set(new GameObject("StaffManager").AddComponent<StaffManager>(), "_staffNpcPrefabs", Content.StaffPrefabs())));
-            Wire.Set(game, "_vacancyHouseManager", Placeholders.Fill(new GameObject("VacancyHouseManager").AddComponent<VacancyHouseManager>()));
+            Wire.Set(game, "_vacancyHouseManager", Placeholders.Fill(Wire.Set(new GameObject("VacancyHouseManager").AddComponent<VacancyHouseManager>(), "_guestPrefab", Content.VacancyGuest())));
             Wire.Set(game, "_petsManager", Placeholders.Fill(new GameObject("PetsManager").AddComponent<PetsManager>()));
             Wire.Set(game, "miniMapCam", Placeholders.Fill(new GameObject("MiniMapCamera", typeof(Camera)).AddComponent<CameraMiniMap>()));
 

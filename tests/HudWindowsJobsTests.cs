@@ -19,15 +19,6 @@ namespace Game.Tests
     {
         private static string Text(string field) => ((TMP_Text)Wire.Get(Hud, field)).text;
 
-        /// <summary>Sets the clock a few game minutes before midnight (a game minute passes each second) and steps into the next day.</summary>
-        private static void PassMidnight()
-        {
-            int day = GameManager.Instance.GetCurrentDate.day;
-            GameManager.Instance.DayCycleAdvanceTime(23.95f);
-            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 600));
-            Host.Step();
-        }
-
         /// <summary>Walks up to the Elder in the town square, talks to him and reads his line to its end.</summary>
         private static void TalkToTheElder()
         {

@@ -48,14 +48,6 @@ namespace Game.Tests
             Host.Step();
         }
 
-        private static void PassMidnight()
-        {
-            int day = GameManager.Instance.GetCurrentDate.day;
-            GameManager.Instance.DayCycleAdvanceTime(23.95f);
-            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 600));
-            Host.Step();
-        }
-
         /// <summary>At 6 the trader works at his stall: the goods are bought from him.</summary>
         private static void BuyFromTrader(params (string item, int quantity)[] goods)
         {

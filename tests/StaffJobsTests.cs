@@ -37,14 +37,6 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectsOfType<InteractionHandler>().FirstOrDefault(p => p.IsPlayerOwned && p.GetPrefabInstanceId == propId);
         }
 
-        private static void PassMidnight()
-        {
-            int day = GameManager.Instance.GetCurrentDate.day;
-            GameManager.Instance.DayCycleAdvanceTime(23.95f);
-            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 600));
-            Host.Step();
-        }
-
         [Fact]
         public void Staff_HiredWithTheContractAndAHouse_PaidEachDay_SellsInTheShop_FiredLeavesWorldAndSave_NoneHiredIsRefused()
         {

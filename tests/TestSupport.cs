@@ -69,6 +69,15 @@ namespace Game.Tests
             Host.Step();
         }
 
+        /// <summary>Sets the clock a few game minutes before midnight (a game minute passes each second) and steps into the next day.</summary>
+        protected static void PassMidnight()
+        {
+            int day = GameManager.Instance.GetCurrentDate.day;
+            GameManager.Instance.DayCycleAdvanceTime(23.95f);
+            Assert.True(Host.StepUntil(() => GameManager.Instance.GetCurrentDate.day != day, 600));
+            Host.Step();
+        }
+
         protected static bool Playing => GameManager.Instance != null && GameManager.Instance.GetGameState == GameState.Playing;
 
         /// <summary>Starts a new game from the menu, as the player fills in the new game window, and steps until it plays.</summary>
