@@ -234,6 +234,7 @@ namespace Example
             BuildHud(hud, menu, game);
             BuildMultiplayer(game, match, menu);
             BuildWorldGlobal(game, hud);
+            BuildVehicles(game, hud);
         }
 
         /// <summary>The HUD canvas: its windows and the button prefabs its lists are made of.</summary>
