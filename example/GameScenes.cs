@@ -232,9 +232,9 @@ namespace Example
             new GameObject("DiaryManager", typeof(DiaryManager));
             BuildTown();
             BuildHud(hud, menu, game);
+            BuildVehicles(game, hud);
             BuildMultiplayer(game, match, menu);
             BuildWorldGlobal(game, hud);
-            BuildVehicles(game, hud);
         }
 
         /// <summary>The HUD canvas: its windows and the button prefabs its lists are made of.</summary>

@@ -40,6 +40,7 @@ namespace Game.Tests
             TradeWithMechanic();
             var buy = (Button)Wire.Get(Hud, "uiTradeVehicleBuyBtn");
             Assert.False(buy.interactable);
+            Assert.Equal("Boat", ((TMP_Text)Wire.Get(Hud, "uiTradeVehicleType")).text);
             Assert.Null(Game.GetSavedDataWorld.VehicleGetBoat());
             Game.TradeClose();
 
