@@ -232,6 +232,7 @@ namespace Example
             new GameObject("DiaryManager", typeof(DiaryManager));
             BuildTown();
             BuildHud(hud, menu, game);
+            BuildVehicles(game, hud);
             BuildMultiplayer(game, match, menu);
             BuildWorldGlobal(game, hud);
         }
