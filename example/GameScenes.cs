@@ -204,6 +204,7 @@ namespace Example
             Wire.Set(tourists, "touristsPrefabs", new[] { TouristPrefab("TouristMale"), TouristPrefab("TouristFemale") });
             Wire.Set(tourists, "_touristsFirstName", new[] { "Ana", "Leo", "Kai" });
             Wire.Set(tourists, "_touristsSurname", new[] { "Reef", "Sand", "Palm" });
+            BuildTourists(tourists);
             Wire.Set(game, "touristManager", Placeholders.Fill(tourists));
             new GameObject("ParkManager", typeof(MyScripts.GameDesign.Park.ParkManager));
 
@@ -446,7 +447,9 @@ namespace Example
         {
             var tourist = new GameObject(name, typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
             tourist.layer = GameLayers.Tourist;
-            Placeholders.Fill(tourist.AddComponent<TouristController>());
+            var controller = tourist.AddComponent<TouristController>();
+            Wire.Set(controller, "navMeshAgent", tourist.GetComponent<UnityEngine.AI.NavMeshAgent>());
+            DressTourist(Placeholders.Fill(controller));
             return tourist;
         });
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MyScripts.GameDesign.Tourists;
 using MyScripts.Utilities;
 using UnityEngine;
 
@@ -24,6 +25,8 @@ namespace MyScripts.GameDesign.GameLogic
         [SerializeField] private GameObject _graphicsWhenClosed;
         [Tooltip("Seller graphic shown when someone tends the shop.")]
         [SerializeField] private GameObject _sellerGraphics;
+        [Tooltip("Tourists that can come to the shop at once.")]
+        [SerializeField] private int _maxCustomers = 4;
 
         [Header("======== DECORATION BONUS")]
         [SerializeField] private GameObject _uiDecoBonusWindow;
@@ -41,7 +44,40 @@ namespace MyScripts.GameDesign.GameLogic
         public bool IsShopOpen => propScript != null && propScript.GetOwnedSaveData != null && propScript.GetOwnedSaveData.GetShopIsOpen;
         #endregion
 
+        #region Unity Functions
+        private void Start()
+        {
+            InvokeRepeating(nameof(CallTourists), 1f, Random.Range(2, 4));
+        }
+        #endregion
+
         #region Shop
+        /// <summary>
+        /// While the shop is open with items, idle tourists on the island are sent its way.
+        /// </summary>
+        private void CallTourists()
+        {
+            if (IsMultiplayer && !IsMasterClient)
+                return;
+            if (!IsShopOpen || propScript.GetOwnedSaveData.GetShopItemList.Count <= 0)
+                return;
+
+            TouristController[] tourists = GameManager.Instance.GetAllTourists;
+            for (int i = 0; i < tourists.Length && _touristsAsCustomers.Count < _maxCustomers; i++)
+            {
+                TouristController tourist = tourists[i];
+                if (!tourist.gameObject.activeSelf)
+                    continue;
+                if (tourist.GetTouristAction != TouristAction.WalkingRandomly && tourist.GetTouristAction != TouristAction.Relaxing)
+                    continue;
+                if (tourist.GetPropShopTarget != null || tourist.GetPropParkTarget != null || tourist.GetShopWaitToBuyAgain > 0f)
+                    continue;
+
+                tourist.SetShopDirection(this);
+                _touristsAsCustomers.Add(tourist.GetTouristId);
+            }
+        }
+
         public bool HasSeller() => _hasSeller;
 
         public void SetSeller(bool hasSeller)
