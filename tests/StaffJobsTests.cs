@@ -67,8 +67,6 @@ namespace Game.Tests
             Assert.True(Host.StepUntil(() => GameManager.Instance.Quest_CheckIfHasQuestCompleted(2) && Playing, 600));
             PassMidnight();
             GameManager.Instance.DayCycleAdvanceTime(6f);
-            Assert.True(Host.StepUntil(() => UnityEngine.Object.FindObjectOfType<TouristController>() != null, 600));
-            TouristController tourist = UnityEngine.Object.FindObjectOfType<TouristController>();
 
             Hud.PlayerMenusToggle(2);
             Host.Step();
@@ -78,6 +76,10 @@ namespace Game.Tests
             Hud.PlayerMenusToggle(2);
             Host.Step();
             Press(key);
+            // down to the beach, where a tourist who came by boat sits still at a beach place
+            Walk("Vertical", -1f, () => Player.position.z < 12f);
+            TouristController tourist = null;
+            Assert.True(Host.StepUntil(() => (tourist = GameManager.Instance.GetAllTourists.FirstOrDefault(t => t.GetTouristAction == TouristAction.Relaxing)) != null, 3600));
             WalkAlongX(tourist.transform.position.x);
             Walk("Vertical", -1f, () => Target == tourist.transform);
             Press(CoreManager.Instance.GetInputData.GetActionInteraction);

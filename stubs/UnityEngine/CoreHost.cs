@@ -42,6 +42,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Resources.Reset();
             Time.Reset();
+            Random.Reset();
             Input.Reset();
             PlayerPrefs.Reload();
             Photon.Pun.PhotonNetwork.Reset();

@@ -42,15 +42,18 @@ namespace UnityEngine
             => Math.Abs(b - a) < Max(0.000001f * Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
     }
 
-    // Unity's global generator. It starts from a fixed seed so that runs of the stand-in repeat exactly.
+    // Unity's global generator. It starts from a fixed seed, and again at each Host.Reset, so that runs of the stand-in
+    // repeat exactly, whichever ran before.
     public static class Random
     {
         private static uint s_X, s_Y, s_Z, s_W;
 
         static Random()
         {
-            InitState(0x5EED);
+            Reset();
         }
+
+        internal static void Reset() => InitState(0x5EED);
 
         public static void InitState(int seed)
         {
