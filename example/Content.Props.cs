@@ -40,6 +40,7 @@ namespace Example
                 Prop("coop", CoopProp, InteractionType.AnimalBuilding, typeof(PropComponentAnimalHouse), null)
             };
             s_Props = s_Props.Concat(MilkingProps()).Concat(StaffProps()).ToArray();
+            s_Props = s_Props.Concat(ParkProps(s_Props.Length)).ToArray();
             return s_Props;
         }
 
@@ -68,7 +69,7 @@ namespace Example
                 Creation("coop", CoopProp, CreationMainType.Farming, 30, 0),
                 Wire.Set(Creation("chick", -1, CreationMainType.Farming, 10, 0), "animalData", Chick())
             };
-            s_Creations = s_Creations.Concat(MilkingCreations()).Concat(StaffCreations()).ToArray();
+            s_Creations = s_Creations.Concat(MilkingCreations()).Concat(StaffCreations()).Concat(ParkCreations()).ToArray();
             return s_Creations;
         }
 

@@ -206,7 +206,7 @@ namespace Example
             Wire.Set(tourists, "_touristsSurname", new[] { "Reef", "Sand", "Palm" });
             BuildTourists(tourists);
             Wire.Set(game, "touristManager", Placeholders.Fill(tourists));
-            new GameObject("ParkManager", typeof(MyScripts.GameDesign.Park.ParkManager));
+            Wire.Set(new GameObject("ParkManager").AddComponent<MyScripts.GameDesign.Park.ParkManager>(), "_attractionCosts", new[] { 5, 10 });
 
             Wire.Set(game, "playerSpawnList", SpawnList(home));
             Wire.Set(game, "_houseSpawnPlaces", new[] { home, Point("PlayerHomeSpawn2", new Vector3(12f, 0f, 20f)) });
@@ -279,6 +279,7 @@ namespace Example
             Parts(hud);
             ChatParts(hud);
             ShopParts(hud);
+            ParkParts(hud, game);
             CraftingParts(hud);
             Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
