@@ -204,8 +204,9 @@ namespace Example
             Wire.Set(tourists, "touristsPrefabs", new[] { TouristPrefab("TouristMale"), TouristPrefab("TouristFemale") });
             Wire.Set(tourists, "_touristsFirstName", new[] { "Ana", "Leo", "Kai" });
             Wire.Set(tourists, "_touristsSurname", new[] { "Reef", "Sand", "Palm" });
+            BuildTourists(tourists);
             Wire.Set(game, "touristManager", Placeholders.Fill(tourists));
-            new GameObject("ParkManager", typeof(MyScripts.GameDesign.Park.ParkManager));
+            Wire.Set(new GameObject("ParkManager").AddComponent<MyScripts.GameDesign.Park.ParkManager>(), "_attractionCosts", new[] { 5, 10 });
 
             Wire.Set(game, "playerSpawnList", SpawnList(home));
             Wire.Set(game, "_houseSpawnPlaces", new[] { home, Point("PlayerHomeSpawn2", new Vector3(12f, 0f, 20f)) });
@@ -279,6 +280,7 @@ namespace Example
             Parts(hud);
             ChatParts(hud);
             ShopParts(hud);
+            ParkParts(hud, game);
             CraftingParts(hud);
             Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
@@ -447,7 +449,9 @@ namespace Example
         {
             var tourist = new GameObject(name, typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(CapsuleCollider));
             tourist.layer = GameLayers.Tourist;
-            Placeholders.Fill(tourist.AddComponent<TouristController>());
+            var controller = tourist.AddComponent<TouristController>();
+            Wire.Set(controller, "navMeshAgent", tourist.GetComponent<UnityEngine.AI.NavMeshAgent>());
+            DressTourist(Placeholders.Fill(controller));
             return tourist;
         });
 
