@@ -39,7 +39,7 @@ namespace Example
                 Prop("petHouse", PetHouseProp, InteractionType.PetBuilding, typeof(PropComponentPetHouse), null),
                 Prop("coop", CoopProp, InteractionType.AnimalBuilding, typeof(PropComponentAnimalHouse), null)
             };
-            s_Props = s_Props.Concat(MilkingProps()).Concat(StaffProps()).Concat(VacancyProps()).Concat(ParkProps()).ToArray();
+            s_Props = s_Props.Concat(MilkingProps()).Concat(StaffProps()).Concat(VacancyProps()).Concat(ParkProps()).Concat(GarageProps()).ToArray();
             return s_Props;
         }
 
@@ -68,7 +68,7 @@ namespace Example
                 Creation("coop", CoopProp, CreationMainType.Farming, 30, 0),
                 Wire.Set(Creation("chick", -1, CreationMainType.Farming, 10, 0), "animalData", Chick())
             };
-            s_Creations = s_Creations.Concat(MilkingCreations()).Concat(StaffCreations()).Concat(VacancyCreations()).Concat(ParkCreations()).ToArray();
+            s_Creations = s_Creations.Concat(MilkingCreations()).Concat(StaffCreations()).Concat(VacancyCreations()).Concat(ParkCreations()).Concat(GarageCreations()).ToArray();
             return s_Creations;
         }
 

@@ -1,8 +1,11 @@
-// The vehicles' content: the mechanic, who sells the boat at his workshop, as his asset file would hold him.
+// The vehicles' content: the mechanic, who sells the boat at his workshop, as his asset file would hold him; the garage
+// (prop id 15) and the scooter bought for it in build mode, which stands at the garage and is driven.
 using System;
+using System.Collections.Generic;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Vehicles;
 using UnityEngine;
 
 namespace Example
@@ -12,7 +15,11 @@ namespace Example
         /// <summary>The places of the mechanic's day, as GameScenes.Vehicles builds them: his workshop, his house and his bed.</summary>
         public const string MechanicWork = "Mechanic-Workshop", MechanicHome = "Mechanic-House", MechanicBed = "Mechanic-Bed";
 
+        /// <summary>Prefab id of the garage, after the park's props.</summary>
+        public const int GarageProp = 15;
+
         private static NpcLogicData s_Mechanic;
+        private static VehicleData s_Scooter;
 
         /// <summary>The mechanic: he sells vehicles (the boat) at his workshop from 6 to 18, goes home, and sleeps from 1.</summary>
         public static NpcLogicData Mechanic()
@@ -32,6 +39,30 @@ namespace Example
             Wire.Set(s_Mechanic, "chatDataList", new[] { Chat(NpcInteractionResult.DefaultWaiting, "chat_default"), Chat(NpcInteractionResult.JustFirstMet, "chat_firstMet") });
             Wire.Set(s_Mechanic, "npcPrefab", NpcPrefab(s_Mechanic));
             return s_Mechanic;
+        }
+
+        /// <summary>The small garage a land vehicle lives in.</summary>
+        private static GameObject[] GarageProps() => new[] { Prop("garage", GarageProp, InteractionType.Garage, null, null) };
+
+        private static IEnumerable<CreationData> GarageCreations()
+        {
+            yield return Creation("garage", GarageProp, CreationMainType.Vehicles, 60, 0);
+            yield return Wire.Set(Creation("scooter", -1, CreationMainType.Vehicles, 100, 0), "vehicleData", Scooter());
+        }
+
+        /// <summary>The scooter: a land vehicle for a small garage, on the Vehicle layer with its collider.</summary>
+        public static VehicleData Scooter()
+        {
+            if (s_Scooter) return s_Scooter;
+            s_Scooter = ScriptableObject.CreateInstance<VehicleData>();
+            s_Scooter.name = "scooter";
+            Wire.Set(s_Scooter, "vehicleType", VehicleType.Scooter);
+            return Wire.Set(s_Scooter, "vehiclePrefab", Host.Prefab(() =>
+            {
+                var go = new GameObject("scooter", typeof(BoxCollider), typeof(VehicleLandController));
+                go.layer = GameLayers.Vehicle;
+                return go;
+            }));
         }
     }
 }

@@ -1,4 +1,5 @@
-// The vehicles' scene parts: the mechanic's workshop, house and bed (he stands in the town's NPC list at his id), the sailing window's destination buttons and the places a boat sails to.
+// The vehicles' scene parts: the mechanic's workshop, house and bed (he stands in the town's NPC list at his id), the sailing window's destination buttons and the places a boat sails to;
+// the vehicles the game knows (the boat, the scooter) and the scooter's preview in the build menu.
 using System.Collections.Generic;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
@@ -24,6 +25,9 @@ namespace Example
             var npcList = (List<NpcLogicData>)Wire.Get(npcs, "npcList");
             npcList[(int)CharacterIds.Mechanic] = Content.Mechanic();
             ((Transform[])Wire.Get(npcs, "npcSpawnStart"))[(int)CharacterIds.Mechanic].position = workshop + new Vector3(0f, 0f, 8f);
+
+            Wire.Set(game, "vehiclesList", new[] { Content.Boat(), Content.Scooter() });
+            new GameObject(Content.Scooter().name).transform.SetParent((Transform)Wire.Get(hud, "uiCreationPreVizParent"), false);
 
             var destinations = (GameObject[])Wire.Get(hud, "uiSailingDestinations");
             for (int i = 0; i < destinations.Length; i++)

@@ -1,9 +1,11 @@
-// Vehicles from the start: the boat bought from the mechanic (refused without the coins) and sailed to a destination.
+// Vehicles from the start: the boat bought from the mechanic (refused without the coins) and sailed to a destination; the
+// scooter bought for a garage built in build mode, driven and left.
 using System.Linq;
 using Example;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.Characters;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Vehicles;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -74,6 +76,36 @@ namespace Game.Tests
             Assert.Equal(WorldScenesAndPoints.ContinentCentral, Game.GetLastWorldScenePoint);
             Assert.Equal(80f, Game.GetSavedDataWorld.VehicleGetBoat().GetFuelLeft);
             Assert.NotNull(GameObject.Find("ContinentCentralPier"));
+        }
+
+        [Fact]
+        public void LandVehicle_BoughtForItsGarage_IsDrivenAndLeft()
+        {
+            StartNewGame();
+            InteractionHandler garage = TradeJobsTests.Build(CreationMainType.Vehicles, Content.GarageProp, Player.position + new Vector3(4f, 0f, 0f));
+            int coins = Character.GetCoins;
+            TradeJobsTests.SelectCreation(CreationMainType.Vehicles, -1);
+            Host.StepSeconds(1f);
+            Game.CreationModeToggle(false);
+            Host.Step();
+            VehicleLandController scooter = Object.FindObjectOfType<VehicleLandController>();
+            Assert.Equal(garage.GetOwnedIdByPlayer, scooter.GetVehicleSaveData.GetPropHomeId);
+            Assert.Equal(garage.transform.position, scooter.transform.position);
+            Assert.Equal(coins - 100, Character.GetCoins);
+
+            Walk("Horizontal", 1f, () => Player.position.x >= scooter.transform.position.x - 1.5f);
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.True(scooter.IsSomeoneUsing());
+            Vector3 start = scooter.transform.position;
+            Walk("Vertical", 1f, () => scooter.transform.position.z >= start.z + 3f);
+            Assert.Equal(scooter.transform.position, Player.position);
+
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
+            Assert.False(scooter.IsSomeoneUsing());
+            Host.Step(10);
+            Assert.Equal(start.z + 3f, scooter.transform.position.z, 0.5f);
+            Assert.Equal(scooter.transform.position, scooter.GetVehicleSaveData.GetPosition);
+            Assert.True(Vector3.Distance(scooter.transform.position, Player.position) > 1f);
         }
     }
 }
