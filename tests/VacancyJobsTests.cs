@@ -14,15 +14,15 @@ namespace Game.Tests
         [Fact]
         public void VacancyGuest_ChecksInOnANightsRoll_PaysEachNightOfTheStay_ChecksOut_ThenNobodyPays()
         {
-            // The nights' rolls repeat from run to run: with this seed the guest comes on the first night and leaves on the
-            // third, all before the festival holds the clock on day 5.
-            Random.InitState(16);
             StartNewGame();
             Host.StepSeconds(2.5f);
             InteractionHandler house = TradeJobsTests.Build(CreationMainType.Shops, Content.VacancyHouseProp, Player.position + new Vector3(6f, 0f, 4f));
             PropSaveData rented = house.GetOwnedSaveData;
             int rent = Object.FindObjectOfType<VacancyHouseManager>().GetRentPayment;
 
+            // The nights' rolls repeat from run to run: with this seed the guest comes and leaves before the festival holds the
+            // clock on day 5.
+            Random.InitState(16);
             int coins;
             do
             {
