@@ -35,6 +35,7 @@ namespace Example
             s_Items = s_Items.Concat(PeopleItems(s_Items.Length)).ToArray();
             s_Items = s_Items.Concat(MilkingItems(s_Items.Length)).ToArray();
             s_Items = s_Items.Concat(StaffItems(s_Items.Length)).ToArray();
+            s_Items = s_Items.Concat(PetBallItems(s_Items.Length)).ToArray();
             return s_Items;
         }
 

@@ -1,5 +1,5 @@
 // The pets' and farm animals' scene parts: the managers' data and the dog's and chick's previews in the build menu; their
-// food lying by the house.
+// food and the pets' ball lying by the house; the ball thrown from the hands.
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.ItemSystem;
 using UnityEngine;
@@ -12,6 +12,7 @@ namespace Example
         {
             Wire.Set((PetsManager)Wire.Get(game, "_petsManager"), "_petDataList", new[] { Content.Dog() });
             new GameObject(Content.Dog().name).transform.SetParent(previewParent, false);
+            Wire.Set(game, "throwableItemsPrefabs", new[] { Content.ThrownPetBall() });
             // the creatures' animal list is read by AnimalIds: the chick goes at its own index
             var creatures = (MyScripts.GameDesign.Creatures.CreaturesManager)Wire.Get(game, "creaturesManager");
             var animals = creatures.GetAnimalDataList;
@@ -22,10 +23,10 @@ namespace Example
             new GameObject(Content.Chick().name).transform.SetParent(previewParent, false);
         }
 
-        /// <summary>Pet food and chicken feed lying west of the house.</summary>
+        /// <summary>Pet food, chicken feed and the pets' ball lying west of the house.</summary>
         private static void LayPetFood()
         {
-            foreach (string name in new[] { "petFood", "chickenFeed" })
+            foreach (string name in new[] { "petFood", "chickenFeed", "petBall" })
             {
                 ItemData data = Content.ItemNamed(name);
                 var item = Object.Instantiate(data.GetPrefab, new Vector3(4f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();

@@ -1,4 +1,4 @@
-// Pets and farm animals from the start: adopted or bought in build mode with their house, the pet following and petted, both fed and kept.
+// Pets and farm animals from the start: adopted or bought in build mode with their house, the pet following, petted and playing with the thrown ball, both fed and kept.
 using System;
 using System.Linq;
 using Example;
@@ -59,12 +59,18 @@ namespace Game.Tests
             Walk("Vertical", 1f, () => Target == thing);
         }
 
-        /// <summary>Puts an item in the hands: its quick slot is set in the inventory window, then its key is pressed.</summary>
-        private static void Hold(string item)
+        /// <summary>Opens the inventory window and selects the item's slot.</summary>
+        private static void Select(string item)
         {
             Hud.PlayerMenusToggle(2);
             Host.Step();
             ((UiItemHandler[])Wire.Get(Hud, "uiItemHandlers")).First(s => s.itemSaveData?.GetItemDataId == Id(item)).SelectItem(false);
+        }
+
+        /// <summary>Puts an item in the hands: its quick slot is set in the inventory window, then its key is pressed.</summary>
+        private static void Hold(string item)
+        {
+            Select(item);
             string key = CoreManager.Instance.GetInputData.GetActionQuickSlot(1);
             Press(key);
             Hud.PlayerMenusToggle(2);
@@ -73,7 +79,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Pet_AdoptedWithItsHouse_FollowsIsPettedAndFed_IsKeptAfterSaveAndContinue_WithoutAHouseIsRefused()
+        public void Pet_AdoptedWithItsHouse_FollowsIsPettedFedAndFetchesTheThrownBall_IsKeptAfterSaveAndContinue_WithoutAHouseIsRefused()
         {
             StartNewGame();
             // by day: at night the player passes the animals by
@@ -95,6 +101,10 @@ namespace Game.Tests
             Assert.Equal(PetId.Dog, dog.GetMySavedOwnedData.GetPetTypeId);
             Assert.Equal(house.GetOwnedIdByPlayer, dog.GetMySavedOwnedData.GetHomePropId);
 
+            // the water drunk leaves room in the bag for the ball lying by the pet food
+            Select("bottleWithWater");
+            Hud.UseItem();
+            Hud.PlayerMenusToggle(2);
             PickUpAt(4f);
             Assert.Equal(2, Count("petFood"));
             Walk("Vertical", -1f, () => Player.position.z < 14f);
@@ -114,6 +124,17 @@ namespace Game.Tests
             Host.Step(90);
             Assert.Equal(25f, house.GetOwnedSaveData.GetHouseFood);
             Assert.Equal(1, Count("petFood"));
+
+            // the ball thrown from the hands: the pet it reaches runs to it, takes it in its mouth and comes back by the player
+            Hold("petBall");
+            Press(CoreManager.Instance.GetInputData.GetActionAttack);
+            PetBallCheck ball = UnityEngine.Object.FindObjectOfType<PetBallCheck>();
+            Assert.True(ball.GetComponent<Collider>().bounds.Intersects(dog.GetComponent<Collider>().bounds));
+            ball.SendMessage("OnTriggerEnter", dog.GetComponent<Collider>());
+            Assert.True(Host.StepUntil(() => dog.PetHasBall, 600));
+            Assert.Equal(dog.transform, ball.transform.parent.parent);
+            Walk("Vertical", -1f, () => Player.position.z < 10f);
+            Assert.True(Host.StepUntil(() => Vector3.Distance(ball.transform.position, Player.position) < 4f && dog.GetAnimalAction == CreatureAction.Idle, 900));
 
             SaveAndContinue();
             Assert.Equal(52, UnityEngine.Object.FindObjectOfType<PetController>().GetMySavedOwnedData.GetHappiness);

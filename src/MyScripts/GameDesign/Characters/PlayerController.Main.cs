@@ -351,6 +351,14 @@ namespace MyScripts.GameDesign.Characters
                 return;
             }
 
+            // THROWABLES: thrown in front, such as the pets' ball
+            if (itemOnHandsInUse.GetThrowableId > -1)
+            {
+                Vector3 forward = characterSystem.GetCharacterGraphicsRoot.forward;
+                GameManager.Instance.CreateThrowableItem(itemOnHandsInUse.GetThrowableId, myTransform.position + forward, forward);
+                return;
+            }
+
             // CONTAINERS: collect water when near it
             if (interactionTarget == null && CheckIfCanCollectWater(false))
             {

@@ -112,6 +112,8 @@ namespace MyScripts.GameDesign.ItemSystem
         [SerializeField] private bool isWeddingRing;
         [Tooltip("Gift package kind, None if it is no gift.")]
         [SerializeField] private GiftPackageType giftPackageType;
+        [Tooltip("Thrown from the hands when used (the pets' ball): its index in the GameManager's throwable items, -1 = not thrown.")]
+        [SerializeField] private int throwableId = -1;
 
         [Header("======== CROPS")]
         [Tooltip("Seed that can be planted.")]
@@ -198,6 +200,7 @@ namespace MyScripts.GameDesign.ItemSystem
         public bool IsWorkContract => isWorkContract;
         public bool IsWeddingRing => isWeddingRing;
         public GiftPackageType GetGiftPackageType => giftPackageType;
+        public int GetThrowableId => throwableId;
 
         public bool CanBePlanted => canBePlanted;
         public bool IsSuperSeed => isSuperSeed;
