@@ -27,22 +27,6 @@ namespace Game.Tests
             ReadToTheEnd();
         }
 
-        /// <summary>Walks to the point's x, then towards it until the interaction prompt shows, and presses the interaction key.</summary>
-        private static void InteractWith(Vector3 target)
-        {
-            var prompt = (GameObject)Wire.Get(Hud, "uiInteractWindow");
-            Host.SetAxis("Horizontal", Mathf.Sign(target.x - Player.position.x));
-            Assert.True(Host.StepUntil(() => Mathf.Abs(Player.position.x - target.x) < 0.1f, 1200));
-            Host.SetAxis("Horizontal", 0f);
-            Host.SetAxis("Vertical", Mathf.Sign(target.z - Player.position.z));
-            Assert.True(Host.StepUntil(() => prompt.activeSelf, 1200));
-            Host.SetAxis("Vertical", 0f);
-            Host.Step();
-            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, true);
-            Host.Step();
-            Host.SetButton(CoreManager.Instance.GetInputData.GetActionInteraction, false);
-        }
-
         /// <summary>Waits for the chat's text to be shown whole and clicks the chat window's continue button.</summary>
         private static void ReadToTheEnd()
         {

@@ -13,8 +13,6 @@ namespace Game.Tests
 {
     public class ParkJobsTests : EngineTest
     {
-        private static TouristController[] Tourists => GameManager.Instance.GetAllTourists;
-
         /// <summary>Walks up to the attraction, opens or closes it with the park window's toggle button and leaves the window.</summary>
         private static void ToggleOpen(InteractionHandler attraction)
         {

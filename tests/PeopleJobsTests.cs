@@ -19,20 +19,6 @@ namespace Game.Tests
         private static NpcController Trader => NpcManager.Instance.GetNpcController(CharacterIds.Trader);
         private static int TraderPoints => GameManager.Instance.GetSavedDataWorld.NpcGetFromListByIdType(CharacterIds.Trader).GetRelationshipLevel;
 
-        /// <summary>Walks to the point's x, then towards it until the interaction prompt shows, and presses the interaction key.</summary>
-        private static void InteractWith(Vector3 target)
-        {
-            var prompt = (GameObject)Wire.Get(Hud, "uiInteractWindow");
-            Host.SetAxis("Horizontal", Mathf.Sign(target.x - Player.position.x));
-            Assert.True(Host.StepUntil(() => Mathf.Abs(Player.position.x - target.x) < 0.1f, 1200));
-            Host.SetAxis("Horizontal", 0f);
-            Host.SetAxis("Vertical", Mathf.Sign(target.z - Player.position.z));
-            Assert.True(Host.StepUntil(() => prompt.activeSelf, 1200));
-            Host.SetAxis("Vertical", 0f);
-            Host.Step();
-            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
-        }
-
         /// <summary>Talks to the trader at his stall and picks the chat among his options (or chats at once when he offers none).</summary>
         private static void ChatWithTrader()
         {

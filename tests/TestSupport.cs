@@ -45,6 +45,7 @@ namespace Game.Tests
         protected static Transform Player => GameObject.FindWithTag("Player").transform;
 
         protected static PlayerController Controller => Player.GetComponent<PlayerController>();
+        protected static MyScripts.GameDesign.Tourists.TouristController[] Tourists => GameManager.Instance.GetAllTourists;
 
         /// <summary>An item's id in the content, by its name, and how many of it the inventory holds in all.</summary>
         protected static int Id(string item) => Content.ItemNamed(item).GetItemDataId;
@@ -67,6 +68,20 @@ namespace Game.Tests
             Assert.True(Host.StepUntil(until, 1200));
             Host.SetAxis(axis, 0f);
             Host.Step();
+        }
+
+        /// <summary>Walks to the point's x, then towards it until the interaction prompt shows, and presses the interaction key.</summary>
+        protected static void InteractWith(Vector3 target)
+        {
+            var prompt = (GameObject)Wire.Get(Hud, "uiInteractWindow");
+            Host.SetAxis("Horizontal", Mathf.Sign(target.x - Player.position.x));
+            Assert.True(Host.StepUntil(() => Mathf.Abs(Player.position.x - target.x) < 0.1f, 1200));
+            Host.SetAxis("Horizontal", 0f);
+            Host.SetAxis("Vertical", Mathf.Sign(target.z - Player.position.z));
+            Assert.True(Host.StepUntil(() => prompt.activeSelf, 1200));
+            Host.SetAxis("Vertical", 0f);
+            Host.Step();
+            Press(CoreManager.Instance.GetInputData.GetActionInteraction);
         }
 
         /// <summary>Sets the clock a few game minutes before midnight (a game minute passes each second) and steps into the next day.</summary>

@@ -13,7 +13,6 @@ namespace Game.Tests
 {
     public class TouristsJobsTests : EngineTest
     {
-        private static TouristController[] Tourists => GameManager.Instance.GetAllTourists;
         private static bool AnyTouristOnIsland => Tourists.Any(t => t.gameObject.activeSelf);
 
         [Fact]
