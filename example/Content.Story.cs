@@ -35,7 +35,7 @@ namespace Example
             };
 
             // The trader greets the player on the beach; the player's answer starts the first main quest or puts it off.
-            s_ArrivalTalk = Graph("ns_arrivalTalk",
+            s_ArrivalTalk = Graph("ns_arrivalTalk", "ns_arrival",
                 Node("hello", "dialogue", new NodeDialogueData { faceset = TraderFace, emotion = 2, message = "ns_arrivalHello", optionALabel = "ns_continue" }),
                 Node("ask", "dialogueChoice", new NodeDialogueChoiceData { faceset = Hero, emotion = 1, message = "ns_arrivalAsk", optionALabel = "ns_arrivalYes", optionBLabel = "ns_arrivalNo" }),
                 Node("accept", "setQuest", new NodeSetQuestData { id = "ns_arrival", state = GraphFlowState.ACTIVE, label = "ns_arrival" }),
@@ -48,7 +48,7 @@ namespace Example
             Link(s_ArrivalTalk, "accept", "Next", "updated");
 
             // Eating and drinking (NewStorySystemManager plays it on each): the water first, so an apple only completes its own task.
-            s_SurvivalProgress = Graph("ns_survivalProgress",
+            s_SurvivalProgress = Graph("ns_survivalProgress", "ns_survival",
                 Node("water", "taskComplete", new NodeTaskCompleteData { id = "ns_survival:task2" }),
                 Node("apple", "taskComplete", new NodeTaskCompleteData { id = "ns_survival:task1" }),
                 Node("updated", "callEvent", new NodeCallEventData { key = "showquestupdated", value = "1" }));
@@ -57,7 +57,7 @@ namespace Example
             Link(s_SurvivalProgress, "apple", "Next", "updated");
 
             // The player's own thought on the beach while the apple is still to be eaten.
-            s_HungryThought = Graph("ns_hungryThought", Node("thought", "dialogue", new NodeDialogueData { faceset = Hero, emotion = 3, message = "ns_hungryThought", optionALabel = "ns_continue" }));
+            s_HungryThought = Graph("ns_hungryThought", "ns_survival", Node("thought", "dialogue", new NodeDialogueData { faceset = Hero, emotion = 3, message = "ns_hungryThought", optionALabel = "ns_continue" }));
             Link(s_HungryThought, "entry", "Out", "thought");
             return content;
         }
@@ -106,10 +106,12 @@ namespace Example
             return quest;
         }
 
-        private static GraphFlowContainer Graph(string name, params NodeData[] nodes)
+        /// <summary>A graph of the story, titled by the quest it belongs to (its title is what the quest message shows).</summary>
+        private static GraphFlowContainer Graph(string name, string title, params NodeData[] nodes)
         {
             var graph = ScriptableObject.CreateInstance<GraphFlowContainer>();
             graph.name = name;
+            graph.title = title;
             graph.data.id = name;
             graph.NodeData.AddRange(nodes);
             return graph;

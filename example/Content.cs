@@ -74,12 +74,12 @@ namespace Example
 
         private static GameEventsList s_Calendar;
 
-        /// <summary>The year's events: the town festival, the trader's birthday and the wedding (its day comes from the save).</summary>
+        /// <summary>The year's events: the town festival, the trader's birthday and the wedding (its day comes from the save, so its own date is one no day has).</summary>
         public static GameEventsList Calendar()
         {
             if (s_Calendar) return s_Calendar;
             s_Calendar = ScriptableObject.CreateInstance<GameEventsList>();
-            Wire.Set(s_Calendar, "_eventsList", new[] { GameEvent(GameEventType.Event_TownFestival, 5, 1), GameEvent(GameEventType.Event_NpcBirthday, 10, 1), GameEvent(GameEventType.Event_Wedding, 1, 1) });
+            Wire.Set(s_Calendar, "_eventsList", new[] { GameEvent(GameEventType.Event_TownFestival, 5, 1), GameEvent(GameEventType.Event_NpcBirthday, 10, 1), GameEvent(GameEventType.Event_Wedding, 0, 0) });
             return s_Calendar;
         }
 

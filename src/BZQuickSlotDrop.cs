@@ -46,9 +46,10 @@ public class BZQuickSlotDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             return;
         }
 
-        PlayerHud playerHud = GameManager.Instance.GetPlayerHud;
-        playerHud.lastSavedItemSelected = BZDragHandler.itemHandler.itemSaveData;
-        playerHud.QuickSlotAssign(slotIndex);
+        // Taken first: assigning refreshes the slots, which lets go of the dragged handler.
         itemSaveData = BZDragHandler.itemHandler.itemSaveData;
+        PlayerHud playerHud = GameManager.Instance.GetPlayerHud;
+        playerHud.lastSavedItemSelected = itemSaveData;
+        playerHud.QuickSlotAssign(slotIndex);
     }
 }

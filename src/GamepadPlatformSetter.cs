@@ -93,6 +93,10 @@ public class GamepadPlatformSetter : MonoBehaviour
                 continue; // An empty name is a slot whose pad was disconnected.
             }
 
+            if (joystickName.Contains("xbox"))
+            {
+                return Platform.XBOX; // Its name can hold "wireless controller" too.
+            }
             if (joystickName.Contains("dualsense"))
             {
                 return Platform.PS5;

@@ -105,10 +105,12 @@ namespace Game.Tests
             Assert.Same(Content.Calendar().EventsList[0], Wire.Get(days[4], "_gameEventData"));
             Assert.Same(Content.Calendar().EventsList[1], Wire.Get(days[9], "_gameEventData"));
             Assert.Null(Wire.Get(days[0], "_gameEventData"));
+            Assert.Equal("No events today", ((TMP_Text)Wire.Get(Hud, "_uiCalendarEventName")).text);
             CloseTab(6);
 
             OpenTab(7, GameState.DiaryMode, "uiDiaryWindow");
             Assert.Equal(DiaryEntryId.diary_metElder, ((DiaryData)Wire.Get(Hud, "_currentDiaryData")).DiaryId);
+            Assert.EndsWith("<br>I met the Elder, who knows the island's old stories.", ((TMP_Text)Wire.Get(Hud, "_diaryText")).text);
             CloseTab(7);
 
             OpenTab(8, GameState.RelationshipMode, "uiRelationshipsWindow");

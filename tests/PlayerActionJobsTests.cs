@@ -188,7 +188,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DraggingAnItemOntoAnotherSlot_SwapsTheirPlaces()
+        public void DraggingAnItemOntoAnotherSlot_SwapsTheirPlaces_OntoAQuickSlotAssignsIt()
         {
             StartNewGame();
             OpenInventory();
@@ -202,6 +202,12 @@ namespace Game.Tests
             from.GetComponent<BZDragHandler>().OnEndDrag(pointer);
             Assert.Equal(Apple, Character.GetItemsInventory[axeAt].GetItemDataId);
             Assert.Equal(Axe, Character.GetItemsInventory[appleAt].GetItemDataId);
+
+            from = slots.First(s => s.itemSaveData?.GetItemDataId == Apple);
+            from.GetComponent<BZDragHandler>().OnBeginDrag(pointer);
+            UnityEngine.Object.FindObjectsOfType<BZQuickSlotDrop>().First(d => d.GetSlotIndex == 3).OnDrop(pointer);
+            from.GetComponent<BZDragHandler>().OnEndDrag(pointer);
+            Assert.Equal(3, Character.GetSavedItemByItemId(Apple).GetQuickSlot);
         }
     }
 }

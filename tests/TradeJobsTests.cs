@@ -287,6 +287,7 @@ namespace Game.Tests
 
             SelectCreation(CreationMainType.Essentials, Content.AtmProp);
             Assert.Equal(GameState.CreationMode, GameManager.Instance.GetGameState);
+            Assert.Equal("Essentials", ((TMPro.TMP_Text)Wire.Get(Hud, "uiCreationMenuText")).text);
             GameManager.Instance.CreationModeToggle(false);
             Host.Step();
 

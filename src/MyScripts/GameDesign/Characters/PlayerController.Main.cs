@@ -402,7 +402,8 @@ namespace MyScripts.GameDesign.Characters
         }
 
         /// <summary>
-        /// The creation key opens build mode; in it the game manager takes the same key to leave.
+        /// The creation key opens build mode; while a prop is being placed the game manager takes the same key
+        /// to cancel it, and the HUD's close button (CreationModeToggle(false)) leaves the menu.
         /// </summary>
         private void HandleCreationInput()
         {
