@@ -2,6 +2,7 @@
 using System;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.GameLogic;
+using MyScripts.GameDesign.Quests;
 using MyScripts.GameDesign.Ui;
 using UnityEngine;
 using UnityEngine.UI;
@@ -101,18 +102,6 @@ namespace Example
             place.transform.position = position;
             place.GetComponent<BoxCollider>().isTrigger = true;
             Wire.Set(place.AddComponent<PlaceTriggerHandler>(), "_poiId", poiId);
-        }
-
-        /// <summary>A place of a region: walking in, the player discovers it and sees its name.</summary>
-        public sealed class PlaceTriggerHandler : MonoBehaviour
-        {
-            [SerializeField] private string _poiId;
-            [SerializeField] private bool _isCave;
-
-            private void OnTriggerEnter(Collider other)
-            {
-                if (other.CompareTag("Player")) GameManager.Instance.Game_ShowPoiMessage(_poiId, _isCave);
-            }
         }
     }
 }

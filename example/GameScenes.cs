@@ -121,17 +121,6 @@ namespace Example
             BuildOldPier();
         }
 
-        /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
-        public sealed class IslandInteriors : MonoBehaviour
-        {
-            [SerializeField] private GameObject[] _interiors;
-
-            private void Start()
-            {
-                GameManager.Instance.Game_PreLoadInteriors(_interiors);
-            }
-        }
-
         /// <summary>The global map: the game manager and its managers, the HUD, the camera, the player's prefab and the spawn points.</summary>
         private static void BuildGlobal()
         {
