@@ -271,7 +271,8 @@ namespace Example
             ShopParts(hud);
             ParkParts(hud, game);
             CraftingParts(hud);
-            Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
+            // The twelve tabs are one selection group: selecting one unselects the others.
+            Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Wire.Set(Placeholders.Fill(b), "_groupSelection", Wire.Get(hud, "topMenuButtons")));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
             stats._statsBars = Many<Image>("StatsBar", 10, hud.transform);
             stats.statsList = Many<TMPro.TextMeshProUGUI>("Stat", PlayerManager.Instance.GetNumberOfPlayerStats, hud.transform);

@@ -42,6 +42,8 @@ namespace Game.Tests
             Host.Step();
             Assert.Equal(state, GameManager.Instance.GetGameState);
             Assert.True(((GameObject)Wire.Get(Hud, window)).activeInHierarchy);
+            var tabs = (UiButtonAnimator[])Wire.Get(Hud, "topMenuButtons");
+            Assert.Equal(new[] { tab }, Enumerable.Range(0, tabs.Length).Where(i => (bool)Wire.Get(tabs[i], "_isSelectedFromGroup")));
         }
 
         private static void CloseTab(int tab)
