@@ -82,6 +82,7 @@ namespace Example
             Wire.Set(menu, "_saveGameButton", saveButton.GetComponent<Button>());
             Wire.Set(menu, "_multiplayerCore", Blanks<MultiplayerCore>("MultiplayerCore", 1, menuObject)[0]);
             Wire.Set(menu, "_multiplayerLobby", Placeholders.Fill(Blanks<MultiplayerLobby>("MultiplayerLobby", 1, menuObject)[0]));
+            ((GameObject)Wire.Get(Wire.Get(menu, "_multiplayerLobby"), "_uiLobbyWindow")).SetActive(false);
             Wire.Set(menu, "loadingScreenPrefab", Host.Prefab(() => Placeholders.Fill(new GameObject("LoadingScreen").AddComponent<LoadingSceneHandler>()).gameObject));
             Placeholders.Fill(menu);
             foreach (string closed in new[] { "_contentWindowRemap", "_savedGameMsg", "_reviewPromptWindow" }) ((GameObject)Wire.Get(menu, closed)).SetActive(false);

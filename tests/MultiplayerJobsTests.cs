@@ -46,6 +46,7 @@ namespace Game.Tests
             Menu.CampaignStart();
             Host.Step(30);
             Assert.False(PhotonNetwork.IsConnected);
+            Assert.False(((GameObject)Wire.Get(Object.FindObjectOfType<MultiplayerLobby>(), "_uiLobbyWindow")).activeSelf);
             foreach ((string field, string text) in new[] { ("newGamePlayerName", "Mara"), ("newGamePropertyName", "Farm"), ("newGameTownName", "Town"), ("newGameRegionName", "Region") })
             {
                 ((TMP_InputField)Wire.Get(Menu, field)).text = text;
