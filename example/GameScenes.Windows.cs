@@ -1,4 +1,4 @@
-// The global map's parts that the HUD's windows read: the letters in the world, the Elder in the town, the closed tutorial window and event prompt, the interaction key hint, and the rows of the relationships, finance, staff and sailing windows.
+// The global map's parts that the HUD's windows read: the letters in the world, the Elder in the town, the closed tutorial window, event prompt and level-up windows, the interaction key hint, and the rows of the relationships, finance, staff and sailing windows.
 using System;
 using System.Collections.Generic;
 using MyScripts.GameCore;
@@ -18,9 +18,9 @@ namespace Example
         /// <summary>Each letter lies by the house as a prop that is read; the windows get one row per character, transaction, staff member and destination.</summary>
         private static void BuildWindows(PlayerHud hud, GameManager game)
         {
-            // The tutorial window opens when a message comes, the event's prompt when the Elder asks.
+            // The tutorial window opens when a message comes, the event's prompt when the Elder asks, the level-up windows on a new level or skill level.
             ((GameObject)Wire.Get(Wire.Get(game, "tutorialManager"), "_tutorialWindow")).SetActive(false);
-            ((GameObject)Wire.Get(hud, "_uiGameEventPrompt")).SetActive(false);
+            foreach (string closed in new[] { "_uiGameEventPrompt", "uiNewLevelUpWindow", "uiNewSkillLvUpWindow" }) ((GameObject)Wire.Get(hud, closed)).SetActive(false);
             var events = (GameEventsManager)Wire.Get(game, "_gameEventsManager");
             var letters = new GameObject[Content.Letters().Length];
             for (int i = 0; i < letters.Length; i++)

@@ -54,6 +54,7 @@ namespace Game.Tests
             Assert.Equal("Mara", profile.GetCharacterData.GetCharacterName);
             var hud = Object.FindObjectOfType<PlayerHud>();
             Assert.Equal("$" + profile.GetCharacterData.GetCoins, ((TMP_Text)Wire.Get(hud, "uiCoinsTxt")).text);
+            Assert.All(new[] { "uiNewLevelUpWindow", "uiNewSkillLvUpWindow" }, window => Assert.False(((GameObject)Wire.Get(hud, window)).activeSelf));
             DateData date = PlayerManager.Instance.GetSavedDataWorld.GetCurrentDate;
             Assert.Equal($"{date.day:00}/{date.month:00}", ((TMP_Text)Wire.Get(hud, "uiDateTxt")).text);
             GameObject player = GameObject.FindWithTag("Player");
