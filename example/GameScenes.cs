@@ -202,6 +202,8 @@ namespace Example
             Wire.Set(game, "_multiplayerSpawnPlaces", new[] { Point("PierSpawn", new Vector3(0f, 0f, 0f)), Point("PierSpawn2", new Vector3(2f, 0f, 0f)) });
             Wire.Set(game, "playerPrefab", PlayerPrefab());
             Wire.Set(game, "playerBuffLimits", new[] { 85f, 85f, 85f, 85f, 1f, 1f });
+            // A price or requirement the player meets shows green, one he does not red.
+            Wire.Set(Wire.Set(game, "_chatConfirmColor", Color.green), "_chatFeaturedColor", Color.red);
             Wire.Set(game, "_playerHouseCreationData", Content.PlayerHouse());
             Wire.Set(game, "uiMapsCovers", Many<GameObject>("MapCover", (int)WorldScenesAndPoints.Lobby01, managerObject.transform));
             BuildProps(game, (PropsManager)Wire.Get(game, "propsManager"));
