@@ -121,17 +121,6 @@ namespace Example
             BuildOldPier();
         }
 
-        /// <summary>Hands a loaded island's interiors to the game manager, which waits for them.</summary>
-        public sealed class IslandInteriors : MonoBehaviour
-        {
-            [SerializeField] private GameObject[] _interiors;
-
-            private void Start()
-            {
-                GameManager.Instance.Game_PreLoadInteriors(_interiors);
-            }
-        }
-
         /// <summary>The global map: the game manager and its managers, the HUD, the camera, the player's prefab and the spawn points.</summary>
         private static void BuildGlobal()
         {
@@ -213,6 +202,8 @@ namespace Example
             Wire.Set(game, "_multiplayerSpawnPlaces", new[] { Point("PierSpawn", new Vector3(0f, 0f, 0f)), Point("PierSpawn2", new Vector3(2f, 0f, 0f)) });
             Wire.Set(game, "playerPrefab", PlayerPrefab());
             Wire.Set(game, "playerBuffLimits", new[] { 85f, 85f, 85f, 85f, 1f, 1f });
+            // A price or requirement the player meets shows green, one he does not red.
+            Wire.Set(Wire.Set(game, "_chatConfirmColor", Color.green), "_chatFeaturedColor", Color.red);
             Wire.Set(game, "_playerHouseCreationData", Content.PlayerHouse());
             Wire.Set(game, "uiMapsCovers", Many<GameObject>("MapCover", (int)WorldScenesAndPoints.Lobby01, managerObject.transform));
             BuildProps(game, (PropsManager)Wire.Get(game, "propsManager"));
@@ -282,7 +273,8 @@ namespace Example
             ShopParts(hud);
             ParkParts(hud, game);
             CraftingParts(hud);
-            Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Placeholders.Fill(b));
+            // The twelve tabs are one selection group: selecting one unselects the others.
+            Array.ForEach((UiButtonAnimator[])Wire.Get(hud, "topMenuButtons"), b => Wire.Set(Placeholders.Fill(b), "_groupSelection", Wire.Get(hud, "topMenuButtons")));
             var stats = (UiPlayerStats)Wire.Get(hud, "uiPlayerStats");
             stats._statsBars = Many<Image>("StatsBar", 10, hud.transform);
             stats.statsList = Many<TMPro.TextMeshProUGUI>("Stat", PlayerManager.Instance.GetNumberOfPlayerStats, hud.transform);
