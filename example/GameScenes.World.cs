@@ -16,7 +16,7 @@ namespace Example
         /// <summary>Where the island's spawn points and the house interior stand.</summary>
         private static readonly Vector3 HouseInsidePosition = new Vector3(10f, 0f, -40f), PierPosition = new Vector3(2f, 0f, 2f), AirshipLanding = new Vector3(10f, 0f, 12f);
 
-        /// <summary>The scene of every region but the player's island: its pier, its airship, its place and its (outdoor) spawn's interiors hand-over.</summary>
+        /// <summary>The scene of every region but the player's island: its pier and dock, its airship, its place and its (outdoor) spawn's interiors hand-over.</summary>
         private static void RegisterRegions()
         {
             for (var point = WorldScenesAndPoints.TownMaluhia; point <= WorldScenesAndPoints.Lobby01; point++)
@@ -30,6 +30,7 @@ namespace Example
         {
             Vector3 spawn = RegionSpawn(region);
             Point(region + "Pier", spawn + new Vector3(0f, 0f, -3f));
+            Prop("Dock", InteractionType.SailFromDocks, spawn + new Vector3(-2f, 0f, -3f));
             Prop("Airship", InteractionType.SailFromAirship, spawn + Vector3.forward * 4f);
             PlaceTrigger(region.ToString(), spawn + Vector3.right * 10f);
             Wire.Set(new GameObject(region.ToString()).AddComponent<IslandInteriors>(), "_interiors", new GameObject[1]);

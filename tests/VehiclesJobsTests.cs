@@ -1,4 +1,4 @@
-// Vehicles from the start: the boat bought from the mechanic (refused without the coins) and sailed to a destination; the
+// Vehicles from the start: the boat bought from the mechanic (refused without the coins) and sailed to a destination and home; the
 // scooter bought for a garage built in build mode, driven and left.
 using System.Linq;
 using Example;
@@ -36,7 +36,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Boat_BoughtFromTheMechanic_WithoutTheCoinsIsRefused_SailsToTheContinent()
+        public void Boat_BoughtFromTheMechanic_WithoutTheCoinsIsRefused_SailsToTheContinentAndHome()
         {
             StartNewGame();
             TradeWithMechanic();
@@ -76,6 +76,16 @@ namespace Game.Tests
             Assert.Equal(WorldScenesAndPoints.ContinentCentral, Game.GetLastWorldScenePoint);
             Assert.Equal(80f, Game.GetSavedDataWorld.VehicleGetBoat().GetFuelLeft);
             Assert.NotNull(GameObject.Find("ContinentCentralPier"));
+
+            // and home from the continent's dock: the player lands at the island's pier
+            InteractWith(Object.FindObjectsOfType<InteractionHandler>().First(p => p.InteractionType == InteractionType.SailFromDocks).transform.position);
+            Assert.Equal(GameState.SailingMenu, Game.GetGameState);
+            destinations[(int)WorldScenesAndPoints.PlayerIsland].GetComponent<Button>().onClick.Invoke();
+            travel.onClick.Invoke();
+            Vector3 pier = Game.GetPlayerSpawnList[(int)WorldScenesAndPoints.PlayerIsland].SpawnPointsTransform[10].position;
+            Assert.True(Host.StepUntil(() => Playing && Vector3.Distance(Player.position, pier) < 0.01f, 3000));
+            Assert.Equal(WorldScenesAndPoints.PlayerIsland, Game.GetLastWorldScenePoint);
+            Assert.Equal(60f, Game.GetSavedDataWorld.VehicleGetBoat().GetFuelLeft);
         }
 
         [Fact]
