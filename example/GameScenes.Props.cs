@@ -33,7 +33,7 @@ namespace Example
             Wire.Set(hud, "uiShopColorButtons", Many<UnityEngine.UI.Button>("ShopColorButton", 3, hud.transform));
         }
 
-        /// <summary>The crafting window's item buttons (each its button, animator and handler), its item type tabs (all, then one per item type the code reads up to) and its output window's selection background.</summary>
+        /// <summary>The crafting window's item buttons (each its button, animator and handler), its item type tabs (all, then one per item type the code reads up to), its requirement rows and its output window's selection background.</summary>
         private static void CraftingParts(MyScripts.GameDesign.Ui.PlayerHud hud)
         {
             Wire.Set(hud, "uiCraftingItems", System.Array.ConvertAll(Many<UnityEngine.UI.Button>("CraftingItem", 10, hud.transform), b =>
@@ -42,6 +42,13 @@ namespace Example
                 return Placeholders.Fill(Wire.Set(b.gameObject.AddComponent<MyScripts.GameDesign.Ui.UiCraftingHandler>(), "itemButton", b)).gameObject;
             }));
             Wire.Set(hud, "uiCraftingItemTypesBtns", Many<GameObject>("CraftingType", 17, hud.transform));
+            // One requirement row per item the recipe that asks the most needs.
+            int rows = System.Linq.Enumerable.Max(Content.Items(), i => i.GetRequirementsToCraft.RequiredItems.Length);
+            Wire.Set(hud, "uiCraftingReqItemsObj", Many<UnityEngine.UI.Image>("CraftingReq", rows, hud.transform));
+            Wire.Set(hud, "uiCraftingReqItemsName", Many<TMPro.TextMeshProUGUI>("CraftingReqName", rows, hud.transform));
+            Wire.Set(hud, "uiCraftingReqItemsQty", Many<TMPro.TextMeshProUGUI>("CraftingReqQty", rows, hud.transform));
+            Wire.Set(hud, "uiCraftingReqItemsPic", Many<UnityEngine.UI.Image>("CraftingReqPic", rows, hud.transform));
+            Wire.Set(hud, "_uiCraftingReqItemsFromStorageIcon", Many<GameObject>("CraftingReqFromStorage", rows, hud.transform));
             Placeholders.Fill(((GameObject)Wire.Get(hud, "uiCraftingOutputWindow")).AddComponent<UIBackgroundSelection>());
         }
 

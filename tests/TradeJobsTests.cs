@@ -233,6 +233,10 @@ namespace Game.Tests
             Use(bench);
             Assert.Equal(GameState.CraftingMode, GameManager.Instance.GetGameState);
             UiCraftingHandler Recipe() => ((GameObject[])Wire.Get(Hud, "uiCraftingItems")).Select(i => i.GetComponent<UiCraftingHandler>()).First(c => c.gameObject.activeSelf);
+            // pointed at, the recipe shows what it takes: two twigs, of the two in the bag
+            Recipe().ShowDetails();
+            var required = ((TMPro.TextMeshProUGUI[])Wire.Get(Hud, "uiCraftingReqItemsName"))[0];
+            Assert.Equal(("Twigs", "2 (2)"), (required.text, ((TMPro.TextMeshProUGUI[])Wire.Get(Hud, "uiCraftingReqItemsQty"))[0].text));
             Recipe().SelectItemToCraft();
             GameManager.Instance.CraftingConfirmBuild();
             Assert.Null(Character.GetSavedItemByItemId(Twigs));
