@@ -31,6 +31,7 @@ namespace Example
                 ItemData data = Content.ItemNamed(name);
                 var item = Object.Instantiate(data.GetPrefab, new Vector3(4f, 0f, 20f), Quaternion.identity).GetComponent<PropComponentItem>();
                 item.SetItemData(data);
+                item.SetResistanceLeft(data.GetBaseResistance);
                 item.DropItem(2, Vector3.zero, false);
             }
         }
