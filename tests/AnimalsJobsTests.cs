@@ -107,6 +107,7 @@ namespace Game.Tests
             Hud.PlayerMenusToggle(2);
             PickUpAt(4f);
             Assert.Equal(2, Count("petFood"));
+            Assert.Equal(100f, Character.GetSavedItemByItemId(Id("petFood")).GetResistanceLeft);
             Walk("Vertical", -1f, () => Player.position.z < 14f);
             Assert.True(Host.StepUntil(() => Vector3.Distance(dog.transform.position, Player.position) < 2f && dog.GetAnimalAction == MyScripts.GameDesign.Creatures.CreatureAction.Idle, 900));
 
@@ -135,6 +136,15 @@ namespace Game.Tests
             Assert.Equal(dog.transform, ball.transform.parent.parent);
             Walk("Vertical", -1f, () => Player.position.z < 10f);
             Assert.True(Host.StepUntil(() => Vector3.Distance(ball.transform.position, Player.position) < 4f && dog.GetAnimalAction == CreatureAction.Idle, 900));
+            // by the player it lets the ball go, and fetches the next throw too
+            Assert.True(Host.StepUntil(() => !dog.PetHasBall, 300));
+            Assert.Null(ball.transform.parent);
+            WalkNorthTo(dog.transform);
+            Press(CoreManager.Instance.GetInputData.GetActionAttack);
+            PetBallCheck next = UnityEngine.Object.FindObjectsOfType<PetBallCheck>().Single(b => b != ball);
+            next.SendMessage("OnTriggerEnter", dog.GetComponent<Collider>());
+            Assert.True(Host.StepUntil(() => dog.PetHasBall, 600));
+            Assert.Equal(dog.transform, next.transform.parent.parent);
 
             SaveAndContinue();
             Assert.Equal(52, UnityEngine.Object.FindObjectOfType<PetController>().GetMySavedOwnedData.GetHappiness);

@@ -78,7 +78,13 @@ namespace MyScripts.GameDesign.PetsSystem
                     if (owner != null)
                     {
                         _idleTimer = _idleTime;
-                        if (Vector3.Distance(transform.position, owner.transform.position) <= _followDistance) return;
+                        if (Vector3.Distance(transform.position, owner.transform.position) <= _followDistance)
+                        {
+                            // back by the player: lets the ball go, ready for the next throw
+                            if (_ballHoldPlace != null) _ballHoldPlace.DetachChildren();
+                            _hasBall = false;
+                            return;
+                        }
                         _agent.SetDestination(owner.transform.position + (transform.position - owner.transform.position).normalized * 1.5f);
                     }
                     else
@@ -104,7 +110,7 @@ namespace MyScripts.GameDesign.PetsSystem
                     _agent.SetDestination(_ballTarget.position);
                     if (_agent.remainingDistance > 0.3f) return;
 
-                    // got the ball: hold it and go on wandering with it
+                    // got the ball: hold it and bring it back by the player
                     _hasBall = true;
                     if (_ballHoldPlace != null)
                     {
