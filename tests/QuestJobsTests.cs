@@ -75,7 +75,7 @@ namespace Game.Tests
         private static InjectionDialogue Dialogue => UnityEngine.Object.FindObjectOfType<InjectionDialogue>();
 
         [Fact]
-        public void PierQuest_ReachingItsTrigger_EndsThePhase_PaysTheReward_SwitchesTheBoatDriftwoodAndElder()
+        public void PierQuest_ReachingItsTrigger_EndsThePhase_PaysTheReward_SwitchesTheBoatDriftwoodAndElder_AlsoAfterAContinue()
         {
             StartNewGame();
             Host.StepSeconds(2.5f);
@@ -104,6 +104,11 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("QuestTrigger-OldPier"));
             Assert.True(elder.IsControllable);
             Assert.True(Host.StepUntil(() => Playing, 60));
+
+            SaveAndContinue();
+            Host.StepSeconds(2.5f);
+            Assert.Null(GameObject.Find("OldPierDriftwood"));
+            Assert.True(NpcManager.Instance.GetNpcController(CharacterIds.Elder).IsControllable);
             Assert.Empty(_errors);
         }
 

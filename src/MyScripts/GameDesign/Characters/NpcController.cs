@@ -322,9 +322,16 @@ namespace MyScripts.GameDesign.Characters
         #region Quest Tracks
         /// <summary>
         /// Keeps the NPC for a quest: it goes to the position given (if any) and plays the animation (if any).
+        /// Outside the new story it is kept only while the tracker's quest runs at or past its phase, not completed.
         /// </summary>
         public void QuestTrack_Add(QuestCustomNpcTracker tracker, int animationIdToPlay, Transform positionToMove)
         {
+            if (!CoreManager.Instance.IsNewStoryRunning)
+            {
+                QuestSaveData save = GameManager.Instance.GetSavedDataWorld.GetQuestsList.Find(x => x.GetQuestId.ToString() == tracker.QuestId);
+                if (save == null || save.IsCompleted || save.GetPhaseRunning < tracker.QuestPhase) return;
+            }
+
             _questTracks.Add(tracker);
             if (positionToMove != null)
             {

@@ -40,6 +40,7 @@ namespace MyScripts.GameDesign.Quests
                 Destroy(gameObject);
             }
             #endregion
+            CheckQuest(-1, questPhase);
         }
         
         /// <summary> Check quest on call. </summary>
