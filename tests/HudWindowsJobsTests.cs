@@ -198,11 +198,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FestivalDay_StartsItsEvent_NotYetKeepsItRunning_FinishingThroughTheElderCountsIt_ResumesTime_AndTakesThePlayerHome()
+        public void FestivalDay_StartsItsEvent_OnceThePlayerWakesFromANightsSleep_NotYetKeepsItRunning_FinishingThroughTheElderCountsIt_ResumesTime_AndTakesThePlayerHome()
         {
             StartNewGame();
             var events = GameEventsManager.Instance;
-            while (GameManager.Instance.GetCurrentDate.day < 5) PassMidnight();
+            while (GameManager.Instance.GetCurrentDate.day < 4) PassMidnight();
+            // The evening before, the player goes to bed and sleeps eight hours into the festival's day.
+            GameManager.Instance.DayCycleAdvanceTime(22f);
+            InteractWith(UnityEngine.Object.FindObjectsOfType<InteractionHandler>().First(p => p.InteractionType == InteractionType.BedToSleep).transform.position);
+            Assert.Equal(GameState.SleepMode, GameManager.Instance.GetGameState);
+            ((UnityEngine.UI.Slider)Wire.Get(Hud, "uiSleepingSlider")).value = 8;
+            Hud.SleepingHoursConfirm();
+            var wokeUp = (GameObject)Wire.Get(Hud, "uiSleepingWokeUpWindow");
+            Assert.True(Host.StepUntil(() => wokeUp.activeSelf, 8 * 900 + 300));
+            Assert.Equal(5, GameManager.Instance.GetCurrentDate.day);
+            Assert.InRange(GameManager.Instance.GetCurrentTime, 6f, 6.2f);
+            Assert.Equal(1f, Time.timeScale);
+            Hud.SleepingHoursCancel();
             Assert.True(events.IsEventRunning);
             Assert.Equal(GameEventType.Event_TownFestival, events.GetGameEventOfTheDay.EventType);
             float hour = GameManager.Instance.GetCurrentTime;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using MyScripts.GameCore;
 using MyScripts.GameDesign.GameLogic;
 using MyScripts.GameDesign.Messages;
@@ -86,10 +87,16 @@ namespace MyScripts.GameDesign.GameEvents
 
         #region Events
         /// <summary>
-        /// Starts today's event, if there is one and it was not finished today already.
+        /// Starts today's event, if there is one and it was not finished today already; a day that comes while the
+        /// player sleeps starts its event once the player has woken.
         /// </summary>
         public void CheckGameEvents()
         {
+            if (GameManager.Instance.GetPlayerIsSleeping)
+            {
+                StartCoroutine(CheckGameEventsOnWakeUp());
+                return;
+            }
             if (_isEventStarting || _isEventRunning || _gameEventsList == null) return;
 
             var today = GameManager.Instance.GetCurrentDate;
@@ -102,6 +109,12 @@ namespace MyScripts.GameDesign.GameEvents
             _lastEventMonth = today.month;
             _lastEventYear = today.year;
             StartEvent(todayEvent);
+        }
+
+        private IEnumerator CheckGameEventsOnWakeUp()
+        {
+            yield return new WaitWhile(() => GameManager.Instance.GetPlayerIsSleeping);
+            CheckGameEvents();
         }
 
         private GameEventData FindEventOn(int day, int month)
