@@ -251,6 +251,17 @@ namespace Game.Tests
             Assert.Equal(region, options.gameplayOptions.OnlineRegionValue);
             Assert.Equal(((OnlineRegion)region).ToString(), options.gameplayOptions.onlineRegion.text);
             Assert.Equal(invert, options.gameplayOptions.InvertScrollValue);
+
+            StartNewGame();
+            Camera camera = MyScripts.GameDesign.CameraSystem.CameraController.Instance.GetMyCamera;
+            Assert.Equal(55f, camera.fieldOfView);
+            GameManager.Instance.Game_PauseToggle();
+            Host.Step();
+            Menu.OpenMenuWindow(5);
+            Window(5).graphicsOptions.fovSlider.value = 42f;
+            Menu.ApplyOptionsChanges();
+            Host.Step();
+            Assert.Equal(42f, camera.fieldOfView);
         }
 
         [Fact]

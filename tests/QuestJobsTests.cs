@@ -104,6 +104,7 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("QuestTrigger-OldPier"));
             Assert.True(elder.IsControllable);
             Assert.True(Host.StepUntil(() => Playing, 60));
+            Assert.Same(Player.GetComponent<CharacterHandler>().GetCameraTarget, Wire.Get(MyScripts.GameDesign.CameraSystem.CameraController.Instance, "_target"));
             Assert.Empty(_errors);
         }
 

@@ -277,8 +277,16 @@ namespace Game.Tests
         public void BuildMode_OpenedByKey_PlacesAPricedCreation_RefusesOneBeyondTheCoins_MovesAPropByTheRebaseKey()
         {
             StartNewGame();
+            Transform camera = CameraController.Instance.transform;
+            Vector3 offset = camera.position - Player.position;
+            Walk("Horizontal", -1f, () => Player.position.x < -10f);
+            Host.StepSeconds(2f);
+            Assert.True(Vector3.Distance(Player.position + offset, camera.position) < 0.1f);
             int coins = Character.GetCoins;
             Vector3 spot = Player.position + new Vector3(3f, 0f, 0f);
+            Vector3 pointed = CameraController.Instance.GetMyCamera.WorldToScreenPoint(spot);
+            Assert.InRange(pointed.x, 0f, Screen.width);
+            Assert.InRange(pointed.y, 0f, Screen.height);
             InteractionHandler atm = Build(CreationMainType.Essentials, Content.AtmProp, spot);
             Assert.Equal(coins - Content.Creations()[Content.AtmProp].GetCoinsRequired, Character.GetCoins);
             Assert.True(Vector3.Distance(spot, atm.transform.position) < 0.1f);

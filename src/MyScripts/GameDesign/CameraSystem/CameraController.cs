@@ -1,10 +1,13 @@
+using MyScripts.GameCore;
+using MyScripts.GameDesign.GameLogic;
 using UnityEngine;
 
 namespace MyScripts.GameDesign.CameraSystem
 {
     /// <summary>
-    /// The game camera: follows a target at a fixed offset, can be moved at once to a position,
-    /// shakes for a moment, and converts world positions to screen (canvas) positions.
+    /// The game camera: follows a target at a fixed offset (the local player's camera target when it is given none,
+    /// or when a quest's view is gone), can be moved at once to a position, shakes for a moment, converts world
+    /// positions to screen (canvas) positions, and takes the field of view saved in the options.
     /// </summary>
     public class CameraController : MonoBehaviour
     {
@@ -42,6 +45,16 @@ namespace MyScripts.GameDesign.CameraSystem
             _followPoint = transform.position - _offset;
         }
 
+        private void Start()
+        {
+            ApplySavedFov();
+            MainMenu.OnMainMenuOptionsChanged += ApplySavedFov;
+        }
+
+        private void OnDestroy() => MainMenu.OnMainMenuOptionsChanged -= ApplySavedFov;
+
+        private void ApplySavedFov() => _myCamera.fieldOfView = CoreManager.Instance.GraphicsGetFov;
+
         public void SetTarget(Transform target) => _target = target;
 
         /// <summary> Puts the camera on the position at once (no smoothing), e.g. after a teleport. </summary>
@@ -57,6 +70,8 @@ namespace MyScripts.GameDesign.CameraSystem
 
         private void LateUpdate()
         {
+            if (_target == null && GameManager.Instance.GetLocalPlayerController != null)
+                _target = GameManager.Instance.GetLocalPlayerController.GetComponent<CharacterHandler>().GetCameraTarget;
             if (_target != null)
             {
                 _followPoint = Vector3.Lerp(_followPoint, _target.position, Mathf.Clamp01(_followSpeed * Time.deltaTime));
