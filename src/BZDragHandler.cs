@@ -157,12 +157,15 @@ public class BZDragHandler : MonoBehaviour, IDragHandler, IEndDragHandler, IBegi
                 ItemSaveData myItemHandlerSavedData = GetComponent<UiItemHandler>().itemSaveData;
                 int indexDragged = tempCopy.IndexOf(myItemHandlerSavedData);
 
-                tempCopy.RemoveAt(indexDragged);
-                tempCopy.Insert(indexDragged, itemHandler.itemSaveData);
+                if (indexDragged >= 0)
+                {
+                    tempCopy.RemoveAt(indexDragged);
+                    tempCopy.Insert(indexDragged, itemHandler.itemSaveData);
 
-                tempCopy.RemoveAt(indexDropped);
-                tempCopy.Insert(indexDropped, myItemHandlerSavedData);
-                GameManager.Instance.UpdateInventoryHud();
+                    tempCopy.RemoveAt(indexDropped);
+                    tempCopy.Insert(indexDropped, myItemHandlerSavedData);
+                    GameManager.Instance.UpdateInventoryHud();
+                }
                 return;
             }
             //STORAGE SLOTS
