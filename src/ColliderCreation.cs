@@ -101,7 +101,10 @@ public class ColliderCreation : MonoBehaviour
 
     public void Refresh()
     {
-        mesh = new Mesh();
+        if (mesh == null)
+        {
+            mesh = new Mesh();
+        }
         mesh.name = "WallCollider";
 
         pointList.Clear();
@@ -109,8 +112,8 @@ public class ColliderCreation : MonoBehaviour
         triangleList.Clear();
         normalList.Clear();
 
-        // With zero or one point there is no segment, so the method returns before the new mesh is
-        // assigned and the previous wall stays in place.
+        // With zero or one point there is no segment, so the method returns before the mesh is
+        // rebuilt and the previous wall stays in place.
         if (targetPointList.Count <= 1) return;
 
         //ポイントリストに最終的なポイントリストを追加
@@ -169,6 +172,7 @@ public class ColliderCreation : MonoBehaviour
 
         //Meshの登録
 
+        mesh.Clear();
         mesh.vertices = vertexList.ToArray();
         mesh.normals = normalList.ToArray();
         mesh.triangles = triangleList.ToArray();

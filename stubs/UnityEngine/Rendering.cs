@@ -76,6 +76,14 @@ namespace UnityEngine
             bounds = new Bounds((min + max) * 0.5f, max - min);
         }
 
+        public void Clear()
+        {
+            m_Vertices = new Vector3[0];
+            m_Normals = new Vector3[0];
+            m_Triangles = new int[0];
+            RecalculateBounds();
+        }
+
         public void Optimize() { }
     }
 
