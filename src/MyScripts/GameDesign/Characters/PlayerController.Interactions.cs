@@ -439,7 +439,7 @@ namespace MyScripts.GameDesign.Characters
                 return;
             }
 
-            if (itemOnHandsInUse != null && itemOnHandsInUse.CanRepairVehicles)
+            if (itemOnHandsInUse != null && itemOnHandsInUse.CanRepairVehicles && propScriptTemp.GetComponentPark != null)
             {
                 if (!propScriptTemp.GetComponentPark.IsBroken) return;
 
