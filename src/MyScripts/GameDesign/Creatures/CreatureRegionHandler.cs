@@ -59,15 +59,18 @@ namespace MyScripts.GameDesign.Creatures
             GameManager.OnRegionPlayerSync -= OnMapCheckRegionsByPlayer;
         }
 
+        private void OnEnable()
+        {
+            GameManager.OnSubMapLoaded += OnMapLoadCheckRegions;
+            GameManager.OnGameStateChange += OnGameStateCheck;
+            GameManager.OnRegionPlayerSync += OnMapCheckRegionsByPlayer;
+        }
+
         private void Start()
         {
             myTransform = GetComponent<Transform>();
 
             enemiesActivated = new List<CreatureController>();
-            
-            GameManager.OnSubMapLoaded += OnMapLoadCheckRegions;
-            GameManager.OnGameStateChange += OnGameStateCheck;
-            GameManager.OnRegionPlayerSync += OnMapCheckRegionsByPlayer;
         }
 
         private void OnDrawGizmosSelected()
@@ -108,6 +111,7 @@ namespace MyScripts.GameDesign.Creatures
             
             if (isPlayerInRegion)
             {
+                CancelInvoke("TrackPlayer");
                 InvokeRepeating("TrackPlayer", 2f, 0.6f);
             }
             else
