@@ -269,6 +269,7 @@ namespace MyScripts.GameDesign.GameLogic
                             .TheItem;
                         var itemQty = tempQuestData.GetQuestPhases[tempQuestPhase].GetNpcAsTarget.ItemsToDeliver[i]
                             .Quantity;
+                        int itemFoundQty = 0;
 
                         if (!_debugSolveOpenQuest.isOn)
                         {
@@ -299,9 +300,10 @@ namespace MyScripts.GameDesign.GameLogic
                                     {
                                         itemsIdToRemove.Add(itemsInv);
                                         itemsQtyToRemove.Add(1);
+                                        itemFoundQty++;
 
                                         // Check if enough items to complete quest
-                                        if (itemsQtyToRemove.Count >= itemQty)
+                                        if (itemFoundQty >= itemQty)
                                         {
                                             itemsCheck++;
                                             break;
