@@ -321,7 +321,12 @@ namespace MyScripts.GameDesign.GameLogic
                             // of 3 that hits 0 becomes a stack of 2 at base resistance plus one
                             // organic trash.
                             isd.SetResistance(itd.GetBaseResistance);
-                            playerCharacterData.RemoveItem(isd.GetUniqueSystemId, false, 1); // will be replaced by org.trash
+                            if(playerCharacterData.RemoveItem(isd.GetUniqueSystemId, false, 1) == 1) // will be replaced by org.trash
+                            {
+                                // The entry left the list, so later items moved down one slot; re-read this slot.
+                                numOfItems--;
+                                a--;
+                            }
                         }
                     }
                 }
