@@ -124,10 +124,11 @@ namespace MyScripts.GameDesign.GameLogic
 
                 if (gameState != GameState.CheckingParkAttraction)
                 {
-                    if(_tempParkAttractionInteracted != null)
-                        ParkUpdateDetails();
-
                     _tempParkAttractionInteracted = null;
+                }
+                else if (_tempParkAttractionInteracted != null)
+                {
+                    ParkUpdateDetails();
                 }
             }
         }
