@@ -478,14 +478,18 @@ namespace MyScripts.GameDesign.GameLogic
                 playerHud.AudioTradePlay();
             }
             
+            InteractionHandler previousShop = tempShopInteracted;
             tempShopInteracted = shopProp;
 
             if (tempShopInteracted.GetOwnedSaveData.GetShopItemList.Count == 0)
             {
                 Debug.Log("GameManager WARNING: no item found for tourist to buy!");
-                ShopUpdateItems();
-                ShopUpdateDetails();
-                tempShopInteracted = null;
+                if (gameState != GameState.CheckingShop)
+                {
+                    ShopUpdateItems();
+                    ShopUpdateDetails();
+                }
+                tempShopInteracted = previousShop;
                 return;
             }
 
@@ -514,8 +518,8 @@ namespace MyScripts.GameDesign.GameLogic
             {
                 ShopUpdateItems();
                 ShopUpdateDetails();
-                tempShopInteracted = null;
             }
+            tempShopInteracted = previousShop;
         }        
         
         public void ShopIsOpenToggle(bool setValue)
