@@ -212,8 +212,8 @@ namespace MyScripts.GameDesign.GameLogic
     /// </summary>
     private void ResetMousePixel()
     {
-      var screenWidth = Screen.currentResolution.width;
-      var screenHeight = Screen.currentResolution.height;
+      var screenWidth = Screen.width;
+      var screenHeight = Screen.height;
       _buildPosPixelCoord = new Vector3(screenWidth / 2, screenHeight / 2, 0);
 
       _lastMousePos = Input.mousePosition.sqrMagnitude;
@@ -494,12 +494,12 @@ namespace MyScripts.GameDesign.GameLogic
           OnParkAttractionBuilt?.Invoke();
         }
 
-        //checked if called by local
-        CreationFinishSpawnProcess(localCast, createdBySystem);
-
         // Create VFx in normal creation mode only
         if (creationPreVizSelected != null & localCast)
           VfxSystem.Instance.CallVFx(creationVfxId, creationPreVizSelected.position, Quaternion.identity);
+
+        //checked if called by local
+        CreationFinishSpawnProcess(localCast, createdBySystem);
 
         //PaintThrain
         PaintTerrain(pos, interact.GetTerrainPaintIdIn, interact.GetTerrainPaintIdOut, interact.GetTerrainPaintSize);
@@ -586,11 +586,12 @@ namespace MyScripts.GameDesign.GameLogic
         {
           if (itemReq.IsStackable)
           {
-            var calculateItemLeft = ownedItemList[j].GetQuantity - itemQty;
-            calculateItemLeft = calculateItemLeft <= 0 ? ownedItemList[j].GetQuantity : itemQty;
+            var calculateItemLeft = ownedItemList[j].GetQuantity - (itemQty - itemRemoved);
+            calculateItemLeft = calculateItemLeft <= 0 ? ownedItemList[j].GetQuantity : itemQty - itemRemoved;
             InventoryDeleteItem(ownedItemList[j], calculateItemLeft);
-            itemRemoved = calculateItemLeft;
-            break;
+            itemRemoved += calculateItemLeft;
+            if (itemRemoved >= itemQty)
+              break;
           }
           else
           {
@@ -651,9 +652,15 @@ namespace MyScripts.GameDesign.GameLogic
                   Online_PropStorageRemoveItem(storages[j].GetOwnedId, ownedItemInStorage.GetItemDataId,
                     ownedItemInStorage.GetResistanceLeft, false, 1);
 
+                qtyLeft--;
+
                 //break for mono if already removed required item
-                if (j + 1 < qtyLeft)
+                if (qtyLeft > 0)
+                {
+                  //search the same storage again for more of this item
+                  j--;
                   continue;
+                }
 
                 break;
               }
