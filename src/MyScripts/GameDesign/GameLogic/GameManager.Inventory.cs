@@ -145,6 +145,7 @@ namespace MyScripts.GameDesign.GameLogic
         if (!itemSaved.IsFish)
         {
           playerHud.GetAudioItemCantUse.Play();
+          StorageUpdateHud();
           return;
         }
 
@@ -152,6 +153,7 @@ namespace MyScripts.GameDesign.GameLogic
         if (!itemSaved.IsInsect)
         {
           playerHud.GetAudioItemCantUse.Play();
+          StorageUpdateHud();
           return;
         }
 
@@ -159,6 +161,7 @@ namespace MyScripts.GameDesign.GameLogic
         if (!itemSaved.IsWorm)
         {
           playerHud.GetAudioItemCantUse.Play();
+          StorageUpdateHud();
           return;
         }
 
@@ -180,6 +183,7 @@ namespace MyScripts.GameDesign.GameLogic
         if (isInvalidItem)
         {
           playerHud.GetAudioItemCantUse.Play();
+          StorageUpdateHud();
           return;
         }
       }
