@@ -692,7 +692,7 @@ namespace MyScripts.GameDesign.GameLogic
             }
             
             // position of the letter
-            int indPropPos = GetSavedDataWorld.GetOpenQuestsWaitingList.Count;
+            int indPropPos = GetSavedDataWorld.GetOpenQuestsWaitingList.Count - 1;
             GameObject _newPropForQuest = CreateObjectProp(propIdToReference, questLetterSpawnPlaces[indPropPos].position,
                 questLetterSpawnPlaces[indPropPos].rotation, questNewId);
             var handler = _newPropForQuest.GetComponent<InteractionHandler>();
@@ -772,7 +772,7 @@ namespace MyScripts.GameDesign.GameLogic
                     }
                     
                     // check if normal items exist
-                    if (questPhase.GetCompleteWhenInInventory.NormalItemsFromInventory.Length > 0)
+                    if (found != 1 && questPhase.GetCompleteWhenInInventory.NormalItemsFromInventory.Length > 0)
                     {
                         found = 2;
                         var itemsQty = questPhase.GetCompleteWhenInInventory.NormalItemsFromInventory;
