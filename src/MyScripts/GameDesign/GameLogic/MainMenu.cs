@@ -220,7 +220,7 @@ namespace MyScripts.GameDesign.GameLogic
                 return;
             }
 
-            if (mainMenuSupport.characterBody[0] == null)
+            if (mainMenuSupport.characterBody.Length > 0 && mainMenuSupport.characterBody[0] == null)
             {
                 return;
             }
@@ -311,6 +311,7 @@ namespace MyScripts.GameDesign.GameLogic
 
             OpenMenuWindow(4);
             LoadDataInUi();
+            _graphFlowManager.ResetQuestTempData();
             _graphFlowManager.OnLoadEvent();
         }
 
