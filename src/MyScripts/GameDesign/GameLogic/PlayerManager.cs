@@ -174,7 +174,7 @@ namespace MyScripts.GameDesign.GameLogic
 			{ playerCharacter.AddXpPoint(xpSkillPerLevel, SkillType.Crafting);
 				playerCharacter.AddXpPoint(xpSkillPerLevel, SkillType.Electronics);
 			} else
-			{ int skillValue = (int)Mathf.Round(xpSkillPerLevel / 3);
+			{ int skillValue = (int)Mathf.Round(xpSkillPerLevel / 3f);
 				playerCharacter.AddXpPoint(skillValue, SkillType.Farming);
 				playerCharacter.AddXpPoint(skillValue, SkillType.Mining);
 				playerCharacter.AddXpPoint(skillValue, SkillType.Foraging);
@@ -331,9 +331,10 @@ namespace MyScripts.GameDesign.GameLogic
 				if (File.Exists(filePlayerSp))
 				{ try
 					{ BinaryFormatter s1formatter = new BinaryFormatter();
-						FileStream s1fileC = File.Open(filePlayerSp, FileMode.Open);
-						SaveDataPlayer s1playerData = (SaveDataPlayer)s1formatter.Deserialize(s1fileC);
-						s1fileC.Close();
+						SaveDataPlayer s1playerData;
+						using (FileStream s1fileC = File.Open(filePlayerSp, FileMode.Open))
+						{ s1playerData = (SaveDataPlayer)s1formatter.Deserialize(s1fileC);
+							s1fileC.Close(); }
 
 						tempSpSavedPlayerData[i] = s1playerData;
 					} catch (System.Exception spPlayerError)
@@ -348,9 +349,10 @@ namespace MyScripts.GameDesign.GameLogic
 					if (File.Exists(fileWorldSp))
 					{ try
 						{ BinaryFormatter s2formatter = new BinaryFormatter();
-							FileStream s2fileC = File.Open(fileWorldSp, FileMode.Open);
-							SaveDataWorld s2worldData = (SaveDataWorld)s2formatter.Deserialize(s2fileC);
-							s2fileC.Close();
+							SaveDataWorld s2worldData;
+							using (FileStream s2fileC = File.Open(fileWorldSp, FileMode.Open))
+							{ s2worldData = (SaveDataWorld)s2formatter.Deserialize(s2fileC);
+								s2fileC.Close(); }
 
 							tempSpSavedWorldData[i] = s2worldData;
 						} catch (System.Exception spWorldError)
@@ -374,9 +376,10 @@ namespace MyScripts.GameDesign.GameLogic
 				if (File.Exists(filePlayerMp))
 				{ try
 					{ BinaryFormatter m1formatter = new BinaryFormatter();
-						FileStream m1fileC = File.Open(filePlayerMp, FileMode.Open);
-						SaveDataPlayer m1playerData = (SaveDataPlayer)m1formatter.Deserialize(m1fileC);
-						m1fileC.Close();
+						SaveDataPlayer m1playerData;
+						using (FileStream m1fileC = File.Open(filePlayerMp, FileMode.Open))
+						{ m1playerData = (SaveDataPlayer)m1formatter.Deserialize(m1fileC);
+							m1fileC.Close(); }
 
 						tempMpSavedPlayerData[i] = m1playerData;
 					} catch (System.Exception mpPlayerError)
@@ -391,9 +394,10 @@ namespace MyScripts.GameDesign.GameLogic
 					if (File.Exists(fileWorldMp))
 					{ try
 						{ BinaryFormatter m2formatter = new BinaryFormatter();
-							FileStream m2fileC = File.Open(fileWorldMp, FileMode.Open);
-							SaveDataWorld m2worldData = (SaveDataWorld)m2formatter.Deserialize(m2fileC);
-							m2fileC.Close();
+							SaveDataWorld m2worldData;
+							using (FileStream m2fileC = File.Open(fileWorldMp, FileMode.Open))
+							{ m2worldData = (SaveDataWorld)m2formatter.Deserialize(m2fileC);
+								m2fileC.Close(); }
 
 							tempMpSavedWorldData[i] = m2worldData;
 						} catch (System.Exception mpWorldError)
@@ -437,19 +441,18 @@ namespace MyScripts.GameDesign.GameLogic
 
 		public void SaveGame(bool hostOwner)
 		{ BinaryFormatter fileFormatter = new BinaryFormatter();
-			FileStream fileC = File.Create(GetCurrentSavePlayerPath(IsMultiplayer));
-
-			savedDataPlayer.SetLastVersionSaved = CoreManager.Instance.GameVersionTxt;
+			using (FileStream fileC = File.Create(GetCurrentSavePlayerPath(IsMultiplayer)))
+			{ savedDataPlayer.SetLastVersionSaved = CoreManager.Instance.GameVersionTxt;
 			
-			fileFormatter.Serialize(fileC, savedDataPlayer);
-			fileC.Close();
+				fileFormatter.Serialize(fileC, savedDataPlayer);
+				fileC.Close(); }
 			
 			// Only Single or Host / Online will save this.
 			if (hostOwner)
 			{ BinaryFormatter fileFormatterWorld = new BinaryFormatter();
-				FileStream fileWorldC = File.Create(GetCurrentSaveWorldPath(IsMultiplayer));
-				fileFormatterWorld.Serialize(fileWorldC, savedDataWorld);
-				fileWorldC.Close();
+				using (FileStream fileWorldC = File.Create(GetCurrentSaveWorldPath(IsMultiplayer)))
+				{ fileFormatterWorld.Serialize(fileWorldC, savedDataWorld);
+					fileWorldC.Close(); }
 			}
 
 			if (hostOwner)
