@@ -65,7 +65,7 @@ namespace MyScripts.GameDesign.GameLogic
 
         private void OnGoToMilkStanchion(int propId)
         {
-            if(propScript.GetOwnedIdByPlayer != propId)
+            if(propScript.GetOwnedIdOrSceneryId != propId)
                 return;
             CheckAnimalsNearby(false);
         }
@@ -130,7 +130,8 @@ namespace MyScripts.GameDesign.GameLogic
                 return;
             }
             List<AnimalController> animalsAvailable = GameManager.Instance.Animal_GetAllAnimalsByType(animalToSearch);
-            for (int i = 0; i < animalsAvailable.Count; i++)
+            int animalsCalled = 0;
+            for (int i = 0; i < animalsAvailable.Count && animalsCalled < maxAnimalsToCallAround; i++)
             {
                 AnimalController animal = animalsAvailable[i];
                 if(animal.GetMyCreatureOwnedData.GetMilkProgress < 100f)
@@ -139,7 +140,10 @@ namespace MyScripts.GameDesign.GameLogic
                     continue;
                 if(animal.GetAnimalIsBusy)
                     continue;
+                if(Vector3.Distance(animal.transform.position, myTransform.position) > searchRadius)
+                    continue;
                 animal.Action_GoingToMilkingStanchion(myTransform.position, this, true);
+                animalsCalled++;
             }
         }
 
