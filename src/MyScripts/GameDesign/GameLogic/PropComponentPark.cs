@@ -326,6 +326,7 @@ namespace MyScripts.GameDesign.GameLogic
                 if (_maintenanceLevel >= 100)
                 {
                     SetAttractionBroken(true);
+                    break;
                 }
             }
         }
@@ -446,7 +447,10 @@ namespace MyScripts.GameDesign.GameLogic
             
             // Block ride if it's online and is not server.
             if(IsMultiplayer && !castOnline)
+            {
+                EndAttractionRide();
                 return;
+            }
             
             // If is multiplayer, we need to sell the ticket for the player. Just the master client.
             int coinsFinal = (int) Mathf.Round(_decorationBonus) + ParkManager.Instance.GetAttractionBaseCost(_parkAttractionId);
