@@ -17,13 +17,15 @@ namespace MyScripts.GameDesign.Interaction
         [SerializeField] Vector3 _rotateBegin;
         [SerializeField] Vector3 _rotateFinal;
         float _tempTimer;
+        Coroutine _rotateRoutine;
 
         public override void ExecuteAction(bool toFinal)
         {
-            // Each call starts another coroutine, and all of them share _tempTimer, so a call made
+            // Each call stops any turn still running and starts a new coroutine, so a call made
             // in mid-turn restarts the two-second countdown.
             _rotateTransform = toFinal;
-            StartCoroutine(ProcessRotate());
+            if (_rotateRoutine != null) StopCoroutine(_rotateRoutine);
+            _rotateRoutine = StartCoroutine(ProcessRotate());
         }
 
         IEnumerator ProcessRotate()
