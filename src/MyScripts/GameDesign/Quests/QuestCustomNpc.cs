@@ -100,7 +100,7 @@ namespace MyScripts.GameDesign.Quests
             // check if finish phase is right
             if (questIdOnEnd != -1 && questPhaseOnEnd != -1)
                 if (questIdOnEnd == qId && questPhaseOnEnd == qPhase && npcTemporaryScript != null)
-                    npcTemporaryScript.QuestTrack_Remove(qId.ToString());
+                    npcTemporaryScript.QuestTrack_Remove(questIdOnStart.ToString());
         }
     }
 }
