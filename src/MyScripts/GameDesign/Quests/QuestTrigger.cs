@@ -213,10 +213,9 @@ namespace MyScripts.GameDesign.Quests
                 Destroy(questTriggersToDestroy[i]);
 
             // Tutorial stuffs.
-            if (!GameManager.Instance.GetSavedDataWorld.GetTutorialModeEnabled) return;
-            if (GameManager.Instance.GetSavedDataWorld.GetTutorialSaveData.CheckIfTutorialIsDone(tutorialType)) return;
-            
-            if (tutorialMsgId.Count > 0)
+            if (GameManager.Instance.GetSavedDataWorld.GetTutorialModeEnabled
+                && !GameManager.Instance.GetSavedDataWorld.GetTutorialSaveData.CheckIfTutorialIsDone(tutorialType)
+                && tutorialMsgId.Count > 0)
             {
                 // Show all tutorial messages for this quest.
                 for (int i = 0; i < tutorialMsgId.Count; i++)
