@@ -498,7 +498,7 @@ namespace MyScripts.GameDesign.Tourists {
             // Run every now and then
             groundFixTimer -= Time.deltaTime;
             if (groundFixTimer <= 0) {
-                groundFixTimer = Random.Range(1, 2);
+                groundFixTimer = Random.Range(1f, 2f);
                 
                 // Is the NPC close to the ground?
                 if (Physics.Raycast(myTransform.position + groundDampFix, Vector3.up * -1f, out var hit, 2f, groundLayersToFix)) {
@@ -900,7 +900,7 @@ namespace MyScripts.GameDesign.Tourists {
             touristAction = TouristAction.Relaxing;
             
             if (IsMultiplayer && castOnline) {
-                GameManager.Instance.Online_Tourist_NpcBehaviour(_touristId, isCustomChair ? 10 : 4);
+                GameManager.Instance.Online_Tourist_NpcBehaviour(_touristId, isCustomChair ? 11 : 4);
             }
         }
         
@@ -1052,7 +1052,7 @@ namespace MyScripts.GameDesign.Tourists {
                 GraphicsToggle(false);
             }
 
-            _timerToWaitForPark = _minTimerToWaitForPark + Random.Range(0, 1);
+            _timerToWaitForPark = _minTimerToWaitForPark + Random.Range(0f, 1f);
             
             if (IsMultiplayer && castOnline) {
                 GameManager.Instance.Online_Tourist_NpcBehaviour(_touristId, isShop ? 9 : 8);
@@ -1408,6 +1408,9 @@ namespace MyScripts.GameDesign.Tourists {
                 if (graphics_MiscObjects[i] != null) {
                     graphics_MiscObjects[i].SetActive(false);
                 }
+            }
+            if (graphics_MiscObjects.Length > 0 && graphics_MiscObjects[appearanceRndArray[7]] != null) {
+                graphics_MiscObjects[appearanceRndArray[7]].SetActive(true);
             }
         }
         
