@@ -320,7 +320,7 @@ namespace MyScripts.GameDesign.Tourists
             
             if (IsMultiplayer && castOnline)
             {
-                gameManager.Online_Tourist_SetToIsland(1);
+                gameManager.Online_Tourist_BoatDestiny(1);
             }
         }
 
