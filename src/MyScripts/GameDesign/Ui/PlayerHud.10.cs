@@ -124,7 +124,7 @@ namespace MyScripts.GameDesign.Ui
 							if (!string.IsNullOrEmpty(uiQuestDetailsData.TxtReward.text)) {
 								uiQuestDetailsData.TxtReward.text += ", ";
 							}
-							uiQuestDetailsData.TxtReward.text += "+" + _phase.GetReward.SkillXpQty + " XP (" + Language_GetTextById(uiSkillTxtName + (int)_phase.GetReward.SkillXpType);
+							uiQuestDetailsData.TxtReward.text += "+" + _phase.GetReward.SkillXpQty + " XP (" + Language_GetTextById(uiSkillTxtName + (int)_phase.GetReward.SkillXpType) + ")";
 						}
 						
 						if (_phase.GetReward.RelPointsQty > 0) {
@@ -177,7 +177,7 @@ namespace MyScripts.GameDesign.Ui
 								uiQuestDetailsData.TxtDescription.text = GameManager.Instance.GetTextReplacedByCodes(true, uiQuestDetailsData.TxtDescription.text, GameManager.Instance.GetChatDisabledColor );
 							}
 						} else {
-							uiQuestDetailsData.TxtDescription.text = Language_GetQuestName(lastSelectedQuest.GetQuestNameCode + i) + "<br>" + Language_GetQuestDescription(lastSelectedQuest.GetQuestNameCode + i);
+							uiQuestDetailsData.TxtDescription.text = Language_GetQuestName(lastSelectedQuest.GetQuestNameCode + i) + "<br>" + Language_GetQuestDescription(lastSelectedQuest.GetQuestNameCode + i) + (string.IsNullOrEmpty(uiQuestDetailsData.TxtDescription.text) ? "" : "<br><br>" + uiQuestDetailsData.TxtDescription.text);
 							uiQuestDetailsData.TxtDescription.text = GameManager.Instance.GetTextReplacedByCodes(false, uiQuestDetailsData.TxtDescription.text, GameManager.Instance.GetChatDisabledColor );
 						}
 					}
@@ -275,6 +275,9 @@ namespace MyScripts.GameDesign.Ui
 			uiQuestMsgName.text = GameManager.Instance.GetTextReplacedByCodes(true, uiQuestMsgName.text, GameManager.Instance.GetChatAnswerColor);
 			uiQuestMsgTitle.text = Language_GetTextById("questFailed");
 			audioQuestFailed.Play();
+			if (IsInvoking("CloseQuestMsgUi")) {
+				CancelInvoke("CloseQuestMsgUi");
+			}
 			Invoke("CloseQuestMsgUi", 4.9f);
 		}
 
