@@ -426,7 +426,8 @@ namespace MyScripts.GameDesign.Ui
                         if (preVizObj == null)
                         {
                             Debug.LogError("ERROR: Animal pre viz '" + data.GetAnimalData.name + "' for creation data not found in PlayerHud");
-                            break;
+                            Destroy(go);
+                            continue;
                         }
 
                         handler.SetData(data, preVizObj);
@@ -438,7 +439,8 @@ namespace MyScripts.GameDesign.Ui
                         if (preVizObj == null)
                         {
                             Debug.LogError("ERROR: Pet pre viz '" + data.GetPetData.name + "' for creation data not found in PlayerHud");
-                            break;
+                            Destroy(go);
+                            continue;
                         }
 
                         handler.SetData(data, preVizObj);
@@ -450,7 +452,8 @@ namespace MyScripts.GameDesign.Ui
                         if (preVizObj == null)
                         {
                             Debug.LogError("ERROR: Vehicle pre viz '" + data.GetVehicleData.name + "' for creation data not found in PlayerHud");
-                            break;
+                            Destroy(go);
+                            continue;
                         }
 
                         handler.SetData(data, preVizObj);
@@ -458,6 +461,7 @@ namespace MyScripts.GameDesign.Ui
                     else
                     {
                         Debug.LogError("PlayerHud ERROR: no link or prefab found for CreationData.");
+                        Destroy(go);
                     }
                 }
                 else
@@ -467,7 +471,8 @@ namespace MyScripts.GameDesign.Ui
                     if (preVizObj == null)
                     {
                         Debug.LogError("ERROR: Prop pre viz '" + data.GetPropIdLinked + "' for creation data not found in PlayerHud.cs");
-                        break;
+                        Destroy(go);
+                        continue;
                     }
 
                     handler.SetData(data, preVizObj);
