@@ -744,15 +744,15 @@ namespace MyScripts.GameDesign.Ui
         }
 
         /// <summary>
-        /// Computes the catalogue's page count by dividing the item count by uiCalendarDays. The
-        /// result is then used as the last valid page index, and the page is redrawn.
+        /// Computes the catalogue's last valid page index from the item count and uiCalendarDays,
+        /// and the page is redrawn.
         /// </summary>
         private void Catalogue_Setup()
         {
-            _catalogueTotalPages = _catalogueItemsAvailable.Length / uiCalendarDays;
+            _catalogueTotalPages = (_catalogueItemsAvailable.Length - 1) / uiCalendarDays;
             _catalogueTotalPages = Mathf.RoundToInt(_catalogueTotalPages);
 
-            Catalogue_ChangePage(_catalogueLastPage);
+            Catalogue_ChangePage(0);
         }
 
         /// <summary>
