@@ -572,13 +572,13 @@ namespace MyScripts.GameDesign.Ui
                 _uiStaffData.StaffName[i].text = myStaff[i].GetStaffName;
 
                 // Farmer maps to option 0 and ShopWorker to option 1; the dropdown and role label
-                // are only written when the shown value differs from the saved type.
-                if (myStaff[i].GetStaffType == StaffType.Farmer && _uiStaffData.StaffDropdown[i].value != 0)
+                // are always set from the saved type.
+                if (myStaff[i].GetStaffType == StaffType.Farmer)
                 {
                     _uiStaffData.StaffDropdown[i].value = 0;
                     _uiStaffData.StaffRole[i].text = Language_GetTextById("staffHousekeeper");
                 }
-                else if (myStaff[i].GetStaffType == StaffType.ShopWorker && _uiStaffData.StaffDropdown[i].value != 1)
+                else if (myStaff[i].GetStaffType == StaffType.ShopWorker)
                 {
                     _uiStaffData.StaffDropdown[i].value = 1;
                     _uiStaffData.StaffRole[i].text = Language_GetTextById("staffSeller");
@@ -1043,29 +1043,29 @@ namespace MyScripts.GameDesign.Ui
             GameManager.Instance.VehicleRefuel(tempSavedVehicle);
         }
         /// <summary>
-        /// Only the boat shows a repaired message, while the sound always plays; the window is then
-        /// rebuilt in boat mode so the resistance shown is the new value.
+        /// Only the boat shows a repaired message, while the sound always plays; the window is
+        /// rebuilt in boat mode so the resistance shown is the new value, then the message shows.
         /// </summary>
         public void VehicleRepaired(VehicleType vType)
         {
-            if (vType == VehicleType.Boat)
-                SailingShowMsg("boatRepaired");
-
             audioSailingRepair.Play();
             SailingPrepareWindow(tempSavedVehicle, false);
+
+            if (vType == VehicleType.Boat)
+                SailingShowMsg("boatRepaired");
         }
 
         /// <summary>
         /// Only the boat shows a refuelled message, while the sound always plays; the window is
-        /// then rebuilt in boat mode so the fuel shown is the new value.
+        /// rebuilt in boat mode so the fuel shown is the new value, then the message shows.
         /// </summary>
         public void VehicleRefueled(VehicleType vType)
         {
-            if (vType == VehicleType.Boat)
-                SailingShowMsg("boatRefueled");
-
             audioSailingRefuel.Play();
             SailingPrepareWindow(tempSavedVehicle, false);
+
+            if (vType == VehicleType.Boat)
+                SailingShowMsg("boatRefueled");
         }
 
         /// <summary>
