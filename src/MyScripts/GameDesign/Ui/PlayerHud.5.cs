@@ -696,7 +696,7 @@ namespace MyScripts.GameDesign.Ui
             if (healthScale.x < healthFxScale.x)
             {
                 uiHealthBarFx.localScale = new Vector3(healthFxScale.x - Time.deltaTime / 2f, healthFxScale.y, healthFxScale.z);
-                if (healthScale.x >= healthFxScale.x)
+                if (healthScale.x >= uiHealthBarFx.localScale.x)
                 {
                     uiHealthBarFx.localScale = uiHealthBar.localScale;
                 }
@@ -704,7 +704,7 @@ namespace MyScripts.GameDesign.Ui
             else if (healthScale.x > healthFxScale.x)
             {
                 uiHealthBarFx.localScale = new Vector3(healthFxScale.x + Time.deltaTime / 2f, healthFxScale.y, healthFxScale.z);
-                if (healthScale.x <= healthFxScale.x)
+                if (healthScale.x <= uiHealthBarFx.localScale.x)
                     uiHealthBarFx.localScale = uiHealthBar.localScale;
             }
         }
@@ -766,6 +766,7 @@ namespace MyScripts.GameDesign.Ui
         {
             uiNewLevelUpWindow.SetActive(true);
             audioNewLevelUp.Play();
+            CancelInvoke(nameof(CloseNewLevelUpShow));
             Invoke(nameof(CloseNewLevelUpShow), 5f);
 
             _lastHealthDif = 0;
@@ -784,6 +785,7 @@ namespace MyScripts.GameDesign.Ui
             uiSkillLvUpName.text = $"{Language_GetTextById("skillLevelUp")}\n" + Language_GetTextById(uiSkillTxtName + (int)skillToLevel);
             
             audioNewLevelUp.Play();
+            CancelInvoke(nameof(CloseNewSkillLevelUpShow));
             Invoke(nameof(CloseNewSkillLevelUpShow), 5f);
         }
 
