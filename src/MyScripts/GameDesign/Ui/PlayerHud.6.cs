@@ -91,6 +91,7 @@ namespace MyScripts.GameDesign.Ui
             uiPoiTrigger.SetActive(true);
             uiPoiNewPlace.SetActive(newPlace);
             audioPoiTrigger.Play();
+            CancelInvoke("ClosePoiTrigger");
             Invoke("ClosePoiTrigger", 5f);
         }
 
@@ -355,7 +356,11 @@ namespace MyScripts.GameDesign.Ui
                     qtyTotalReq = pisd[0].GetQuantity;
                     if (pisd.Count > 1)
                     {
-                        qtyTotalReq = pisd.Count;
+                        qtyTotalReq = 0;
+                        foreach (var stack in pisd)
+                        {
+                            qtyTotalReq += stack.GetQuantity;
+                        }
                     }
                     
                     reqInPlInventory = qtyTotalReq >= qtyReq;
@@ -364,8 +369,7 @@ namespace MyScripts.GameDesign.Ui
                 List<PropSaveData> listPsd = GameManager.Instance.GetSavedDataWorld.GetListOfStoragesCreated;
                 for (int a = 0; a < listPsd.Count; a++)
                 {
-                    ItemSaveData lisd = listPsd[a].GetStorageItemList.Find(w => itemReq.GetItemDataId == w.GetItemDataId);
-                    if (lisd != null)
+                    foreach (ItemSaveData lisd in listPsd[a].GetStorageItemList.FindAll(w => itemReq.GetItemDataId == w.GetItemDataId))
                     {
                         qtyTotalReq += lisd.GetQuantity;
                         if (qtyTotalReq >= qtyReq)
@@ -547,7 +551,11 @@ namespace MyScripts.GameDesign.Ui
                     qtyTotalReqInInvPlayer = pisd[0].GetQuantity;
                     if (pisd.Count > 1)
                     {
-                        qtyTotalReqInInvPlayer = pisd.Count;
+                        qtyTotalReqInInvPlayer = 0;
+                        foreach (var stack in pisd)
+                        {
+                            qtyTotalReqInInvPlayer += stack.GetQuantity;
+                        }
                     }
                     
                     reqInPlInventory = qtyTotalReqInInvPlayer >= qtyReq;
@@ -556,10 +564,9 @@ namespace MyScripts.GameDesign.Ui
                 List<PropSaveData> listPsd = GameManager.Instance.GetSavedDataWorld.GetListOfStoragesCreated;
                 for (int i = 0; i < listPsd.Count; i++)
                 {
-                    ItemSaveData lisd =
-                        listPsd[i].GetStorageItemList.Find(w => 
-                            itemData.TheItem.GetItemDataId == w.GetItemDataId);
-                    if (lisd != null)
+                    foreach (ItemSaveData lisd in
+                        listPsd[i].GetStorageItemList.FindAll(w => 
+                            itemData.TheItem.GetItemDataId == w.GetItemDataId))
                     {
                         qtyTotalReqInInvPlayer += lisd.GetQuantity;
                         if (qtyTotalReqInInvPlayer >= qtyReq)
@@ -572,6 +579,11 @@ namespace MyScripts.GameDesign.Ui
                 if(reqInPlInventory || reqInStorages)
                 {
                     reqsAvailableItems++;
+                }
+
+                if (checkOnly)
+                {
+                    continue;
                 }
                 
                 uiCreationReqItemsObj[a].color = reqInPlInventory || reqInStorages
