@@ -303,6 +303,7 @@ namespace MyScripts.GameDesign.Ui
             uiMessagesShowUi.SetActive(true);
             uiMessagesName.text = msg;
 
+            CancelInvoke(nameof(CloseMessagesShowNewUi));
             Invoke(nameof(CloseMessagesShowNewUi), 5f);
         }
 
