@@ -227,7 +227,7 @@ namespace MyScripts.GameDesign.Ui
             if (toggleInteraction) _buttonComponent.interactable = !_buttonDisabled;
             _buttonImageOnHover.sprite = _buttonDisabled ? _buttonDisabledSprite : _buttonOriginalSprite;
 
-            if (_changeColorOnDisable) _iconImage.color = _iconDisabledColor;
+            if (_changeColorOnDisable) _iconImage.color = _buttonDisabled ? _iconDisabledColor : _iconOriginalColor;
         }
     }
 }
