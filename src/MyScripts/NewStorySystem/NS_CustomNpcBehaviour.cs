@@ -124,6 +124,11 @@ namespace MyScripts.NewStorySystem
                 return;
             }
 
+            if (npcTemporaryScript == null)
+            {
+                return;
+            }
+
             // For example, quest state 1 with task state 2 removes the NPC's tracking, and quest
             // state 2 removes it whatever the task state.
             if (this._questGraph.data.state == 2 || this._questGraph.data.taskStackDataList[this._questStackTask].state > 1)
