@@ -73,6 +73,7 @@ namespace MyScripts.NewStorySystem
         private void CheckDisableOrNot(string ignored)
         {
             if (!CoreManager.Instance.IsNewStoryRunning) return;
+            if (_npcController == null) return;
             
             // If quest is done or task is running.
             if (_questGraph.data.state == 2 || _questGraph.data.taskStackDataList[_questStackTask].state > 1)
