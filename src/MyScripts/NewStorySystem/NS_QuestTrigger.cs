@@ -342,7 +342,7 @@ namespace MyScripts.NewStorySystem
 
             if(_requiredStackToPlay >= 0)
             {
-                if(_nsBasic.graphFlow.data.taskStackDataList[_requiredStackToPlay].state != GraphFlowState.STACK_ACTIVE)
+                if((_nsBasic != null ? _nsBasic.graphFlow : _nsQuest.graphFlow).data.taskStackDataList[_requiredStackToPlay].state != GraphFlowState.STACK_ACTIVE)
                 {
                     return;
                 }
@@ -362,6 +362,7 @@ namespace MyScripts.NewStorySystem
                     {
                         if (_playEvenIfItemsAreNotMet)
                         {
+                            _haveRequiredItems = false;
                             break;
                         }
                         else
@@ -375,6 +376,7 @@ namespace MyScripts.NewStorySystem
                     {
                         if (_playEvenIfItemsAreNotMet)
                         {
+                            _haveRequiredItems = false;
                             break;
                         }
                         else
@@ -527,6 +529,7 @@ namespace MyScripts.NewStorySystem
                         {
                             if (_playEvenIfItemsAreNotMet)
                             {
+                                _haveRequiredItems = false;
                                 break;
                             }
                             else
@@ -540,6 +543,7 @@ namespace MyScripts.NewStorySystem
                         {
                             if (_playEvenIfItemsAreNotMet)
                             {
+                                _haveRequiredItems = false;
                                 break;
                             }
                             else
