@@ -38,7 +38,7 @@ namespace MyScripts.GameCore
         {
             string response = Language.Language_GetItemNameText(txtId);
 
-            if (isSuperSeed)
+            if (isSuperSeed && !string.IsNullOrEmpty(response))
             {
                 response = "SUPER " + response;
             }

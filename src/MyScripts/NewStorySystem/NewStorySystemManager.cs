@@ -200,9 +200,9 @@ namespace MyScripts.NewStorySystem
         {
             string response = CoreManager.Instance.GetLanguageInfo.Language_GetItemNameText(txtId);
 
-            // The prefix is added before the empty check, so a super seed with missing text
-            // returns SUPER followed by nothing rather than the fallback.
-            if (isSuperSeed)
+            // The prefix is added only to non-empty text, so a super seed with missing text
+            // returns the fallback.
+            if (isSuperSeed && !string.IsNullOrEmpty(response))
             {
                 response = "SUPER " + response;
             }
