@@ -66,6 +66,9 @@ namespace MyScripts.Platforms.Steam
         /// </summary>
         private void OnDisable()
         {
+            AchievementsManager.OnAchievementCall -= OnAchievementCheck;
+            SteamUserStats.OnAchievementProgress -= OnAchievementChanged;
+
             // A duplicate destroyed in Awake also gets OnDisable. This check keeps it from
             // clearing the singleton or shutting down the client the live instance owns.
             if (Instance != this)
@@ -74,8 +77,6 @@ namespace MyScripts.Platforms.Steam
             }
 
             Instance = null;
-            AchievementsManager.OnAchievementCall -= OnAchievementCheck;
-            SteamUserStats.OnAchievementProgress -= OnAchievementChanged;
             SteamClient.Shutdown();
         }
 
@@ -157,6 +158,11 @@ namespace MyScripts.Platforms.Steam
         /// </summary>
         private void OnAchievementCheck(AchievementId achievementId)
         {
+            if (!_steamInitialized)
+            {
+                return;
+            }
+
             // The enum name must equal the Steam achievement identifier exactly. An already
             // unlocked achievement returns without storing, and an unmatched name only logs.
             var achievements = SteamUserStats.Achievements;
