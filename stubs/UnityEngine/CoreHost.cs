@@ -166,6 +166,9 @@ namespace UnityEngine
         public static string companyName { get; set; } = "Company";
         public static int targetFrameRate { get; set; } = -1;
 
+        // The folder the program runs from, as a built player's data folder.
+        public static string dataPath => System.IO.Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory).Replace('\\', '/');
+
         public static string persistentDataPath
         {
             get

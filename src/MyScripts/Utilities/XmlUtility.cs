@@ -27,9 +27,8 @@ namespace MyScripts.Utilities
         public void Example()
         {
             XmlSerializer serializer = new XmlSerializer(typeof(Questions));
-            // The path is opened as given, so a relative name resolves against the process working
-            // directory, and a missing file throws.
-            using (Stream reader = new FileStream(_fileName, FileMode.Open))
+            // A relative name resolves against the application data path, and a missing file throws.
+            using (Stream reader = new FileStream(Path.Combine(Application.dataPath, _fileName), FileMode.Open))
             using (XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
             {
                 // The result is kept only in the private questions field.
