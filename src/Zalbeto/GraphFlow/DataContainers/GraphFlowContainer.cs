@@ -102,7 +102,7 @@ namespace Zalbeto.GraphFlow.DataContainers
                 currData.isDone = false;
                 nodeData.content = JsonUtility.ToJson(currData);
             }
-            var id = data.id;
+            var id = Guid.NewGuid().ToString();
             if (string.IsNullOrEmpty(data.id))
             {
                 if(data.id != id)
@@ -252,7 +252,7 @@ namespace Zalbeto.GraphFlow.DataContainers
             var allOutputNodes = new List<NodeData>();
             foreach (var nodeInput in allNodeLinks)
             {
-                var currNode = NodeData.FirstOrDefault(x => x.id == nodeInput.BaseNodeGUID && (type == "" || x.type == type));
+                var currNode = NodeData.FirstOrDefault(x => x.id == nodeInput.TargetNodeGUID && (type == "" || x.type == type));
                 if (currNode != null)
                     allOutputNodes.Add(currNode);
             }
@@ -299,7 +299,7 @@ namespace Zalbeto.GraphFlow.DataContainers
 
             foreach (var node in GetAllOutputNodes(nextNode.id))
             {
-                Next(node.id);
+                ProceedTo(node.id);
             }
         }
 
@@ -683,7 +683,7 @@ namespace Zalbeto.GraphFlow.DataContainers
         private void UpdateCheckStackTask(NodeData data)
         {
             NodeCheckStackTaskData _nodeData = JsonUtility.FromJson<NodeCheckStackTaskData>(data.content) ?? new NodeCheckStackTaskData();
-            var stack = this.data.taskStackDataList[_nodeData.index];
+            var stack = _nodeData.index >= 0 && _nodeData.index < this.data.taskStackDataList.Count ? this.data.taskStackDataList[_nodeData.index] : null;
             _nodeData.isDone = stack != null && stack.state == _nodeData.state;
             data.content = JsonUtility.ToJson(_nodeData);
         }
