@@ -180,7 +180,7 @@ namespace Zalbeto.GraphFlow.Runtime
                             NewStorySystemManager.Instance.CallQuestCompleted(eventData.value);
                         }
                         break;
-                    case "special_addRelicInMuseum":
+                    case "special_addrelicinmuseum":
                         NewStorySystemManager.NS_AddItemInMuseum?.Invoke(eventData.value);
                         break;
                     case "show_middle_comics":
@@ -258,6 +258,7 @@ namespace Zalbeto.GraphFlow.Runtime
                             }
                         }
                     }
+                    item.data.oneTimeNodeDataList.Clear();
                     foreach (var item2 in reloadData.oneTimeNodeDataList)
                     {
                         item.data.oneTimeNodeDataList.Add(item2);
@@ -355,6 +356,7 @@ namespace Zalbeto.GraphFlow.Runtime
                             }
                         }
                     }
+                    item.data.oneTimeNodeDataList.Clear();
                     foreach (var item2 in reloadData.oneTimeNodeDataList)
                     {
                         item.data.oneTimeNodeDataList.Add(item2);
