@@ -352,15 +352,15 @@ namespace Zalbeto.GraphFlow.Runtime
             {
                 return;
             }
-            if (currentGraphFlow != null && currentGraphFlow.data != null)
+            if (data != null)
             {
                 if (flag)
                 {
-                    Debug.Log($"PIN << {currentGraphFlow.data.id}");
+                    Debug.Log($"PIN << {data.id}");
                 }
                 else
                 {
-                    Debug.Log($"UNPIN >> {currentGraphFlow.data.id}");
+                    Debug.Log($"UNPIN >> {data.id}");
                 }
             }
 
