@@ -294,6 +294,8 @@ namespace Game.Tests
             InteractionHandler atm = Build(CreationMainType.Essentials, Content.AtmProp, spot);
             Assert.Equal(coins - Content.Creations()[Content.AtmProp].GetCoinsRequired, Character.GetCoins);
             Assert.True(Vector3.Distance(spot, atm.transform.position) < 0.1f);
+            // the creation effect plays where the prop was placed
+            Assert.Contains(VfxSystem.Instance.gameObject.GetComponentsInChildren<Transform>(), t => t != VfxSystem.Instance.transform && Vector3.Distance(spot, t.position) < 0.1f);
             PropSaveData saved = GameManager.Instance.GetSavedDataWorld.GetListOfPropsCreated.Single(p => p.GetPrefabId == Content.AtmProp);
             Assert.Same(saved, atm.GetOwnedSaveData);
 
