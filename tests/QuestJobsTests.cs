@@ -92,6 +92,7 @@ namespace Game.Tests
             WalkInto("QuestTrigger-OldPier");
             Assert.Equal(GameState.RunningQuest, GameManager.Instance.GetGameState);
             Host.Step(5);
+            Assert.Null(GameObject.Find("QuestTrigger-OldPier"));
             Assert.Equal("OldPierView", ((Transform)Wire.Get(MyScripts.GameDesign.CameraSystem.CameraController.Instance, "_target")).name);
             Assert.True(Host.StepUntil(() => pier.IsCompleted, 300));
 
