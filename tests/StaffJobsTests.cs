@@ -92,6 +92,8 @@ namespace Game.Tests
             rows.StaffDropdown[0].value = 1;
             Hud.Staff_DropdownChanged();
             Host.Step();
+            // the row's role label follows the new job
+            Assert.Equal(CoreManager.Instance.GetLanguageInfo.Language_GetText("staffSeller"), rows.StaffRole[0].text);
             Assert.True(shop.GetComponentShop.HasSeller());
             Assert.Equal(shop.transform.position, staff.transform.position);
 
