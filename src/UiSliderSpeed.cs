@@ -16,7 +16,7 @@ public class UiSliderSpeed : JokerBehaviour {
     private Slider currentSlider;
     private bool isFocused;
     private bool sliderIncreasing;
-    private bool sliderDeceasing;
+    private bool sliderDecreasing;
     private float interactionTime;
     private int speedUpStep;
     private int maxSpeedUpStep;
@@ -30,22 +30,22 @@ public class UiSliderSpeed : JokerBehaviour {
             if(KeyInputHorizontalPad > 0.8f) {
                 if(!sliderIncreasing) {
                     sliderIncreasing = true;
-                    sliderDeceasing = false;
+                    sliderDecreasing = false;
                     InitializeSpeedUp();
                 }
                 UpdateSlider(true);
             }
             else if(KeyInputHorizontalPad < -0.8f){
-                if(!sliderDeceasing) {
+                if(!sliderDecreasing) {
                     sliderIncreasing = false;
-                    sliderDeceasing = true;
+                    sliderDecreasing = true;
                     InitializeSpeedUp();
                 }
                 UpdateSlider(false);
             }
             else {
                 sliderIncreasing = false;
-                sliderDeceasing = false;
+                sliderDecreasing = false;
                 interactionTime = 0;
             }
         }

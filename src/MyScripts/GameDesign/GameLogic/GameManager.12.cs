@@ -295,8 +295,8 @@ namespace MyScripts.GameDesign.GameLogic
             {
                 // The quest is looked up again on every pass, so the phase number comes from the
                 // list's current entry.
-                var findedQuest = GetSavedDataWorld.GetQuestsList.Find(x => x.GetQuestId == questId);
-                Quest_FinishPhase(questId, findedQuest.GetPhaseRunning + 1, castOnline);
+                var foundQuest = GetSavedDataWorld.GetQuestsList.Find(x => x.GetQuestId == questId);
+                Quest_FinishPhase(questId, foundQuest.GetPhaseRunning + 1, castOnline);
                 // The 0.2 s pause between phases gives each finish step time to take effect before
                 // the next phase is requested and completion is checked again.
                 yield return _coroutineShortWait;
