@@ -57,7 +57,7 @@ namespace Zalbeto.GraphFlow.Runtime
                 uiAnswers.SetActive(false);
                 NodeDialogueData data = (NodeDialogueData)value;
                 fieldAvatar.sprite = GraphFlowManager.GameContentContainer.GetSprite(data.faceset, data.emotion);
-                fieldAvatar.enabled = (bool)fieldAvatar.sprite;
+                fieldAvatar.enabled = fieldAvatar.sprite;
                 fieldTitle.text = OverridePlayerName(((GameContentContainer.FacesetTypes)data.faceset).ToString());
                 fieldMessage.text = GraphFlowManager.GetLocalizedText(data.message, "text");
                 fieldOptionALabel.text = GraphFlowManager.GetLocalizedText(data.optionALabel, "text");
@@ -72,7 +72,7 @@ namespace Zalbeto.GraphFlow.Runtime
                 uiAnswers.SetActive(true);
                 NodeDialogueChoiceData data = (NodeDialogueChoiceData)value;
                 fieldAvatar.sprite = GraphFlowManager.GameContentContainer.GetSprite(data.faceset, data.emotion);
-                fieldAvatar.enabled = (bool)fieldAvatar.sprite;
+                fieldAvatar.enabled = fieldAvatar.sprite;
                 fieldTitle.text = OverridePlayerName(((GameContentContainer.FacesetTypes)data.faceset).ToString());
                 fieldMessage.text = GraphFlowManager.GetLocalizedText(data.message, "text");
                 fieldOptionALabel.text = GraphFlowManager.GetLocalizedText(data.optionALabel, "text");

@@ -64,7 +64,7 @@ namespace Zalbeto.GraphFlow.Runtime
                             }
                             int id = 0;
                             int.TryParse(splitKeys[1], out id);
-                            return FormatText((string)texts.Value[filter].AsArray[id]);
+                            return FormatText(texts.Value[filter].AsArray[id]);
                         }
                         else if (texts.Value["key"] == key)
                         {
