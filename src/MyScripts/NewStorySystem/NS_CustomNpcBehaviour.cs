@@ -131,7 +131,7 @@ namespace MyScripts.NewStorySystem
 
             // For example, quest state 1 with task state 2 removes the NPC's tracking, and quest
             // state 2 removes it whatever the task state.
-            if (this._questGraph.data.state == 2 || this._questGraph.data.taskStackDataList[this._questStackTask].state > 1)
+            if (this._questGraph.data.state == GraphFlowState.DONE || this._questGraph.data.taskStackDataList[this._questStackTask].state > GraphFlowState.STACK_ACTIVE)
             {
                 this._enabled = false;
                 npcTemporaryScript.QuestTrack_Remove(this._questGraph.data.id);
@@ -141,7 +141,7 @@ namespace MyScripts.NewStorySystem
             // Re-enables only after an earlier disable, so a task at state 1 with tracking already
             // on does not add a second tracker. A task at state 0 matches neither branch and
             // leaves things as they are.
-            if (this._questGraph.data.state != 2 && this._questGraph.data.taskStackDataList[this._questStackTask].state == 1 && !this._enabled)
+            if (this._questGraph.data.state != GraphFlowState.DONE && this._questGraph.data.taskStackDataList[this._questStackTask].state == GraphFlowState.STACK_ACTIVE && !this._enabled)
             {
                 this._enabled = true;
                 StartTracking();

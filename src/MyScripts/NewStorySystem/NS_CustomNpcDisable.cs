@@ -76,13 +76,13 @@ namespace MyScripts.NewStorySystem
             if (_npcController == null) return;
             
             // If quest is done or task is running.
-            if (_questGraph.data.state == 2 || _questGraph.data.taskStackDataList[_questStackTask].state > 1)
+            if (_questGraph.data.state == GraphFlowState.DONE || _questGraph.data.taskStackDataList[_questStackTask].state > GraphFlowState.STACK_ACTIVE)
             {
                 Debug.Log($"NPC {_npcToGet} is now enabled per {this}...");
                 _npcController.gameObject.SetActive(true);
             }
             // If not (previous calls will be ignored).
-            else if (_questGraph.data.state != 2 && _questGraph.data.taskStackDataList[_questStackTask].state <= 1)
+            else if (_questGraph.data.state != GraphFlowState.DONE && _questGraph.data.taskStackDataList[_questStackTask].state <= GraphFlowState.STACK_ACTIVE)
             {
                 Debug.Log($"NPC {_npcToGet} is now disabled per {this}...");
                 _npcController.gameObject.SetActive(false);

@@ -127,8 +127,8 @@ namespace MyScripts.NewStorySystem
                 foreach (NS_NpcLockStruct lockHelper in _npcList[i].LockNpcData)
                 {
                     // If quest is done or task is running.
-                    if (lockHelper.QuestContainer.data.state == 2 || 
-                        lockHelper.QuestContainer.data.taskStackDataList[lockHelper.StackTaskToKeepDisabled].state >= 1)
+                    if (lockHelper.QuestContainer.data.state == GraphFlowState.DONE || 
+                        lockHelper.QuestContainer.data.taskStackDataList[lockHelper.StackTaskToKeepDisabled].state >= GraphFlowState.STACK_ACTIVE)
                     {
                         if (_enableDebug)
                         {
@@ -148,8 +148,8 @@ namespace MyScripts.NewStorySystem
                         }
                     }
                     // If not (previous calls will be ignored).
-                    else if (lockHelper.QuestContainer.data.state != 2 &&
-                             lockHelper.QuestContainer.data.taskStackDataList[lockHelper.StackTaskToKeepDisabled].state < 1)
+                    else if (lockHelper.QuestContainer.data.state != GraphFlowState.DONE &&
+                             lockHelper.QuestContainer.data.taskStackDataList[lockHelper.StackTaskToKeepDisabled].state < GraphFlowState.STACK_ACTIVE)
                     {
                         Debug.Log($"NPC {_npcList[i].NpcId} is now disabled per {this}...");
 
@@ -180,9 +180,9 @@ namespace MyScripts.NewStorySystem
                     }
                     
                     // This one has a task connected and is enabled...
-                    if (_npcDataHelper.StartFromStackTask >= 0 && _npcDataHelper.QuestContainer.data.state == 1)
+                    if (_npcDataHelper.StartFromStackTask >= 0 && _npcDataHelper.QuestContainer.data.state == GraphFlowState.ACTIVE)
                     {
-                        if (_npcDataHelper.QuestContainer.data.taskStackDataList[_npcDataHelper.StartFromStackTask].state < 1) continue;
+                        if (_npcDataHelper.QuestContainer.data.taskStackDataList[_npcDataHelper.StartFromStackTask].state < GraphFlowState.STACK_ACTIVE) continue;
 
                         QuestCustomNpcTracker _newTracker = new QuestCustomNpcTracker()
                         {
@@ -209,7 +209,7 @@ namespace MyScripts.NewStorySystem
                         break;
                     }
                     // This one does not have a task connected, but the quest itself may have...
-                    else if (_npcDataHelper.StartFromStackTask == -1 && _npcDataHelper.QuestContainer.data.state == 1)
+                    else if (_npcDataHelper.StartFromStackTask == -1 && _npcDataHelper.QuestContainer.data.state == GraphFlowState.ACTIVE)
                     {
                         QuestCustomNpcTracker _newTracker = new QuestCustomNpcTracker()
                         {

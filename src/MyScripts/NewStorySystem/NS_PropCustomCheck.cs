@@ -65,7 +65,7 @@ namespace MyScripts.NewStorySystem
             if (_onlyWhenActive)
             {
                 // It's active
-                if (_questContainer.data.state == 1 && _questContainer.data.taskStackDataList[_minStackForEnable].state == 2)
+                if (_questContainer.data.state == GraphFlowState.ACTIVE && _questContainer.data.taskStackDataList[_minStackForEnable].state == GraphFlowState.DONE)
                 {
                     for (int i = 0; i < _propsOnComplete.Length; i++)
                     {
@@ -77,7 +77,7 @@ namespace MyScripts.NewStorySystem
                     }
                 }
                 // It's running but not started
-                else if (_questContainer.data.state == 1 && _questContainer.data.taskStackDataList[_minStackForEnable].state == 1)
+                else if (_questContainer.data.state == GraphFlowState.ACTIVE && _questContainer.data.taskStackDataList[_minStackForEnable].state == GraphFlowState.STACK_ACTIVE)
                 {
                     for (int i = 0; i < _propsOnComplete.Length; i++)
                     {
@@ -104,7 +104,7 @@ namespace MyScripts.NewStorySystem
             else
             {
                 // If quest is done or task is running.
-                if (_questContainer.data.state == 2 || _questContainer.data.taskStackDataList[_minStackForEnable].state > 1)
+                if (_questContainer.data.state == GraphFlowState.DONE || _questContainer.data.taskStackDataList[_minStackForEnable].state > GraphFlowState.STACK_ACTIVE)
                 {
                     for (int i = 0; i < _propsOnComplete.Length; i++)
                     {
@@ -116,7 +116,7 @@ namespace MyScripts.NewStorySystem
                     }
                 }
                 // If not (it'll be disabled).
-                else if (_questContainer.data.state != 2 && _questContainer.data.taskStackDataList[_minStackForEnable].state < 2)
+                else if (_questContainer.data.state != GraphFlowState.DONE && _questContainer.data.taskStackDataList[_minStackForEnable].state < GraphFlowState.DONE)
                 {
                     for (int i = 0; i < _propsOnComplete.Length; i++)
                     {

@@ -144,7 +144,7 @@ namespace MyScripts.NewStorySystem
         public bool CheckIfQuestExists(int questArrayId)
         {
             // A state above 0 counts as existing, and an index outside questList throws.
-            return _graphFlowManager.questList[questArrayId].data.state > 0;
+            return _graphFlowManager.questList[questArrayId].data.state > GraphFlowState.READY;
         }
 
         /// <summary>
@@ -158,16 +158,16 @@ namespace MyScripts.NewStorySystem
             customItemConsume.value = "consumeItem_" + item.GetLocalizationNameId;
 
             // remote basic trigger to play
-            if (_mainQuestsList[1].data.state < 2)
+            if (_mainQuestsList[1].data.state < GraphFlowState.DONE)
             {
                 // is this the apple?
-                if (_mainQuestsList[1].data.taskStackDataList[1].state == 1 &&
+                if (_mainQuestsList[1].data.taskStackDataList[1].state == GraphFlowState.STACK_ACTIVE &&
                     customItemConsume.value == "consumeItem_apple")
                 {
                     _mainQuestsBasicComponents[1].Play();
                 }
                 // is this the bottle?
-                else if (_mainQuestsList[1].data.taskStackDataList[2].state == 1 &&
+                else if (_mainQuestsList[1].data.taskStackDataList[2].state == GraphFlowState.STACK_ACTIVE &&
                     customItemConsume.value == "consumeItem_bottleWithWater")
                 {
                     _mainQuestsBasicComponents[1].Play();

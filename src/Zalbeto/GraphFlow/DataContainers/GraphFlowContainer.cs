@@ -122,7 +122,7 @@ namespace Zalbeto.GraphFlow.DataContainers
             {
                 foreach (var questLine in data.taskStackDataList)
                 {
-                    questLine.state = 0;
+                    questLine.state = GraphFlowState.READY;
                     foreach (var task in questLine.taskList)
                     {
                         task.isDone = false;

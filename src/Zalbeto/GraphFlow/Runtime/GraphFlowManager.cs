@@ -313,7 +313,7 @@ namespace Zalbeto.GraphFlow.Runtime
         {
             foreach (var item in questList)
             {
-                if (item.data.state == 1)
+                if (item.data.state == GraphFlowState.ACTIVE)
                 {
 
                     item.Play();
@@ -367,7 +367,7 @@ namespace Zalbeto.GraphFlow.Runtime
 
         private void OnGetActiveQuestDataList(Action<List<GraphFlowContainer>> callback)
         {
-            var filter = this.questList.Where(x => x.data.state == 1).ToList();
+            var filter = this.questList.Where(x => x.data.state == GraphFlowState.ACTIVE).ToList();
             callback?.Invoke(filter);
         }
         private void CheckAllQuestComplete(string taskId)
@@ -375,17 +375,17 @@ namespace Zalbeto.GraphFlow.Runtime
             var quests = GetQuestByTaskID(taskId);
             foreach (var quest in quests)
             {
-                if (quest.data.state == 1)
+                if (quest.data.state == GraphFlowState.ACTIVE)
                 {
                     for (int i = 0; i < quest.data.taskStackDataList.Count; i++)
                     {
                         var item = quest.data.taskStackDataList[i];
-                        if (item.state != 2)
+                        if (item.state != GraphFlowState.DONE)
                         {
                             var reg = item.taskList.TrueForAll(x => x.isDone || x.isOptional);
                             if (reg)
                             {
-                                if (item.state == 1)
+                                if (item.state == GraphFlowState.STACK_ACTIVE)
                                 {
                                     GraphFlowContainer.SetStackTaskIndex?.Invoke(quest.data.id, i + 1, 1); // set next as active
                                 }
@@ -393,14 +393,14 @@ namespace Zalbeto.GraphFlow.Runtime
                                 {
                                     id = item.id,
                                     index = i,
-                                    state = 2
+                                    state = GraphFlowState.DONE
                                 };
                                 GraphFlowContainer.SetStackTask?.Invoke(data);
                             }
                         }
                     }
 
-                    var taskStackReg = quest.data.taskStackDataList.TrueForAll(x => x.state == 2 || x.isOptional);
+                    var taskStackReg = quest.data.taskStackDataList.TrueForAll(x => x.state == GraphFlowState.DONE || x.isOptional);
                     if (taskStackReg)
                     {
                         var data = new NodeSetQuestData();
@@ -447,7 +447,7 @@ namespace Zalbeto.GraphFlow.Runtime
                         {
                             if (data == GraphFlowContainer.QuestStateTypes.Complete)
                             {
-                                if (findData.data.state != 2)
+                                if (findData.data.state != GraphFlowState.DONE)
                                 {
                                     GraphFlowContainer.PinQuest?.Invoke(findData.data, false);
                                     findData.data.isPinned = false;
@@ -516,11 +516,11 @@ namespace Zalbeto.GraphFlow.Runtime
 
                 var _quest = GetQuestByTaskID(data.id);
                 // Dialog doesn't trigger before quest is active!
-                if (_quest == null || _quest.Any(x => x.data.state != 1))
+                if (_quest == null || _quest.Any(x => x.data.state != GraphFlowState.ACTIVE))
                     return;
 
                 var _stack = GetStackTaskByTaskID(data.id);
-                if (_stack == null || _stack.state != 1)
+                if (_stack == null || _stack.state != GraphFlowState.STACK_ACTIVE)
                     return;
 
                 data.isDone = true;

@@ -49,7 +49,7 @@ namespace Zalbeto.GraphFlow.Runtime
 
             NodeSetQuestData data = new NodeSetQuestData();
             data.id = graphFlow.data.id;
-            data.state = 1;
+            data.state = GraphFlowState.ACTIVE;
             data.label = graphFlow.name;
 
             GraphFlowContainer.SetQuest?.Invoke(data);
