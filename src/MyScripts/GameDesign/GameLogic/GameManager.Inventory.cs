@@ -229,7 +229,7 @@ namespace MyScripts.GameDesign.GameLogic
       //// save!!! we move that quantity tooo
       //-------------------------
       var quantityInItem = sendAll ? itemSaved.GetQuantity : quantity;
-      var itemChopy = PlayerManager.Instance.ItemCopyFromReference(GetSavedDataWorld.GetUniqueItemIdAndSetNext(), item, quantityInItem, timeWeatherManager.GetCurrentDate, itemSaved.GetResistanceLeft);
+      var itemCopy = PlayerManager.Instance.ItemCopyFromReference(GetSavedDataWorld.GetUniqueItemIdAndSetNext(), item, quantityInItem, timeWeatherManager.GetCurrentDate, itemSaved.GetResistanceLeft);
 
       // remove the item from the inventory
       if (playerCharacterData.RemoveItem(itemSaved.GetUniqueSystemId, sendAll, quantityInItem) == 1)
@@ -242,7 +242,7 @@ namespace MyScripts.GameDesign.GameLogic
       playerHud.AudioCustomPlay(item.GetAudioClip);
 
       //add to storage container
-      tempStorageInteracted.GetOwnedSaveData.AddNewItemToStorage(item, itemChopy);
+      tempStorageInteracted.GetOwnedSaveData.AddNewItemToStorage(item, itemCopy);
 
       // call ui update
       StorageUpdateHud();

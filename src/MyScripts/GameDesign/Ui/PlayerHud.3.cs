@@ -790,12 +790,12 @@ namespace MyScripts.GameDesign.Ui
                 _uiCatalogueHandlers[i].SetupItem(this, null);
             }
 
-            // oneDefortyeight is the index of the first item on the page. With uiCalendarDays at
+            // firstItemIndexOnPage is the index of the first item on the page. With uiCalendarDays at
             // 28 and page 2, slot 0 shows item 56 and slot 1 shows item 57.
-            var oneDefortyeight = uiCalendarDays * _catalogueLastPage;
+            var firstItemIndexOnPage = uiCalendarDays * _catalogueLastPage;
             for (int i = 0; i < _uiCatalogueHandlers.Length; i++)
             {
-                var currentId = i + oneDefortyeight;
+                var currentId = i + firstItemIndexOnPage;
                 // Filling stops at the first index past the item list, leaving the remaining slots
                 // empty as cleared above.
                 if (_catalogueItemsAvailable.Length <= currentId)
