@@ -359,7 +359,7 @@ namespace MyScripts.GameDesign.GameLogic
             uiDeleteCheckWindow.SetActive(false);
 
             LoadProfiles();
-            OpenMenuWindow(2);
+            OpenMenuWindow(SpMpWindowId);
         }
 
         public void DeleteProfileCancel()
@@ -1309,7 +1309,7 @@ namespace MyScripts.GameDesign.GameLogic
             else
             {
                 string onlineRegionText =
-                    ((OnlineRegion)uiMenuWindows[5].gameplayOptions.OnlineRegionValue).ToString();
+                    ((OnlineRegion)uiMenuWindows[MenuOptionsId].gameplayOptions.OnlineRegionValue).ToString();
                 uiMenuWindows[MenuOptionsId].gameplayOptions.onlineRegion.text = onlineRegionText;
                 uiMenuWindows[MenuOptionsId].gameplayOptions.onlineRegion2.text = onlineRegionText;
             }
@@ -1413,7 +1413,7 @@ namespace MyScripts.GameDesign.GameLogic
             }
 
             uiMenuWindows[MenuOptionsId].gameplayOptions.OnlineRegionValue2 =
-                uiMenuWindows[5].gameplayOptions.OnlineRegionValue;
+                uiMenuWindows[MenuOptionsId].gameplayOptions.OnlineRegionValue;
 
             MiscSettingsUpdateTexts();
         }
@@ -1556,7 +1556,7 @@ namespace MyScripts.GameDesign.GameLogic
             lastSelectedMenu = windowId;
             uiMenuWindows[windowId].mainWindow.SetActive(true);
 
-            if (windowId == 5 || windowId == SpMpWindowId)
+            if (windowId == MenuOptionsId || windowId == SpMpWindowId)
             {
                 LoadOptions();
             }
