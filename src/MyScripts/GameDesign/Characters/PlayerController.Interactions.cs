@@ -61,7 +61,7 @@ namespace MyScripts.GameDesign.Characters
                 checkDirection,
                 rayCastInteractionHits,
                 interactionDistance,
-                (int) _interactionLayers);
+                _interactionLayers);
 
             for (int i = 0; i < hits; i++)
             {

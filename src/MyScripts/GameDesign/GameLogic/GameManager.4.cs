@@ -192,8 +192,7 @@ namespace MyScripts.GameDesign.GameLogic
         // SPAWN ANOTHER CHARACTER
         private GameObject Online_SpawnPlayer(Vector3 placeToSpawn)
         {
-            var objectCreated = _multiplayerMatch.Send_CreatePlayer(placeToSpawn, Quaternion.identity);
-            return objectCreated;
+            return _multiplayerMatch.Send_CreatePlayer(placeToSpawn, Quaternion.identity);
         }
 
         private IEnumerator Online_SyncInitialWorld()
