@@ -330,7 +330,7 @@ namespace MyScripts.GameDesign.GameLogic
 				
 				if (File.Exists(filePlayerSp))
 				{ try
-					{ BinaryFormatter s1formatter = new BinaryFormatter();
+					{ BinaryFormatter s1formatter = new BinaryFormatter { Binder = new SaveFileBinder() };
 						SaveDataPlayer s1playerData;
 						using (FileStream s1fileC = File.Open(filePlayerSp, FileMode.Open))
 						{ s1playerData = (SaveDataPlayer)s1formatter.Deserialize(s1fileC);
@@ -348,7 +348,7 @@ namespace MyScripts.GameDesign.GameLogic
 					// This player needs to create a world to play.
 					if (File.Exists(fileWorldSp))
 					{ try
-						{ BinaryFormatter s2formatter = new BinaryFormatter();
+						{ BinaryFormatter s2formatter = new BinaryFormatter { Binder = new SaveFileBinder() };
 							SaveDataWorld s2worldData;
 							using (FileStream s2fileC = File.Open(fileWorldSp, FileMode.Open))
 							{ s2worldData = (SaveDataWorld)s2formatter.Deserialize(s2fileC);
@@ -375,7 +375,7 @@ namespace MyScripts.GameDesign.GameLogic
 				
 				if (File.Exists(filePlayerMp))
 				{ try
-					{ BinaryFormatter m1formatter = new BinaryFormatter();
+					{ BinaryFormatter m1formatter = new BinaryFormatter { Binder = new SaveFileBinder() };
 						SaveDataPlayer m1playerData;
 						using (FileStream m1fileC = File.Open(filePlayerMp, FileMode.Open))
 						{ m1playerData = (SaveDataPlayer)m1formatter.Deserialize(m1fileC);
@@ -393,7 +393,7 @@ namespace MyScripts.GameDesign.GameLogic
 					// This player needs to create a world to play.
 					if (File.Exists(fileWorldMp))
 					{ try
-						{ BinaryFormatter m2formatter = new BinaryFormatter();
+						{ BinaryFormatter m2formatter = new BinaryFormatter { Binder = new SaveFileBinder() };
 							SaveDataWorld m2worldData;
 							using (FileStream m2fileC = File.Open(fileWorldMp, FileMode.Open))
 							{ m2worldData = (SaveDataWorld)m2formatter.Deserialize(m2fileC);
