@@ -44,7 +44,7 @@ public class Dialogue : MonoBehaviour
             // than NodeDialogueData.
             NodeDialogueData data = (NodeDialogueData)value;
             fieldAvatar.sprite = GetImage(data.faceset, data.emotion);
-            fieldTitle.text = key;
+            fieldTitle.text = ((GameContentContainer.FacesetTypes)data.faceset).ToString();
             fieldMessage.text = GraphFlowManager.GetLocalizedText(data.message, "text");
             fieldOptionALabel.text = GraphFlowManager.GetLocalizedText(data.optionALabel, "text");
 

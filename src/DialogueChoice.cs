@@ -45,7 +45,7 @@ public class DialogueChoice : MonoBehaviour
             // The cast throws InvalidCastException if the payload is not NodeDialogueChoiceData.
             NodeDialogueChoiceData data = (NodeDialogueChoiceData)value;
             fieldAvatar.sprite = GetImage(data.faceset, data.emotion);
-            fieldTitle.text = key;
+            fieldTitle.text = ((GameContentContainer.FacesetTypes)data.faceset).ToString();
             fieldMessage.text = GraphFlowManager.GetLocalizedText(data.message, "text");
             fieldOptionALabel.text = GraphFlowManager.GetLocalizedText(data.optionALabel, "text");
             fieldOptionBLabel.text = GraphFlowManager.GetLocalizedText(data.optionBLabel, "text");
