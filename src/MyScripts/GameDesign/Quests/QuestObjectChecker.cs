@@ -68,7 +68,7 @@ namespace MyScripts.GameDesign.Quests
                 if (questSave.GetQuestId == questData.GetQuestId)
                 {
                     // Check if the player is in this phase.
-                    if (questSave.GetPhaseRunning <= qPhase && !questSave.IsCompleted) break;
+                    if (questSave.GetPhaseRunning <= questPhase && !questSave.IsCompleted) break;
 
                     // Check if has finished the quest.
                     Destroy(gameObject);
