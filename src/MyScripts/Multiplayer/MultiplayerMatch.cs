@@ -518,16 +518,27 @@ namespace MyScripts.Multiplayer
             _treasurePlaceManager.ActivateSpotId(treasureSpotArrayId);
         }
 
-        /// <summary> A client's hit goes to the master client, the master client's hits go to the others. </summary>
+        /// <summary> A client's hit goes to the master client, which counts it and sends the others its count. </summary>
         public void Send_TreasureDigHit(int treasureArrayId)
         {
-            photonView.RPC(nameof(Receive_TreasureDigHit), IsMasterClient ? RpcTarget.Others : RpcTarget.MasterClient, treasureArrayId);
+            photonView.RPC(nameof(Receive_TreasureDigHit), RpcTarget.MasterClient, treasureArrayId);
         }
 
         [PunRPC, UsedImplicitly]
         private void Receive_TreasureDigHit(int treasureArrayId)
         {
             _treasurePlaceManager.Online_DigHit(treasureArrayId);
+        }
+
+        public void Send_TreasureSyncHit(int treasureArrayId, int hitsTaken)
+        {
+            photonView.RPC(nameof(Receive_TreasureSyncHit), RpcTarget.Others, treasureArrayId, hitsTaken);
+        }
+
+        [PunRPC, UsedImplicitly]
+        private void Receive_TreasureSyncHit(int treasureArrayId, int hitsTaken)
+        {
+            _treasurePlaceManager.Online_SyncHit(treasureArrayId, hitsTaken);
         }
 
         public void Send_TreasureTrySpawnItems(int propId)

@@ -149,7 +149,7 @@ namespace MyScripts.GameDesign.TreasureSystem
 
             if (IsMultiplayer && IsMasterClient)
             {
-                _treasurePlaceManager.GetMultiplayerMatch.Send_TreasureDigHit(_arrayId);
+                _treasurePlaceManager.GetMultiplayerMatch.Send_TreasureSyncHit(_arrayId, hitsTaken);
             }
         }
 
