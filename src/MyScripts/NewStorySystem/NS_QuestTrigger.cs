@@ -368,7 +368,7 @@ namespace MyScripts.NewStorySystem
                         else
                         {
                             _haveRequiredItems = false;
-                            break;
+                            return;
                         }
                     }
 
@@ -382,7 +382,7 @@ namespace MyScripts.NewStorySystem
                         else
                         {
                             _haveRequiredItems = false;
-                            break;
+                            return;
                         }
                     }
                 }
