@@ -51,6 +51,7 @@ namespace MyScripts.GameDesign.GameLogic
 
         public void UpdateToGameDemoNames()
         {
+            if (_singlePlayerName.StartsWith("Demo_")) return;
             _singlePlayerName = "Demo_" + _singlePlayerName;
             _worldNameSp = "Demo_" + _worldNameSp;
             
