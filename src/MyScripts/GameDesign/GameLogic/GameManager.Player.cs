@@ -231,6 +231,7 @@ namespace MyScripts.GameDesign.GameLogic
                 playerHud.NewLevelUpShow();
                 playerHud.NewSkillUpShow(skillRelated);
                 localPlayerController.PlayerLevelUp();
+                PlayerUpdateHealth(9999);
             }
 
             if (GetShowXp)
@@ -1080,7 +1081,7 @@ namespace MyScripts.GameDesign.GameLogic
                 // Only one bag of a stack is worn. The rest are split off into a new entry with
                 // base resistance through InventoryAddItem, which raises its own inventory events,
                 // and the worn stack is then set to 1.
-                if (tempItemData.GetItemType == ItemType.Bag && itemSaved.GetQuantity > 1)
+                if (tempItemData.GetItemType == ItemType.Bag && equip && itemSaved.GetQuantity > 1)
                 {
                     InventoryAddItem(tempItemData, itemSaved.GetQuantity - 1, tempItemData.GetBaseResistance, false);
                     itemSaved.SetQuantity = 1;
