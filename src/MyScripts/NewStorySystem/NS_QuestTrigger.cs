@@ -207,7 +207,7 @@ namespace MyScripts.NewStorySystem
         {
             if (_daysPassedInGame > 0)
             {
-                if (GameManager.Instance.GetCurrentDate.day < _daysPassedInGame)
+                if (GameManager.Instance.GetCurrentDate.GetTotalDays < _daysPassedInGame)
                     return false;
             }
 
