@@ -22,6 +22,7 @@ namespace MyScripts.GameDesign.TreasureSystem
         [Header("======== MULTIPLAYER")]
         [Tooltip("Script for multiplayer match")]
         [SerializeField] private MultiplayerMatch _multiplayerMatch;
+        private bool _waitingMasterAnswer;
 
         public MultiplayerMatch GetMultiplayerMatch => _multiplayerMatch;
 
@@ -57,6 +58,7 @@ namespace MyScripts.GameDesign.TreasureSystem
 
             if (IsMultiplayer && !IsMasterClient)
             {
+                _waitingMasterAnswer = true;
                 _multiplayerMatch.Send_TreasureActivate();                
                 return false;
             }
@@ -106,8 +108,9 @@ namespace MyScripts.GameDesign.TreasureSystem
 
         public void ActivateSpotId(int spotId)
         {
-            if (IsMultiplayer && !IsMasterClient)
+            if (IsMultiplayer && !IsMasterClient && _waitingMasterAnswer)
             {
+                _waitingMasterAnswer = false;
                 GameManager.Instance.InventoryTryDeleteItem(_mapItemData.GetItemDataId, 1, false);
             }
 
@@ -143,6 +146,12 @@ namespace MyScripts.GameDesign.TreasureSystem
 
         public void Online_MasterCouldNotActivateMap()
         {
+            if (!_waitingMasterAnswer)
+            {
+                return;
+            }
+
+            _waitingMasterAnswer = false;
             GameManager.Instance.Treasure_CouldNotActivateMap();
         }
 
